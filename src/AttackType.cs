@@ -1,0 +1,8 @@
+public enum AttackType
+{
+    // Choose one from FBX file
+    Blade,
+    Claw,
+    Magic,
+    Arrow,
+}

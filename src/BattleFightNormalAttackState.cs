@@ -1,0 +1,21 @@
+using UnityEngine;
+using StateChart;
+
+/// <summary>
+/// Normal-attack fight state; it only forwards updates for now.
+/// </summary>
+public class BattleFightNormalAttackState : IState<BattleFightStateMachine> {
+    public BattleFightNormalAttackState (IState<BattleFightStateMachine> outer) : base (outer) {
+        Bind (typeof(UpdateEvent), new Reaction<BattleFightStateMachine, IEvent> (Update));    
+    }
+
+    protected override void OnEntry (BattleFightStateMachine fsm) {
+    }
+
+    protected override void OnExit (BattleFightStateMachine fsm) {
+    }
+
+    private EResult Update(BattleFightStateMachine fsm,IEvent evt) {
+        return EResult.Forward;
+    }
+}

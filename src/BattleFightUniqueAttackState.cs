@@ -1,0 +1,21 @@
+using UnityEngine;
+using StateChart;
+
+/// <summary>
+/// Unique-attack fight state; it only forwards updates for now.
+/// </summary>
+public class BattleFightUniqueAttackState : IState<BattleFightStateMachine> {
+    public BattleFightUniqueAttackState (IState<BattleFightStateMachine> outer) : base (outer) {
+        Bind (typeof(UpdateEvent), new Reaction<BattleFightStateMachine, IEvent> (Update));    
+    }
+
+    protected override void OnEntry (BattleFightStateMachine fsm) {
+    }
+
+    protected override void OnExit (BattleFightStateMachine fsm) {
+    }	
+
+    private EResult Update(BattleFightStateMachine fsm,IEvent evt) {
+        return EResult.Forward;
+    }
+}

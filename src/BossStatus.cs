@@ -1,0 +1,7 @@
+public enum BossStatus 
+{
+	UnStart,
+	Unopened,
+	Enabled,
+	Dead
+}

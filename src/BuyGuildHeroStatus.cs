@@ -1,0 +1,6 @@
+public enum BuyGuildHeroStatus
+{
+    Failed,
+    Success,
+    NoGuildCoin
+}

@@ -1,0 +1,8 @@
+public enum CardType
+{
+	Red,
+	Green,
+	Blue,
+	White,
+	Black
+}

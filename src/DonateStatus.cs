@@ -1,0 +1,7 @@
+public enum DonateStatus
+{
+    failed,
+    success,
+    nodiamond,
+    full
+}

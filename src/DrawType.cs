@@ -1,0 +1,8 @@
+public enum DrawType : short {
+    FriendDraw = 0,
+    DiamondDraw,
+    BigDiamondDraw,
+    FriendDraw10,
+    DiamondDraw10,
+    BigDiamondDraw10
+}

@@ -1,0 +1,9 @@
+public enum ECardViewMode
+{
+    Display = 0,
+    BuildTeam,
+    LevelupTarget,
+    LevelupMaterial,
+    Evolution,
+    Sell
+}

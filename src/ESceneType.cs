@@ -1,0 +1,6 @@
+public enum ESceneType
+{
+    Normal = 0,
+    Event,
+    Expedition
+}

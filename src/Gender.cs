@@ -1,0 +1,6 @@
+public enum Gender : int
+{
+	Male = 0,
+	Female = 1,
+	Unknow	
+}

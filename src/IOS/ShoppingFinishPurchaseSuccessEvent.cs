@@ -1,0 +1,11 @@
+using StateChart;
+
+namespace IOS
+{
+	public class ShoppingFinishPurchaseSuccessEvent : StateChart.IEvent
+	{
+		public ShoppingFinishPurchaseSuccessEvent()
+		{
+		}
+	}
+}

@@ -1,0 +1,34 @@
+using StateChart;
+using UnityEngine;
+
+namespace IOS
+{
+	public class ShoppingPurchaseProductState : StateChart.IState<ShoppingStateMachine>
+	{
+		public ShoppingPurchaseProductState(StateChart.IState<ShoppingStateMachine> outer) : base(outer)
+		{
+			Bind(typeof(UpdateEvent), new Reaction<ShoppingStateMachine, StateChart.IEvent>(Update));
+			Bind(typeof(ShoppingFinishPurchaseSuccessEvent), new Reaction<ShoppingStateMachine, StateChart.IEvent>(PurchaseSuccess));
+		}
+		
+		protected override void OnEntry (ShoppingStateMachine fsm)
+		{
+
+		}
+		
+		protected override void OnExit (ShoppingStateMachine fsm)
+		{
+		
+		}
+		
+		public StateChart.EResult Update(ShoppingStateMachine fsm, StateChart.IEvent evt)
+		{
+			return StateChart.EResult.Forward;
+		}
+		
+		public StateChart.EResult PurchaseSuccess(ShoppingStateMachine fsm, StateChart.IEvent evt)
+		{
+			return fsm.Transit(typeof(ShoppingSaveLocalServerState));
+		}
+	}
+}

@@ -1,0 +1,5 @@
+public enum MeetYouToday : int
+{
+    No = 0,
+    Yes	
+}

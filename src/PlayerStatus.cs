@@ -1,0 +1,7 @@
+// Defines the player current status.
+public enum PlayerStatus
+{
+	Offline,
+	Online,
+	Invalid
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Defines a skill category.
+/// </summary>
+public enum SkillCategory
+{
+	AnswerSkill,
+	SpecialSkill,
+	HeavyAttack,
+	LightAttack
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Defines a skill type.
+/// </summary>
+public enum SkillType
+{
+	SingleAttack,
+	GroupAttack,
+	SingleHeal,
+	GroupHeal,
+	ContinueCombo
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum SurveyItemType
+{
+	SingleChoice,
+	MultiChoice,
+	Commont
+}

@@ -1,0 +1,9 @@
+public class TaskSchedule
+{	
+	private int id;
+	private int progress;
+
+	public TaskSchedule ()
+	{
+	}
+}

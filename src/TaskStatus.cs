@@ -1,0 +1,9 @@
+/// <summary>
+/// Defines a task status.
+/// </summary>
+public enum TaskStatus
+{
+	InProgress,
+    Complete,
+	Close
+}

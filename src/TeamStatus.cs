@@ -1,0 +1,7 @@
+// It describes how to get this team.
+public enum TeamStatus
+{
+	New,
+	Normal,
+	Protected
+}

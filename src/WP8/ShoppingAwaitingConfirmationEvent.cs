@@ -1,0 +1,11 @@
+using StateChart;
+
+namespace WP8
+{
+	public class ShoppingAwaitingConfirmationEvent : StateChart.IEvent
+	{
+		public ShoppingAwaitingConfirmationEvent()
+		{
+		}
+	}
+}
