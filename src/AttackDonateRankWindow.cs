@@ -34,7 +34,7 @@ public class AttackDonateRankWindow : GuildbaseUI
 		GameManager gameManager = GameManager.GetInstance();
 		GuildModel guild = GuildSystem.Instance.GetMyGuild ();
 
-		StartCoroutine(gameManager.GetDonateRank(guild.Id, 1, 1, new Utils.GeneralDelegate(GetAttackDonateRankAfter)));
+		StartCoroutine(gameManager.RequestGuildMemberList(guild.Id, 1, 1, new Utils.GeneralDelegate(GetAttackDonateRankAfter)));
 	}
 
 	#region attack damage response

@@ -18,7 +18,7 @@ public class AttackKillRecord : GuildbaseUI
 	public GameObject bossKillItemGrid;
 
 	public void InitWindow(){
-		StartCoroutine(GameManager.GetInstance().GetGuildBossKill(2, new Utils.GeneralDelegate(GetGuildBossKillAfter)));
+		StartCoroutine(GameManager.GetInstance().GetLoad(2, new Utils.GeneralDelegate(GetGuildBossKillAfter)));
 	}
 
 

@@ -34,7 +34,7 @@ public class AttackTotalDonateRank : GuildbaseUI
 		GameManager gameManager = GameManager.GetInstance();
 		GuildModel guild = GuildSystem.Instance.GetMyGuild ();
 
-		StartCoroutine(gameManager.GetDonateRank(guild.Id, 1, 2, new Utils.GeneralDelegate(GetAttackDonateRankAfter)));
+		StartCoroutine(gameManager.RequestGuildMemberList(guild.Id, 1, 2, new Utils.GeneralDelegate(GetAttackDonateRankAfter)));
 	}
 
 	#region attack damage response

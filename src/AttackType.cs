@@ -5,4 +5,5 @@ public enum AttackType
     Claw,
     Magic,
     Arrow,
+    Melee = Blade,
 }

@@ -167,7 +167,7 @@ public class BattleEnd : BaseGUI
     {
         Debug.Log("OnAddFriend");
 
-        if (gameManager.CurrentPlayer.TutorialStep <= (int)TutorialStep.Replace_Skill)
+        if ((int)gameManager.CurrentPlayer.TutorialStep <= (int)TutorialStep.Replace_Skill)
         {
             AddFriendYesBtn.SetActive(false);
             AddFriendNoBtn.SetActive(false);
@@ -548,7 +548,7 @@ public class BattleEnd : BaseGUI
 		NetSystem.Message message = new NetSystem.Message();
 	    message.SetData(battleResult);
 
-        StartCoroutine(gameManager.SendBattleResultMsg(message, SendResultAfter));
+        StartCoroutine(gameManager.PostMessage_SendBattleResultMsg(message, SendResultAfter));
     }
 	
 	public void OnButtonOKClicked()
@@ -643,7 +643,7 @@ public class BattleEnd : BaseGUI
 				UserDataLogger.LogEvent(logData);
 			}
 			
-            GuildSystem.Instance.AddLiveness(msg.Liveness, player.PlayerId, Model.ServerTime.GetNewTime().Now);
+            GuildSystem.Instance.AddLiveness(msg.Liveness, player.PlayerId, ServerTime.GetNewTime().Now);
 			
 			if (BattleSystem.Instance.CurrentSceneType == Category.ExpeditionScene)
             {

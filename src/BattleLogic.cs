@@ -1226,7 +1226,7 @@ public class BattleLogic: BaseGUI
 		}
 		else
 		{
-			StartCoroutine(gameManager.LoadGuildInfoMsg(netMsg, LoadGuildInfoAfter));
+			StartCoroutine(gameManager.GuildLoad(null, LoadGuildInfoAfter, netMsg));
 		}
 	}
 

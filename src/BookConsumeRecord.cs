@@ -4,7 +4,7 @@ using System;
 /// Serializable record that links a player to a book by their ids.
 /// </summary>
 [Serializable]
-public class BookConsumeRecord
+public class BookConsumeRecord : NetSystem.NetRecord
 {
     private int id;
     private int playerId;

@@ -11,7 +11,7 @@ using Random = System.Random;
 /// progress entry for each word.
 /// </summary>
 [Serializable]
-public class BookProgress
+public class BookProgress : NetSystem.NetRecord
 {
 	private int id;
 	private int bookId;

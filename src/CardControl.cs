@@ -112,7 +112,7 @@ public class CardControl : MonoBehaviour
     }
 
     public void InitCard(Character ch, bool leftSide) {
-        character = ch;
+        this.character = ch;
         IsHero = leftSide;
 
         float sprite = SPRITE_NORMAL;

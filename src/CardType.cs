@@ -4,5 +4,6 @@ public enum CardType
 	Green,
 	Blue,
 	White,
-	Black
+	Black,
+	Unknown = Red
 }

@@ -8,5 +8,7 @@ public enum Category
 	EpicScene,				 //史诗副本
     GuildDefenseBossScene,   //公会保卫Boss
     GuildAttackBossScene,    //公会讨伐Boss
-	UnknownScene
+	UnknownScene,
+	MainScene = NormalScene,
+	Normal = NormalScene
 }

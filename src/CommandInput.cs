@@ -45,7 +45,7 @@ public class CommandInput : MonoBehaviour {
 				newcard.Exp = newcard.GetLevelExp(newcard.Level);
 			}
 			netmsg.SetData(newcard);
-			StartCoroutine(GameManager.GetInstance().SaveTeamCharacterNew(netmsg, SaveTeamCharacterAfter));
+			StartCoroutine(GameManager.GetInstance().SaveTeamCharacterNew(netmsg, SaveTeamCharacterAfter, false));
 		}
 	}
 	

@@ -46,6 +46,20 @@ public class Constants
     public static int[] INIT_HERO_ID = { 80,95};
      
     public const int TEAM_CAPACITY = 6;
+    /// <summary>
+    /// Team slots 0..eHALLBACK_MAX-1, one per TEAM_CAPACITY.
+    /// </summary>
+    public enum EPositionIndex
+    {
+        eHALLBACK_MAX = TEAM_CAPACITY
+    }
+    /// <summary>
+    /// Collider z given to Utils.EnableButton; a lower z lies in front. Other callers pass -1 and -3.
+    /// </summary>
+    public enum ESortingOrder
+    {
+        BUTTON_2 = -2
+    }
 	public const int INIT_DIAMOND = 60;
     /// <summary>
     /// One key per team slot; the length must equal TEAM_CAPACITY.
@@ -59,6 +73,13 @@ public class Constants
     public const string INIT_SOUNDVOLUM = "INIT_SOUNDVOLUM";
     public const string INIT_SOUNDWORD = "INIT_SOUNDWORD";
     public const string KEY_PLAYER_ID = "KEY_PLAYER_ID";
+    /// <summary>
+    /// Id of the player signed in now.
+    /// </summary>
+    public static int PLAYER_ID
+    {
+        get { return GameManager.GetInstance().CurrentPlayer.PlayerId; }
+    }
     public static string KEY_SPRITE = "KEY_SPRITE";
     public static string KEY_COMMENTS = "KEY_COMMENTS";
     public static string KEY_COMMENTSCOUNT = "KEY_COMMENTSCOUNT";

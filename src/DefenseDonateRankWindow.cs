@@ -29,7 +29,7 @@ public class DefenseDonateRankWindow : GuildbaseUI {
         GuildModel myguild = GuildSystem.Instance.GetMyGuild();
         // The two numeric arguments select which ranking is fetched; the total-donation window
         // passes 2, 2 to the same call.
-        StartCoroutine(manager.GetDonateRank(myguild.Id, 2,1, GetDefenseDonateRankAfter));
+        StartCoroutine(manager.RequestGuildMemberList(myguild.Id, 2,1, GetDefenseDonateRankAfter));
     }
 
     public void GetDefenseDonateRankAfter() {

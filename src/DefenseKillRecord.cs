@@ -13,7 +13,7 @@ public class DefenseKillRecord : GuildbaseUI {
 	}
 
 	public void InitWindow(){
-		StartCoroutine(GameManager.GetInstance().GetGuildBossKill(1, GetGuildBossKillAfter));
+		StartCoroutine(GameManager.GetInstance().GetLoad(1, GetGuildBossKillAfter));
 	}
 
 	private void GetGuildBossKillAfter(){

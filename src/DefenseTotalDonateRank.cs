@@ -28,7 +28,7 @@ public class DefenseTotalDonateRank : GuildbaseUI {
         GameManager manager = GameManager.GetInstance();
         GuildModel myguild = GuildSystem.Instance.GetMyGuild();
         // Differs from the per-period donation window only in the last argument, 2 instead of 1.
-        StartCoroutine(manager.GetDonateRank(myguild.Id, 2, 2, GetDefenseDonateRankAfter));
+        StartCoroutine(manager.RequestGuildMemberList(myguild.Id, 2, 2, GetDefenseDonateRankAfter));
     }
 
     public void GetDefenseDonateRankAfter() {

@@ -3,5 +3,6 @@ public enum DonateStatus
     failed,
     success,
     nodiamond,
-    full
+    full,
+    Waiting
 }

@@ -4,5 +4,8 @@ public enum DrawType : short {
     BigDiamondDraw,
     FriendDraw10,
     DiamondDraw10,
-    BigDiamondDraw10
+    BigDiamondDraw10,
+    Prestige = FriendDraw,
+    Recruiting = DiamondDraw,
+    Gold = BigDiamondDraw
 }

@@ -10,4 +10,5 @@ public enum EItemType
     DiamondIcon5 = 7,
     DiamondIcon6 = 8,
     GuildCoin = 9,
+    Coin = Gold,
 }

@@ -39,4 +39,6 @@ public enum EMainButton
     /// 长度
     /// </summary>
     Count,
+
+    Len = Count,
 }

@@ -152,7 +152,7 @@ public class EvolutionMenu : MonoBehaviour {
 		evolutionmsg.PlayerId = gameManager.CurrentPlayer.PlayerId;
 		netmsg.SetData<EvolutionNetMsg>(evolutionmsg);	
 	
-		StartCoroutine(gameManager.SendEvolutionMsg(netmsg, OnSaveDataAfter));
+		StartCoroutine(gameManager.PostMessage_SendEvolutionMesg(netmsg, OnSaveDataAfter));
 	}
 	
 	void OnSaveDataAfter(NetSystem.Message netmsg) {

@@ -29,7 +29,7 @@ public class ExpeditionRankItemTemplate : MonoBehaviour {
         levelLabel.text = item.level.ToString();
         damageLabel.text = item.record.Damage.ToString();
         
-        if(item.gender == PersonType.Male)
+        if(item.gender == Gender.Male)
         {
             genderIcon.spriteName = "icon_male";
         }

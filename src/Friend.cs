@@ -7,7 +7,7 @@ using System.Xml.Serialization;
 /// the request state.
 /// </summary>
 [Serializable]
-public class Friend
+public class Friend : NetSystem.NetRecord
 {
     private int id;
     private int playerId;

@@ -7,6 +7,8 @@ using System.Xml.Linq;
 
 public partial class GameManager  
 {
+    public static GameManager Instance { get { return GetInstance(); } }
+
     public TeamCharacter FindTeamMember(int id)
     {
         TeamCharacter res = CurrentPlayer.MyCharacter.Find(p => p.Id == id);
@@ -316,68 +318,6 @@ public partial class GameManager
         FinalProcess(callback, www, funcName, beginTime, netmsg);
     }
 
-    public IEnumerator LoadQuestProgressNew(int id, Utils.NetMessageDelegate callback)
-    {
-        string funcName = "LoadQuestProgressNew";
-        Debug.Log(funcName);
-        DateTime beginTime = serverTime.Now;
-        NetSystem.Message netmsg = new NetSystem.Message();
-
-        errorCount = 0;
-       
-        string url = string.Format("{0}/Quest?playerid={1}", SERVER_URL, id);
-        Debug.Log("url in LoadQuestProgressNew : " + url);
-
-        WWW www = CreatePostRequest(url, null);
-
-        yield return www;
-
-        if (!HasNetError(www, ref netmsg.errorCode))
-        {
-            netmsg.State = NetSystem.Message.EState.NetOK;
-            byte[] data = www.bytes;
-            QuestList qlist = Utils.FastDecryptJsonObject<QuestList>(data);
-            Debug.Log("qlist is: " + qlist.CompletedQuests.Count.ToString());
-            netmsg.SetData<QuestList>(qlist);
-        }
-        else
-        {
-           
-            Debug.Log("WWW Error for LoadQuestProgressNew.");
-        }
-        FinalProcess(callback, www, funcName, beginTime, netmsg);
-
-    }
-
-
-    public IEnumerator SaveQuestProgressNew(NetSystem.Message netmsg, Utils.NetMessageDelegate callback)
-    {
-        string funcName = "SaveQuestProgressNew";
-        Debug.Log(funcName);
-        DateTime beginTime = serverTime.Now;
-
-        errorCount = 0;
-        PlayerQuest playerquest = netmsg.GetData<PlayerQuest>();
-
-
-        string url = string.Format("{0}/Quest", SERVER_URL);
-        Debug.Log("url in SaveQuestProgressNew : " + url);
-
-        WWW www = CreatePostRequest(url, playerquest);
-        yield return www;
-
-        if (!HasNetError(www, ref netmsg.errorCode))
-        {
-            Debug.Log("WWW OK! for SaveQuestProgressNew.");
-            netmsg.State = NetSystem.Message.EState.NetOK;
-        }
-        else
-        {
-            Debug.Log("WWW Error for SaveQuestProgressNew.");
-            PrintNetError(funcName, www, netmsg.errorCode);
-        }
-        FinalProcess(callback, www, funcName, beginTime, netmsg);
-    }
 
     public IEnumerator SavePlayer(Player player, bool isNewPlayer, Utils.GeneralDelegate callback)
     {
@@ -971,34 +911,6 @@ public partial class GameManager
         FinalProcess(callback, www, funcName, beginTime, netmsg);
     }
 
-    public IEnumerator SendGuildReOpenBossMsg(int modelid, int bosstype, Utils.GeneralDelegate callback)
-    {
-        string funcName = "SendGuildReOpenBossMsg";
-
-        DateTime beginTime = serverTime.Now;
-
-        errorCount = 0;
-        Player currentPlayer = GameManager.Instance.CurrentPlayer;
-        string url = string.Format("{0}/GuildBoss?action=reopen&modelid={1}&bosstype={2}", SERVER_URL, modelid,bosstype);
-        Debug.Log("url in SendGuildReOpenBossMsg : " + url);
-
-        WWW www = CreatePostRequest(url, null);
-        yield return www;
-
-        if (www.error == null)
-        {
-      
-            Debug.Log("WWW OK! for SendGuildReOpenBossMsg");
-          
-        }
-        else
-        {         
-            Debug.Log("WWW Error for SendGuildReOpenBossMsg.");
-
-        }
-        FinalProcess(callback, www, funcName, beginTime);
-    }
-
     public IEnumerator SendGuildOpenBossMsg(NetSystem.Message netmsg, Utils.NetMessageDelegate callback)
     {
         string funcName = "SendGuildOpenBossMsg";
@@ -1489,58 +1401,6 @@ public partial class GameManager
         FinalProcess(callback, www, funcName, beginTime);
     }
 
-    public IEnumerator GetDefenseRank(int modelid,int bosslevel, Utils.GeneralDelegate callback)
-    {
-        string funcName = "GetDefenseRank";
-        Debug.Log(funcName);
-        DateTime beginTime = serverTime.Now;
-
-        errorCount = 0;
-
-        string url = string.Format("{0}/GuildBoss?action=defenserank&modelid={1}&bosslevel={2}", SERVER_URL, modelid, bosslevel);
-        Debug.Log("url in GetDonateRank: " + url);
-
-        WWW www = CreatePostRequest(url, null);
-        yield return www;
-
-        if (www.error == null)
-        {
-            Debug.Log("WWW OK! for GetDonateRank");
-        }
-        else
-        {
-            Debug.Log(www.error);
-            errorCount++;
-        }
-        FinalProcess(callback, www, funcName, beginTime);
-    }
-
-    public IEnumerator GetAttackRank(int modelid,int bosslevel, Utils.GeneralDelegate callback)
-    {
-        string funcName = "GetAttackRank";
-        Debug.Log(funcName);
-        DateTime beginTime = serverTime.Now;
-
-        errorCount = 0;
-
-        string url = string.Format("{0}/GuildBoss?action=attackrank&modelid={1}&bosslevel={2}", SERVER_URL, modelid, bosslevel);
-        Debug.Log("url in GetAttackRank: " + url);
-
-        WWW www = CreatePostRequest(url, null);
-        yield return www;
-
-        if (www.error == null)
-        {
-            Debug.Log("WWW OK! for GetAttackRank");
-        }
-        else
-        {
-            Debug.Log(www.error);
-            errorCount++;
-        }
-        FinalProcess(callback, www, funcName, beginTime);
-    }
-
     public IEnumerator GetGuildBossKill(int bosstype, Utils.GeneralDelegate callback)
     {
         string funcName = "GetGuildBossKill";
@@ -1558,32 +1418,6 @@ public partial class GameManager
         if (www.error == null)
         {
             Debug.Log("WWW OK! for GetGuildBossKill");
-        }
-        else
-        {
-            Debug.Log(www.error);
-            errorCount++;
-        }
-        FinalProcess(callback, www, funcName, beginTime);
-    }
-
-    public IEnumerator GetInvites(int iid, Utils.GeneralDelegate callback)
-    {
-        string funcName = "GetInvites";
-        Debug.Log(funcName);
-        DateTime beginTime = serverTime.Now;
-
-        errorCount = 0;
-
-        string url = string.Format("{0}/Invite?activeplayerid={1}", SERVER_URL, iid);
-        Debug.Log("url in GetInvites: " + url);
-
-        WWW www = CreatePostRequest(url, null);
-        yield return www;
-
-        if (www.error == null)
-        {
-            Debug.Log("WWW OK! for GetInvites");
         }
         else
         {
@@ -1619,58 +1453,6 @@ public partial class GameManager
         FinalProcess(callback, www, funcName, beginTime);
     }
 
-    public IEnumerator CreateInvite(int sid, int iid, Utils.GeneralDelegate callback)
-    {
-        string funcName = "CreateInvite";
-        Debug.Log(funcName);
-        DateTime beginTime = serverTime.Now;
-
-        errorCount = 0;
-
-        string url = string.Format("{0}/Invite?passiveplayerid={1}&activeplayerid={2}", SERVER_URL, sid, iid);
-        Debug.Log("url in CreateInvite: " + url);
-
-        WWW www = CreatePostRequest(url, null);
-        yield return www;
-
-        if (www.error == null)
-        {
-            Debug.Log("WWW OK! for CreateInvite");
-        }
-        else
-        {
-            Debug.Log(www.error);
-            errorCount++;
-        }
-        FinalProcess(callback, www, funcName, beginTime);
-    }
-
-    public IEnumerator SendApply(int playerid , Utils.GeneralDelegate callback)
-    {
-        string funcName = "SendApply";
-        Debug.Log(funcName);
-        DateTime beginTime = serverTime.Now;
-
-        errorCount = 0;
-
-        string url = string.Format("{0}/Reward?action={1}&id={2}", SERVER_URL, RewardAction.InviteNum, playerid);
-        Debug.Log("url in SendApply: " + url);
-
-        WWW www = CreatePostRequest(url, null);
-        yield return www;
-
-        if (www.error == null)
-        {
-            Debug.Log("WWW OK! for SendApply");
-        }
-        else
-        {
-            Debug.Log(www.error);
-            errorCount++;
-        }
-        FinalProcess(callback, www, funcName, beginTime);
-    }
-
     public IEnumerator GetApply(int playerid, Utils.GeneralDelegate callback)
     {
         string funcName = "GetApply";
@@ -1695,31 +1477,5 @@ public partial class GameManager
             errorCount++;
         }
         FinalProcess(callback, www, funcName, beginTime);
-    }
-
-    public IEnumerator SendDonateMsg(int guildID ,int playerid, int type, Utils.NetMessageDelegate callback)
-    {
-        string funcName = "SendDonateMsg";
-        NetSystem.Message netmsg = new NetSystem.Message();
-        Debug.Log(funcName);
-        DateTime beginTime = serverTime.Now;
-
-        errorCount = 0;
-        string url = string.Format("{0}/Guild?action=donate&type={1}&guildid={2}&playerid={3}", SERVER_URL, type, guildID, playerid);
-        Debug.Log("url in SendDonateMsg: " + url);
-
-        WWW www = CreatePostRequest(url, null);
-        yield return www;
-        if (!HasNetError(www, ref netmsg.errorCode))
-        {
-            netmsg.State = NetSystem.Message.EState.NetOK;
-            Debug.Log("WWW OK! for SendDonateMsg");
-        }
-        else
-        {
-            Debug.Log(www.error);
-            errorCount++;
-        }
-        FinalProcess(callback, www, funcName, beginTime, netmsg);
     }
 }

@@ -35,41 +35,9 @@ public partial class GameManager
         }
     }
 
+    private SceneContainer sceneContainer { get { return SceneContainer; } }
+
     #region time consuming methods
-
-    public IEnumerator SendShoppingMsg(
-        NetSystem.Message netmsg,
-        Utils.NetMessageDelegate callback)
-    {
-        string funcName = "SendShoppingMsg";
-        DateTime beginTime = this.serverTime.Now;
-
-        string url = string.Format("{0}/Shopping", SERVER_URL);
-
-        // The checksum must be set before CreatePostRequest serialises the message.
-        netmsg.UpdateChecksum();
-        WWW www = this.CreatePostRequest(url, netmsg);
-        // The request is tracked in process until FinalProcess removes it.
-        this.process.Add(www);
-        
-        yield return www;
-
-        if (!HasNetError(www, ref netmsg.errorCode))
-        {
-            netmsg.State = NetSystem.Message.EState.NetOK;
-
-            byte[] data = www.bytes;
-
-            ShoppingInfo info = Utils.FastDecryptJsonObject<ShoppingInfo>(data);
-            netmsg.SetData<ShoppingInfo>(info);
-        }
-        else
-        {
-            PrintNetError(funcName, www, netmsg.errorCode);
-        }
-
-        FinalProcess(callback, www, funcName, beginTime, netmsg);
-    }
 
     public IEnumerator LoadPlayerAssembledInfo(
         Utils.NetMessageDelegate callback)
@@ -94,75 +62,6 @@ public partial class GameManager
 
             PlayerAssembledInfo responseMsg = Utils.FastDecryptJsonObject<PlayerAssembledInfo>(data);
             netmsg.SetData<PlayerAssembledInfo>(responseMsg);
-        }
-        else
-        {
-            PrintNetError(funcName, www, netmsg.errorCode);
-        }
-
-        FinalProcess(callback, www, funcName, beginTime, netmsg);
-    }
-
-    public IEnumerator LoadTeamCharacterNew(int playerId, Utils.NetMessageDelegate callback)
-    {
-        string funcName = "LoadTeamCharacterNew";
-        DateTime beginTime = this.serverTime.Now;
-
-        this.errorCount = 0;
-        NetSystem.Message netmsg = new NetSystem.Message();
-
-        string url = string.Format("{0}/PlayerProgress?playerid={1}", SERVER_URL, playerId);
-
-        WWW www = this.CreatePostRequest(url, null);
-
-        yield return www;
-
-        if (!HasNetError(www, ref netmsg.errorCode))
-        {
-            byte[] data = www.bytes;
-
-            PlayerCharacter pchar = Utils.FastDecryptJsonObject<PlayerCharacter>(data);
-            netmsg.SetData<PlayerCharacter>(pchar);
-
-            netmsg.State = NetSystem.Message.EState.NetOK;
-        }
-        else
-        {
-            PrintNetError(funcName, www, netmsg.errorCode);
-        }
-
-        FinalProcess(callback, www, funcName, beginTime, netmsg);
-    }
-
-    public IEnumerator LoadTaskProgressNew(int playerId, Utils.NetMessageDelegate callback)
-    {
-        string funcName = "LoadTaskProgressNew";
-        DateTime beginTime = this.serverTime.Now;
-
-        NetSystem.Message netmsg = new NetSystem.Message();
-
-        string url = string.Format("{0}/QuestProgress?playerid={1}", SERVER_URL, playerId);
-
-        WWW www = this.CreatePostRequest(url, null);
-
-        yield return www;
-
-        if (!HasNetError(www, ref netmsg.errorCode))
-        {
-            QuestProgress[] quests = null;
-            // The decrypt to byte[] is used only as a non-null test. A body that is literally
-            // "null" then gives a null array. Callbacks must accept null data.
-            byte[] getData = Utils.FastDecryptJsonObject<byte[]>(www.bytes);
-            if (getData != null)
-            {
-                var raw = Encoding.Default.GetString(www.bytes);
-                if (raw.Equals("null")) quests = null;
-                else
-                {
-                    quests = Utils.FastDecryptJsonObject<QuestProgress[]>(www.bytes);
-                }
-            }
-            netmsg.SetData<QuestProgress[]>(quests);
         }
         else
         {
@@ -407,147 +306,6 @@ public partial class GameManager
         FinalProcess(callback, www, funcName, beginTime, netmsg);
     }
 
-    public IEnumerator SaveFriendNew(NetSystem.Message netmsg, Utils.NetMessageDelegate callback)
-    {
-        string funcName = "SaveFriendNew";
-        DateTime beginTime = this.serverTime.Now;
-
-        this.errorCount = 0;
-        Friend friend = netmsg.GetData<Friend>();
-
-        string url = string.Format("{0}/Friend", SERVER_URL);
-
-        // CloneToNet stamps the friend with the current server time before the checksum. On
-        // failure CloneFromNet is called on the same object. On success, what CloneToNet set is
-        // kept.
-        friend.CloneToNet(this.serverTime.Now);
-        friend.UpdateChecksum();
-        WWW www = this.CreatePostRequest(url, friend);
-
-        yield return www;
-
-        if (!HasNetError(www, ref netmsg.errorCode))
-        {
-            netmsg.State = NetSystem.Message.EState.NetOK;
-        }
-        else
-        {
-            PrintNetError(funcName, www, netmsg.errorCode);
-
-            friend.CloneFromNet();
-        }
-
-        FinalProcess(callback, www, funcName, beginTime, netmsg);
-    }
-
-    public IEnumerator LoadFriendNew(int playerId, Utils.NetMessageDelegate callback)
-    {
-        string funcName = "LoadFriendNew";
-        DateTime beginTime = this.serverTime.Now;
-
-        NetSystem.Message netmsg = new NetSystem.Message();
-
-        string url = string.Format("{0}/Friend?playerid={1}", SERVER_URL, playerId);
-
-        WWW www = this.CreatePostRequest(url, null);
-
-        yield return www;
-
-        if (!HasNetError(www, ref netmsg.errorCode))
-        {
-            Friend[] friends = null;
-
-            byte[] data = Utils.FastDecryptJsonObject<byte[]>(www.bytes);
-            // A body that is literally "null" gives a null array in the message. The callback must
-            // handle null.
-            if (www.text != null)
-            {
-                var raw = Encoding.Default.GetString(www.bytes);
-                if (raw.Equals("null")) friends = null;
-                else
-                {
-                    friends = Utils.FastDecryptJsonObject<Friend[]>(www.bytes);
-                }
-            }
-           
-            netmsg.SetData<Friend[]>(friends);
-        }
-        else
-        {
-            PrintNetError(funcName, www, netmsg.errorCode);
-        }
-
-        FinalProcess(callback, www, funcName, beginTime, netmsg);
-    }
-
-    public IEnumerator DeleteFriend(NetSystem.Message netmsg, Utils.NetMessageDelegate callback)
-    {
-        string funcName = "DeleteFriend";
-        DateTime beginTime = this.serverTime.Now;
-
-        this.errorCount = 0;
-        int friendId = netmsg.GetData<int>();
-
-        string url = string.Format("{0}/Friend", SERVER_URL);
-
-        // This posts to the same /Friend endpoint as SaveFriendNew. The body differs only in
-        // having PlayerId 0 with the target id in FriendPlayerId.
-        Friend friend = new Friend();
-
-        friend.PlayerId = 0;
-        friend.FriendPlayerId = friendId;
-
-        friend.CloneToNet(this.serverTime.Now);
-        friend.UpdateChecksum();
-        WWW www = this.CreatePostRequest(url, friend);
-
-        yield return www;
-
-        if (!HasNetError(www, ref netmsg.errorCode))
-        {
-            netmsg.State = NetSystem.Message.EState.NetOK;
-        }
-        else
-        {
-            PrintNetError(funcName, www, netmsg.errorCode);
-            friend.CloneFromNet();
-        }
-
-        FinalProcess(callback, www, funcName, beginTime, netmsg);
-    }
-
-    public IEnumerator BuyGuildHero(int cid, int type, Utils.NetMessageDelegate callback)
-    {
-        string funcName = "BuyGuildHero";
-        var beginTime = serverTime.Now;
-
-        NetSystem.Message netMsg = new NetSystem.Message();
-
-        var url = string.Format("{0}/VillageSetting", SERVER_URL);
-        Guild guild = new Guild { PlayerId = Constants.PLAYER_ID, GuildId = cid, GuildType = type };
-        guild.UpdateChecksum();
-        WWW www = CreatePostRequest(url, guild);
-
-        yield return www;
-
-        // State becomes NetOK even when the answer decrypts to null. In that case no data is
-        // attached.
-        if (!HasNetError(www, ref netMsg.errorCode))
-        {
-            var bytes = www.bytes;
-            var newlyReleasedGuild = Utils.FastDecryptJsonObject<Guild>(bytes);
-            if (newlyReleasedGuild != null)
-                netMsg.SetData(newlyReleasedGuild);
-            netMsg.State = NetSystem.Message.EState.NetOK;
-        }
-        else
-        {
-            PrintNetError(funcName, www, netMsg.errorCode);
-        }
-
-        FinalProcess(callback, www, funcName, beginTime, netMsg);
-    }
-
     public IEnumerator LoadFriendsLoveMe(int page, Utils.NetMessageDelegate callback)
     {
         string funcName = "LoadFriendLoveMe";
@@ -562,36 +320,6 @@ public partial class GameManager
 
         yield return www;
 
-        if (!HasNetError(www, ref netmsg.errorCode))
-        {
-            byte[] data = www.bytes;
-
-            Friend[] requests = Utils.FastDecryptJsonObject<Friend[]>(data);
-            netmsg.SetData<Friend[]>(requests);
-
-            netmsg.State = NetSystem.Message.EState.NetOK;
-        }
-        else
-        {
-            PrintNetError(funcName, www, netmsg.errorCode);
-        }
-
-        FinalProcess(callback, www, funcName, beginTime, netmsg);
-    }
-
-    public IEnumerator LoadFriendsLoveMe(NetSystem.Message netmsg, Utils.NetMessageDelegate callback)
-    {
-        string funcName = "LoadFriendsLoveMe";
-        var beginTime = serverTime.Now;
-        errorCount = 0;
-
-        Friend g = new Friend();
-        g.PlayerId = Constants.PLAYER_ID;
-        g.SortType = SortType.DEF;
-
-        string url = String.Format("{0}/Friend/", SERVER_URL);
-        WWW www = CreatePostRequest(url, g);
-        yield return www;
         if (!HasNetError(www, ref netmsg.errorCode))
         {
             byte[] data = www.bytes;
@@ -722,43 +450,6 @@ public partial class GameManager
         FinalProcess(callback, www, funcName, beginTime);
     }
 
-    public IEnumerator SaveBookConsumeRecrod(BookConsumeRecord record, Utils.NetMessageDelegate callback)
-    {
-        string funcName = "SaveBookConsumeRecrod";
-        var beginTime = serverTime.Now;
-        Debug.Log(funcName);
-
-        errorCount = 0;
-
-        NetSystem.Message netmsg = new NetSystem.Message();
-        string url = string.Format("{0}/BookConsume", SERVER_URL);
-
-        record.UpdateChecksum();
-
-        WWW www = this.CreatePostRequest(url, record);
-
-        process.Add(www);
-
-        yield return www;
-
-        if (!HasNetError(www, ref netmsg.errorCode))
-        {
-            Debug.Log("WWW OK! for LoadMyBook");
-
-            byte[] data = www.bytes;
-
-            BookConsumeRecord consumeRecord = Utils.FastDecryptJsonObject<BookConsumeRecord>(data);
-
-            netmsg.SetData<BookConsumeRecord>(consumeRecord);
-        }
-        else
-        {
-            PrintNetError(funcName, www, netmsg.errorCode);
-        }
-
-        FinalProcess(callback, www, funcName, beginTime, netmsg);
-    }
-
     public IEnumerator GuidSaveBookConsumeRecrod(BookConsumeRecord record, string guidstr, Utils.NetMessageDelegate callback)
     {
         string funcName = "GuidSaveBookConsumeRecrod";
@@ -830,265 +521,6 @@ public partial class GameManager
         }
 
         FinalProcess(callback, www, funcName, beginTime);
-    }
-
-
-    public IEnumerator DrawCard(int playerId, DrawType drawType, int count, Utils.GeneralDelegate callback)
-    {
-        string funcName = "DrawCard";
-        var beginTime = serverTime.Now;
-
-        errorCount = 0;
-
-        // Range with int arguments excludes the upper bound, so the seed is 1, 2 or 3.
-        int rn = UnityEngine.Random.Range(1, 4);
-
-        string url = string.Format("{0}/Draw?playerid={1}&drawType={2}&count={3}&seed={4}",
-            SERVER_URL, playerId, (int)drawType, count, rn);
-
-        WWW www = this.CreatePostRequest(url, null);
-
-        yield return www;
-
-        if (www.error == null)
-        {
-            byte[] data = www.bytes;
-            IList<DrawResult> drawResult = Utils.FastDecryptJsonObject<IList<DrawResult>>(data);
-            if (drawResult != null)
-            {
-                CardBag.DrawResult = drawResult;
-                Debug.Log(drawResult.Count);
-                Debug.Log(CardBag.DrawResult.Count);
-            }
-            
-            Debug.Log("WWW OK:" + funcName);
-        }
-        else
-        {
-            Debug.Log("WWW Error: " + www.error);
-            errorCount++;
-        }
-
-        FinalProcess(callback, www, funcName, beginTime);
-    }
-
-    public IEnumerator DrawCard(int playerId,int count ,Utils.GeneralDelegate callback)
-    {
-        string funcName = "DrawCard";
-        var beginTime = serverTime.Now;
-
-        errorCount = 0;
-
-        // The seed is 1, 2 or 3, because the upper bound of 4 is excluded.
-        int rn = UnityEngine.Random.Range(1, 4);
-
-        string url = string.Format("{0}/Draw?playerid={1}&count={2}&seed={3}",
-            SERVER_URL,playerId,count,rn);
-
-        WWW www = this.CreatePostRequest(url, null);
-
-        yield return www;
-        
-        if (www.error == null)
-        {
-            byte[] data = www.bytes;
-            CardBag bag = Utils.FastDecryptJsonObject<CardBag>(data);
-            if (bag != null)
-            {
-                CardBag.CreateInstance().Clone(bag);
-                Debug.Log(CardBag.CreateInstance().item_0);
-                Debug.Log(CardBag.CreateInstance().item_1);
-                Debug.Log(CardBag.CreateInstance().item_2);
-                Debug.Log(CardBag.CreateInstance().item_3);
-                Debug.Log(CardBag.CreateInstance().item_4);
-                Debug.Log(CardBag.CreateInstance().item_5);
-                Debug.Log(CardBag.CreateInstance().item_6);
-                Debug.Log(CardBag.CreateInstance().item_7);
-                Debug.Log(CardBag.CreateInstance().item_8);
-                Debug.Log(CardBag.CreateInstance().item_9);
-                Debug.Log("WWW OK:" + funcName);
-            }
-        }
-        else
-        {
-            Debug.Log("WWW Error: " + www.error);
-            errorCount++;
-        }
-
-        FinalProcess(callback, www, funcName, beginTime);
-    } 
-
-    public IEnumerator LoadVersion(Utils.NetMessageDelegate callback)
-    {
-        string funcName = "LoadVersion";
-        var beginTime = serverTime.Now;
-        Debug.Log(funcName);
-
-        ClientToken.Instance.Source = "http://game-server.example/version/MyNewestForest.apk";
-
-        errorCount = 0;
-        NetSystem.Message netmsg = new NetSystem.Message();
-
-        string url = string.Format("{0}/Version", SERVER_URL);
-
-        WWW www = this.CreatePostRequest(url, null);
-
-        process.Add(www);
-
-        yield return www;
-
-        if (!HasNetError(www, ref netmsg.errorCode))
-        {
-            Debug.Log("WWW OK! for LoadMyBook");
-            netmsg.State = NetSystem.Message.EState.NetOK;
-
-            byte[] data = www.bytes;
-
-            clientToken = Utils.FastDecryptJsonObject<ClientToken>(data);
-
-            var source = "http://game-server.example/version/MyNewestForest.apk";
-
-            // The cast truncates any fractional part. Config versions at or above the server
-            // version go through the token check. A lower one clears SYS_FIX_VERSION.
-            int newVersion = (int)ClientToken.Instance.version;
-
-            int v = (int)GameConfigKeyMap.GetValue("Version").Value; 
-
-            if (v >= newVersion)
-            {
-                ClientToken.Instance.Source = source;
-                var ret = CheckClientToken();
-                UnityEngine.Debug.Log("checking : " + ret);
-            }
-            else
-            {
-                GamePreferences.Default.SetBitFlag(GamePreferences.SYS_FIX_VERSION, false);
-            }
-          
-            netmsg.SetData<ClientToken>(ClientToken.Instance);
-        }
-        else
-        {
-            PrintNetError(funcName, www, netmsg.errorCode);
-        }
-
-        FinalProcess(callback, www, funcName, beginTime, netmsg);
-    }
-
-
-    /// <summary>
-    /// No request is made. Time comes from the device clock, serverTime is set to local time, and
-    /// the callback runs synchronously before the coroutine ends in its first step.
-    /// </summary>
-    public IEnumerator LoadServerTime(Utils.NetMessageDelegate callback)
-    {
-        string funcName = "LoadServerTime";
-        var beginTime = serverTime.Now;
-        Debug.Log(funcName);
-
-        DateTime now = DateTime.UtcNow;
-        DateTime newTime = new DateTime(now.Ticks, DateTimeKind.Utc); ;
-
-        serverTime.Now = newTime;
-        var localTime = DateTime.Now;
-
-        serverTime.Now = serverTime.Now.ToLocalTime();
-
-        GameServiceManager.GetInstance().ClearGameService();
-        GameServiceManager.GetInstance().SetLocalService(new LocalTimeService());
-        
-        NetSystem.Message m = new NetSystem.Message();
-        // This is 16:00 UTC on the current UTC date, whatever the local time zone.
-        var utcTime = new DateTime(now.Year, now.Month, now.Day, 16, 0, 0, DateTimeKind.Utc);
-        var localFirstLogin = localTime.ToString() == Constants.NULL_TIMEZ ? localTime : localTime;
-        m.SetData(new ServerTime(m, localTime, now, utcTime, localFirstLogin));
-
-        if (callback != null)
-        {
-            callback.Invoke(m);
-        }
-
-        yield break;
-    }
-
-    public IEnumerator LoadActiveBookProcess(int bookid, Utils.NetMessageDelegate callback)
-    {
-        string funcName = "LoadActiveBookProcess";
-        var beginTime = serverTime.Now;
-        Debug.Log(funcName);
-
-        errorCount = 0;
-        NetSystem.Message netmsg = new NetSystem.Message();
-
-        string url = string.Format("{0}/BookProgress?playerid={1}&bookid={2}", SERVER_URL, Constants.PLAYER_ID, bookid);
-
-        WWW www = this.CreatePostRequest(url, null);
-
-        process.Add(www);
-
-        yield return www;
-
-        if (!HasNetError(www, ref netmsg.errorCode))
-        {
-            Debug.Log("WWW OK! for LoadMyBook");
-            netmsg.State = NetSystem.Message.EState.NetOK;
-
-            byte[] data = www.bytes;
-
-            BookProgress progress = Utils.FastDecryptJsonObject<BookProgress>(data);
-            netmsg.SetData<BookProgress>(progress);
-        }
-        else
-        {
-            PrintNetError(funcName, www, netmsg.errorCode);
-        }
-
-        FinalProcess(callback, www, funcName, beginTime, netmsg);
-    }
-
-    public IEnumerator SaveActiveBookProcess(int bookid, Utils.NetMessageDelegate callback)
-    {
-        string funcName = "SaveActiveBookProcess";
-        var beginTime = serverTime.Now;
-        Debug.Log(funcName);
-
-        errorCount = 0;
-
-        NetSystem.Message netmsg = new NetSystem.Message();
-
-        string url = string.Format("{0}/BookProgress", SERVER_URL);
-
-        // CreateDate is set before the checksum so the checksum covers it.
-        BookProgress progress = new BookProgress
-        {
-            PlayerId = Constants.PLAYER_ID,
-            BookId = bookid
-        };
-
-        progress.CreateDate = ServerTime.GetNewTime().Now;
-        progress.UpdateChecksum();
-
-        WWW www = this.CreatePostRequest(url, progress);
-
-        process.Add(www);
-
-        yield return www;
-
-        if (!HasNetError(www, ref netmsg.errorCode))
-        {
-            Debug.Log("WWW OK! for LoadMyBook");
-
-            byte[] data = www.bytes;
-
-            BookProgress retVal = Utils.FastDecryptJsonObject<BookProgress>(data);
-            netmsg.SetData<BookProgress>(retVal);
-        }
-        else
-        {
-            PrintNetError(funcName, www, netmsg.errorCode);
-        }
-
-        FinalProcess(callback, www, funcName, beginTime, netmsg);
     }
     #endregion
 
@@ -1202,7 +634,7 @@ public partial class GameManager
 	/// Authorization-Token is QuickKey of the encrypted bytes and the type is text/plain. Without a
 	/// body, the fixed TOKEN and application/json are sent.
 	/// </summary>
-	public WWW CreatePostRequest(string url, System.Object obj)
+	public WWW CreatePostRequest(string url, System.Object obj = null)
 	{
 		byte[]  postData = null;
 		WWW www = null;
@@ -1228,6 +660,18 @@ public partial class GameManager
         }
 
         return www;
+	}
+
+	// PUT counterpart of CreatePostRequest: WWW only does GET and POST, so the verb travels in a header.
+	public WWW CreatePutRequest(string url, System.Object body)
+	{
+        byte[] postData = Utils.FastEncryptJsonObject(body);
+        Dictionary<string, string> headers = new Dictionary<string, string>();
+        headers.Add("Authorization-Token", Utils.QuickKey(postData).ToString());
+        headers.Add("Content-Type", "text/plain");
+        headers.Add("SERVER_ID", SERVER_ID);
+        headers.Add("X-HTTP-Method-Override", "PUT");
+        return new WWW(url, postData, headers);
 	}
 
 	/// <summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 using System.Linq;
 using Newtonsoft.Json;
 using System;
-using Utils;
+using static Utils;
 using BestHTTP;
 using System.Xml.Serialization;
 using System.Xml.Linq;
@@ -54,7 +54,7 @@ public partial class GameManager
 				Debug.Log("WWW Ok for SavePlayer: " + www.text);
 
 				byte[] decodedBytes = www.bytes;
-				TempPlayer = decodedBytes.FastDecryptJsonObject<Player>();
+				TempPlayer = Utils.FastDecryptJsonObject<Player>(decodedBytes);
 				
 				// A null reply or a PlayerId of 0 is not taken as a valid profile, so
 				// CurrentPlayer keeps its previous value.
@@ -131,7 +131,7 @@ public partial class GameManager
 				Debug.Log("WWW Ok for SavePlayer: " + www.text);
 				
 				byte[] decodedBytes = www.bytes;
-				TempPlayer = decodedBytes.FastDecryptJsonObject<Player>();
+				TempPlayer = Utils.FastDecryptJsonObject<Player>(decodedBytes);
 				
 				if (TempPlayer != null && TempPlayer.PlayerId != 0)
 				{
@@ -200,7 +200,7 @@ public partial class GameManager
 				Debug.Log("WWW Ok for SavePlayer: " + www.text);
 				
 				byte[] decodedBytes = www.bytes;
-				TempPlayer = decodedBytes.FastDecryptJsonObject<Player>();
+				TempPlayer = Utils.FastDecryptJsonObject<Player>(decodedBytes);
 				
 				if (TempPlayer != null && TempPlayer.PlayerId != 0)
 				{
@@ -263,7 +263,7 @@ public partial class GameManager
 			{
 				byte[] decodedBytes = www.bytes;
 
-				TeamCharacter pchr = decodedBytes.FastDecryptJsonObject<TeamCharacter>();
+				TeamCharacter pchr = Utils.FastDecryptJsonObject<TeamCharacter>(decodedBytes);
 				// Looks up the character config by CharacterId and Level so that EvolutionItem
 				// comes from the local config, not from the server reply.
 				Character cha = CharacterContainer.GetCharacter(pchr.CharacterId, pchr.Level);
@@ -349,7 +349,7 @@ public partial class GameManager
 				
 				byte[] decodedBytes = www.bytes;
 				
-				WordHistory history = decodedBytes.FastDecryptJsonObject() as WordHistory;
+				WordHistory history = Utils.FastDecryptJsonObject(decodedBytes) as WordHistory;
 								
 			}
 			else
@@ -397,7 +397,7 @@ public partial class GameManager
 
 				byte[] decodedBytes = www.bytes;
 
-				BattleSceneMsg resp = decodedBytes.FastDecryptJsonObject<BattleSceneMsg>();
+				BattleSceneMsg resp = Utils.FastDecryptJsonObject<BattleSceneMsg>(decodedBytes);
 
 				netmsg.SetData(resp);
 			}
@@ -443,7 +443,7 @@ public partial class GameManager
 
 				byte[] decodedBytes = www.bytes;
 
-				GuildCreateNetMsg resp = decodedBytes.FastDecryptJsonObject<GuildCreateNetMsg>();
+				GuildCreateNetMsg resp = Utils.FastDecryptJsonObject<GuildCreateNetMsg>(decodedBytes);
 
 				netmsg.SetData(resp);
 
@@ -496,7 +496,7 @@ public partial class GameManager
 
 				byte[] decodedBytes = www.bytes;
 
-				GuildRankNetMsg resp = decodedBytes.FastDecryptJsonObject<GuildRankNetMsg>();
+				GuildRankNetMsg resp = Utils.FastDecryptJsonObject<GuildRankNetMsg>(decodedBytes);
 
 				netmsg.SetData(resp);
 
@@ -550,7 +550,7 @@ public partial class GameManager
 				
 				byte[] decodedBytes = www.bytes;
 				
-				GuildRecommendNetMsg resp = decodedBytes.FastDecryptJsonObject<GuildRecommendNetMsg>();
+				GuildRecommendNetMsg resp = Utils.FastDecryptJsonObject<GuildRecommendNetMsg>(decodedBytes);
 				
 				netmsg.SetData(resp);
 				
@@ -602,7 +602,7 @@ public partial class GameManager
 				
 				byte[] decodedBytes = www.bytes;
 				
-				TaskProgress[] progressArr = decodedBytes.FastDecryptJsonObject<TaskProgress[]>(); 
+				TaskProgress[] progressArr = Utils.FastDecryptJsonObject<TaskProgress[]>(decodedBytes); 
 				
 				// A null array leaves the old GuildBossTaskList unchanged and State not set to
 				// NetOK. An empty array clears the list.

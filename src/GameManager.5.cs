@@ -19,7 +19,7 @@ public partial class GameManager
     /// reset errorCount, build the URL, post, wait, check for a net error, decrypt, store the
     /// reply, and always run FinalProcess.
     /// </summary>
-    IEnumerator PostMessage_SendTaskRewardMsg(NetSystem.Message netmsg, Utils.NetMessageDelegate callback = null)
+    public IEnumerator PostMessage_SendTaskRewardMsg(NetSystem.Message netmsg, Utils.NetMessageDelegate callback = null)
     {
         string t = "SendTaskRewardMsg";
         DateTime start = serverTime.Now;
@@ -72,7 +72,7 @@ public partial class GameManager
 
     }
     
-    IEnumerator PostMessage_SendChangeScheduleMsg(NetSystem.Message netmsg, Utils.NetMessageDelegate callback = null)
+    public IEnumerator PostMessage_SendChangeScheduleMsg(NetSystem.Message netmsg, Utils.NetMessageDelegate callback = null)
     {
         string t = "SendChangeScheduleMsg";
         DateTime start = serverTime.Now;
@@ -108,7 +108,7 @@ public partial class GameManager
     }
     
 
-    IEnumerator PostMessage_SendChangeNickNameMsg(NetSystem.Message netmsg, Utils.NetMessageDelegate callback = null)
+    public IEnumerator PostMessage_SendChangeNickNameMsg(NetSystem.Message netmsg, Utils.NetMessageDelegate callback = null)
     {
         string t = "SendChangeNickNameMsg";
         DateTime start = serverTime.Now;
@@ -143,7 +143,7 @@ public partial class GameManager
 
     }
 
-    IEnumerator PostMessage_SendSellCardMsg(NetSystem.Message netmsg, Utils.NetMessageDelegate callback = null)
+    public IEnumerator PostMessage_SendSellCardMsg(NetSystem.Message netmsg, Utils.NetMessageDelegate callback = null)
     {
         string t = "SendSellCardMsg";
         DateTime start = serverTime.Now;
@@ -225,7 +225,7 @@ public partial class GameManager
     /// Posts the same ChangeTeamNetMsg to the same endpoint as SendChangeTeamMsg but without the
     /// playerid query parameter.
     /// </summary>
-    IEnumerator PostMessage_SendChangeTeamMsgNew(NetSystem.Message netmsg, Utils.NetMessageDelegate callback = null)
+    public IEnumerator PostMessage_SendChangeTeamMsgNew(NetSystem.Message netmsg, Utils.NetMessageDelegate callback = null)
 {
     string t = "SendChangeTeamMsgNew";
     DateTime start = serverTime.Now;
@@ -265,7 +265,7 @@ public partial class GameManager
 
 }
 
-    IEnumerator PostMessage_SendLevelUpMsg(NetSystem.Message netmsg, Utils.NetMessageDelegate callback = null)
+    public IEnumerator PostMessage_SendLevelUpMsg(NetSystem.Message netmsg, Utils.NetMessageDelegate callback = null)
     {
         string t = "SendLevelUpMsg";
         DateTime start = serverTime.Now;
@@ -300,7 +300,7 @@ public partial class GameManager
 
     }
 
-    IEnumerator PostMessage_SendEvolutionMesg(NetSystem.Message netmsg, Utils.NetMessageDelegate callback = null)
+    public IEnumerator PostMessage_SendEvolutionMesg(NetSystem.Message netmsg, Utils.NetMessageDelegate callback = null)
     {
         string t = "SendEvolutionMesg";
         DateTime start = serverTime.Now;
@@ -335,7 +335,7 @@ public partial class GameManager
 
     }
 
-    IEnumerator PostMessage_SendBattleResultMsg(NetSystem.Message netmsg, Utils.NetMessageDelegate callback = null)
+    public IEnumerator PostMessage_SendBattleResultMsg(NetSystem.Message netmsg, Utils.NetMessageDelegate callback = null)
     {
         string t = "SendBattleResultMsg";
         Debug.Log(t);

@@ -300,7 +300,7 @@ public IEnumerator GetDefenseRank(int modelid, int bosslevel, Utils.GeneralDeleg
 	/// Donation request; on success GDonateNetMsg is replaced by the decoded reply and the Message
 	/// is handed to the callback.
 	/// </summary>
-	public IEnumerator SendDonateMsg(int playerid, int type, int guildID, Utils.NetMessageDelegate callback)
+	public IEnumerator SendDonateMsg(int guildID, int playerid, int type, Utils.NetMessageDelegate callback)
 	{
 		string func = "SendDonateMsg";
 		DateTime tbegin = serverTime.Now;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public partial class GameManager
 {
-	private IEnumerator LoadTaskProgressNew(int playerId, Utils.NetMessageDelegate callback)
+	public IEnumerator LoadTaskProgressNew(int playerId, Utils.NetMessageDelegate callback)
 	{
 		string MethodTag = "LoadTaskProgressNew";
 		DateTime beginTime = serverTime.Now;
@@ -100,7 +100,7 @@ public partial class GameManager
 		}
 	}
 
-	private IEnumerator SaveFriendNew(NetSystem.Message netmsg, Utils.NetMessageDelegate callback)
+	public IEnumerator SaveFriendNew(NetSystem.Message netmsg, Utils.NetMessageDelegate callback)
 	{
 		string MethodTag = "SaveFriendNew";
 		DateTime beginTime = serverTime.Now;
@@ -132,7 +132,7 @@ public partial class GameManager
 		}
 	}
 	
-	private IEnumerator LoadFriendNew(int playerId, Utils.NetMessageDelegate callback)
+	public IEnumerator LoadFriendNew(int playerId, Utils.NetMessageDelegate callback)
 	{
 		string MethodTag = "LoadFriendNew";
 		DateTime beginTime = serverTime.Now;
@@ -165,7 +165,7 @@ public partial class GameManager
 		}
 	}
 
-	private IEnumerator DeleteFriend(NetSystem.Message netmsg, Utils.NetMessageDelegate callback)
+	public IEnumerator DeleteFriend(NetSystem.Message netmsg, Utils.NetMessageDelegate callback)
 	{
 		string MethodTag = "DeleteFriend";
 		DateTime beginTime = serverTime.Now;
@@ -203,7 +203,7 @@ public partial class GameManager
 		}
 	}
 
-	private IEnumerator BuyGuildHero(int cid, int type, Utils.NetMessageDelegate callback)
+	public IEnumerator BuyGuildHero(int cid, int type, Utils.NetMessageDelegate callback)
 	{	
 		string MethodTag = "BuyGuildHero";
 		DateTime beginTime = serverTime.Now;
@@ -284,7 +284,7 @@ public partial class GameManager
 		}
 	}	
 	
-	private IEnumerator LoadFriendsLoveMe(NetSystem.Message netmsg, Utils.NetMessageDelegate callback)
+	public IEnumerator LoadFriendsLoveMe(NetSystem.Message netmsg, Utils.NetMessageDelegate callback)
 	{
 		var MethodTag = "LoadFriendsLoveMe";
 		DateTime beginTime = serverTime.Now;
@@ -327,43 +327,7 @@ public partial class GameManager
 		}
 	}
 
-	public IEnumerator SaveSurvey(GameSurvey survey, Utils.GeneralDelegate callback)
-	{		
-		var MethodTag = "SaveSurvey";
-		Debug.Log(MethodTag);
-		DateTime beginTime = serverTime.Now;
-		errorCount = 0;
-		
-		var url = string.Format("{0}/GameSurvey", SERVER_URL);
-		var www = CreatePostRequest(url, survey);
-		process.Add(www);
-		yield return www;
-
-		try {
-			if (www.error == null)
-			{
-				var bytes = www.bytes;
-				GameSurvey result = Utils.FastDecryptJsonObject<GameSurvey>(bytes);
-			}
-			else
-			{
-				Debug.Log("WWW Error: " + www.error);
-				errorCount++;
-				
-				// The failure is logged with the player id so it can be traced per player.
-				Dictionary<string,string> dicEvent = new Dictionary<string, string>();
-				dicEvent.Add("Message", www.error);
-				dicEvent.Add("PlayerId", survey.PlayerId.ToString());
-				UserDataLogger.LogEvent("E_WWW_ERROR", dicEvent);
-			}
-		} catch (Exception ex) {
-			HandleException(ex);
-		} finally {
-			FinalProcess(callback, www, MethodTag, beginTime);
-		}
-	}
-
-	private IEnumerator SaveBookConsumeRecrod(string guidstr, BookConsumeRecord record, Utils.NetMessageDelegate callback)	
+	public IEnumerator SaveBookConsumeRecrod(string guidstr, BookConsumeRecord record, Utils.NetMessageDelegate callback)	
 	{
 		var MethodTag = "SaveBookConsumeRecrod";
 		NetSystem.Message netmsg = new NetSystem.Message();
@@ -429,7 +393,9 @@ public partial class GameManager
 	
 
 	// 抽取新卡
-	
+	public MNEErrorCode errorCode;
+	public string guidstr;
+
 	public IEnumerator GetNewTeam(int playerId, DrawType drawType, int count, Utils.GeneralDelegate callback)
 	{
 		var MethodTag = "GetNewTeam";
@@ -448,10 +414,11 @@ public partial class GameManager
 				var bytes = www.bytes;
 				TeamCharacter[] teams = Utils.FastDecryptJsonObject<TeamCharacter[]>(bytes);			
 
-				// The callback is invoked only here, with the decoded characters, which may be
-				// null.
+				// The decoded characters, which may be null, go to DrawTenCharacter; the callback is
+				// invoked only here.
+				DrawTenCharacter = (teams != null) ? new List<TeamCharacter>(teams) : null;
 				if (callback != null) {
-					callback(teams);
+					callback();
 				}
 			}
 			else
@@ -463,7 +430,7 @@ public partial class GameManager
 		} catch (Exception ex) {
 			HandleException(ex);
 		} finally {
-			FinalProcess(www, MethodTag, beginTime);
+			FinalProcess(null, www, MethodTag, beginTime);
 		}
 	}
 }

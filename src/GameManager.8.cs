@@ -24,7 +24,7 @@ public partial class GameManager
 	/// Sends a draw request with an explicit draw type and records which ten-draw kind was used in
 	/// CommonDrawType. Any type not listed as a ten-draw is recorded as FriendDraw.
 	/// </summary>
-	private IEnumerator DrawCard(int playerId, DrawType drawType, int count, Utils.GeneralDelegate callback = null)
+	public IEnumerator DrawCard(int playerId, DrawType drawType, int count, Utils.GeneralDelegate callback = null)
 	{
 		string funName = "DrawCard";
 		Debug.Log(funName);
@@ -154,7 +154,7 @@ public partial class GameManager
 	/// <summary>
 	/// Asks for system settings record 0 and stores its Version as serverVersion.
 	/// </summary>
-	private IEnumerator LoadVersion(Utils.NetMessageDelegate callback = null)
+	public IEnumerator LoadVersion(Utils.NetMessageDelegate callback = null)
 	{
 		string funName = "LoadVersion";
 		Debug.Log("GameManager.LoadVersion");
@@ -177,7 +177,7 @@ public partial class GameManager
 		try
 		{
 			Debug.Log(newMsg.errorCode);
-			if (!HasNetError(request, out newMsg.errorCode))
+			if (!HasNetError(request, ref newMsg.errorCode))
 			{
 				Debug.Log(request.text);
 				newMsg.State = NetSystem.Message.EState.NetOK;
@@ -220,7 +220,7 @@ public partial class GameManager
 	/// <summary>
 	/// Reads the server clock and stores it through ServerTime.GetNewTime().
 	/// </summary>
-	private IEnumerator LoadServerTime(Utils.NetMessageDelegate callback = null)
+	public IEnumerator LoadServerTime(Utils.NetMessageDelegate callback = null)
 	{
 		string funName = "LoadServerTime";
 
@@ -241,7 +241,7 @@ public partial class GameManager
 
 		try
 		{
-			if (!HasNetError(request, out newMsg.errorCode))
+			if (!HasNetError(request, ref newMsg.errorCode))
 			{
 				newMsg.State = NetSystem.Message.EState.NetOK;
 
@@ -278,7 +278,7 @@ public partial class GameManager
 	/// Loads study progress for a book from the server and merges it with the local progress. The
 	/// result becomes the player's only book record and is saved locally.
 	/// </summary>
-	private IEnumerator LoadActiveBookProcess(int bookid, Utils.NetMessageDelegate callback = null)
+	public IEnumerator LoadActiveBookProcess(int bookid, Utils.NetMessageDelegate callback = null)
 	{
 		string funName = "LoadActiveBookProcess";
 
@@ -297,7 +297,7 @@ public partial class GameManager
 
 		try
 		{
-			if (!HasNetError(request, out newMsg.errorCode))
+			if (!HasNetError(request, ref newMsg.errorCode))
 			{
 				newMsg.State = NetSystem.Message.EState.NetOK;
 
@@ -404,7 +404,7 @@ public partial class GameManager
 	/// Sends the book's progress to the server as compressed JSON. The local copy is saved only
 	/// when the server accepts it or reports BookProgressNotFound.
 	/// </summary>
-	private IEnumerator SaveActiveBookProcess(int bookid, Utils.NetMessageDelegate callback = null)
+	public IEnumerator SaveActiveBookProcess(int bookid, Utils.NetMessageDelegate callback = null)
 	{
 		string funName = "SaveActiveBookProcess";
 
@@ -430,7 +430,7 @@ public partial class GameManager
 
 		try
 		{
-			if (!HasNetError(request, out newMsg.errorCode))
+			if (!HasNetError(request, ref newMsg.errorCode))
 			{
 				newMsg.State = NetSystem.Message.EState.NetOK;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using Newtonsoft.Json;
 using UnityEngine;
-using Utils;
 using NetSystem;
 
 using debug = UnityEngine.Debug;
@@ -520,9 +519,7 @@ public partial class GameManager
         }
         finally
         {
-            // This FinalProcess call leaves out netmsg. The response is still stored on netmsg
-            // through SetData, so a caller holding that message can read it.
-            FinalProcess(callback, www, requestName, requestTime);
+            FinalProcess(callback, www, requestName, requestTime, netmsg);
         }
     }
 

@@ -8,7 +8,8 @@ public class GameMessageBox : MonoBehaviour
     /// </summary>
     public enum ButtonType
     {
-        Confirm, Cancel, End
+        Confirm, Cancel, End,
+        OK = Confirm, Button_Confirm = Confirm
     }
     public enum Style
     {

@@ -4,7 +4,7 @@ using System;
     /// One player's answer to one survey, stored with the time it was made and whether it is part
     /// of the current submission.
     /// </summary>
-    public class GameSurvey
+    public class GameSurvey : NetSystem.NetRecord
     {
         int id = 0;
         int playerId = 0;

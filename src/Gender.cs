@@ -2,5 +2,6 @@ public enum Gender : int
 {
 	Male = 0,
 	Female = 1,
-	Unknow	
+	Unknow,
+	Man = Male
 }

@@ -58,7 +58,7 @@ public class GuildApplyPopup : MonoBehaviour {
 		data.MemberList = new List<GuildMember>();
 		data.MemberList.Add(newbie);
         netmsg.SetData<GuildJoinNetMsg>(data);
-        StartCoroutine(manager.SendGuildJoinMsg(netmsg, SendJoinGuildRequestAfter));
+        StartCoroutine(manager.SendGuildJoinMsg(SendJoinGuildRequestAfter, netmsg));
 
     }
 

@@ -35,7 +35,7 @@ public class GuildApplyWindow : GuildbaseUI {
         NetSystem.Message netmsg = new NetSystem.Message();
         GuildRecommendNetMsg data = new GuildRecommendNetMsg();
         netmsg.SetData<GuildRecommendNetMsg>(data);
-        StartCoroutine(GameManager.GetInstance().SendGuildRecommendMsg(netmsg, LoadGuildRecommendAfter));
+        StartCoroutine(GameManager.GetInstance().SendGuildRecommendMsg(LoadGuildRecommendAfter, netmsg));
     }
 
     void LoadGuildRecommendAfter(NetSystem.Message netmsg) {
@@ -148,7 +148,7 @@ public class GuildApplyWindow : GuildbaseUI {
         // 42.
         data.GuildId = int.Parse(inputComponent.value) - 100000;
         netmsg.SetData<GuildSearchNetMsg>(data);
-        StartCoroutine(manager.SendGuildSearchMsg(netmsg, SendGuildSearchAfter));
+        StartCoroutine(manager.SendGuildSearchMsg(SendGuildSearchAfter, netmsg));
 
     }
 

@@ -306,7 +306,7 @@ public class GuildBossWindow : GuildbaseUI
 		
 		StartCoroutine(
 			GameManager.GetInstance().LoadBattleSceneMsg(
-				netmsg, LoadSceneAttackFromServerAfter)
+				LoadSceneAttackFromServerAfter, netmsg)
 			);
 	}
 	
@@ -402,7 +402,7 @@ public class GuildBossWindow : GuildbaseUI
 
 		StartCoroutine(
 			GameManager.GetInstance().LoadBattleSceneMsg(
-				netmsg, LoadSceneFromServerAfter)
+				LoadSceneFromServerAfter, netmsg)
 			);
 	}
 
@@ -503,7 +503,7 @@ public class GuildBossWindow : GuildbaseUI
 		openBoss.BossType = 1;
 
 		netmsg.SetData<GuildOpenBossNetMsg>(openBoss);
-		StartCoroutine(GameManager.GetInstance().SendGuildOpenBossMsg(netmsg, OpenGuildBossAfter));
+		StartCoroutine(GameManager.GetInstance().SendGuildOpenBossMsg(OpenGuildBossAfter, netmsg));
 	}
 
 	/// <summary>
@@ -541,7 +541,7 @@ public class GuildBossWindow : GuildbaseUI
 		openBoss.BossType = 2;
 		
 		netmsg.SetData<GuildOpenBossNetMsg>(openBoss);
-		StartCoroutine(GameManager.GetInstance().SendGuildOpenBossMsg(netmsg, OpenGuildAttackBossAfter));
+		StartCoroutine(GameManager.GetInstance().SendGuildOpenBossMsg(OpenGuildAttackBossAfter, netmsg));
 	}
 
 

@@ -74,7 +74,7 @@ public class GuildConfigPanel : GuildbaseUI
 		changeNameData.NewName = nameComponent.value;
 
 		netmsg.SetData<GuildChangeNameNetMsg>(changeNameData);
-		StartCoroutine(GameManager.GetInstance().SendGuildChangeNameMsg(netmsg,ChangeGuildNameAfter));
+		StartCoroutine(GameManager.GetInstance().SendGuildChangeNameMsg(ChangeGuildNameAfter, netmsg));
 	}
 
 	private void ChangeGuildNameAfter(NetSystem.Message netmsg)

@@ -76,7 +76,7 @@ public class GuildCreateWindow : GuildbaseUI
         createNetMsg.GuildData.Name = inputComponent.value;
         createNetMsg.GuildData.MasterId = player.PlayerId;
         netMsg.SetData<GuildCreateNetMsg>(createNetMsg);
-        this.StartCoroutine(GameManager.GetInstance().SendGuildCreateMsg(netMsg, CreateGuildAfter));
+        this.StartCoroutine(GameManager.GetInstance().SendGuildCreateMsg(CreateGuildAfter, netMsg));
     }
 
     /// <summary>

@@ -56,8 +56,8 @@ public class GuildFlagWindow : GuildbaseUI {
         }
         // Type 1 is attack and 2 is defence, the same codes SendDonateMsg uses. Both requests fill
         // the shared GuildDonateList, so each callback reads whatever list is there when it runs.
-        this.StartCoroutine(GameManager.GetInstance().GetDonateRank(guild.Id, 1, 1, new Utils.GeneralDelegate(GetAttackDonateRankAfter)));
-        this.StartCoroutine(GameManager.GetInstance().GetDonateRank(guild.Id, 2, 1, new Utils.GeneralDelegate(GetDefenseDonateRankAfter)));
+        this.StartCoroutine(GameManager.GetInstance().RequestGuildMemberList(guild.Id, 1, 1, new Utils.GeneralDelegate(GetAttackDonateRankAfter)));
+        this.StartCoroutine(GameManager.GetInstance().RequestGuildMemberList(guild.Id, 2, 1, new Utils.GeneralDelegate(GetDefenseDonateRankAfter)));
     }
     private void GetDefenseDonateRankAfter()
     {

@@ -80,7 +80,7 @@ public class GuildMainWindow : GuildbaseUI
 		value.PlayerId = currentPlayer.PlayerId;
 		message.SetData<GuildLoadNetMsg>(value);
 		global::Utils.NetMessageDelegate netMessageDelegate = new global::Utils.NetMessageDelegate(this.LoadGuildInfoAfter);
-		IEnumerator routine = instance.LoadGuildInfoMsg(message, netMessageDelegate);
+		IEnumerator routine = instance.GuildLoad(null, netMessageDelegate, message);
 		base.StartCoroutine(routine);
 	}
 
@@ -157,7 +157,7 @@ public class GuildMainWindow : GuildbaseUI
 		value.PlayerId = currentPlayer.PlayerId;
 		message.SetData<GuildLoadNetMsg>(value);
 		global::Utils.NetMessageDelegate netMessageDelegate = new global::Utils.NetMessageDelegate(this.LoadGuildInfoAfter1);
-		IEnumerator routine = instance.LoadGuildInfoMsg(message, netMessageDelegate);
+		IEnumerator routine = instance.GuildLoad(null, netMessageDelegate, message);
 		base.StartCoroutine(routine);
 	}
 
@@ -240,7 +240,7 @@ public class GuildMainWindow : GuildbaseUI
 	public void OnRewardButtonClicked()
 	{
 		GuildMember member = GuildSystem.Instance.GetMember(GameManager.GetInstance().CurrentPlayer.PlayerId);
-		base.StartCoroutine(GameManager.GetInstance().LoadGuildTaskNetMsg(member.PlayerId, new global::Utils.GeneralDelegate(this.LoadGuildTaskAfter)));
+		base.StartCoroutine(GameManager.GetInstance().GetInvites(new global::Utils.GeneralDelegate(this.LoadGuildTaskAfter), member.PlayerId));
 	}
 
 	public void OnShareButtonClicked()

@@ -69,7 +69,7 @@ public class GuildManageMemberPopup : MonoBehaviour
 		value.Loser = this.curMember;
 		message.SetData<GuildKickOutNetMsg>(value);
 		global::Utils.NetMessageDelegate netMessageDelegate = new global::Utils.NetMessageDelegate(this.SendKickOutAfter);
-		IEnumerator routine = GameManager.GetInstance().SendGuildKickOutMsg(message, netMessageDelegate);
+		IEnumerator routine = GameManager.GetInstance().SendGuildKickOutMsg(netMessageDelegate, message);
 		base.StartCoroutine(routine);
 	}
 
@@ -121,7 +121,7 @@ public class GuildManageMemberPopup : MonoBehaviour
 		value.Member = this.curMember;
 		message.SetData<GuildPromoteNetMsg>(value);
 		global::Utils.NetMessageDelegate netMessageDelegate = new global::Utils.NetMessageDelegate(this.SendPromoteAfter);
-		IEnumerator routine = GameManager.GetInstance().SendGuildPromotetMsg(message, netMessageDelegate);
+		IEnumerator routine = GameManager.GetInstance().SendGuildPromotetMsg(netMessageDelegate, message);
 		base.StartCoroutine(routine);
 	}
 

@@ -45,7 +45,7 @@ public class GuildPublishWindow : GuildbaseUI
         msg.Notice = inputComponent.value;
 
         netmsg.SetData<GuildNoticeNetMsg>(msg);
-        StartCoroutine(GameManager.GetInstance().PostGuildNoticeMsg(netmsg, PostNoticeAfter));
+        StartCoroutine(GameManager.GetInstance().SendPostGuildNoticeMsg(PostNoticeAfter, netmsg));
     }
 
     void PostNoticeAfter(NetSystem.Message netmsg)

@@ -233,7 +233,7 @@ public class GuildMemberWindow : GuildbaseUI
         GuildMember member = GuildSystem.Instance.GetMember(me.PlayerId);
         msg.Member = member;
         netmsg.SetData<GuildQuitNetMsg>(msg);
-        StartCoroutine(GameManager.GetInstance().SendGuildQuitMsg(netmsg, QuitGuildAfter));
+        StartCoroutine(GameManager.GetInstance().SendGuildQuitMsg(QuitGuildAfter, netmsg));
     }
 
     void QuitGuildAfter(NetSystem.Message netmsg)

@@ -32,7 +32,7 @@ public class GuildRankWindow : GuildbaseUI
         NetSystem.Message netmsg = new NetSystem.Message();
         GuildRankNetMsg msg = new GuildRankNetMsg();
         netmsg.SetData<GuildRankNetMsg>(msg);
-        StartCoroutine(GameManager.GetInstance().SendGuildRankMsg(netmsg, LoadGuildRankAfter));
+        StartCoroutine(GameManager.GetInstance().SendGuildRankMsg(LoadGuildRankAfter, netmsg));
     }
     void LoadGuildRankAfter(NetSystem.Message netmsg)
     {

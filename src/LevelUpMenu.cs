@@ -289,7 +289,7 @@ public class LevelUpMenu : MonoBehaviour {
         }
         msg.SetData<LevelUpNetMsg>(data);
 
-        StartCoroutine(gameManager.SendLevelUpMsg(msg, this.SaveDataNewAfter));
+        StartCoroutine(gameManager.PostMessage_SendLevelUpMsg(msg, this.SaveDataNewAfter));
     }
 
     /// <summary>

@@ -55,7 +55,7 @@ public class LoadingPopup : MonoBehaviour {
         gameObject.SetActive(true);
         loading.SetActive(false);
         warning.SetActive(true);
-        Utils.EnableButton(closeButton);
+        Utils.EnableButton(closeButton, -3);
         showLoading = false;
     }
 

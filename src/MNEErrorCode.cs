@@ -147,4 +147,10 @@ public enum MNEErrorCode
     /// 未定义的MNF返回码
     /// </summary>
     Undefined = 701002,
+
+    /// <summary>
+    /// No error code: the same value as the default, Unknown.
+    /// </summary>
+    OK = Unknown,
+    NONE = Unknown,
 }

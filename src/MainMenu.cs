@@ -72,6 +72,11 @@ public class MainMenu : BaseGUI {
 		Undefined // this don't care
 	};
 
+	public enum MainScreen {
+		led = SCREEN_HERO_LEVEL,
+		evo = SCREEN_HERO_EVO
+	}
+
 
 	private static MainMenu Instance;
 	
@@ -1069,7 +1074,7 @@ public class MainMenu : BaseGUI {
         changeTeamNetMsg.CardsInBattle = cardInBattle;
 
         netmsg.SetData<ChangeTeamNetMsg>(changeTeamNetMsg);
-        StartCoroutine(gameManager.SendChangeTeamMsgNew(netmsg, callback));
+        StartCoroutine(gameManager.PostMessage_SendChangeTeamMsgNew(netmsg, callback));
     }
 
     public void ChangeTeamNewAfter(NetSystem.Message netmsg)
@@ -1886,7 +1891,7 @@ public class MainMenu : BaseGUI {
 				inittydun.ObtainDate = webTime.Now;
 				inittydun.TeamPos = i+1;
 			
-				StartCoroutine(gameManager.SaveTeamCharacter(inittydun, AfterOnboard, false));
+				StartCoroutine(gameManager.SaveTeamCharacter(AfterOnboard, inittydun, false));
 			}
 		}
 	}
@@ -1950,7 +1955,7 @@ public class MainMenu : BaseGUI {
         sellCardNetMsg.PacketString = string.Empty;
 
         netmsg.SetData<SellCardNetMsg>(sellCardNetMsg);
-        StartCoroutine(gameManager.SendSellCardMsg(netmsg, ResponseSellSelectedCard));
+        StartCoroutine(gameManager.PostMessage_SendSellCardMsg(netmsg, ResponseSellSelectedCard));
     }
 
     void ResponseSellSelectedCard(NetSystem.Message netmsg)
@@ -2282,7 +2287,7 @@ public class MainMenu : BaseGUI {
         changenickMsg.NewGender = changeGender;
         changenickMsg.TimeStamp = ServerTime.GetNewTime().Now;
         netmsg.SetData<ChangeNickNameNetMsg>(changenickMsg);
-        StartCoroutine(gameManager.SendChangeNickNameMsg(netmsg, AfterChangeNickName));
+        StartCoroutine(gameManager.PostMessage_SendChangeNickNameMsg(netmsg, AfterChangeNickName));
     }
 
     void AfterChangeNickName(NetSystem.Message netmsg)

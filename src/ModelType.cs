@@ -7,5 +7,6 @@ public enum ModelType : int
 	Small = 0,
 	Normal = 1,
 	Large = 2,
-	Special = 3
+	Special = 3,
+	TinyP = Small
 }

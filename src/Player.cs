@@ -173,6 +173,14 @@ public partial class Player
         set { guildCoin = value; }
     }
 
+    //保存后是否采用服务器返回的玩家数据
+    bool needUpdate;
+    public bool NeedUpdate
+    {
+        get { return needUpdate; }
+        set { needUpdate = value; }
+    }
+
     public void Clone(Player player)
     {
         Diamond = player.Diamond;

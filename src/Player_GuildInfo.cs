@@ -41,4 +41,17 @@ public partial class Player
         get { return loginTime; }
         set { loginTime = value; }
     }
+
+    private string guildTaskDateIndex = string.Empty;
+
+    public string GuildTaskDateIndex
+    {
+        get { return guildTaskDateIndex; }
+        set { guildTaskDateIndex = value; }
+    }
+
+    /// <summary>
+    /// The guild tasks last loaded by LoadGuildTaskNetMsg.
+    /// </summary>
+    public System.Collections.Generic.List<GuildTask> guildTask = new System.Collections.Generic.List<GuildTask>();
 }

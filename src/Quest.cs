@@ -15,6 +15,14 @@ public class Quest
 	public const string DESC_PREFIX = "desc";
 	public const float DIFFICULTY_MAX = 5.0f;
 
+	/// <summary>
+	/// Quest status names over GameStatus: a closed quest is a locked one.
+	/// </summary>
+	public static class QuestStatus
+	{
+		public const GameStatus Close = GameStatus.Locked;
+	}
+
 	int sceneId;
 	int questId;
 	short diff;

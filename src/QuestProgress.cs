@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// One player's saved status on a single quest, keyed by its own Id.
 /// </summary>
-public class QuestProgress
+public class QuestProgress : NetSystem.NetRecord
 {	
 	private int id;
 	private int playerId;

@@ -13,5 +13,7 @@ public enum SelectResult
 
     Timeout = 4,
 
-    Learn = 5
+    Learn = 5,
+
+    Default = Right
 }

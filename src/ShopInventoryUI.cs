@@ -257,7 +257,7 @@ public class ShopInventoryUI : MonoBehaviour
         bookConsume.PlayerId = curPlayer.PlayerId;
         bookConsume.BookId = ShopSystem.Instance.GetBookIdByInternalId(mCurItem.GetProductItem().internal_id);
         string guid = System.Guid.NewGuid().ToString();
-        StartCoroutine(GameManager.GetInstance().GuidSaveBookConsumeRecrod(bookConsume, guid, AfterBuyBook));
+        StartCoroutine(GameManager.GetInstance().SaveBookConsumeRecrod(guid, bookConsume, AfterBuyBook));
     }
 
     private void AfterBuyBook(NetSystem.Message netmsg)

@@ -295,7 +295,7 @@ public class ShowStageShortcutUI : MonoBehaviour
 
 		msg.SetData<BattleSceneMsg>(data);
 		
-		StartCoroutine(GameManager.GetInstance().LoadBattleSceneMsg(msg, LoadSceneFromServerAfter));
+		StartCoroutine(GameManager.GetInstance().LoadBattleSceneMsg(LoadSceneFromServerAfter, msg));
 	}
 	
 	void LoadSceneFromServerAfter(NetSystem.Message netmsg)

@@ -7,5 +7,6 @@ public enum SkillType
 	GroupAttack,
 	SingleHeal,
 	GroupHeal,
-	ContinueCombo
+	ContinueCombo,
+	Once = SingleAttack
 }

@@ -82,5 +82,9 @@ public enum TaskCategory
 
     GuildAttackRank = 310, //讨伐工会BOSS排行
 
+    Country = 320,
+
+    Awake = 330,
+
     Unknown = -1
 }

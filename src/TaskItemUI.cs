@@ -192,7 +192,7 @@ public class TaskItemUI : MonoBehaviour {
         checkmsg.RewardId = this.mRecord.RewardUUID;
         checkmsg.TimeStamp = ServerTime.GetNewTime().Now;
         msg.SetData<CheckTaskMsg>(checkmsg);
-        StartCoroutine(gm.LoadRewardCountMsg(msg, CheckTaskAfter));
+        StartCoroutine(gm.LoadRewardCountMsg(CheckTaskAfter, msg));
     }
     public void LoadHero()
     {
@@ -224,7 +224,7 @@ public class TaskItemUI : MonoBehaviour {
                 rewardnetmsg.TargetTask = this.mRecord;
 
                 msg.SetData<TaskRewardNetMsg>(rewardnetmsg);
-                StartCoroutine(gm.SendTaskRewardMsg(msg, SendTaskRewardAfter));
+                StartCoroutine(gm.PostMessage_SendTaskRewardMsg(msg, SendTaskRewardAfter));
             }
             else
             {
@@ -329,7 +329,7 @@ public class TaskItemUI : MonoBehaviour {
 
         GameLoadingPopupManager.Instance.ShowLoadingPopup();
         msg.SetData<GuildRewardNetMsg>(rewardnetmsg);
-        StartCoroutine(gm.SendGuildRewardtMsg(msg, LoadGuildRewardAfter));
+        StartCoroutine(gm.SendGuildRewardtMsg(LoadGuildRewardAfter, msg));
     }
     void LoadGuildRewardAfter(Message netmsg)
     {

@@ -136,7 +136,7 @@ public class TaskMenu : BaseGUI
         GameObject itemInstance = UISystem.Instance.LoadUIPrefab("TaskItem", taskContainer, "UIPrefabs/TaskItemTemplate");
         TaskItemUI item = itemInstance.GetComponent<TaskItemUI>();
         item.SetTask(progress);
-        if (gameManager.CurrentPlayer.TutorialStep < (int)TutorialStepEnum.REWARD_TASK_OPEN)
+        if ((int)gameManager.CurrentPlayer.TutorialStep < (int)TutorialStepEnum.REWARD_TASK_OPEN)
         {
             bool isfirstdaily = item.GetTask().IsFirstDailyTask();
             item.enableDarkMask = isfirstdaily;

@@ -26,5 +26,7 @@ public enum TaskReward
     /// <summary>
     /// 公会币
     /// </summary>
-    GuildCoin
+    GuildCoin,
+
+    Gold = Coin
 }

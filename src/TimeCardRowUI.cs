@@ -93,7 +93,7 @@ public class TimeCardRowUI : MonoBehaviour
         }
         else if (task.Reward == TaskReward.Reward)
         {
-            List<int> ids = task.GetRewardCardIds();
+            List<int> ids = new List<int>(task.GetRewardCardIds());
             foreach (var id in ids)
             {
                 var ch = gm.CharacterContainer.GetCharacter(id, 1);

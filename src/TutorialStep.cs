@@ -282,4 +282,14 @@ public enum TutorialStep : short
     /// 7.0 切换学习模式
     /// </summary>
     tearmSet_43,
+
+    // Names used by callers; the numbers keep their < and <= checks in step with the sequence above.
+    Null = Begin,
+    MagicBoxReward = BattleReward,
+    alphabetSet_17_Finish = BattleReward,
+    chooseDifficultWindow_18 = FirstBattleDone,
+    FireRewardCard = 19,
+    onAdventureButton = 20,
+    Replace_Skill = 41,
+    doTolerateClickThough = 71,
 }

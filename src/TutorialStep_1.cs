@@ -36,5 +36,7 @@ public enum TutorialStep_1 : short
     /// <summary>
     /// 开始粉碎
     /// </summary>
-    crazy_5
+    crazy_5,
+
+    tearmSet1_3
 }

@@ -46,7 +46,7 @@ public class WordDetailUI : MonoBehaviour
         ExampleEnglish.text = string.Format("{0}", curWord.ExampleEn);
         ExampleChinese.text = string.Format("{0}", curWord.ExampleNative);
         Symbol.text = string.Format("{0}", curWord.Pronunciation);
-        wordBattleLevelScript.SetWord(curWord);
+        wordBattleLevelScript.SetWord(curWord, false);
         OnVoice(curWord);
     }
     //设置单词表的选中框
@@ -58,7 +58,7 @@ public class WordDetailUI : MonoBehaviour
         ExampleEnglish.text = string.Format("{0}", curWord.ExampleEn);
         ExampleChinese.text = string.Format("{0}", curWord.ExampleNative);
         Symbol.text = string.Format("{0}", curWord.Pronunciation);
-        wordBattleLevelScript.SetWord(curWord);
+        wordBattleLevelScript.SetWord(curWord, false);
         OnVoice(curWord);
     }
     public void OnVoice(Word word)

@@ -100,7 +100,7 @@ public class WordScheduleUI : MonoBehaviour
         data.PlayerId = GameManager.GetInstance().CurrentPlayer.PlayerId;
 		data.PlanNumer = DefaultPlanNumber;
 		msg.SetData(data);
-		StartCoroutine(GameManager.GetInstance().SendChangeScheduleMsg(msg, AfterChangeSchedule));
+		StartCoroutine(GameManager.GetInstance().PostMessage_SendChangeScheduleMsg(msg, AfterChangeSchedule));
 	}
 	
 	/// <summary>

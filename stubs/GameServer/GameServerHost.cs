@@ -1,0 +1,716 @@
+// Stand-in for the game's server: answers the endpoints of ENDPOINTS.md on 127.0.0.1 in the game's wire format, over an in-memory Store.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+    public class GameServerHost : IDisposable
+    {
+        public const int DefaultPort = 5080;
+        public readonly Store Store;
+        public Func<DateTime> Clock = () => DateTime.Now;   // the server's clock: /values/0 and every stamp it writes
+        public Random Random = new Random();                 // picks drawn cards
+        public string Version = Utils.GetClientVersion();    // answered on /SystemSettings/0
+        public string ResourcesDir = FindResources();        // where character.* is read from
+        public int Port { get; private set; }
+        public string Url { get { return "http://127.0.0.1:" + Port; } }
+
+        HttpListener listener;
+        Thread thread;
+        CharacterContainer characters;
+        readonly Dictionary<string, Func<Req, Reply>> routes;
+
+        public GameServerHost(int port = 0, string seedFile = null)
+        {
+            Port = port != 0 ? port : FreePort();
+            Store = seedFile == null ? new Store() : Store.FromJson(File.ReadAllText(seedFile));
+            FillSeedCards();
+            routes = Routes();
+        }
+
+        public void Start()
+        {
+            listener = new HttpListener();
+            listener.Prefixes.Add(Url + "/");
+            listener.Start();
+            thread = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
+            thread.Start();
+        }
+
+        public void Dispose()
+        {
+            if (listener == null) return;
+            try { listener.Close(); } catch (Exception) { }
+            listener = null;
+            thread?.Join(2000);
+        }
+
+        DateTime Now { get { return Clock(); } }
+
+        static int FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        // Same search as the Unity stand-in's Resources: env UNITY_RESOURCES, <app>/Resources, else src/Resources above the working directory.
+        public static string FindResources()
+        {
+            string dir = Environment.GetEnvironmentVariable("UNITY_RESOURCES");
+            if (!string.IsNullOrEmpty(dir) && Directory.Exists(dir)) return dir;
+            dir = Path.Combine(AppContext.BaseDirectory, "Resources");
+            for (DirectoryInfo d = new DirectoryInfo(Directory.GetCurrentDirectory()); !Directory.Exists(dir) && d != null; d = d.Parent)
+                dir = Path.Combine(d.FullName, "src", "Resources");
+            return Directory.Exists(dir) ? dir : null;
+        }
+
+        // The game's character table as GameManager.LoadData reads it (Utils.LoadEncryptTable("character") + CharacterContainer.LoadFromText); null while absent.
+        public CharacterContainer Characters
+        {
+            get
+            {
+                if (characters != null || ResourcesDir == null || !Directory.Exists(ResourcesDir)) return characters;
+                string file = Directory.GetFiles(ResourcesDir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == "character" && !f.EndsWith(".meta"));
+                if (file != null) characters = CharacterContainer.LoadFromText(Utils.FastDecryptString(File.ReadAllBytes(file)));
+                return characters;
+            }
+        }
+
+        // A seeded card that names only CharacterId (and Level) takes the rest from the character table.
+        void FillSeedCards()
+        {
+            for (int i = 0; i < Store.Cards.Count; i++)
+            {
+                TeamCharacter c = Store.Cards[i];
+                if (!string.IsNullOrEmpty(c.Name) || c.CharacterId == 0 || Characters == null) continue;
+                Character ch = Characters.GetCharacter(c.CharacterId, Math.Max(1, c.Level));
+                if (ch != null)
+                    Store.Cards[i] = new TeamCharacter(ch) { Id = c.Id, PlayerId = c.PlayerId, ObtainDate = c.ObtainDate, Exp = c.Exp, Status = c.Status, TeamPos = c.TeamPos, TeamIndex = c.TeamIndex, TeamOrder = c.TeamOrder };
+            }
+        }
+
+        // ---- HTTP ----
+        class Req
+        {
+            public string Verb, Path;
+            public string[] Segs;
+            public Dictionary<string, string> Query = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            public byte[] Body;
+            public T Read<T>() { return Utils.FastDecryptJsonObject<T>(Body); }
+            public bool Has(string k) { return Query.ContainsKey(k); }
+            public string Str(string k) { return Query.TryGetValue(k, out string v) ? v : null; }
+            public int Int(string k) { return int.TryParse(Str(k), out int i) ? i : 0; }
+        }
+
+        class Reply
+        {
+            public int Status = 200;
+            public string Type = "text/plain";
+            public byte[] Body = new byte[0];
+        }
+
+        void Loop()
+        {
+            while (true)
+            {
+                HttpListenerContext ctx;
+                try { ctx = listener.GetContext(); }
+                catch (Exception) { return; }
+                Reply reply;
+                try { reply = Dispatch(ctx.Request); }
+                catch (Exception e) { reply = Fail(500, e.GetType().Name + ": " + e.Message); }
+                try
+                {
+                    ctx.Response.StatusCode = reply.Status;
+                    ctx.Response.ContentType = reply.Type;
+                    ctx.Response.ContentLength64 = reply.Body.Length;
+                    ctx.Response.OutputStream.Write(reply.Body, 0, reply.Body.Length);
+                    ctx.Response.Close();
+                }
+                catch (Exception) { }
+            }
+        }
+
+        Reply Dispatch(HttpListenerRequest rq)
+        {
+            Req r = new Req { Verb = rq.Headers["X-HTTP-Method-Override"] ?? rq.HttpMethod };
+            string path = rq.Url.AbsolutePath.Trim('/');
+            r.Segs = path.Split('/');
+            r.Path = r.Segs[0];
+            foreach (string kv in rq.Url.Query.TrimStart('?').Split('&'))
+            {
+                int eq = kv.IndexOf('=');
+                if (eq > 0) r.Query[Uri.UnescapeDataString(kv.Substring(0, eq).TrimStart('?'))] = Uri.UnescapeDataString(kv.Substring(eq + 1));
+            }
+            using (MemoryStream ms = new MemoryStream()) { rq.InputStream.CopyTo(ms); r.Body = ms.ToArray(); }
+            if (!routes.TryGetValue(r.Verb + " " + r.Path, out Func<Req, Reply> handler) &&
+                !(r.Verb == "PUT" && routes.TryGetValue("POST " + r.Path, out handler)))
+                return Fail(404, "no endpoint " + r.Verb + " /" + path);
+            lock (Store) return handler(r);
+        }
+
+        // Encrypted reply (Utils.FastEncryptJsonObject); null is the JSON null under an empty type name.
+        static Reply Enc(object o)
+        {
+            if (o != null) return new Reply { Body = Utils.FastEncryptJsonObject(o) };
+            byte[] packet = new byte[128 + 4];
+            Encoding.UTF8.GetBytes("null").CopyTo(packet, 128);
+            return new Reply { Body = Utils.FastEncrypt(packet) };
+        }
+
+        static Reply Plain(object o) { return new Reply { Type = "application/json", Body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(o)) }; }
+        static Reply Err(MNEErrorCode code) { return Plain(new { Error = code.ToString(), Code = (int)code }); }
+        static Reply Fail(int status, string text) { return new Reply { Status = status, Body = Encoding.UTF8.GetBytes(text) }; }
+        static Reply Empty() { return new Reply(); }
+
+        // ---- routing table: "VERB FirstPathSegment" (case-insensitive) → handler ----
+        Dictionary<string, Func<Req, Reply>> Routes()
+        {
+            return new Dictionary<string, Func<Req, Reply>>(StringComparer.OrdinalIgnoreCase)
+            {
+                ["GET SystemSettings"] = r => Plain(new { Id = 0, Version = Version }),
+                ["GET values"] = r => Enc(Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)),
+                ["GET player"] = GetPlayer,
+                ["POST player"] = SavePlayer,
+                ["GET WordMemory"] = r => { WordMemoryTable m = Store.WordMemories.FindLast(x => x.PlayerId == r.Int("playerid")); return m == null ? Empty() : Enc(m); },
+                ["POST UnknownFriend"] = UnknownFriends,
+                ["GET QuestProgress"] = r => Enc(Store.Quests.FindAll(q => q.PlayerId == r.Int("playerid")).ToArray()),
+                ["POST QuestProgress"] = r => Enc(UpsertQuest(r.Read<QuestProgress>())),
+                ["GET TeamCharacter"] = r => r.Str("action") == "draw" ? Draw(r) : Enc(Store.CardsOf(r.Int("playerid")).ToArray()),
+                ["POST TeamCharacter"] = SaveCard,
+                ["GET Friend"] = r => Enc(Store.Friends.FindAll(f => f.PlayerId == r.Int("playerid")).Select(FillFriend).ToArray()),
+                ["POST Friend"] = r => r.Has("playerid") ? DeleteFriend(r) : SaveFriend(r),
+                ["POST LoadFriendsLoveMe"] = FriendsLoveMe,
+                ["GET Task"] = r => Enc(Store.Tasks.FindAll(t => t.PlayerId == r.Int("playerid")).ToArray()),
+                ["POST CheckReward"] = CheckReward,
+                ["POST TaskReward"] = TaskReward,
+                ["GET GameSurvey"] = r => Enc(Store.Surveys.FindAll(s => s.PlayerId == r.Int("playerid")).ToArray()),
+                ["POST GameSurvey"] = r => { GameSurvey s = r.Read<GameSurvey>(); s.Id = Store.NewId(); s.CreateTime = Now; Store.Surveys.Add(s); return Enc(s); },
+                ["POST BookConsume"] = r => { BookConsumeRecord b = r.Read<BookConsumeRecord>(); b.Id = Store.NewId(); Store.BooksBought.Add(b); return Enc(b); },
+                ["GET WordTable"] = LoadWordTable,
+                ["POST WordTable"] = SaveWordTable,
+                ["POST Shopping"] = r => { ShoppingMsg s = r.Read<ShoppingMsg>(); s.Id = Store.NewId(); Store.Orders.Add(s); return Enc(s); },
+                ["GET BattleScene"] = r => Enc(PlayerOut(Store.FindPlayer(r.Int("id")))),
+                ["POST BattleScene"] = BattleScene,
+                ["POST BattleEndResult"] = BattleResult,
+                ["POST ChangeTeam"] = ChangeTeam,
+                ["POST SellCard"] = r => { SellCardNetMsg m = r.Read<SellCardNetMsg>(); DeleteCards(m.Cards); return Enc(m); },
+                ["POST LevelUp"] = r => { LevelUpNetMsg m = r.Read<LevelUpNetMsg>(); DeleteCards(m.MaterialCardList); if (m.TargetCard != null) Store.AddCard(m.TargetCard); return Enc(m); },
+                ["POST Evolution"] = Evolution,
+                ["POST ChangeNickName"] = ChangeNickName,
+                ["POST ChangeSchedule"] = r => { ChangeScheduleNetMsg m = r.Read<ChangeScheduleNetMsg>(); Store.Schedules.RemoveAll(x => x.PlayerId == m.PlayerId); Store.Schedules.Add(m); return Enc(m); },
+                ["POST GuildLoad"] = GuildLoad,
+                ["GET GuildLoad"] = r => Enc(Store.BossKills.FindAll(k => k.BossType == r.Int("bosstype")).ToArray()),
+                ["POST GuildCreate"] = GuildCreate,
+                ["POST GuildRecommend"] = r => { GuildRecommendNetMsg m = r.Read<GuildRecommendNetMsg>(); m.GuildList = new List<GuildModel>(Store.Guilds); return Enc(m); },
+                ["POST GuildRank"] = r => { GuildRankNetMsg m = r.Read<GuildRankNetMsg>(); m.GuildList = new List<GuildModel>(Store.Guilds); return Enc(m); },
+                ["POST GuildSearch"] = r => { GuildSearchNetMsg m = r.Read<GuildSearchNetMsg>(); m.TargetGuild = Store.FindGuild(m.GuildId); return m.TargetGuild == null ? Err(MNEErrorCode.GuildDontExist) : Enc(m); },
+                ["POST GuildJoin"] = GuildJoin,
+                ["POST GuildNotice"] = GuildNotice,
+                ["POST GuildKickOut"] = GuildKickOut,
+                ["POST GuildPromote"] = GuildPromote,
+                ["POST GuildChangeName"] = GuildChangeName,
+                ["POST GuildQuit"] = GuildQuit,
+                ["GET GuildMember"] = r => r.Has("donatetype") ? Donate(r) : DonateRank(r),
+                ["GET GuildDefenseBossRank"] = r => Enc(Store.DefenseRanks.FindAll(x => x.GuildModelId == r.Int("modelid") && x.BossLevel == r.Int("bosslevel")).OrderByDescending(x => x.Damage).ToArray()),
+                ["GET GuildAttackBossRank"] = r => Enc(Store.AttackRanks.FindAll(x => x.GuildModelId == r.Int("modelid") && x.BossLevel == r.Int("bosslevel")).OrderByDescending(x => x.Damage).ToArray()),
+                ["POST GuildOpenBoss"] = OpenBoss,
+                ["GET GuildOpenBoss"] = r => Enc(Store.FindGuild(r.Int("modelid"))),
+                ["POST GuildReward"] = GuildReward,
+                ["GET LoadGuildTask"] = r => Enc(Store.GuildTasks.FindAll(t => t.PlayerId == r.Int("playerid")).ToArray()),
+                ["GET GuildBuyHero"] = BuyGuildHero,
+                ["GET Invite"] = r => r.Has("iid") ? Enc(Store.Invitees.FindAll(f => f.PlayerId == r.Int("iid")).ToArray()) : Enc(Store.InviteTasks.FindAll(t => t.PlayerId == r.Int("playerid")).ToArray()),
+                ["GET Reward"] = r => Enc(Store.Invitees.Count(f => f.PlayerId == r.Int("id"))),
+            };
+        }
+
+        // ---- players ----
+        // Cards live in Store.Cards; a player goes out with MyCharacter = his stored cards.
+        Player PlayerOut(Player p)
+        {
+            if (p != null) p.MyCharacter = Store.CardsOf(p.PlayerId);
+            return p;
+        }
+
+        bool NameTaken(string name, int playerId)
+        {
+            return !string.IsNullOrEmpty(name) && Store.Players.Exists(p => p.Name == name && p.PlayerId != playerId);
+        }
+
+        TeamCharacter LeaderCard(Player p)
+        {
+            if (p == null) return null;
+            List<TeamCharacter> cards = Store.CardsOf(p.PlayerId);
+            return cards.Find(c => c.Id == p.Leader) ?? cards.FirstOrDefault();
+        }
+
+        Reply GetPlayer(Req r)
+        {
+            Player p;
+            if (r.Segs.Length > 1) p = Store.FindPlayer(int.TryParse(r.Segs[1], out int id) ? id : 0);
+            else if (r.Has("id")) p = Store.FindPlayer(r.Int("id"));
+            else if (!r.Has("pwd")) p = Store.Players.Find(x => x.Email == r.Str("email"));
+            else
+            {
+                p = Store.Players.Find(x => x.Email == r.Str("email") && string.Equals(x.Password, r.Str("pwd"), StringComparison.OrdinalIgnoreCase));
+                if (p == null) return Err(MNEErrorCode.NoPlayerFound);
+            }
+            if (p != null && r.Has("logintimestamp")) p.LoginTimeStamp = r.Int("logintimestamp");
+            return Enc(PlayerOut(p));
+        }
+
+        Reply SavePlayer(Req r)
+        {
+            Player p = r.Read<Player>();
+            string action = r.Str("action");
+            if (action == "add" || action == "create" || p.PlayerId == 0) Store.AddPlayer(p);
+            else
+            {
+                Store.TakeCards(p);
+                Store.Players.RemoveAll(x => x.PlayerId == p.PlayerId);
+                Store.Players.Add(p);
+            }
+            return Enc(PlayerOut(p));
+        }
+
+        Reply ChangeNickName(Req r)
+        {
+            ChangeNickNameNetMsg m = r.Read<ChangeNickNameNetMsg>();
+            if (NameTaken(m.NewNickName, m.PlayerId)) return Err(MNEErrorCode.DuplicatePlayerName);
+            Player p = Store.FindPlayer(m.PlayerId);
+            if (p != null) { p.Name = m.NewNickName; p.Gender = m.NewGender; }
+            return Enc(m);
+        }
+
+        // ---- cards ----
+        Reply SaveCard(Req r)
+        {
+            TeamCharacter c = r.Read<TeamCharacter>();
+            if (r.Str("action") == "delete") Store.Cards.RemoveAll(x => x.Id == c.Id);
+            else Store.AddCard(c);
+            return Enc(c);
+        }
+
+        void DeleteCards(List<TeamCharacter> cards)
+        {
+            if (cards != null) foreach (TeamCharacter c in cards) if (c != null) Store.Cards.RemoveAll(x => x.Id == c.Id);
+        }
+
+        // New cards from the character table: 10 for the ten-draws (drawType 3, 4, 5), else count; each draw kind picks among the rows the table marks for it.
+        Reply Draw(Req r)
+        {
+            CharacterContainer table = Characters;
+            if (table == null || table.characters.Count == 0) return Fail(500, "character table not found under " + ResourcesDir);
+            int type = r.Has("drawType") ? r.Int("drawType") : -1;
+            int n = type >= (int)DrawType.FriendDraw10 ? 10 : Math.Max(1, r.Int("count"));
+            List<Character> pool = table.characters.FindAll(c => type < 0 || (type % 3 == 0 ? c.FriendPointDraw : type % 3 == 1 ? c.DiamondDraw : c.BigDraw));
+            if (pool.Count == 0) pool = table.characters;
+            List<TeamCharacter> drawn = new List<TeamCharacter>();
+            for (int i = 0; i < n; i++)
+            {
+                Character ch = table.GetCharacter(pool[Random.Next(pool.Count)].CharacterId, 1);
+                drawn.Add(Store.AddCard(new TeamCharacter(ch) { PlayerId = r.Int("playerid"), ObtainDate = Now }));
+            }
+            return Enc(drawn.ToArray());
+        }
+
+        Reply ChangeTeam(Req r)
+        {
+            ChangeTeamNetMsg m = r.Read<ChangeTeamNetMsg>();
+            List<TeamCharacter> team = m.CardsInBattle ?? new List<TeamCharacter>();
+            foreach (TeamCharacter c in Store.CardsOf(m.PlayerId))
+            {
+                TeamCharacter t = team.Find(x => x != null && x.Id == c.Id);
+                c.TeamPos = t != null ? t.TeamPos : -1;
+                c.TeamIndex = t != null ? t.TeamIndex : -1;
+                c.TeamOrder = t != null ? t.TeamOrder : -1;
+            }
+            return Enc(m);
+        }
+
+        Reply Evolution(Req r)
+        {
+            EvolutionNetMsg m = r.Read<EvolutionNetMsg>();
+            DeleteCards(m.MaterialCardList);
+            if (m.SourceCard != null) Store.Cards.RemoveAll(x => x.Id == m.SourceCard.Id);
+            if (m.TargetCard != null)
+            {
+                if (m.SourceCard != null && m.TargetCard.Id == m.SourceCard.Id) m.TargetCard.Id = 0;
+                m.TargetCard.PlayerId = m.PlayerId;
+                Store.AddCard(m.TargetCard);
+            }
+            return Enc(m);
+        }
+
+        // ---- quests, tasks, rewards ----
+        QuestProgress UpsertQuest(QuestProgress q)
+        {
+            QuestProgress old = Store.Quests.Find(x => x.PlayerId == q.PlayerId && x.SceneId == q.SceneId && x.QuestId == q.QuestId);
+            q.Id = old != null ? old.Id : Store.NewId();
+            Store.Quests.Remove(old);
+            Store.Quests.Add(q);
+            return q;
+        }
+
+        void CloseTask(List<TaskProgress> list, TaskProgress t, int playerId)
+        {
+            if (t == null) return;
+            t.PlayerId = playerId;
+            t.Status = TaskStatus.Close;
+            t.UpdateDate = Now;
+            TaskProgress old = list.Find(x => x.PlayerId == playerId && x.TaskId == t.TaskId);
+            t.Id = old != null ? old.Id : (t.Id != 0 ? t.Id : Store.NewId());
+            list.Remove(old);
+            list.Add(t);
+        }
+
+        Reply CheckReward(Req r)
+        {
+            CheckTaskMsg m = r.Read<CheckTaskMsg>();
+            if (Store.ClaimedRewards.Exists(x => x.PlayerId == m.PlayerId && x.RewardId == m.RewardId)) m.RewardId = -1;
+            return Enc(m);
+        }
+
+        Reply TaskReward(Req r)
+        {
+            TaskRewardNetMsg m = r.Read<TaskRewardNetMsg>();
+            CloseTask(Store.Tasks, m.TargetTask, m.PlayerId);
+            if (m.TargetTask != null) Store.ClaimedRewards.Add(new CheckTaskMsg { PlayerId = m.PlayerId, RewardId = m.TargetTask.RewardUUID, TimeStamp = Now });
+            return Enc(m);
+        }
+
+        // ---- word books ----
+        Reply LoadWordTable(Req r)
+        {
+            WordHistory h = Store.WordTables.Find(x => x.PlayerId == r.Int("playerid") && x.BookId == r.Int("bookid"));
+            return h == null ? Err(MNEErrorCode.BookProgressNotFound) : Enc(h);
+        }
+
+        // WordJson is ZipHelper.CompressString(JSON of BookProgress): the book is the BookId inside it.
+        Reply SaveWordTable(Req r)
+        {
+            WordHistory h = r.Read<WordHistory>();
+            string json = h.WordJson.StartsWith("[") || h.WordJson.StartsWith("{") ? h.WordJson : ZipHelper.DecompressString(h.WordJson);
+            JObject o = string.IsNullOrEmpty(json) ? null : JObject.Parse(json);
+            if (o != null && o["BookId"] != null) h.BookId = (int)o["BookId"];
+            if (h.PlayerId == 0) h.PlayerId = r.Int("playerid");
+            Store.WordTables.RemoveAll(x => x.PlayerId == h.PlayerId && x.BookId == h.BookId);
+            Store.WordTables.Add(h);
+            return Enc(h);
+        }
+
+        // ---- friends ----
+        // A friend row goes out with the other player's current name, level, gender and leader card.
+        Friend FillFriend(Friend f)
+        {
+            Player p = Store.FindPlayer(f.FriendId);
+            if (p == null) return f;
+            f.FriendName = p.Name;
+            f.FriendLevel = p.Level;
+            f.FriendGender = p.Gender;
+            f.FriendHero = LeaderCard(p);
+            f.FriendHeroId = f.FriendHero != null ? f.FriendHero.Id : 0;
+            return f;
+        }
+
+        Reply UnknownFriends(Req r)
+        {
+            UnknownFriendNetMsg m = r.Read<UnknownFriendNetMsg>();
+            m.FriendList = Store.Players.FindAll(p => p.PlayerId != m.PlayerId)
+                .Select(p => FillFriend(new Friend { PlayerId = m.PlayerId, FriendId = p.PlayerId, UpdateDate = Now, LastLoginDate = Now })).ToList();
+            return Enc(m);
+        }
+
+        Reply SaveFriend(Req r)
+        {
+            Friend f = r.Read<Friend>();
+            Friend old = Store.Friends.Find(x => x.PlayerId == f.PlayerId && x.FriendId == f.FriendId);
+            f.Id = old != null ? old.Id : Store.NewId();
+            Store.Friends.Remove(old);
+            Store.Friends.Add(f);
+            return Enc(f);
+        }
+
+        Reply DeleteFriend(Req r)
+        {
+            Friend f = r.Read<Friend>();
+            Friend old = Store.Friends.Find(x => x.PlayerId == r.Int("playerid") && x.FriendId == f.FriendId);
+            Store.Friends.Remove(old);
+            return Enc(old ?? f);
+        }
+
+        Reply FriendsLoveMe(Req r)
+        {
+            FriendsLoveMeNetMsg m = r.Read<FriendsLoveMeNetMsg>();
+            m.FriendList = Store.Friends.FindAll(f => f.FriendId == m.FriendId);
+            foreach (Friend f in m.FriendList)
+            {
+                Player p = Store.FindPlayer(f.PlayerId);
+                if (p != null) { f.PlayerName = p.Name; f.PlayerLevel = p.Level; f.PlayerGender = p.Gender; }
+            }
+            return Enc(m);
+        }
+
+        // ---- battles ----
+        BattlePlayerRecord TodayRecord(int playerId, string locate, int sceneId, int questId)
+        {
+            BattlePlayerRecord rec = Store.BattleRecords.Find(x => x.PlayerId == playerId && x.LocateName == locate);
+            if (rec == null) Store.BattleRecords.Add(rec = new BattlePlayerRecord { Id = Store.NewId(), PlayerId = playerId, LocateName = locate, SceneId = sceneId, QuestId = questId, UpdateTime = Now });
+            if (rec.UpdateTime.Date != Now.Date) { rec.FightCount = 0; rec.UpdateTime = Now; }
+            return rec;
+        }
+
+        Reply BattleScene(Req r)
+        {
+            BattleSceneMsg m = r.Read<BattleSceneMsg>();
+            string locate = m.LocateName ?? string.Empty;
+            if (locate == "ExpeditionGlobalBoss" && !Store.Monsters.Exists(x => x.LocateName == locate))
+            {
+                MonsterBattleInfo boss = new MonsterBattleInfo();
+                boss.SetExpeditionGlobalBoss();
+                boss.Id = Store.NewId();
+                Store.Monsters.Add(boss);
+            }
+            m.Monsters = Store.Monsters.FindAll(x => x.LocateName == locate);
+            Player p = Store.FindPlayer(m.PlayerId);
+            GuildModel g = p != null ? Store.FindGuild(p.GuildId) : null;
+            if (g != null)
+            {
+                GuildBoss(g.Id, 1900, "GuildAttackBoss", g.CurAttackBossLevel);
+                GuildBoss(g.Id, 1901, "GuildDefenseBoss", g.CurDefenseBossLevel);
+            }
+            m.GuildbossList = Store.GuildBosses.FindAll(b => g != null && b.GuildModelId == g.Id);
+            m.Record = TodayRecord(m.PlayerId, locate, m.SceneId, m.QuestId);
+            m.RankList = new BattlePlayerRecordRankList();
+            List<BattlePlayerRecord> recs = Store.BattleRecords.FindAll(x => x.LocateName == locate).OrderByDescending(x => x.Damage).ToList();
+            m.RankList.totalCount = recs.Count;
+            for (int i = 0; i < recs.Count; i++)
+            {
+                Player rp = Store.FindPlayer(recs[i].PlayerId);
+                m.RankList.ranklist.Add(new BattlePlayerRecordRankItem { record = recs[i], rank = i + 1, name = rp?.Name ?? string.Empty, level = rp?.Level ?? 0, gender = rp?.Gender ?? Gender.Unknow, leader = LeaderCard(rp) });
+            }
+            return Enc(m);
+        }
+
+        // A guild's boss for its current level (20000 hp, the figure the client refills a dead boss to).
+        void GuildBoss(int guildId, int sceneId, string locate, int level)
+        {
+            GuildBossInfo b = Store.GuildBosses.Find(x => x.GuildModelId == guildId && x.SceneId == sceneId);
+            if (b == null) Store.GuildBosses.Add(b = new GuildBossInfo { Id = Store.NewId(), GuildModelId = guildId, SceneId = sceneId, LocateName = locate, BossLevel = -1 });
+            if (b.BossLevel != level) { b.BossLevel = level; b.CurrentHp = 20000; }
+        }
+
+        Reply BattleResult(Req r)
+        {
+            BattleResultNetMsg m = r.Read<BattleResultNetMsg>();
+            if (m.PlayerStuff != null && m.PlayerStuff.PlayerId == 0)
+            {
+                if (NameTaken(m.PlayerStuff.Name, 0)) return Err(MNEErrorCode.DuplicatePlayerName);
+                Store.AddPlayer(m.PlayerStuff);
+                m.PlayerId = m.PlayerStuff.PlayerId;
+            }
+            if (m.PlayerId == 0) m.PlayerId = r.Int("playerid");
+            if (m.RewardCardList != null) foreach (TeamCharacter c in m.RewardCardList) { c.PlayerId = m.PlayerId; Store.AddCard(c); }
+            foreach (QuestProgress q in new[] { m.CurentQuest, m.NextQuest })
+                if (q != null) { q.PlayerId = m.PlayerId; UpsertQuest(q); }
+            if (m.WordMemory != null)
+            {
+                m.WordMemory.PlayerId = m.PlayerId;
+                Store.WordMemories.RemoveAll(x => x.PlayerId == m.PlayerId);
+                Store.WordMemories.Add(m.WordMemory);
+            }
+            if (m.BattleRecord != null)
+            {
+                BattlePlayerRecord rec = TodayRecord(m.PlayerId, m.BattleRecord.LocateName ?? string.Empty, m.BattleRecord.SceneId, m.BattleRecord.QuestId);
+                rec.Damage = m.BattleRecord.Damage;
+                rec.DamagePerBattle = m.BattleRecord.DamagePerBattle;
+                rec.FightCount++;
+                rec.UpdateTime = Now;
+                m.BattleRecord = rec;
+            }
+            PlayerOut(m.PlayerStuff);
+            return Enc(m);
+        }
+
+        // ---- guilds ----
+        void CountMembers(GuildModel g) { g.Count = Store.GuildMembers.Count(x => x.GuildId == g.Id); }
+
+        void SetPlayerGuild(int playerId, int guildId)
+        {
+            Player p = Store.FindPlayer(playerId);
+            if (p != null) p.GuildId = guildId;
+        }
+
+        Reply GuildLoad(Req r)
+        {
+            GuildLoadNetMsg m = r.Read<GuildLoadNetMsg>();
+            m.GuildData = Store.FindGuild(m.GuildId);
+            if (m.GuildData == null) return Err(MNEErrorCode.GuildDontExist);
+            if (Store.FindMember(m.GuildId, m.PlayerId) == null) return Err(MNEErrorCode.GuildYouAreKickOut);
+            m.MemberList = Store.GuildMembers.FindAll(x => x.GuildId == m.GuildId);
+            return Enc(m);
+        }
+
+        Reply GuildCreate(Req r)
+        {
+            GuildCreateNetMsg m = r.Read<GuildCreateNetMsg>();
+            GuildModel g = m.GuildData;
+            if (Store.GuildMembers.Exists(x => x.PlayerId == g.MasterId)) return Err(MNEErrorCode.GuildHaveCreated);
+            if (Store.Guilds.Exists(x => x.Name == g.Name)) return Err(MNEErrorCode.GuildDuplicateName);
+            g.Id = Store.NewId();
+            g.CreateDate = Now;
+            Store.Guilds.Add(g);
+            Player p = Store.FindPlayer(g.MasterId);
+            m.Member = new GuildMember { Id = Store.NewId(), GuildId = g.Id, PlayerId = g.MasterId, Title = EGuildTitle.Master, Name = p?.Name, Level = p?.Level ?? 1, Leader = LeaderCard(p), JoinDate = Now };
+            Store.GuildMembers.Add(m.Member);
+            CountMembers(g);
+            SetPlayerGuild(g.MasterId, g.Id);
+            return Enc(m);
+        }
+
+        Reply GuildJoin(Req r)
+        {
+            GuildJoinNetMsg m = r.Read<GuildJoinNetMsg>();
+            GuildModel g = Store.FindGuild(m.GuildId);
+            if (g == null) return Err(MNEErrorCode.GuildDontExist);
+            if (Store.GuildMembers.Exists(x => x.PlayerId == m.PlayerId)) return Err(MNEErrorCode.GuildMemberExist);
+            if (g.Count >= g.GetMaxMember()) return Err(MNEErrorCode.GuildMemberCountReachMax);
+            Player p = Store.FindPlayer(m.PlayerId);
+            GuildMember newbie = m.MemberList?.FirstOrDefault() ?? new GuildMember { PlayerId = m.PlayerId, Title = EGuildTitle.Newbie, Name = p?.Name, Level = p?.Level ?? 1, Leader = LeaderCard(p) };
+            newbie.Id = Store.NewId();
+            newbie.GuildId = g.Id;
+            newbie.PlayerId = m.PlayerId;
+            newbie.JoinDate = Now;
+            Store.GuildMembers.Add(newbie);
+            CountMembers(g);
+            SetPlayerGuild(m.PlayerId, g.Id);
+            m.GuildData = g;
+            m.MemberList = Store.GuildMembers.FindAll(x => x.GuildId == g.Id);
+            return Enc(m);
+        }
+
+        Reply GuildNotice(Req r)
+        {
+            GuildNoticeNetMsg m = r.Read<GuildNoticeNetMsg>();
+            GuildModel g = Store.FindGuild(m.GuildId);
+            if (g == null) return Err(MNEErrorCode.GuildDontExist);
+            g.Notice = m.Notice;
+            return Enc(m);
+        }
+
+        Reply GuildKickOut(Req r)
+        {
+            GuildKickOutNetMsg m = r.Read<GuildKickOutNetMsg>();
+            int guildId = m.Ruler != null ? m.Ruler.GuildId : m.Loser.GuildId;
+            GuildModel g = Store.FindGuild(guildId);
+            if (g == null) return Err(MNEErrorCode.GuildDontExist);
+            if (Store.GuildMembers.RemoveAll(x => x.GuildId == g.Id && x.PlayerId == m.Loser.PlayerId) == 0) return Err(MNEErrorCode.GuildMemberDontExist);
+            SetPlayerGuild(m.Loser.PlayerId, 0);
+            CountMembers(g);
+            m.GuildData = g;
+            return Enc(m);
+        }
+
+        Reply GuildPromote(Req r)
+        {
+            GuildPromoteNetMsg m = r.Read<GuildPromoteNetMsg>();
+            GuildMember member = Store.GuildMembers.Find(x => x.PlayerId == m.Member.PlayerId && (m.Ruler == null || x.GuildId == m.Ruler.GuildId));
+            if (member == null) return Err(MNEErrorCode.GuildMemberDontExist);
+            member.Title = m.NewTitle;
+            m.Member = member;
+            m.GuildData = Store.FindGuild(member.GuildId);
+            return Enc(m);
+        }
+
+        Reply GuildChangeName(Req r)
+        {
+            GuildChangeNameNetMsg m = r.Read<GuildChangeNameNetMsg>();
+            if (Store.Guilds.Exists(x => x.Name == m.NewName && x.Id != m.GuildId)) return Err(MNEErrorCode.GuildDuplicateName);
+            GuildModel g = Store.FindGuild(m.GuildId);
+            if (g == null) return Err(MNEErrorCode.GuildDontExist);
+            g.Name = m.NewName;
+            return Enc(m);
+        }
+
+        Reply GuildQuit(Req r)
+        {
+            GuildQuitNetMsg m = r.Read<GuildQuitNetMsg>();
+            GuildModel g = Store.FindGuild(m.GuildId);
+            if (g == null) return Err(MNEErrorCode.GuildDontExist);
+            if (Store.GuildMembers.RemoveAll(x => x.GuildId == g.Id && x.PlayerId == m.PlayerId) == 0) return Err(MNEErrorCode.GuildMemberDontExist);
+            SetPlayerGuild(m.PlayerId, 0);
+            CountMembers(g);
+            return Enc(m);
+        }
+
+        // The member's donation count for that type +1; the rest is read back from the guild and its members.
+        Reply Donate(Req r)
+        {
+            GuildMember member = Store.FindMember(r.Int("guildid"), r.Int("playerid"));
+            GuildModel g = Store.FindGuild(r.Int("guildid"));
+            if (member == null || g == null) return Enc(new GuildDonateNetMsg { DStatus = DonateStatus.failed });
+            if (r.Int("donatetype") == 1) member.AttackDonateCount++; else member.DefenseDonateCount++;
+            List<GuildMember> all = Store.GuildMembers.FindAll(x => x.GuildId == g.Id);
+            return Enc(new GuildDonateNetMsg
+            {
+                DStatus = DonateStatus.success, AttackDonateCount = member.AttackDonateCount, DefenseDonateCount = member.DefenseDonateCount,
+                AllAttackDonateDiamonds = all.Sum(x => x.DonateAttackDiamonds), AllDefenseDonateDiamonds = all.Sum(x => x.DonateDefenseDiamonds),
+                AttackIncrease = g.AttackIncrease, DefenseIncrease = g.DefenseIncrease, LevelUp = 0
+            });
+        }
+
+        // Members of the guild, highest first by the asked ranking (rankType 1 attack, 2 defense; identi 1 single, 2 total).
+        Reply DonateRank(Req r)
+        {
+            bool attack = r.Int("rankType") == 1, total = r.Int("identi") == 2;
+            Func<GuildMember, int> key = x => attack ? (total ? x.DonateTotalAttackDiamonds : x.DonateAttackDiamonds) : (total ? x.DonateTotalDefenseDiamonds : x.DonateDefenseDiamonds);
+            return Enc(Store.GuildMembers.FindAll(x => x.GuildId == r.Int("guildid")).OrderByDescending(key).ToArray());
+        }
+
+        Reply OpenBoss(Req r)
+        {
+            GuildOpenBossNetMsg m = r.Read<GuildOpenBossNetMsg>();
+            GuildModel g = Store.FindGuild(m.GuildId);
+            if (g == null) return Err(MNEErrorCode.GuildDontExist);
+            g.CurDefenseBossLevel = m.CurDefenseBossLevel;
+            g.CurAttackBossLevel = m.CurAttackBossLevel;
+            if (m.BossLiveness != null) g.BossLiveness = m.BossLiveness;
+            if (m.BossType == 2) { g.ABStatus = m.ABStatus != BossStatus.UnStart ? m.ABStatus : m.BStatus; g.ABossOpened = 1; }
+            else { g.BStatus = m.BStatus; g.DBossOpened = 1; }
+            return Enc(g);
+        }
+
+        Reply GuildReward(Req r)
+        {
+            GuildRewardNetMsg m = r.Read<GuildRewardNetMsg>();
+            if (m.Member != null)
+            {
+                GuildMember old = Store.FindMember(m.Member.GuildId, m.Member.PlayerId);
+                if (old != null) { m.Member.Id = old.Id; Store.GuildMembers.Remove(old); Store.GuildMembers.Add(m.Member); }
+            }
+            CloseTask(Store.GuildTasks, m.TargetTask, m.Member != null ? m.Member.PlayerId : m.TargetTask?.PlayerId ?? 0);
+            return Enc(m);
+        }
+
+        Reply BuyGuildHero(Req r)
+        {
+            Player p = Store.FindPlayer(r.Int("playerid"));
+            int price = r.Int("type") == 2 ? 500 : 100;
+            if (p == null || p.GuildCoin < price) return Enc(new BuyGuildHeroNetMsg { GuildHeroStatus = BuyGuildHeroStatus.NoGuildCoin, GuildCoin = p?.GuildCoin ?? 0 });
+            p.GuildCoin -= price;
+            return Enc(new BuyGuildHeroNetMsg { GuildHeroStatus = BuyGuildHeroStatus.Success, GuildCoin = p.GuildCoin });
+        }
+    }
+}
