@@ -424,6 +424,7 @@ public partial class GameManager
         if (!HasNetError(www, ref netmsg.errorCode))
         {
             Debug.Log("WWW OK! for GuidSavePlayerNew : " + www.text);
+            netmsg.State = NetSystem.Message.EState.NetOK;
 
             byte[] data = www.bytes;
             TempPlayer = Utils.FastDecryptJsonObject<Player>(data);

@@ -277,10 +277,11 @@ public class LevelUpMenu : MonoBehaviour {
         NetSystem.Message msg = new NetSystem.Message();
         LevelUpNetMsg data = new LevelUpNetMsg();
         data.PlayerId = gameManager.CurrentPlayer.PlayerId;
-        // The request carries a clone of the target with the previewed base stats copied in, so
-        // the shared target is not changed before the server answers.
+        // The request carries a clone of the target with the previewed base stats copied in and the
+        // fed exp added, so the shared target is not changed before the server answers.
         var targetHero = gameManager.targetHero.Clone();
         targetHero.CloneBase(this.levelUpHero);
+        targetHero.Exp += this.GetIncreasingExp();
         data.TargetCard = targetHero;
 
         for (var i = 0; i < gameManager.ElementHeroes.Count; i++) {

@@ -193,15 +193,15 @@ public class PocketUI : MonoBehaviour {
 	/// </summary>
 	public void ReactionButtonClicked()
 	{
-		if(MainMenu.instance.CurHeroPageMode == MainMenu.HeroListMode.LevelupMaterial)
+		if(curMode == MainMenu.HeroListMode.LevelupMaterial)
 		{
 			MainMenu.instance.OnLevelupConfirm();
 		}
-		else if(MainMenu.instance.CurHeroPageMode == MainMenu.HeroListMode.EvolutionTarget)
+		else if(curMode == MainMenu.HeroListMode.EvolutionTarget)
 		{
 			MainMenu.instance.OnEvoTab();
 		}
-		else if(MainMenu.instance.CurHeroPageMode == MainMenu.HeroListMode.LevelupTarget)
+		else if(curMode == MainMenu.HeroListMode.LevelupTarget)
 		{
 			MainMenu.instance.OnLevelupConfirm();
 		}

@@ -86,6 +86,7 @@ public class Splash : BaseGUI
         gameManager.WarTeam = gameManager.LoadWarTeam();
         gameManager.MusicFlag = gameManager.LoadMusicFlag();
         gameManager.SoundFlag = gameManager.LoadSoundFlag();
+        gameManager.SentenseFlag = PlayerPrefs.GetInt(Constants.SHOW_SENTENSE);
 
         // A stored value of 0 counts as unset and is replaced by the default (music 0.4, sound
         // 0.6, word 0.8). A volume of exactly 0 therefore comes back as the default on the next

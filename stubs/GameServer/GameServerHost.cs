@@ -27,6 +27,7 @@ namespace GameServer
         HttpListener listener;
         Thread thread;
         CharacterContainer characters;
+        PurchaseTable products;
         readonly Dictionary<string, Func<Req, Reply>> routes;
 
         public GameServerHost(int port = 0, string seedFile = null)
@@ -85,6 +86,18 @@ namespace GameServer
                 string file = Directory.GetFiles(ResourcesDir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == "character" && !f.EndsWith(".meta"));
                 if (file != null) characters = CharacterContainer.LoadFromText(Utils.FastDecryptString(File.ReadAllBytes(file)));
                 return characters;
+            }
+        }
+
+        // The game's purchase table (purchase_table), read as PurchaseTable.LoadTable reads it; null while absent.
+        public PurchaseTable Products
+        {
+            get
+            {
+                if (products != null || ResourcesDir == null || !Directory.Exists(ResourcesDir)) return products;
+                string file = Directory.GetFiles(ResourcesDir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == "purchase_table" && !f.EndsWith(".meta"));
+                if (file != null) { products = new PurchaseTable(); products.LoadFromText(Utils.FastDecryptString(File.ReadAllBytes(file))); }
+                return products;
             }
         }
 
@@ -198,10 +211,10 @@ namespace GameServer
                 ["POST TaskReward"] = TaskReward,
                 ["GET GameSurvey"] = r => Enc(Store.Surveys.FindAll(s => s.PlayerId == r.Int("playerid")).ToArray()),
                 ["POST GameSurvey"] = r => { GameSurvey s = r.Read<GameSurvey>(); s.Id = Store.NewId(); s.CreateTime = Now; Store.Surveys.Add(s); return Enc(s); },
-                ["POST BookConsume"] = r => { BookConsumeRecord b = r.Read<BookConsumeRecord>(); b.Id = Store.NewId(); Store.BooksBought.Add(b); return Enc(b); },
+                ["POST BookConsume"] = BookConsume,
                 ["GET WordTable"] = LoadWordTable,
                 ["POST WordTable"] = SaveWordTable,
-                ["POST Shopping"] = r => { ShoppingMsg s = r.Read<ShoppingMsg>(); s.Id = Store.NewId(); Store.Orders.Add(s); return Enc(s); },
+                ["POST Shopping"] = Shopping,
                 ["GET BattleScene"] = r => Enc(PlayerOut(Store.FindPlayer(r.Int("id")))),
                 ["POST BattleScene"] = BattleScene,
                 ["POST BattleEndResult"] = BattleResult,
@@ -210,7 +223,7 @@ namespace GameServer
                 ["POST LevelUp"] = r => { LevelUpNetMsg m = r.Read<LevelUpNetMsg>(); DeleteCards(m.MaterialCardList); if (m.TargetCard != null) Store.AddCard(m.TargetCard); return Enc(m); },
                 ["POST Evolution"] = Evolution,
                 ["POST ChangeNickName"] = ChangeNickName,
-                ["POST ChangeSchedule"] = r => { ChangeScheduleNetMsg m = r.Read<ChangeScheduleNetMsg>(); Store.Schedules.RemoveAll(x => x.PlayerId == m.PlayerId); Store.Schedules.Add(m); return Enc(m); },
+                ["POST ChangeSchedule"] = ChangeSchedule,
                 ["POST GuildLoad"] = GuildLoad,
                 ["GET GuildLoad"] = r => Enc(Store.BossKills.FindAll(k => k.BossType == r.Int("bosstype")).ToArray()),
                 ["POST GuildCreate"] = GuildCreate,
@@ -231,7 +244,7 @@ namespace GameServer
                 ["POST GuildReward"] = GuildReward,
                 ["GET LoadGuildTask"] = r => Enc(Store.GuildTasks.FindAll(t => t.PlayerId == r.Int("playerid")).ToArray()),
                 ["GET GuildBuyHero"] = BuyGuildHero,
-                ["GET Invite"] = r => r.Has("iid") ? Enc(Store.Invitees.FindAll(f => f.PlayerId == r.Int("iid")).ToArray()) : Enc(Store.InviteTasks.FindAll(t => t.PlayerId == r.Int("playerid")).ToArray()),
+                ["GET Invite"] = r => r.Has("iid") ? Enc(Store.Invitees.FindAll(f => f.PlayerId == r.Int("iid")).Select(FillFriend).ToArray()) : Enc(Store.InviteTasks.FindAll(t => t.PlayerId == r.Int("playerid")).ToArray()),
                 ["GET Reward"] = r => Enc(Store.Invitees.Count(f => f.PlayerId == r.Int("id"))),
             };
         }
@@ -285,12 +298,24 @@ namespace GameServer
             return Enc(PlayerOut(p));
         }
 
+        // The rename's price (20 diamonds, MainMenu.SCREEN_POCKETWINDOW as OnUpdateUsername checks it) is charged here: the client re-reads diamonds from /player/{id} right after.
         Reply ChangeNickName(Req r)
         {
             ChangeNickNameNetMsg m = r.Read<ChangeNickNameNetMsg>();
             if (NameTaken(m.NewNickName, m.PlayerId)) return Err(MNEErrorCode.DuplicatePlayerName);
             Player p = Store.FindPlayer(m.PlayerId);
-            if (p != null) { p.Name = m.NewNickName; p.Gender = m.NewGender; }
+            if (p != null) { p.Name = m.NewNickName; p.Gender = m.NewGender; p.Diamond -= MainMenu.SCREEN_POCKETWINDOW; }
+            return Enc(m);
+        }
+
+        // The new plan's price (20 diamonds, WordScheduleUI.COST_DIAMOND) is charged here: the client re-reads diamonds from /player/{id} after the progress save.
+        Reply ChangeSchedule(Req r)
+        {
+            ChangeScheduleNetMsg m = r.Read<ChangeScheduleNetMsg>();
+            Store.Schedules.RemoveAll(x => x.PlayerId == m.PlayerId);
+            Store.Schedules.Add(m);
+            Player p = Store.FindPlayer(m.PlayerId);
+            if (p != null) p.Diamond -= 20;
             return Enc(m);
         }
 
@@ -323,7 +348,49 @@ namespace GameServer
                 Character ch = table.GetCharacter(pool[Random.Next(pool.Count)].CharacterId, 1);
                 drawn.Add(Store.AddCard(new TeamCharacter(ch) { PlayerId = r.Int("playerid"), ObtainDate = Now }));
             }
+            Player owner = Store.FindPlayer(r.Int("playerid"));
+            if (owner != null && type >= 0 && type < DrawPrices.Length)
+            {
+                if (type % 3 == 0) owner.FriendPoint -= DrawPrices[type];
+                else owner.Diamond -= DrawPrices[type];
+            }
             return Enc(drawn.ToArray());
+        }
+
+        // The draw's price, as ShopMenu.OnDrawCard checks it before asking: friend points for kinds 0 and 3, diamonds for the others.
+        static readonly int[] DrawPrices = { 50, 60, 300, 500, 560, 2880 };
+
+        // ---- shop ----
+        // A paid order is credited to the buyer: a time card (its kind, from now) or the diamonds; the special offer's rewards come as a task.
+        Reply Shopping(Req r)
+        {
+            ShoppingMsg s = r.Read<ShoppingMsg>();
+            s.Id = Store.NewId();
+            Store.Orders.Add(s);
+            Player p = Store.FindPlayer(s.PlayerId);
+            if (p != null && PurchaseTable.Instance.IsTimeCardReward(s.InternalId))
+            {
+                p.MonthTaskType = PurchaseTable.Instance.GetTaskCategoryById(s.InternalId);
+                p.MonthCardStartDate = Now;
+            }
+            else if (p != null && !PurchaseTable.Instance.IsExpeditionProduct(s.InternalId)) p.Diamond += s.diamond;
+            return Enc(s);
+        }
+
+        // A bought book is charged at its shop price (internal id 100003 + book id) and unlocked for the buyer.
+        Reply BookConsume(Req r)
+        {
+            BookConsumeRecord b = r.Read<BookConsumeRecord>();
+            b.Id = Store.NewId();
+            Store.BooksBought.Add(b);
+            Player p = Store.FindPlayer(b.PlayerId);
+            ProductItem book = Products?.GetProductByInteralId(b.BookId + 100003, "all");
+            if (p != null && book != null)
+            {
+                p.Diamond -= book.diamond_value;
+                p.UnlockedBookIds = BookShelf.ToBookIds(BookShelf.GetBookIds(p.UnlockedBookIds).Union(new[] { b.BookId }).ToArray());
+            }
+            return Enc(b);
         }
 
         Reply ChangeTeam(Req r)
@@ -379,7 +446,10 @@ namespace GameServer
         Reply CheckReward(Req r)
         {
             CheckTaskMsg m = r.Read<CheckTaskMsg>();
-            if (Store.ClaimedRewards.Exists(x => x.PlayerId == m.PlayerId && x.RewardId == m.RewardId)) m.RewardId = -1;
+            // A claim holds for good, but a daily task's (login, sign-up day, time-card dailies: offered again each day with the same RewardUUID) only for its server day.
+            TaskProgress t = Store.Tasks.Find(x => x.PlayerId == m.PlayerId && x.RewardUUID == m.RewardId);
+            bool daily = t != null && (t.Category == TaskCategory.Login || t.Category == TaskCategory.SignUpDay || t.IsTimeRewardTask());
+            if (Store.ClaimedRewards.Exists(x => x.PlayerId == m.PlayerId && x.RewardId == m.RewardId && (!daily || x.TimeStamp.Date == Now.Date))) m.RewardId = -1;
             return Enc(m);
         }
 
@@ -388,7 +458,30 @@ namespace GameServer
             TaskRewardNetMsg m = r.Read<TaskRewardNetMsg>();
             CloseTask(Store.Tasks, m.TargetTask, m.PlayerId);
             if (m.TargetTask != null) Store.ClaimedRewards.Add(new CheckTaskMsg { PlayerId = m.PlayerId, RewardId = m.TargetTask.RewardUUID, TimeStamp = Now });
+            Grant(Store.FindPlayer(m.PlayerId), m.RewardList);
             return Enc(m);
+        }
+
+        // The claimed rewards go onto the stored player (the client reads Diamond back right after); a card reward becomes a
+        // stored card, told to the client as RecieveDta "uid-cardid" (a random card picks one of the reward's items).
+        void Grant(Player p, List<RewardData> rewards)
+        {
+            if (p == null || rewards == null) return;
+            foreach (RewardData d in rewards)
+            {
+                if (d == null) continue;
+                if (d.RewardType == RewardType.Gold) p.Coin += d.GetCountByItemId(900001);
+                else if (d.RewardType == RewardType.Diamond) p.Diamond += d.GetCountByItemId(900002);
+                else if (d.RewardType == RewardType.GuildCoin) p.GuildCoin += d.GetCountByItemId(900003);
+                else if (d.IsCard() && d.items.Count > 0 && Characters != null)
+                {
+                    int cid = d.items[d.RewardType == RewardType.RandomCard ? Random.Next(d.items.Count) : 0].ItemId;
+                    Character ch = Characters.GetCharacter(cid, 1);
+                    if (ch == null) continue;
+                    TeamCharacter c = Store.AddCard(new TeamCharacter(ch) { PlayerId = p.PlayerId, ObtainDate = Now });
+                    d.RecieveDta = c.Id + "-" + cid;
+                }
+            }
         }
 
         // ---- word books ----
@@ -429,7 +522,7 @@ namespace GameServer
         {
             UnknownFriendNetMsg m = r.Read<UnknownFriendNetMsg>();
             m.FriendList = Store.Players.FindAll(p => p.PlayerId != m.PlayerId)
-                .Select(p => FillFriend(new Friend { PlayerId = m.PlayerId, FriendId = p.PlayerId, UpdateDate = Now, LastLoginDate = Now })).ToList();
+                .Select(p => FillFriend(new Friend { PlayerId = m.PlayerId, FriendId = p.PlayerId, LastLoginDate = Now })).ToList();
             return Enc(m);
         }
 
@@ -451,15 +544,24 @@ namespace GameServer
             return Enc(old ?? f);
         }
 
+        // A follower row (PlayerId added me) goes out as a copy that shows the follower: his name, level, gender and leader card.
+        Friend Follower(Friend row)
+        {
+            Friend f = JsonConvert.DeserializeObject<Friend>(JsonConvert.SerializeObject(row));
+            Player p = Store.FindPlayer(f.PlayerId);
+            if (p == null) return f;
+            f.PlayerName = f.FriendName = p.Name;
+            f.PlayerLevel = f.FriendLevel = p.Level;
+            f.PlayerGender = f.FriendGender = p.Gender;
+            f.FriendHero = LeaderCard(p);
+            f.FriendHeroId = f.FriendHero != null ? f.FriendHero.Id : 0;
+            return f;
+        }
+
         Reply FriendsLoveMe(Req r)
         {
             FriendsLoveMeNetMsg m = r.Read<FriendsLoveMeNetMsg>();
-            m.FriendList = Store.Friends.FindAll(f => f.FriendId == m.FriendId);
-            foreach (Friend f in m.FriendList)
-            {
-                Player p = Store.FindPlayer(f.PlayerId);
-                if (p != null) { f.PlayerName = p.Name; f.PlayerLevel = p.Level; f.PlayerGender = p.Gender; }
-            }
+            m.FriendList = Store.Friends.FindAll(f => f.FriendId == m.FriendId).Select(Follower).ToList();
             return Enc(m);
         }
 
@@ -518,7 +620,17 @@ namespace GameServer
             if (m.PlayerStuff != null && m.PlayerStuff.PlayerId == 0)
             {
                 if (NameTaken(m.PlayerStuff.Name, 0)) return Err(MNEErrorCode.DuplicatePlayerName);
+                // A new player's cards carry the client's own numbers: they get server ids, and the team and leader follow them.
+                List<TeamCharacter> cards = m.PlayerStuff.MyCharacter ?? new List<TeamCharacter>();
+                int[] local = cards.Select(c => c.Id).ToArray();
+                foreach (TeamCharacter c in cards) c.Id = 0;
                 Store.AddPlayer(m.PlayerStuff);
+                for (int i = 0; i < cards.Count; i++)
+                {
+                    if (m.PlayerStuff.Leader == local[i]) m.PlayerStuff.Leader = cards[i].Id;
+                    if (m.PlayerStuff.Team != null)
+                        for (int k = 0; k < m.PlayerStuff.Team.Length; k++) if (m.PlayerStuff.Team[k] == local[i]) m.PlayerStuff.Team[k] = cards[i].Id;
+                }
                 m.PlayerId = m.PlayerStuff.PlayerId;
             }
             if (m.PlayerId == 0) m.PlayerId = r.Int("playerid");

@@ -50,6 +50,16 @@ namespace UnityEngine
         public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; } = true;
+        readonly List<AnimationEvent> mEvents = new List<AnimationEvent>();
+        public AnimationEvent[] events { get { return mEvents.ToArray(); } set { mEvents.Clear(); mEvents.AddRange(value); } }
+        public void AddEvent(AnimationEvent evt) { mEvents.Add(evt); }
+    }
+
+    // An animation event: the clip sends functionName to its GameObject when played (a scene builder adds the clip's events).
+    public class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public float time { get; set; }
     }
 
     public class AnimationState
@@ -67,7 +77,7 @@ namespace UnityEngine
         public float length { get { return clip != null ? clip.length : 0f; } }
     }
 
-    // Legacy animation: any clip name asked for exists (missing art is a blank placeholder); playing ends at once.
+    // Legacy animation: any clip name asked for exists (missing art is a blank placeholder); playing ends at once, firing the clip's events.
     public class Animation : Behaviour, IEnumerable
     {
         readonly List<AnimationState> states = new List<AnimationState>();
@@ -88,7 +98,12 @@ namespace UnityEngine
         public AnimationState this[string name] { get { return State(name); } }
         public bool Play() { return Play(clip != null ? clip.name : "Default"); }
         public bool Play(PlayMode mode) { return Play(); }
-        public bool Play(string animation) { State(animation); lastPlayed = animation; return true; }
+        public bool Play(string animation)
+        {
+            lastPlayed = animation;
+            foreach (AnimationEvent e in State(animation).clip.events) gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+            return true;
+        }
         public bool Play(string animation, PlayMode mode) { return Play(animation); }
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }

@@ -45,7 +45,9 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (!IsNull(go)) go.transform.root.gameObject.dontDestroy = true;
+            if (IsNull(go)) return;
+            if (go.transform.parent == null) go.dontDestroy = true;
+            else Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
         }
 
         public static Object FindObjectOfType(Type type)

@@ -30,6 +30,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
         static readonly List<LevelLoad> loads = new List<LevelLoad>();
         static readonly List<Component> buildFill = new List<Component>();
+        static readonly HashSet<Component> sceneBuilt = new HashSet<Component>();
         static readonly List<MonoBehaviour> awakePending = new List<MonoBehaviour>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly List<string> sceneOrder = new List<string>();
@@ -63,7 +64,7 @@ namespace UnityEngine
             GameObject g = parent == null ? NewRootPlaceholder(parts[parts.Length - 1]) : NewPlaceholderChild(parent.go, parts[parts.Length - 1], false);
             foreach (Type t in components)
                 if (g.components.Find(x => x.GetType() == t) == null) AddComponent(g, t, false);
-            foreach (Component c in g.components) if (!(c is Transform)) buildFill.Add(c);
+            foreach (Component c in g.components) if (!(c is Transform)) { buildFill.Add(c); sceneBuilt.Add(c); }
             if (outer) EndBuild();
             return g;
         }
@@ -590,7 +591,7 @@ namespace UnityEngine
             Type t = declared;
             if (!(index >= 0 && Lookup(fieldTypes, ct, field + "[" + index + "]", out t)) && !Lookup(fieldTypes, ct, field, out t)) t = declared;
             if (t.IsAbstract || t.IsInterface || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t.ContainsGenericParameters) return null;
-            if (typeof(MonoBehaviour).IsAssignableFrom(t))
+            if (typeof(MonoBehaviour).IsAssignableFrom(t) && !IsStandIn(t))
             {
                 Component reuse = FindReusable(owner.go.tr.root, t, used);
                 if (reuse != null) return reuse;
@@ -601,18 +602,20 @@ namespace UnityEngine
             return AddComponent(child, t, true);
         }
 
-        // A component of exactly this type that the scene (or the game) put in this hierarchy, not one the filler made for another field.
-        static Component FindReusable(Transform t, Type type, HashSet<Component> used)
+        // Engine and UI-library widgets (labels, grids, inputs) are never shared between fields; only the game's own scripts are.
+        static bool IsStandIn(Type t) { string a = t.Assembly.GetName().Name; return a == "UnityEngine" || a == "NGUI" || a == "Sdk"; }
+
+        // The scene's one component of exactly this type that the scene builder placed in this hierarchy (a field pointing at e.g. the scene's BattleLogic); none where it placed several.
+        static Component FindReusable(Transform root, Type type, HashSet<Component> used)
         {
-            if (!t.go.fillMade)
-                foreach (Component c in t.go.components)
-                    if (c.GetType() == type && !c.destroyed && (used == null || !used.Contains(c))) return c;
-            foreach (Transform ch in t.children)
-            {
-                Component r = FindReusable(ch, type, used);
-                if (r != null) return r;
-            }
-            return null;
+            Component found = null;
+            foreach (Component c in root.GetComponentsInChildren(type, true))
+                if (c.GetType() == type && !c.destroyed && sceneBuilt.Contains(c) && (used == null || !used.Contains(c)))
+                {
+                    if (found != null) return null;
+                    found = c;
+                }
+            return found;
         }
 
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
@@ -686,7 +689,7 @@ namespace UnityEngine
             foreach (GameObject g in objects) MarkDestroyed(g);
             foreach (Coroutine c in routines) c.done = true;
             objects.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroys.Clear(); loads.Clear();
-            buildFill.Clear(); awakePending.Clear();
+            buildFill.Clear(); sceneBuilt.Clear(); awakePending.Clear();
             frame = 0; inFrame = false; building = false;
             QuitRequested = false; ExceptionCount = 0; LastException = null;
             Time.Reset(); Input.Reset(); Application.ResetState(); Screen.Reset();

@@ -1,0 +1,21 @@
+// Stand-in for the BattleEnd (result) scene: BattleEnd with its curtain and word schedule panel; the result and friend panels are filled from its fields.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static partial void RegisterBattleEnd()
+    {
+        PlayerLoop.RegisterScene(Constants.RESULT_SCREEN, () =>
+        {
+            UIRoot();
+            const string E = "UI Root/Camera/BattleEnd";
+            PlayerLoop.CreateSceneObject(E, typeof(BattleEnd));
+            PlayerLoop.CreateSceneObject(E + "/CurtainAnimation", typeof(CurtainAnimation));
+            // The book label sits in a frame widget that the word show state shows and hides (its parent UIRect); the frame
+            // has a root of its own, since a widget placed under the UI Root would be taken by every field of its type there.
+            BattleEndWordScheduleUI words = PlayerLoop.CreateSceneObject(E + "/wordSchdeduleScript", typeof(BattleEndWordScheduleUI)).GetComponent<BattleEndWordScheduleUI>();
+            PlayerLoop.CreateSceneObject("bookFrame", typeof(UIWidget));
+            words.bookLabel = PlayerLoop.CreateSceneObject("bookFrame/bookLabel", typeof(UILabel)).GetComponent<UILabel>();
+        });
+    }
+}

@@ -1,0 +1,186 @@
+// Stand-in for the "MainMenu" scene: MainMenu with its screens (screen[i] and the component each carries), header, tabs, tutorial, shop and SDK roots.
+using System;
+using UnityEngine;
+
+public static partial class Scenes
+{
+    public const string MainMenuScene = "MainMenu";
+    // Under the UI Root: TabAgents find the TabController through the UIRoot above them.
+    public const string MainMenuPath = "UI Root/MainMenu";
+
+    // The component each screen[i] carries (null: a plain screen whose widgets are MainMenu's own fields).
+    static readonly Type[] MainMenuScreens =
+    {
+        typeof(ShowStageShortcutUI),   // 0 team (the hero team is a child, found through FindInParents)
+        typeof(AdventureUI),           // 1 games list
+        typeof(WordProgressMenu),      // 2 word progress
+        typeof(ShopMenu),              // 3 shop
+        typeof(FriendMenu),            // 4 friends
+        typeof(otherMenu),             // 5 other
+        null,                          // 6 hero list
+        typeof(CardInfoShowUI),        // 7 hero detail
+        typeof(LevelUpMenu),           // 8 level up
+        typeof(EvolutionMenu),         // 9 evolution
+        typeof(WordListMenu),          // 10 word list
+        null,                          // 11 hero confirm
+        typeof(TaskMenu),              // 12 reward
+        typeof(SelectFriendMenu),      // 13 select friend
+        typeof(FriendRequestMenu),     // 14 friend requests
+        null,                          // 15 words before battle
+        null,                          // 16 register
+        null,                          // 17 register OK
+        typeof(BookShelfUI),           // 18 word library
+        typeof(GuildWindow),           // 19 guild
+        typeof(PocketUI),              // 20 card bag
+        typeof(ExpeditionRankWindow),  // 21 expedition rank
+        typeof(NewPlayerGift),         // 22 new player gift
+        typeof(InviteReward),          // 23 invite reward
+        typeof(InviteFriend),          // 24 invite friend
+    };
+
+    // GuildWindow.mWindows is indexed by EGuildWindow, GuildManageWindow.mWindows by EGuildManageWindow.
+    static readonly Type[] GuildWindows =
+    {
+        typeof(GuildMainWindow), typeof(GuildNotOpenWindow), typeof(GuildApplyWindow), typeof(GuildCreateWindow),
+        typeof(GuildRankWindow), typeof(GuildManageWindow), typeof(GuildCreateOrApplyWindow), typeof(GuildMemberWindow),
+        typeof(GuildRewardWindow), typeof(GuildBossWindow), typeof(GuildFlagWindow), typeof(GuildDefenseRankWindow),
+        typeof(GuildAttackBossRankWindow), typeof(GuildHero), typeof(DefenseDonateRankWindow), typeof(AttackDonateRankWindow),
+        typeof(DefenseTotalDonateRank), typeof(AttackTotalDonateRank), typeof(DefenseKillRecord), typeof(AttackKillRecord),
+    };
+    static readonly Type[] GuildManageWindows = { typeof(GuildManageMemberListWindow), typeof(GuildConfigPanel), typeof(GuildPublishWindow) };
+
+    // WordProgressMenu.diagrams pages: 0 progress and schedule, 1 accuracy line, 2 histogram, 3 pie, 4 hard-word review.
+    static readonly Type[] WordDiagrams = { typeof(LearnProgressUI), typeof(WordLineChartUI), typeof(WordMasterHistogramUI), typeof(WordMasterPieChartUI), typeof(WordHardReviewUI) };
+
+    static partial void RegisterMainMenu()
+    {
+        PlayerLoop.RegisterScene(MainMenuScene, BuildMainMenu);
+    }
+
+    static void BuildMainMenu()
+    {
+        // Array lengths the code indexes (highest index used + 1, or the enum/constant it loops over).
+        PlayerLoop.SetArrayLength(typeof(MainMenu), "btCenter", 6);
+        PlayerLoop.SetArrayLength(typeof(MainMenu), "cardDrop", 4);
+        PlayerLoop.SetArrayLength(typeof(MainMenu), "heroTask", 3);
+        PlayerLoop.SetArrayLength(typeof(MainMenu), "heroAttribute", 5);
+        PlayerLoop.SetArrayLength(typeof(MainMenu), "skillDescribe", 4);
+        PlayerLoop.SetArrayLength(typeof(MainMenu), "_regHitText", 4);
+        PlayerLoop.SetArrayLength(typeof(MainMenu), "introductionScreen", 1);
+        PlayerLoop.SetArrayLength(typeof(MainMenu), "music", 1);
+        PlayerLoop.SetArrayLength(typeof(HeroTeamUI), "memberTrans", 6);
+        PlayerLoop.SetArrayLength(typeof(HeroTeamUI), "memberUnionParticle", 6);
+        PlayerLoop.SetArrayLength(typeof(HeroTeamUI), "transformFactors", 4);
+        PlayerLoop.SetArrayLength(typeof(TabController), "TabList", 3);
+        PlayerLoop.SetArrayLength(typeof(EvolutionMenu), "attributeValue", 4);
+        PlayerLoop.SetArrayLength(typeof(EvolutionMenu), "attributeToValue", 4);
+        PlayerLoop.SetArrayLength(typeof(WordListMenu), "pageLabel", 3);
+        PlayerLoop.SetArrayLength(typeof(otherMenu), "_hitTxt_changePW", 3);
+        PlayerLoop.SetArrayLength(typeof(ShopMenu), "heroControl", 4);
+
+        UIRoot();
+        PlayerLoop.CreateSceneObject("AnySDKToolKit", typeof(AnySDKToolKit));
+        GameObject root = PlayerLoop.CreateSceneObject(MainMenuPath, typeof(MainMenu), typeof(MainWindowUI), typeof(AudioSource));
+        PlayerLoop.CreateSceneObject(MainMenuPath + "/HeaderControl", typeof(HeaderControl));
+        PlayerLoop.CreateSceneObject(MainMenuPath + "/TabController", typeof(TabController));
+        PlayerLoop.CreateSceneObject(MainMenuPath + "/TutorialSystemUI", typeof(TutorialSystemUI));
+        // The main buttons (indexed by EMainButton); the tutorial finds the shop's as "BottomLeftButtons/btnShop".
+        MainWindowUI mainWindow = root.GetComponent<MainWindowUI>();
+        for (int i = 0; i < (int)EMainButton.Count; i++)
+            mainWindow.mainButtonList[i] = PlayerLoop.CreateSceneObject(MainMenuPath + "/BottomLeftButtons/btn" + (EMainButton)i, typeof(BoxCollider));
+
+        MainMenu menu = root.GetComponent<MainMenu>();
+        menu.screen = new GameObject[MainMenuScreens.Length];
+        for (int i = 0; i < MainMenuScreens.Length; i++)
+        {
+            string path = MainMenuPath + "/screen" + i;
+            menu.screen[i] = MainMenuScreens[i] == null ? PlayerLoop.CreateSceneObject(path) : PlayerLoop.CreateSceneObject(path, MainMenuScreens[i]);
+        }
+        // Lists whose grid sits in a scroll view (the code finds it with FindInParents): friends, followers, invitees, the guild's rank lists.
+        foreach (int i in new[] { MainMenu.SCREEN_FRIEND, MainMenu.SCREEN_FRIEND_APPLY, MainMenu.SCREEN_INVITEFRIEND, MainMenu.SCREEN_GUILDWINDOW })
+            menu.screen[i].AddComponent<UIScrollView>();
+
+        // Popups start hidden; the code shows them.
+        PlayerLoop.CreateSceneObject(MainMenuPath + "/loadingPopup", typeof(LoadingPopup)).SetActive(false);
+        PlayerLoop.CreateSceneObject(MainMenuPath + "/messageBox", typeof(MessagePopup)).SetActive(false);
+        menu.UsernamePopup = PlayerLoop.CreateSceneObject(MainMenuPath + "/UsernamePopup");
+        menu.UsernamePopup.SetActive(false);
+        menu.planPopup = PlayerLoop.CreateSceneObject(MainMenuPath + "/planPopup");
+        menu.planPopup.SetActive(false);
+        // The invite screen's "level too low" notice and code bar start hidden; InviteReward shows them.
+        InviteReward invite = menu.screen[MainMenu.SCREEN_INVITEREWARD].GetComponent<InviteReward>();
+        invite.goShowTipNo = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen23/goShowTipNo");
+        invite.goInviteCode = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen23/goInviteCode");
+        invite.goButtonInfoBar = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen23/goButtonInfoBar");
+        foreach (GameObject g in new[] { invite.goShowTipNo, invite.goInviteCode, invite.goButtonInfoBar }) g.SetActive(false);   // fields are filled only after the builder returns
+        // The reward list's grid sorts by TaskMenu's onCustomSort (task priority).
+        TaskMenu taskMenu = menu.screen[MainMenu.SCREEN_REWARD].GetComponent<TaskMenu>();
+        // (Set once the filler has made it: a UIGrid the builder placed would be reused for every other UIGrid field.)
+        root.AddComponent<SceneWiring>().wire = () => taskMenu.taskContainer.GetComponent<UIGrid>().sorting = UIGrid.Sorting.Custom;
+        // The survey window MainMenu clones carries SurveySystemUI (UISystem keys the window by it).
+        menu.surveyWindowTemplate = PlayerLoop.CreateSceneObject(MainMenuPath + "/surveyWindowTemplate", typeof(SurveySystemUI));
+        menu.surveyWindowTemplate.SetActive(false);
+
+        // Each tab group is its own TabAgent; of a pair only one is shown at a time (the other starts hidden).
+        AdventureUI adventure = menu.screen[MainMenu.SCREEN_GAME].GetComponent<AdventureUI>();
+        adventure.tabAgent_Scene = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen1/tabAgent_Scene", typeof(TabAgent)).GetComponent<TabAgent>();
+        adventure.tabAgent_Quest = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen1/tabAgent_Quest", typeof(TabAgent)).GetComponent<TabAgent>();
+        adventure.tabAgent_Quest.gameObject.SetActive(false);
+        PocketUI pocket = menu.screen[MainMenu.SCREEN_POCKETWINDOW].GetComponent<PocketUI>();
+        pocket.buildTeamTab = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen20/buildTeamTab", typeof(TabAgent)).GetComponent<TabAgent>();
+        pocket.displayAndSellTab = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen20/displayAndSellTab", typeof(TabAgent)).GetComponent<TabAgent>();
+        pocket.displayAndSellTab.gameObject.SetActive(false);
+        pocket.buildTeamTab.gameObject.SetActive(false);   // PocketUI.EnableTabAgent shows the one its mode needs
+        HeroTeamUI heroTeam = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/HeroTeamUI", typeof(HeroTeamUI)).GetComponent<HeroTeamUI>();
+        // A slot's card model sits under a parent whose name carries the slot index (OnHeroButtonClicked hands that parent to OnChangeHero).
+        heroTeam.memberTrans = new Transform[6];
+        for (int i = 0; i < heroTeam.memberTrans.Length; i++)
+            heroTeam.memberTrans[i] = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/HeroTeamUI/member" + i + "/model").transform;
+        // Material slots: LevelUpMenu.InitHero indexes 8 children of heroList; EvolutionMenu lists the CardItemUIs under itemList.
+        LevelUpMenu levelUp = menu.screen[MainMenu.SCREEN_HERO_LEVEL].GetComponent<LevelUpMenu>();
+        EvolutionMenu evolution = menu.screen[MainMenu.SCREEN_HERO_EVO].GetComponent<EvolutionMenu>();
+        for (int i = 0; i < 8; i++)
+        {
+            levelUp.heroList = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen8/heroList/material" + i, typeof(CardItemUI)).transform.parent.gameObject;
+            evolution.itemList = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen9/itemList/material" + i, typeof(CardItemUI)).transform.parent.gameObject;
+        }
+        PlayerLoop.CreateSceneObject(MainMenuPath + "/CommandInput", typeof(CommandInput));   // the developer console (addcard)
+        menu.screen[MainMenu.SCREEN_SHOP].AddComponent<ShopSystemUI>();   // ShopMenu finds it on its own object
+        // The shop's draw buttons: ShopMenu.OnDrawCard tells them apart by name (a UIButtonMessage sends the button along).
+        foreach (string b in new[] { "btnDrawCard0", "btnDrawCard1", "btnDrawCard2", "btnDraw10Card0", "btnDraw10Card1", "btnDraw10Card2" })
+        {
+            UIButtonMessage draw = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen3/" + b, typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
+            draw.target = menu.screen[MainMenu.SCREEN_SHOP];
+            draw.functionName = "OnDrawCard";
+        }
+
+        // otherMenu's pages; page 2 is the settings page.
+        otherMenu other = menu.screen[MainMenu.SCREEN_OTHER].GetComponent<otherMenu>();
+        other.screenList = new GameObject[10];   // 0..7 the pages, 8 the bound account, 9 change password
+        for (int i = 0; i < other.screenList.Length; i++)
+            other.screenList[i] = i == 2 ? PlayerLoop.CreateSceneObject(MainMenuPath + "/screen5/screenList2", typeof(setUp)) : PlayerLoop.CreateSceneObject(MainMenuPath + "/screen5/screenList" + i);
+
+        // The guild's sub-windows (each a GuildbaseUI subclass) start hidden; GuildWindow shows one at a time.
+        string guildPath = MainMenuPath + "/screen19/";
+        GuildWindow guild = menu.screen[MainMenu.SCREEN_GUILDWINDOW].GetComponent<GuildWindow>();
+        guild.mWindows = new GuildbaseUI[GuildWindows.Length];
+        for (int i = 0; i < GuildWindows.Length; i++)
+            guild.mWindows[i] = (GuildbaseUI)PlayerLoop.CreateSceneObject(guildPath + GuildWindows[i].Name, GuildWindows[i]).GetComponent(GuildWindows[i]);
+        GuildManageWindow manage = (GuildManageWindow)guild.mWindows[(int)EGuildWindow.Manage];
+        manage.mWindows = new GuildbaseUI[GuildManageWindows.Length];
+        for (int i = 0; i < GuildManageWindows.Length; i++)
+            manage.mWindows[i] = (GuildbaseUI)PlayerLoop.CreateSceneObject(guildPath + "GuildManageWindow/" + GuildManageWindows[i].Name, GuildManageWindows[i]).GetComponent(GuildManageWindows[i]);
+        foreach (GuildbaseUI w in guild.mWindows) w.gameObject.SetActive(false);
+
+        WordProgressMenu words = menu.screen[MainMenu.SCREEN_WORD].GetComponent<WordProgressMenu>();
+        words.diagrams = new GameObject[WordDiagrams.Length];
+        for (int i = 0; i < WordDiagrams.Length; i++) words.diagrams[i] = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen2/diagrams" + i, WordDiagrams[i]);
+        // The word list's jump reads the typed page from pageLabel[2], the page input's own label.
+        WordListMenu wordList = menu.screen[MainMenu.SCREEN_WORDLIST].GetComponent<WordListMenu>();
+        root.AddComponent<SceneWiring>().wire = () => wordList.pageLabel[2] = wordList.pageInput.label;
+
+        // Screens start hidden and wake when shown; the bag wakes with the scene since PocketUI.Instance is used before its screen is shown.
+        for (int i = 0; i < menu.screen.Length; i++)
+            if (i != MainMenu.SCREEN_POCKETWINDOW) menu.screen[i].SetActive(false);
+    }
+}

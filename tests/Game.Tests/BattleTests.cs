@@ -1,0 +1,629 @@
+// Battle jobs (9-14): choosing a quest and helper, the word battle, the tutorial battle, the battle end, adding the helper, the expedition.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+    // ---- helpers ----
+
+    // A player past the tutorial whose team is one card of the character table (id, level), stored on the server stand-in.
+    static Player SeedBattler(int heroId, int heroLevel, Action<Player> change = null)
+    {
+        Player p = MainMenuTests.SeedPlayer(change);
+        Character ch = CharacterContainer.LoadFromText(Utils.LoadEncryptTable("character")).GetCharacter(heroId, heroLevel);
+        TeamCharacter card = new TeamCharacter(ch) { PlayerId = p.PlayerId, TeamOrder = 0, TeamIndex = 0, TeamPos = 0 };
+        TestServer.Store.AddCard(card);
+        p.Leader = card.Id;
+        p.Team = new int[] { card.Id, 0, 0, 0, 0, 0 };
+        return p;
+    }
+
+    // Continue with a seeded player as a fresh app does: the friend cache of an earlier test's session is dropped first
+    // (the test process keeps the game's singletons across boots).
+    static MainMenu Continue(Player p)
+    {
+        typeof(FriendSystem).GetField("mInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        return TestGame.ContinueToMainMenu(p);
+    }
+
+    // An active child by name (Transform.Find would make a missing one on a placeholder; cleared items are hidden first).
+    static GameObject Child(GameObject parent, string name)
+    {
+        foreach (Transform t in parent.transform) if (t.name == name && t.gameObject.activeSelf) return t.gameObject;
+        return null;
+    }
+
+    // The games list (event scenes for ids from 1000), a scene and a quest; leaves MainMenu on the helper list.
+    static MainMenu ChooseQuest(MainMenu mm, int sceneId, int questId)
+    {
+        mm.OnGamesList();
+        if (sceneId >= 1000)
+        {
+            PlayerLoop.Frames(80);
+            mm.CreateEventSceneList();
+        }
+        Assert.True(TestGame.WaitFor(() => Child(mm.gameList, sceneId.ToString()) != null, 200));
+        UICamera.Notify(Child(mm.gameList, sceneId.ToString()), "OnClick", null);
+        PlayerLoop.Frames(2);
+        UICamera.Notify(Child(mm.gameList, questId.ToString()), "OnClick", null);
+        PlayerLoop.WaitIdle();
+        return mm;
+    }
+
+    static GameObject HelperItem(string name)
+    {
+        foreach (Transform t in TestGame.Find<SelectFriendMenu>().friendGrid.transform)
+            if (t.GetComponent<FriendItemTemplate>().GetFriend().FriendName == name) return t.gameObject;
+        return null;
+    }
+
+    // From the start through MainMenu: quest, helper (by name, or skip), the war button; runs until the first question.
+    static BattleLogic EnterBattle(Player p, int sceneId, int questId, string helper = null)
+    {
+        MainMenu mm = ChooseQuest(Continue(p), sceneId, questId);
+        if (helper != null) UICamera.Notify(Assert.IsType<GameObject>(HelperItem(helper)), "OnClick", null);
+        else TestGame.Find<SelectFriendMenu>().OnSkipSelectFriend();
+        PlayerLoop.Frames(2);
+        mm.gameObject.SendMessage("OnGoOn");   // the confirm screen's button: the words of this battle, the team saved
+        PlayerLoop.WaitIdle();
+        mm.OnIsWar();
+        Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.BATTLE_SCREEN && BattleLogic.instance != null));
+        BattleLogic logic = BattleLogic.instance;
+        Assert.True(TestGame.WaitFor(() => QuestionUp(logic), 600));
+        return logic;
+    }
+
+    static bool QuestionUp(BattleLogic logic)
+    {
+        return (logic.ScreenStep == ScreenState.Question || logic.ScreenStep == ScreenState.CrazyAnswer || logic.ScreenStep == ScreenState.QuickAnswer)
+            && logic.timerActive && ShownOptions(logic) > 0 && ShownOptions(logic) == WordScheduler.GetInstance().GetCurrentWord().OtherOptions.Count;
+    }
+
+    // The answer buttons on screen (cleared ones are hidden at once and destroyed at the end of the frame).
+    static int ShownOptions(BattleLogic logic)
+    {
+        int n = 0;
+        foreach (Transform t in logic.optionList.transform) if (t.gameObject.activeSelf) n++;
+        return n;
+    }
+
+    // The help button pressed while the explanation is up, until the next question is shown.
+    static bool HelpToNextQuestion(BattleLogic logic)
+    {
+        return TestGame.WaitFor(() =>
+        {
+            if (logic.ScreenStep == ScreenState.Helping) logic.gameObject.SendMessage("OnHelp");
+            return QuestionUp(logic);
+        }, 600);
+    }
+
+    static bool Ended(BattleLogic logic) { return logic.clearPopup.activeSelf || logic.gameOverPopup.activeSelf; }
+
+    // The option that answers the question on screen: the one whose definition is the word's (the "nothing is right" option when none is).
+    static int RightOption()
+    {
+        Word w = WordScheduler.GetInstance().GetCurrentWord();
+        int i = w.OtherOptions.IndexOf(w.Definition);
+        return i >= 0 ? i : w.OtherOptions.IndexOf(LocalizationX.instance.Get("NOTHING_ANSWER_RIGHT"));
+    }
+
+    static int WrongOption() { return (RightOption() + 1) % WordScheduler.GetInstance().GetCurrentWord().OtherOptions.Count; }
+
+    // Clicks an answer button as shown: the option named by its index holds the button.
+    static void Answer(BattleLogic logic, int option)
+    {
+        UICamera.Notify(Child(Child(logic.optionList, option.ToString()), "Button"), "OnClick", null);
+    }
+
+    // Answers every question right (or wrong) until the clear or game-over popup is up, pressing the help button to go on
+    // after an explanation; returns the answers given.
+    static int Fight(BattleLogic logic, bool right)
+    {
+        int n = 0;
+        for (int guard = 0; guard < 200 && !Ended(logic); guard++)
+        {
+            Assert.True(TestGame.WaitFor(() => Ended(logic) || logic.ScreenStep == ScreenState.Helping || QuestionUp(logic), 900));
+            if (Ended(logic)) break;
+            if (logic.ScreenStep == ScreenState.Helping)
+            {
+                logic.gameObject.SendMessage("OnHelp");
+                PlayerLoop.Frames(10);
+                continue;
+            }
+            Answer(logic, right ? RightOption() : WrongOption());
+            n++;
+            PlayerLoop.Frames(2);
+        }
+        Assert.True(TestGame.WaitFor(() => Ended(logic), 600));
+        return n;
+    }
+
+    // The tip the loading popup shows (null when none).
+    static string Tip()
+    {
+        GameLoadingPopup p = GameLoadingPopupManager.Instance.GetLoadingPopup();
+        return p.gameObject.activeInHierarchy && p.tipPanel.activeSelf ? p.tipLabel.text : null;
+    }
+
+    // Presses the result screen's continue button until it leaves for MainMenu or Battle; the name prompt and the
+    // add-friend offer go to the given handlers (without one the offer is passed with continue).
+    static void ThroughBattleEnd(Action<LoginConfigUI> name = null, Action<BattleEnd> friend = null)
+    {
+        for (int guard = 0; guard < 20 && Application.loadedLevelName == Constants.RESULT_SCREEN; guard++)
+        {
+            PlayerLoop.Frames(60);
+            PlayerLoop.WaitIdle();
+            if (Application.loadedLevelName != Constants.RESULT_SCREEN) break;
+            BattleEnd be = TestGame.Find<BattleEnd>();
+            LoginConfigUI login = TestGame.Find<LoginConfigUI>();
+            if (login != null && name != null) { name(login); continue; }
+            if (!be.continueButton.activeSelf && friend != null) { friend(be); friend = null; continue; }
+            be.OnContinue();
+        }
+        Assert.True(TestGame.WaitFor(() => Application.loadedLevelName != Constants.RESULT_SCREEN, 300));
+        PlayerLoop.WaitIdle();
+    }
+
+    static BattleEnd WinToBattleEnd(BattleLogic logic)
+    {
+        Fight(logic, true);
+        Assert.True(logic.clearPopup.activeSelf);
+        PlayerLoop.Frames(60);
+        logic.gameObject.SendMessage("OnClear");   // the clear popup's button
+        Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN && TestGame.Find<BattleEnd>() != null, 300));
+        PlayerLoop.Frames(5);   // its Start opens the word screen
+        return TestGame.Find<BattleEnd>();
+    }
+
+    static string NewName()
+    {
+        char[] c = Guid.NewGuid().ToString("N").Substring(0, 8).ToCharArray();
+        for (int i = 0; i < c.Length; i++) if (char.IsDigit(c[i])) c[i] = (char)('g' + c[i] - '0');
+        return "Bt" + new string(c);
+    }
+
+    // ---- job 9: scene, quest, helper, start ----
+
+    [Fact]
+    public void Job9_SceneQuestAndHelperStartTheBattle()
+    {
+        Player helper = SeedBattler(20, 10);
+        Player p = SeedBattler(342, 50);
+        MainMenu mm = Continue(p);
+        GameManager gm = GameManager.GetInstance();
+        mm.OnGamesList();
+        Assert.True(TestGame.WaitFor(() => Child(mm.gameList, "0") != null, 200));
+        foreach (Scene s in gm.SceneContainer.scenes)
+            if (s.Category == Category.NormalScene) Assert.StartsWith(s.Name, Child(mm.gameList, s.SceneId.ToString()).GetComponent<UILabel>().text);
+        UICamera.Notify(Child(mm.gameList, "0"), "OnClick", null);
+        PlayerLoop.Frames(2);
+        Quest quest = gm.SceneContainer.GetQuest(0, 0);
+        Assert.StartsWith(quest.Name, Child(mm.gameList, "0").GetComponent<UILabel>().text);
+        UICamera.Notify(Child(mm.gameList, "0"), "OnClick", null);
+        PlayerLoop.WaitIdle();
+        Assert.NotNull(HelperItem(helper.Name));
+        UICamera.Notify(HelperItem(helper.Name), "OnClick", null);
+        PlayerLoop.Frames(2);
+        Assert.Equal(helper.PlayerId, gm.friend.FriendId);
+        Assert.Equal(quest.Name, mm.heroTask[0].text);
+        Assert.Equal("+" + quest.Exp, mm.heroTask[2].text);
+        Assert.Equal(2, gm.CardsOnBattle.Count);
+        mm.gameObject.SendMessage("OnGoOn");
+        PlayerLoop.WaitIdle();
+        Assert.True(mm.screen[MainMenu.SCREEN_WORDS].activeSelf);
+        Assert.NotEmpty(WordScheduler.GetInstance().GetCurrentWordList());
+        mm.OnIsWar();
+        Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.BATTLE_SCREEN && BattleLogic.instance != null));
+        int before = PlayerLoop.ExceptionCount;
+        Assert.True(TestGame.WaitFor(() => QuestionUp(BattleLogic.instance), 600));
+        Assert.Same(quest, gm.CurrentQuest);
+        Assert.Equal(2, gm.Heroes.Count);
+        Assert.Equal(before, PlayerLoop.ExceptionCount);
+    }
+
+    [Fact]
+    public void Job9_NoStaminaOrFullBagRefusesTheQuest()
+    {
+        MainMenu mm = Continue(SeedBattler(342, 50));
+        Player me = GameManager.GetInstance().CurrentPlayer;
+        me.CurrentStamina = 1;   // quest 0/0 costs 2
+        ChooseQuest(mm, 0, 0);
+        Assert.Equal(LocalizationX.instance.Get("staminaT"), Tip());
+        me.CurrentStamina = 30;
+        me.MaxCharacterCount = me.MyCharacter.Count;
+        UICamera.Notify(Child(mm.gameList, "0"), "OnClick", null);
+        PlayerLoop.Frames(2);
+        Assert.Equal(LocalizationX.instance.Get("boxLess"), mm.messageBox.titleLabel.text);
+        Assert.False(mm.screen[MainMenu.SCREEN_SELECT_FRIEND].activeSelf);
+    }
+
+    [Fact]
+    public void Job9_HelperReloadCostsCoinsAndALoggedOutSessionQuits()
+    {
+        Player helper = SeedBattler(20, 10);
+        Player p = SeedBattler(342, 50);
+        MainMenu mm = ChooseQuest(Continue(p), 0, 0);
+        Player me = GameManager.GetInstance().CurrentPlayer;
+        int coins = me.Coin, cost = me.GetNeedCoinRefreshFreind();
+        TestGame.Find<SelectFriendMenu>().OnReloadButtonClicked();
+        Assert.Equal(string.Format(LocalizationX.instance.Get("FRIEND_REFRESH_BATTLE_FRIEND"), cost), Tip());
+        GameLoadingPopupManager.Instance.GetLoadingPopup().OnTipConfirm();
+        PlayerLoop.WaitIdle();
+        Assert.Equal(coins - cost, me.Coin);
+        Assert.NotNull(HelperItem(helper.Name));
+
+        TestGame.Find<SelectFriendMenu>().OnSkipSelectFriend();
+        TestServer.Store.FindPlayer(p.PlayerId).LoginTimeStamp = 100;   // the server ended this session
+        mm.OnIsWar();
+        PlayerLoop.WaitIdle();
+        Assert.Equal(LocalizationX.instance.Get("IS_QUIT"), Tip());
+        GameLoadingPopupManager.Instance.GetLoadingPopup().OnTipConfirm();
+        Assert.True(PlayerLoop.QuitRequested);
+        Assert.Equal(Constants.MAINMENU_SCREEN, Application.loadedLevelName);
+    }
+
+    // ---- job 10: the word battle ----
+
+    [Fact]
+    public void Job10_RightAnswersWinTheQuest()
+    {
+        BattleLogic logic = EnterBattle(SeedBattler(342, 50), 0, 0);
+        GameManager gm = GameManager.GetInstance();
+        int before = PlayerLoop.ExceptionCount;
+        Word first = WordScheduler.GetInstance().GetCurrentWord();
+        Assert.True(first.Vocab == logic.wordLabel.text || first.Definition == logic.defLabel.text);
+        int answers = Fight(logic, true);
+        Assert.True(logic.clearPopup.activeSelf);
+        Assert.True(gm.IsLastBattleWin);
+        Assert.InRange(answers, 2, 10);
+        Assert.Empty(gm.Monsters);
+        Assert.True(gm.Coin > 0);
+        Assert.InRange(WordScheduler.GetInstance().GetAnsweredWords().Count, 1, answers);
+        PlayerLoop.Frames(60);
+        logic.gameObject.SendMessage("OnClear");
+        Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN && TestGame.Find<BattleEnd>() != null, 300));
+        Assert.Equal(before, PlayerLoop.ExceptionCount);
+    }
+
+    [Fact]
+    public void Job10_WrongAnswersLoseAndTheFailBranchReturnsToMainMenu()
+    {
+        Player p = SeedBattler(216, 1);   // 100 HP against scene 1000's monsters
+        BattleLogic logic = EnterBattle(p, 1000, 0);
+        GameManager gm = GameManager.GetInstance();
+        int before = PlayerLoop.ExceptionCount;
+        Fight(logic, false);
+        Assert.True(logic.gameOverPopup.activeSelf);
+        Assert.False(gm.IsLastBattleWin);
+        Assert.Empty(gm.Heroes);
+        int stamina = gm.CurrentPlayer.CurrentStamina, cost = gm.CurrentQuest.Stamina / 4;
+        logic.gameObject.SendMessage("GotoWarEnd");   // the game-over popup's button
+        Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN && TestGame.Find<BattleEnd>() != null, 300));
+        int memories = TestServer.Store.WordMemories.Count;
+        ThroughBattleEnd();
+        Assert.Equal(Constants.MAINMENU_SCREEN, Application.loadedLevelName);
+        Assert.Equal(stamina - cost, gm.CurrentPlayer.CurrentStamina);
+        Assert.Equal(memories + 1, TestServer.Store.WordMemories.Count);
+        Assert.Equal(p.PlayerId, TestServer.Store.WordMemories[TestServer.Store.WordMemories.Count - 1].PlayerId);
+        Assert.Null(gm.CurrentQuest);
+    }
+
+    [Fact]
+    public void Job10_ButtonsTimeoutAndCrazyMode()
+    {
+        BattleLogic logic = EnterBattle(SeedBattler(1, 1), 1000, 0);   // a weak hero: monsters outlast five answers
+        GameManager gm = GameManager.GetInstance();
+        int before = PlayerLoop.ExceptionCount;
+
+        // Pause stops the clock and shows the pause popup; pressing again resumes.
+        PlayerLoop.Frames(20);
+        logic.gameObject.SendMessage("OnPause", logic.gameObject);
+        Assert.False(logic.timerActive);
+        Assert.True(logic.pausePopup.activeSelf);
+        logic.gameObject.SendMessage("OnPause", logic.gameObject);
+        Assert.True(logic.timerActive);
+        Assert.False(logic.pausePopup.activeSelf);
+
+        // Voice plays the word's clip (a blank one here); the speed button toggles 1.5 and 3.
+        logic.gameObject.SendMessage("OnVoice");
+        Assert.NotNull(logic.wordSound.clip);
+        float speed = gm.battleSpeed;
+        logic.gameObject.SendMessage("OnChangeBattleMode");
+        Assert.Equal(speed == 1.5f ? 3f : 1.5f, gm.battleSpeed);
+        logic.gameObject.SendMessage("OnChangeBattleMode");
+        Assert.Equal(speed == 1.5f ? 1.5f : 3f, gm.battleSpeed);
+
+        // Help shows the answer and counts as asked; help again, once the fight is over, goes on to the next question.
+        logic.gameObject.SendMessage("OnHelp");
+        Assert.Equal(ScreenState.Helping, logic.ScreenStep);
+        Assert.Equal(SelectResult.AskHelp, WordScheduler.GetInstance().GetAnsweredWords()[0].LastResult);
+        Assert.True(HelpToNextQuestion(logic));
+
+        // A question left past its 7 seconds times out and waits in the explanation.
+        PlayerLoop.Frames(20);
+        logic.startTimer = DateTime.Now.AddSeconds(-8);
+        PlayerLoop.Frames(1);
+        Assert.Equal(SelectResult.Timeout, logic.lastSelection);
+        Assert.Equal(ScreenState.Helping, logic.ScreenStep);
+        Assert.True(HelpToNextQuestion(logic));
+
+        // Five right answers in a row open crazy mode; its questions come at once. Each is given after 3 seconds' thought:
+        // quicker ones are excellent and may start quick mode at random instead.
+        for (int i = 0; i < 5; i++)
+        {
+            Assert.True(TestGame.WaitFor(() => QuestionUp(logic), 900));
+            logic.startTimer = DateTime.Now.AddSeconds(-3);
+            PlayerLoop.Frames(1);
+            Answer(logic, RightOption());
+            Assert.Equal(SelectResult.Right, logic.lastSelection);
+            PlayerLoop.Frames(2);
+        }
+        Assert.Equal(ScreenState.CrazyAnswer, logic.ScreenStep);
+        Assert.True(TestGame.WaitFor(() => QuestionUp(logic), 60));
+        Answer(logic, RightOption());
+        Assert.Equal(1, logic.crazyComboCount);
+
+        logic.gameObject.SendMessage("OnQuit");
+        Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.MAINMENU_SCREEN, 300));
+        Assert.Equal(before, PlayerLoop.ExceptionCount);
+    }
+
+    [Fact]
+    public void Job10_StudyRestartAndSentenceAnswers()
+    {
+        BattleLogic logic = EnterBattle(SeedBattler(1, 1), 1000, 0);
+        int before = PlayerLoop.ExceptionCount;
+        // Study shows the explanation and records the word as not known.
+        logic.gameObject.SendMessage("StudyNewWord");
+        Assert.Equal(ScreenState.Fighting, logic.ScreenStep);
+        Assert.Equal(SelectResult.Wrong, WordScheduler.GetInstance().GetAnsweredWords()[0].LastResult);
+        // Restart begins the quest again from its first battle.
+        Assert.True(TestGame.WaitFor(() => QuestionUp(logic) || logic.ScreenStep == ScreenState.Helping, 600));
+        logic.gameObject.SendMessage("OnRestart");
+        Assert.True(TestGame.WaitFor(() => QuestionUp(logic), 600));
+        Assert.Equal(0, GameManager.GetInstance().Coin);
+        // A sentence question (SHOW_SENTENSE on) takes the option that the word contains, short of its last letter.
+        Word w = WordScheduler.GetInstance().GetCurrentWord();
+        PlayerPrefs.SetInt("SHOW_SENTENSE", 1);
+        try
+        {
+            logic.isSentense = 1;
+            Assert.True(logic.IsRightAnswer(w, w.Vocab + "s"));
+            logic.isSentense = 1;
+            Assert.False(logic.IsRightAnswer(w, "zz" + w.Vocab));
+            Assert.Equal(0, logic.isSentense);
+        }
+        finally { PlayerPrefs.SetInt("SHOW_SENTENSE", 0); }
+        Assert.True(logic.IsRightAnswer(w, w.Definition));
+        Assert.Equal(before, PlayerLoop.ExceptionCount);
+    }
+
+    // ---- job 11: the tutorial's first battle ----
+
+    // A new player from Splash's Play: the book pick, the story, the hero pick, the tutorial battle to its clear.
+    static BattleLogic TutorialBattle(int heroCard)
+    {
+        Splash splash = TestGame.BootToSplash();
+        PlayerLoop.Frames(10);
+        splash.OnPlay();
+        Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.BATTLE_SCREEN && TestGame.Find<BookItemUI>() != null, 300));
+        BattleLogic logic = BattleLogic.instance;
+        UICamera.Notify(TestGame.Find<BookItemUI>().gameObject, "OnClick", null);   // the first book (unlocked)
+        PlayerLoop.Frames(2);
+        TestGame.Find<GameMessageBox>().OnConfirmButtonClicked();
+        PlayerLoop.Frames(10);
+        Assert.Equal(TutorialStep.StoryIntro1, GameManager.GetInstance().CurrentPlayer.TutorialStep);   // the book pick starts the story
+        for (int i = 0; i < 3; i++)   // the story screens (tap to go on)
+        {
+            logic.OnNextTutorial();
+            Assert.True(TestGame.WaitFor(() => logic.tutorialAnimation.activeSelf || logic.ChooseHeroPopup.activeSelf, 300));
+        }
+        Assert.True(TestGame.WaitFor(() => logic.ChooseHeroPopup.activeSelf, 300));
+        logic.gameObject.SendMessage("OnSelectHero", logic.heroReplace[heroCard]);
+        logic.gameObject.SendMessage("OnConfirmSelectHero");
+        PlayerLoop.Frames(5);
+        logic.TutoBattleNext();
+        for (int guard = 0; guard < 300 && !logic.clearPopup.activeSelf; guard++)
+        {
+            TutorialTemplate t = TestGame.Find<TutorialTemplate>();
+            if (t != null && t.CanContinueAnywhere) t.ToNextTutorial();   // a tap on the tutorial's mask
+            else if (ShownOptions(logic) == 4 && (logic.ScreenStep == ScreenState.Question || logic.ScreenStep == ScreenState.QuickAnswer)) Answer(logic, RightOption());
+            else if (logic.ScreenStep == ScreenState.Helping) logic.gameObject.SendMessage("OnHelp");
+            PlayerLoop.Frames(5);
+        }
+        Assert.True(logic.clearPopup.activeSelf);
+        return logic;
+    }
+
+    [Fact]
+    public void Job11_NewPlayerPlaysTheTutorialBattle()
+    {
+        BattleLogic logic = TutorialBattle(1);
+        GameManager gm = GameManager.GetInstance();
+        Player me = gm.CurrentPlayer;
+        Assert.Equal(0, me.PlayerId);
+        Assert.Equal(Constants.CANDIDATE_HERO_ID[1], me.MyCharacter[0].CharacterId);
+        Assert.Equal(me.MyCharacter[0].Id, me.Team[0]);
+        Assert.Equal(new[] { 62, 95, 80, 0, 0, 0 }, gm.CurrentQuest.BattleList[0].Monsters);
+        Assert.Equal(TutorialStep.BattleReward, me.TutorialStep);
+        Assert.Contains(gm.Items, c => c.CharacterId == 95);   // the tutorial's card drop
+        Assert.True(gm.IsLastBattleWin);
+        PlayerLoop.Frames(60);
+        logic.gameObject.SendMessage("OnClear");
+        Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN, 300));
+        Assert.Equal(0, PlayerLoop.ExceptionCount);
+    }
+
+    // ---- job 12: the battle end ----
+
+    [Fact]
+    public void Job12_WinShowsRewardsSavesAndReturns()
+    {
+        Player p = SeedBattler(342, 50);
+        BattleLogic logic = EnterBattle(p, 0, 0);
+        GameManager gm = GameManager.GetInstance();
+        Player me = gm.CurrentPlayer;
+        int coin = me.Coin, exp = me.Exp, stamina = me.CurrentStamina;
+        BattleEnd be = WinToBattleEnd(logic);
+        int gold = gm.Coin, gained = gm.Exp, cards = gm.Items.Count, before = PlayerLoop.ExceptionCount;
+        ThroughBattleEnd();
+        Assert.Equal(before, PlayerLoop.ExceptionCount);   // MainMenu's own start is not this job's
+        Assert.Equal(Constants.MAINMENU_SCREEN, Application.loadedLevelName);
+        Assert.Equal(coin + gold, me.Coin);
+        Assert.Equal(exp + gained, me.Exp);
+        Assert.Equal(stamina - 2, me.CurrentStamina);
+        Assert.Equal(cards, TestServer.Store.CardsOf(p.PlayerId).Count - 1);
+        QuestProgress cleared = TestServer.Store.Quests.Find(q => q.PlayerId == p.PlayerId && q.SceneId == 0 && q.QuestId == 0);
+        Assert.NotNull(cleared);
+        Assert.NotNull(TestServer.Store.Quests.Find(q => q.PlayerId == p.PlayerId && q.SceneId == 0 && q.QuestId == 1));
+        Assert.Equal(GameStatus.Unlocked, gm.SceneContainer.GetQuest(0, 1).Status);
+        Assert.Contains(TestServer.Store.WordMemories, m => m.PlayerId == p.PlayerId);
+    }
+
+    [Fact]
+    public void Job12_NewPlayerNamesThemselvesAndADuplicateNameAsksAgain()
+    {
+        Player taken = SeedBattler(1, 1);
+        BattleLogic logic = TutorialBattle(0);
+        PlayerLoop.Frames(60);
+        logic.gameObject.SendMessage("OnClear");
+        Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN, 300));
+        string name = NewName();
+        List<string> titles = new List<string>();
+        ThroughBattleEnd(login =>
+        {
+            login.nameInput.value = titles.Count == 0 ? taken.Name : name;
+            login.boyToggle.value = true;
+            login.ConfirmButtonClicked();
+            PlayerLoop.WaitIdle();
+            titles.Add(login.titleLabel.text);
+        });
+        Assert.Equal(new[] { "该名字已经存在", "" }, titles.ToArray());
+        Player stored = TestServer.Store.Players.Find(x => x.Name == name);
+        Assert.NotNull(stored);
+        Player me = GameManager.GetInstance().CurrentPlayer;
+        Assert.Equal(stored.PlayerId, me.PlayerId);
+        Assert.Equal(stored.PlayerId, PlayerPrefs.GetInt(Constants.KEY_PLAYER_ID));
+        Assert.Contains(TestServer.Store.CardsOf(stored.PlayerId), c => c.CharacterId == Constants.CANDIDATE_HERO_ID[0]);
+        Assert.Equal(Constants.MAINMENU_SCREEN, Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void Job12_FightAgainNeedsStaminaAndBagRoom()
+    {
+        BattleLogic logic = EnterBattle(SeedBattler(342, 50), 0, 0);
+        BattleEnd be = WinToBattleEnd(logic);
+        Player me = GameManager.GetInstance().CurrentPlayer;
+        me.CurrentStamina = 3;   // twice the quest's 2 is needed
+        be.OnFightAgainButtonClicked();
+        Assert.Equal(LocalizationX.instance.Get("staminaT"), Tip());
+        me.CurrentStamina = 30;
+        int max = me.MaxCharacterCount;
+        me.MaxCharacterCount = me.MyCharacter.Count;
+        be.OnFightAgainButtonClicked();
+        Assert.Equal(LocalizationX.instance.Get("BAG_FULL"), Tip());
+        me.MaxCharacterCount = max;
+        GameLoadingPopupManager.Instance.GetLoadingPopup().OnTipConfirm();
+        be.OnContinue();   // the word screen, then the results
+        PlayerLoop.Frames(120);
+        PlayerLoop.WaitIdle();
+        PlayerLoop.Frames(300);
+        be.OnFightAgainButtonClicked();
+        Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.BATTLE_SCREEN && BattleLogic.instance != null, 600));
+        Assert.True(TestGame.WaitFor(() => QuestionUp(BattleLogic.instance), 600));
+        Assert.Equal(0, GameManager.GetInstance().CurrentQuest.QuestId);
+    }
+
+    // ---- job 13: adding the helper as a friend ----
+
+    [Fact]
+    public void Job13_TheHelperBecomesAFriendUnlessTheListIsFull()
+    {
+        Player helper = SeedBattler(20, 10);
+        Player p = SeedBattler(342, 50);
+        BattleLogic logic = EnterBattle(p, 0, 0, helper.Name);
+        WinToBattleEnd(logic);
+        string limitTip = null;
+        ThroughBattleEnd(friend: be =>
+        {
+            Player me = GameManager.GetInstance().CurrentPlayer;
+            int max = me.MaxFriendCount;
+            me.MaxFriendCount = FriendSystem.Instance.SelectAcceptFriend().Count;
+            be.gameObject.SendMessage("OnAddFriend");   // the offer's yes button
+            limitTip = Tip();
+            me.MaxFriendCount = max;
+            GameLoadingPopupManager.Instance.GetLoadingPopup().OnTipConfirm();
+            be.gameObject.SendMessage("OnAddFriend");
+        });
+        Assert.Equal(LocalizationX.instance.Get("FRIEND_NUM_LIMIT"), limitTip);
+        Friend saved = TestServer.Store.Friends.Find(f => f.PlayerId == p.PlayerId && f.FriendId == helper.PlayerId);
+        Assert.NotNull(saved);
+        Assert.Equal(StateType.Accepted, saved.RequestState);
+        Assert.Equal(Constants.MAINMENU_SCREEN, Application.loadedLevelName);
+    }
+
+    // ---- job 14: the expedition ----
+
+    static ShowStageShortcutUI Expedition(Player p, DateTime serverTime)
+    {
+        Func<DateTime> clock = TestServer.Host.Clock;
+        TestServer.Host.Clock = () => serverTime;
+        try
+        {
+            Continue(p);
+            ShowStageShortcutUI stage = TestGame.Find<ShowStageShortcutUI>();
+            stage.OnExpeditionButtonCLicked();
+            PlayerLoop.WaitIdle();
+            return stage;
+        }
+        finally { TestServer.Host.Clock = clock; }
+    }
+
+    [Fact]
+    public void Job14_ExpeditionGatesAndDailyLimit()
+    {
+        DateTime noon = DateTime.Today.AddHours(12);
+        Expedition(SeedBattler(342, 50, x => x.Level = 14), noon);
+        Assert.Equal(LocalizationX.instance.Get("EXPEDITION_SCENE_LEVEL"), Tip());
+
+        Expedition(SeedBattler(342, 50, x => x.Level = 15), DateTime.Today.AddHours(22).AddMinutes(5));
+        Assert.Equal(LocalizationX.instance.Get("EXPEDITION_SCENE_CLOSED"), Tip());
+
+        Player spent = SeedBattler(342, 50, x => x.Level = 15);
+        TestServer.Store.BattleRecords.Add(new BattlePlayerRecord { Id = TestServer.Store.NewId(), PlayerId = spent.PlayerId, LocateName = "ExpeditionGlobalBoss", SceneId = 1600, FightCount = 3, UpdateTime = noon });
+        Expedition(spent, noon);
+        Assert.Equal(LocalizationX.instance.Get("EXPEDITION_FIGHT_PER_DAY"), Tip());
+        Assert.True(MainMenu.instance.screen[21].activeSelf);
+        Assert.Equal(Constants.MAINMENU_SCREEN, Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void Job14_ExpeditionFightsTheServersBossAndCountsTheFight()
+    {
+        Player p = SeedBattler(216, 1, x => x.Level = 15);   // a weak hero: the boss ends the fight
+        Expedition(p, DateTime.Today.AddHours(10));
+        Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.BATTLE_SCREEN && BattleLogic.instance != null, 300));
+        int before = PlayerLoop.ExceptionCount;
+        BattleLogic logic = BattleLogic.instance;
+        Assert.True(TestGame.WaitFor(() => QuestionUp(logic), 600));
+        GameManager gm = GameManager.GetInstance();
+        Assert.Equal(1600, gm.CurrentQuest.SceneId);
+        Assert.Equal(Category.ExpeditionScene, BattleSystem.Instance.CurrentSceneType);
+        Assert.Single(gm.Monsters);
+        Fight(logic, true);
+        Assert.True(logic.gameOverPopup.activeSelf);
+        int damage = BattleSystem.Instance.BattleRecord.DamagePerBattle;
+        Assert.True(damage > 0);
+        logic.gameObject.SendMessage("GotoWarEnd");
+        Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN, 300));
+        ThroughBattleEnd();
+        BattlePlayerRecord rec = TestServer.Store.BattleRecords.Find(r => r.PlayerId == p.PlayerId && r.LocateName == "ExpeditionGlobalBoss");
+        Assert.Equal(1, rec.FightCount);
+        Assert.Equal(damage, rec.DamagePerBattle);
+        Assert.Equal(1, gm.ExpeditionFightCount);
+        Assert.Equal(Constants.MAINMENU_SCREEN, Application.loadedLevelName);
+        Assert.Equal(before, PlayerLoop.ExceptionCount);
+    }
+}
