@@ -436,7 +436,7 @@ public class GuildTests
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.BATTLE_SCREEN && BattleLogic.instance != null, 600));
         GameManager gm = GameManager.GetInstance();
         Assert.Equal(1901, gm.CurrentQuest.SceneId);
-        Assert.True(TestGame.WaitFor(() => gm.Monsters.Count > 0));
+        Assert.True(TestGame.WaitFor(() => gm.Monsters.Count == 1 && gm.Monsters[0].CharacterId == 99));
         Character dragon = Assert.Single(gm.Monsters);
         Assert.Equal(99, dragon.CharacterId);
         Assert.Equal(5500, dragon.HP);                                // 5000 + 5% for each level above 1
