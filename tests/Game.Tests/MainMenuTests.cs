@@ -393,4 +393,27 @@ public class MainMenuTests
         Assert.Equal(TutorialStep.tearmSet_4, Gm.CurrentPlayer.TutorialStep);
         Assert.Equal(0, PlayerLoop.ExceptionCount);
     }
+
+    [Fact]
+    public void LeavingTheGuidesEvolutionCongratulationSavesTheTutorialStepWithThePlayer()
+    {
+        Player seeded = TestGame.SeedPlayer(p => p.TutorialStep = TutorialStep.onAdventureButton, 41, 25);
+        MainMenu mm = TestGame.ContinueToMainMenu(seeded);
+        // The guide at the evolution confirm (36); the confirm's event brings the congratulation, step 39 held locally only.
+        TutorialSystem.Instance.Transit(typeof(TutorialMainMenuTearmSet36));
+        Assert.Equal(TutorialStep.tearmSet_37, Gm.CurrentPlayer.TutorialStep);
+        TutorialSystem.Instance.ProcessEvent(new TutorialEvolutionConfirmEvent());
+        Assert.Equal("TutorialMainMenuTearmSet37", TutorialState());
+        Assert.False(mm.screen[9].GetComponent<EvolutionMenu>().ConfrimEvolutionButton.isEnabled);
+        Assert.Equal(TutorialStep.tearmSet_39, Gm.CurrentPlayer.TutorialStep);
+        Assert.Equal(TutorialStep.onAdventureButton, TestServer.Store.FindPlayer(seeded.PlayerId).TutorialStep);
+
+        // A tap anywhere moves on to the Battle shortcut; leaving the congratulation saves the player.
+        TestGame.Call(TestGame.Find<TutorialTemplate>(), "ToNextTutorial");
+        PlayerLoop.WaitIdle();
+        Assert.Equal("TutorialMainMenuTearmSet37_1", TutorialState());
+        Assert.True(mm.screen[MainMenu.SCREEN_TEAM].activeSelf);
+        Assert.Equal(TutorialStep.tearmSet_39, TestServer.Store.FindPlayer(seeded.PlayerId).TutorialStep);
+        Assert.Equal(0, PlayerLoop.ExceptionCount);
+    }
 }
