@@ -425,6 +425,8 @@ public class BattleTests
         logic.gameObject.SendMessage("OnConfirmSelectHero");
         PlayerLoop.Frames(5);
         logic.TutoBattleNext();
+        // A normal drop roll (real clock) on monster 62 would spend the one cardCount before 95: no rolls here.
+        GameManager.GetInstance().Monsters.ForEach(m => m.DropRate = 0);
         for (int guard = 0; guard < 300 && !logic.clearPopup.activeSelf; guard++)
         {
             TutorialTemplate t = TestGame.Find<TutorialTemplate>();

@@ -19,6 +19,7 @@ public static partial class Scenes
             const string L = "UI Root/Camera/BattleLogic", C = L + "/BattleControl";
             BattleLogic logic = PlayerLoop.CreateSceneObject(L, typeof(BattleLogic)).GetComponent<BattleLogic>();
             BattleControl control = PlayerLoop.CreateSceneObject(C, typeof(BattleControl), typeof(Animation)).GetComponent<BattleControl>();
+            control.cardCount = 1;   // inspector value: the tutorial's one sure card drop from monster 95
             PlayerLoop.CreateSceneObject(L + "/CurtainAnimation", typeof(CurtainAnimation));
             PlayerLoop.CreateSceneObject(L + "/HeaderControl", typeof(HeaderControl));
             // The question panel; the tutorial finds the answer grid and the timer by these paths.
