@@ -212,6 +212,7 @@ public class ShopTests
     {
         Func<DateTime> clock = TestServer.Host.Clock;
         TestServer.Host.Clock = () => DateTime.Today.AddHours(hour).AddMinutes(minute);
+        TestServer.Store.FindPlayer(seeded.PlayerId).LastRecoverTime = TestServer.Host.Clock();   // no stamina regained before the test
         try { return TestGame.ContinueToMainMenu(seeded); }
         finally { TestServer.Host.Clock = clock; }
     }
