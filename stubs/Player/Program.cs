@@ -97,9 +97,10 @@ public static class Program
                 input.Submit();
                 break;
             case "key": PlayerLoop.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); PlayerLoop.Frames(2); break;
+            case "gui": PlayerLoop.PressGuiButton(rest); PlayerLoop.Frames(1); break;
             case "wait": PlayerLoop.Frames(int.Parse(rest)); break;
             case "scene": Application.LoadLevel(rest); break;
-            default: throw new ArgumentException("unknown command: " + verb + " (show, call, click, type, key, wait, scene, quit)");
+            default: throw new ArgumentException("unknown command: " + verb + " (show, call, click, type, key, gui, wait, scene, quit)");
         }
     }
 

@@ -284,7 +284,7 @@ namespace UnityEngine
 
     public sealed class GUILayoutOption { internal GUILayoutOption() { } }
 
-    // Immediate-mode GUI draws nothing: buttons are never pressed, fields return what they were given.
+    // Immediate-mode GUI draws nothing: a button answers pressed only when the host pressed its text (PlayerLoop.PressGuiButton); fields return what they were given.
     public static class GUI
     {
         public static Color color { get; set; } = Color.white;
@@ -292,7 +292,8 @@ namespace UnityEngine
         public static Color contentColor { get; set; } = Color.white;
         public static int depth { get; set; }
         public static bool enabled { get; set; } = true;
-        public static bool Button(Rect position, string text) { return false; }
+        internal static string pressed;
+        public static bool Button(Rect position, string text) { return text == pressed; }
         public static void Label(Rect position, string text) { }
         public static void Box(Rect position, string text) { }
         public static string TextField(Rect position, string text) { return text; }
@@ -303,7 +304,7 @@ namespace UnityEngine
     {
         public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
         public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
-        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+        public static bool Button(string text, params GUILayoutOption[] options) { return text == GUI.pressed; }
         public static void Label(string text, params GUILayoutOption[] options) { }
         public static string TextField(string text, params GUILayoutOption[] options) { return text; }
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }

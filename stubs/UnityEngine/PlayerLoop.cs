@@ -149,6 +149,7 @@ namespace UnityEngine
                     if (!c.done && !(c.waitFor is WaitForEndOfFrame) && Ready(c)) Step(c);
                 RunPhase(m => m.LateUpdate);
                 RunPhase(m => m.OnGUI);
+                GUI.pressed = null;
                 foreach (Coroutine c in routines.FindAll(x => !x.done && x.waitFor is WaitForEndOfFrame)) if (!c.done) Step(c);
                 ProcessDestroys();
                 ProcessLoads();
@@ -682,11 +683,14 @@ namespace UnityEngine
 
         // ---- input ----
         public static void PressKey(KeyCode key) { Input.Press(key); }
+        // The immediate-mode GUI button with this text answers pressed in the next frame's OnGUI.
+        public static void PressGuiButton(string text) { GUI.pressed = text; }
 
         // ---- reset for tests ----
         public static void Reset()
         {
             foreach (GameObject g in objects) MarkDestroyed(g);
+            GUI.pressed = null;
             foreach (Coroutine c in routines) c.done = true;
             objects.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroys.Clear(); loads.Clear();
             buildFill.Clear(); sceneBuilt.Clear(); awakePending.Clear();

@@ -46,6 +46,12 @@ public class DevSceneTests
 
         Load("JPusthTest");
         Assert.Equal("Main Camera", TestGame.Find<JPusthTest>().name);
+        PlayerLoop.PressGuiButton("startJPush");
+        PlayerLoop.Frame();
+        Assert.True(anysdk.AnySDKPush.getInstance().Started);
+        PlayerLoop.PressGuiButton("stopJPush");
+        PlayerLoop.Frame();
+        Assert.False(anysdk.AnySDKPush.getInstance().Started);
 
         Load("tutorialTestButton");
         Assert.Equal("Test Button!", TestGame.Find<TutorialTemplate>().dialogLabel.text);
