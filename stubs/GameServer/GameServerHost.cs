@@ -635,6 +635,10 @@ namespace GameServer
             }
             if (m.PlayerId == 0) m.PlayerId = r.Int("playerid");
             if (m.RewardCardList != null) foreach (TeamCharacter c in m.RewardCardList) { c.PlayerId = m.PlayerId; Store.AddCard(c); }
+            // A won quest is kept as cleared and the next one as open: the client sends them as they stood before its own
+            // UpdateQuestProgress, and reads them back from /QuestProgress on the next start.
+            if (m.IsWin && m.CurentQuest != null) m.CurentQuest.Status = GameStatus.Complete;
+            if (m.IsWin && m.NextQuest != null && m.NextQuest.Status < GameStatus.Unlocked) m.NextQuest.Status = GameStatus.Unlocked;
             foreach (QuestProgress q in new[] { m.CurentQuest, m.NextQuest })
                 if (q != null) { q.PlayerId = m.PlayerId; UpsertQuest(q); }
             if (m.WordMemory != null)

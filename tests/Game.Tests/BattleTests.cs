@@ -478,8 +478,8 @@ public class BattleTests
         Assert.Equal(stamina - 2, me.CurrentStamina);
         Assert.Equal(cards, TestServer.Store.CardsOf(p.PlayerId).Count - 1);
         QuestProgress cleared = TestServer.Store.Quests.Find(q => q.PlayerId == p.PlayerId && q.SceneId == 0 && q.QuestId == 0);
-        Assert.NotNull(cleared);
-        Assert.NotNull(TestServer.Store.Quests.Find(q => q.PlayerId == p.PlayerId && q.SceneId == 0 && q.QuestId == 1));
+        Assert.Equal(GameStatus.Complete, cleared.Status);
+        Assert.Equal(GameStatus.Unlocked, TestServer.Store.Quests.Find(q => q.PlayerId == p.PlayerId && q.SceneId == 0 && q.QuestId == 1).Status);
         Assert.Equal(GameStatus.Unlocked, gm.SceneContainer.GetQuest(0, 1).Status);
         Assert.Contains(TestServer.Store.WordMemories, m => m.PlayerId == p.PlayerId);
     }
