@@ -240,7 +240,7 @@ namespace GameServer
                 ["GET GuildDefenseBossRank"] = r => Enc(Store.DefenseRanks.FindAll(x => x.GuildModelId == r.Int("modelid") && x.BossLevel == r.Int("bosslevel")).OrderByDescending(x => x.Damage).ToArray()),
                 ["GET GuildAttackBossRank"] = r => Enc(Store.AttackRanks.FindAll(x => x.GuildModelId == r.Int("modelid") && x.BossLevel == r.Int("bosslevel")).OrderByDescending(x => x.Damage).ToArray()),
                 ["POST GuildOpenBoss"] = OpenBoss,
-                ["GET GuildOpenBoss"] = r => Enc(Store.FindGuild(r.Int("modelid"))),
+                ["GET GuildOpenBoss"] = r => { GuildModel g = Store.FindGuild(r.Int("modelid")); if (g != null) OpenGuildBoss(g, r.Int("bosstype")); return Enc(g); },
                 ["POST GuildReward"] = GuildReward,
                 ["GET LoadGuildTask"] = r => Enc(Store.GuildTasks.FindAll(t => t.PlayerId == r.Int("playerid")).ToArray()),
                 ["GET GuildBuyHero"] = BuyGuildHero,
@@ -343,11 +343,7 @@ namespace GameServer
             List<Character> pool = table.characters.FindAll(c => type < 0 || (type % 3 == 0 ? c.FriendPointDraw : type % 3 == 1 ? c.DiamondDraw : c.BigDraw));
             if (pool.Count == 0) pool = table.characters;
             List<TeamCharacter> drawn = new List<TeamCharacter>();
-            for (int i = 0; i < n; i++)
-            {
-                Character ch = table.GetCharacter(pool[Random.Next(pool.Count)].CharacterId, 1);
-                drawn.Add(Store.AddCard(new TeamCharacter(ch) { PlayerId = r.Int("playerid"), ObtainDate = Now }));
-            }
+            for (int i = 0; i < n; i++) drawn.Add(NewCard(r.Int("playerid"), pool[Random.Next(pool.Count)].CharacterId));
             Player owner = Store.FindPlayer(r.Int("playerid"));
             if (owner != null && type >= 0 && type < DrawPrices.Length)
             {
@@ -473,15 +469,20 @@ namespace GameServer
                 if (d.RewardType == RewardType.Gold) p.Coin += d.GetCountByItemId(900001);
                 else if (d.RewardType == RewardType.Diamond) p.Diamond += d.GetCountByItemId(900002);
                 else if (d.RewardType == RewardType.GuildCoin) p.GuildCoin += d.GetCountByItemId(900003);
-                else if (d.IsCard() && d.items.Count > 0 && Characters != null)
+                else if (d.IsCard() && d.items.Count > 0)
                 {
                     int cid = d.items[d.RewardType == RewardType.RandomCard ? Random.Next(d.items.Count) : 0].ItemId;
-                    Character ch = Characters.GetCharacter(cid, 1);
-                    if (ch == null) continue;
-                    TeamCharacter c = Store.AddCard(new TeamCharacter(ch) { PlayerId = p.PlayerId, ObtainDate = Now });
-                    d.RecieveDta = c.Id + "-" + cid;
+                    TeamCharacter c = NewCard(p.PlayerId, cid);
+                    if (c != null) d.RecieveDta = c.Id + "-" + cid;
                 }
             }
+        }
+
+        // A new level-1 card of that character, stored as the player's; null when the character table lacks it.
+        TeamCharacter NewCard(int playerId, int characterId)
+        {
+            Character ch = Characters?.GetCharacter(characterId, 1);
+            return ch == null ? null : Store.AddCard(new TeamCharacter(ch) { PlayerId = playerId, ObtainDate = Now });
         }
 
         // ---- word books ----
@@ -689,6 +690,8 @@ namespace GameServer
             g.CreateDate = Now;
             Store.Guilds.Add(g);
             Player p = Store.FindPlayer(g.MasterId);
+            // The founding cost GuildCreateWindow checks (500 diamonds, 100 000 coins) is charged here: the client re-reads diamonds right after.
+            if (p != null) { p.Diamond -= 500; p.Coin -= 100000; }
             m.Member = new GuildMember { Id = Store.NewId(), GuildId = g.Id, PlayerId = g.MasterId, Title = EGuildTitle.Master, Name = p?.Name, Level = p?.Level ?? 1, Leader = LeaderCard(p), JoinDate = Now };
             Store.GuildMembers.Add(m.Member);
             CountMembers(g);
@@ -704,8 +707,9 @@ namespace GameServer
             if (Store.GuildMembers.Exists(x => x.PlayerId == m.PlayerId)) return Err(MNEErrorCode.GuildMemberExist);
             if (g.Count >= g.GetMaxMember()) return Err(MNEErrorCode.GuildMemberCountReachMax);
             Player p = Store.FindPlayer(m.PlayerId);
-            GuildMember newbie = m.MemberList?.FirstOrDefault() ?? new GuildMember { PlayerId = m.PlayerId, Title = EGuildTitle.Newbie, Name = p?.Name, Level = p?.Level ?? 1, Leader = LeaderCard(p) };
+            GuildMember newbie = m.MemberList?.FirstOrDefault() ?? new GuildMember { PlayerId = m.PlayerId, Title = EGuildTitle.Newbie, Name = p?.Name, Level = p?.Level ?? 1 };
             newbie.Id = Store.NewId();
+            newbie.Leader = LeaderCard(p);
             newbie.GuildId = g.Id;
             newbie.PlayerId = m.PlayerId;
             newbie.JoinDate = Now;
@@ -757,6 +761,9 @@ namespace GameServer
             GuildModel g = Store.FindGuild(m.GuildId);
             if (g == null) return Err(MNEErrorCode.GuildDontExist);
             g.Name = m.NewName;
+            // The rename's price (20 diamonds, as GuildConfigPanel checks it) is charged here: the client re-reads diamonds right after.
+            Player p = Store.FindPlayer(m.PlayerId);
+            if (p != null) p.Diamond -= 20;
             return Enc(m);
         }
 
@@ -800,23 +807,37 @@ namespace GameServer
             GuildOpenBossNetMsg m = r.Read<GuildOpenBossNetMsg>();
             GuildModel g = Store.FindGuild(m.GuildId);
             if (g == null) return Err(MNEErrorCode.GuildDontExist);
+            // The price GuildBossWindow asks (20000 + 2000 for each level of that boss so far) comes off the guild's boss liveness; none set is not enough.
+            int cost = 20000 + Math.Max(0, m.BossType == 2 ? g.CurAttackBossLevel : g.CurDefenseBossLevel) * 2000;
+            if (!(g.BossLiveness >= cost)) return Err(MNEErrorCode.GuildNoBossLiveness);
+            g.BossLiveness -= cost;
             g.CurDefenseBossLevel = m.CurDefenseBossLevel;
             g.CurAttackBossLevel = m.CurAttackBossLevel;
-            if (m.BossLiveness != null) g.BossLiveness = m.BossLiveness;
-            if (m.BossType == 2) { g.ABStatus = m.ABStatus != BossStatus.UnStart ? m.ABStatus : m.BStatus; g.ABossOpened = 1; }
-            else { g.BStatus = m.BStatus; g.DBossOpened = 1; }
+            if (m.BossType == 2) g.ABStatus = m.ABStatus != BossStatus.UnStart ? m.ABStatus : m.BStatus;
+            else g.BStatus = m.BStatus;
+            OpenGuildBoss(g, m.BossType);
             return Enc(g);
+        }
+
+        // The boss of that type (2 attack, else defense) is open, for a day from now.
+        void OpenGuildBoss(GuildModel g, int bossType)
+        {
+            if (bossType == 2) { g.ABossOpened = 1; g.ABossEndTime = Now.AddDays(1); }
+            else { g.DBossOpened = 1; g.DBossEndTime = Now.AddDays(1); }
         }
 
         Reply GuildReward(Req r)
         {
             GuildRewardNetMsg m = r.Read<GuildRewardNetMsg>();
-            if (m.Member != null)
+            GuildMember member = m.Member != null ? Store.FindMember(m.Member.GuildId, m.Member.PlayerId) : null;
+            if (member != null)
             {
-                GuildMember old = Store.FindMember(m.Member.GuildId, m.Member.PlayerId);
-                if (old != null) { m.Member.Id = old.Id; Store.GuildMembers.Remove(old); Store.GuildMembers.Add(m.Member); }
+                // The claimed rank reward is no longer offered: GuildRewardWindow builds it from these flags, not from a guild task.
+                if (m.TargetTask != null && m.TargetTask.Category == TaskCategory.GuildRank) member.HaveGuildRankReward = 0;
+                else member.HaveGuildRankMemberReward = 0;
+                m.Member = member;
+                Grant(Store.FindPlayer(member.PlayerId), m.RewardList);
             }
-            CloseTask(Store.GuildTasks, m.TargetTask, m.Member != null ? m.Member.PlayerId : m.TargetTask?.PlayerId ?? 0);
             return Enc(m);
         }
 
@@ -826,6 +847,7 @@ namespace GameServer
             int price = r.Int("type") == 2 ? 500 : 100;
             if (p == null || p.GuildCoin < price) return Enc(new BuyGuildHeroNetMsg { GuildHeroStatus = BuyGuildHeroStatus.NoGuildCoin, GuildCoin = p?.GuildCoin ?? 0 });
             p.GuildCoin -= price;
+            NewCard(p.PlayerId, r.Int("cid"));
             return Enc(new BuyGuildHeroNetMsg { GuildHeroStatus = BuyGuildHeroStatus.Success, GuildCoin = p.GuildCoin });
         }
     }

@@ -156,6 +156,8 @@ public class GuildTests
         Assert.Equal(g.Id, cur.GuildId);
         Assert.Equal(500, cur.Diamond);
         Assert.Equal(100000, cur.Coin);
+        Player stored = TestServer.Store.FindPlayer(me.PlayerId);    // charged on the server too: the client re-reads diamonds from it
+        Assert.Equal((500, 100000), (stored.Diamond, stored.Coin));
         Assert.Equal(EGuildTitle.Master, TestServer.Store.FindMember(g.Id, me.PlayerId).Title);
         GuildMainWindow main = Shown<GuildMainWindow>(w, EGuildWindow.Main);
         Assert.True(main.manageButton.activeSelf);
@@ -196,6 +198,7 @@ public class GuildTests
         Assert.Equal(EGuildTitle.Newbie, TestServer.Store.FindMember(g.Id, me.PlayerId).Title);
         Assert.Equal(g.Id, TestServer.Store.FindPlayer(me.PlayerId).GuildId);
         Shown<GuildMainWindow>(w, EGuildWindow.Main);
+        Assert.Equal(TestServer.Store.CardsOf(me.PlayerId)[0].Id, GuildSystem.Instance.GetMember(me.PlayerId).Leader.Id);   // as GuildMemberWindow.AddFriend reads it
         Assert.Equal(errors, PlayerLoop.ExceptionCount);
     }
 
@@ -261,6 +264,7 @@ public class GuildTests
         Settle();
         Assert.Equal(newName, g.Name);
         Assert.Equal(980, cur.Diamond);
+        Assert.Equal(980, TestServer.Store.FindPlayer(master.PlayerId).Diamond);
         Shown<GuildMainWindow>(w, EGuildWindow.Main);
         Assert.Equal(errors, PlayerLoop.ExceptionCount);
     }
@@ -378,13 +382,22 @@ public class GuildTests
         boss.OnAttackBossButtonClicked();                             // 22000 needed for level 1
         Assert.Equal(Text("NO_ENOUGH_BOSSLIVENESS"), TakeTip());
 
+        g.BossLiveness = 19000;                                      // spent meanwhile: the guild's own liveness decides
         boss.OnDefenseBossButtonClicked();
         Assert.Equal(string.Format(Text("OPEN_BOSS"), 20000), TestGame.TipText());
+        TestGame.Tip().OnTipConfirm();
+        Settle();
+        Assert.Equal(Text("NO_ENOUGH_BOSSLIVENESS"), TakeTip());
+        Assert.Equal(0, g.CurDefenseBossLevel);
+        g.BossLiveness = 21000;
+        boss.OnDefenseBossButtonClicked();
         TestGame.Tip().OnTipConfirm();
         Settle();
         Assert.Equal(1, g.CurDefenseBossLevel);
         Assert.Equal(BossStatus.Enabled, g.BStatus);
         Assert.Equal(1, g.DBossOpened);
+        Assert.Equal(1000, g.BossLiveness);
+        Assert.Equal("1000", boss.lblBossLiveness.text);
         Assert.Equal("Lv.1", boss.defenseLevel.text);
         Assert.True(boss.goEnable.activeSelf);
         boss.OnDefenseBossButtonClicked();
@@ -398,7 +411,15 @@ public class GuildTests
         Settle();
         Assert.True(boss.goAEnable.activeSelf);
         Assert.False(boss.goAUnable.activeSelf);
+        Assert.Equal(1, g.ABossOpened);
         Assert.Equal(errors, PlayerLoop.ExceptionCount);
+
+        Shown<GuildMainWindow>(OpenGuild(me), EGuildWindow.Main).OnBossChallengeButtonClicked();   // a new start shows the same
+        Settle();
+        boss = Shown<GuildBossWindow>(GuildWindow.Instance, EGuildWindow.Boss);
+        Assert.Equal(("Lv.1", "1000", true, true), (boss.defenseLevel.text, boss.lblBossLiveness.text, boss.goEnable.activeSelf, boss.goAEnable.activeSelf));
+        boss.OnAttackBossButtonClicked();
+        Assert.Equal(Text("IS_ALREADY_OPEN"), TakeTip());
     }
 
     [Fact]
@@ -529,21 +550,32 @@ public class GuildTests
             Settle();
             GuildRewardWindow reward = Shown<GuildRewardWindow>(w, EGuildWindow.Reward);
             Func<int, TaskItemUI> item = id => Rows<TaskItemUI>(reward.itemGrid).SingleOrDefault(t => t.GetTask().TaskId == id);
-            Assert.Equal(new[] { 301, 401, 411 }, Rows<TaskItemUI>(reward.itemGrid).Select(t => t.GetTask().TaskId).OrderBy(x => x));
+            Func<IEnumerable<int>> ids = () => Rows<TaskItemUI>(GuildWindow.Instance.GetWindow<GuildRewardWindow>().itemGrid).Select(t => t.GetTask().TaskId).OrderBy(x => x);
+            Assert.Equal(new[] { 301, 401, 411 }, ids());
 
-            Player cur = GameManager.GetInstance().CurrentPlayer;
+            Player cur = GameManager.GetInstance().CurrentPlayer, stored = TestServer.Store.FindPlayer(me.PlayerId);
             item(411).OnTaskItemClicked();                            // member rank: 200 guild coins, through the guild-reward call
             Settle();
             Assert.Equal(200, cur.GuildCoin);
-            Assert.Contains(TestServer.Store.GuildTasks, t => t.PlayerId == me.PlayerId && t.TaskId == 411 && t.Status == TaskStatus.Close);
+            Assert.Equal(200, stored.GuildCoin);
             Assert.True(MainMenu.instance.rewardDisplayUIScript.gameObject.activeSelf);
+            Assert.Equal(new[] { 301, 401 }, ids());                  // claimed: no longer offered
+            item(401).OnTaskItemClicked();                            // guild rank: rewards 1007 and 1009 (100 guild coins, 50 diamonds)
+            Settle();
+            Assert.Equal((300, 1050), (stored.GuildCoin, stored.Diamond));
+            Assert.Equal(new[] { 301 }, ids());
 
             item(301).OnTaskItemClicked();                            // guild boss rank: 300 guild coins, through the task reward
             Settle();
-            Assert.Equal(500, cur.GuildCoin);
+            Assert.Equal(600, cur.GuildCoin);
             Assert.Equal(TaskStatus.Close, GameManager.GetInstance().GuildBossTaskList.Single(t => t.TaskId == 301).Status);
             Assert.Contains(TestServer.Store.Tasks, t => t.PlayerId == me.PlayerId && t.TaskId == 301 && t.Status == TaskStatus.Close);
             Assert.Equal(errors, PlayerLoop.ExceptionCount);
+
+            Shown<GuildMainWindow>(OpenGuild(me), EGuildWindow.Main).OnRewardButtonClicked();   // a new start offers no rank reward again
+            Settle();
+            Assert.Equal(new[] { 301 }, ids());
+            Assert.Equal(600, GameManager.GetInstance().CurrentPlayer.GuildCoin);
         }
         finally { TestServer.Host.Clock = clock; }
     }
@@ -570,12 +602,14 @@ public class GuildTests
         Assert.Equal(100, cur.GuildCoin);
         Assert.Equal(100, TestServer.Store.FindPlayer(me.PlayerId).GuildCoin);
         Assert.Contains(cur.MyCharacter, c => c.CharacterId == 381);
+        Assert.Contains(TestServer.Store.CardsOf(me.PlayerId), c => c.CharacterId == 381);   // kept for the next start
         Assert.Equal("100", w.guildInfoPanel.myGuilcoin.text);
         Assert.True(MainMenu.instance.rewardDisplayUIScript.itemGrid.transform.childCount > 0);
 
         shop.OnBuyHero1ButtonClicked();
         Settle();
         Assert.Equal(0, cur.GuildCoin);
+        Assert.Equal(3, TestServer.Store.CardsOf(me.PlayerId).Count);
         shop.OnBuyHero1ButtonClicked();
         Assert.Equal(Text("NO_GUILDCOIN"), TakeTip());
         Assert.Equal(0, TestServer.Store.FindPlayer(me.PlayerId).GuildCoin);
