@@ -28,6 +28,7 @@ namespace GameServer
         Thread thread;
         CharacterContainer characters;
         PurchaseTable products;
+        TaskContainer tasks;
         readonly Dictionary<string, Func<Req, Reply>> routes;
 
         public GameServerHost(int port = 0, string seedFile = null)
@@ -77,29 +78,23 @@ namespace GameServer
             return Directory.Exists(dir) ? dir : null;
         }
 
-        // The game's character table as GameManager.LoadData reads it (Utils.LoadEncryptTable("character") + CharacterContainer.LoadFromText); null while absent.
-        public CharacterContainer Characters
+        // A table of ResourcesDir read once as the game reads it (Utils.LoadEncryptTable, then the table's own loader); null while absent.
+        T Table<T>(ref T table, string name, Func<string, T> load) where T : class
         {
-            get
-            {
-                if (characters != null || ResourcesDir == null || !Directory.Exists(ResourcesDir)) return characters;
-                string file = Directory.GetFiles(ResourcesDir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == "character" && !f.EndsWith(".meta"));
-                if (file != null) characters = CharacterContainer.LoadFromText(Utils.FastDecryptString(File.ReadAllBytes(file)));
-                return characters;
-            }
+            if (table != null || ResourcesDir == null || !Directory.Exists(ResourcesDir)) return table;
+            string file = Directory.GetFiles(ResourcesDir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".meta"));
+            if (file != null) table = load(Utils.FastDecryptString(File.ReadAllBytes(file)));
+            return table;
         }
 
-        // The game's purchase table (purchase_table), read as PurchaseTable.LoadTable reads it; null while absent.
-        public PurchaseTable Products
-        {
-            get
-            {
-                if (products != null || ResourcesDir == null || !Directory.Exists(ResourcesDir)) return products;
-                string file = Directory.GetFiles(ResourcesDir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == "purchase_table" && !f.EndsWith(".meta"));
-                if (file != null) { products = new PurchaseTable(); products.LoadFromText(Utils.FastDecryptString(File.ReadAllBytes(file))); }
-                return products;
-            }
-        }
+        // The game's character table as GameManager.LoadData reads it (CharacterContainer.LoadFromText).
+        public CharacterContainer Characters { get { return Table(ref characters, "character", CharacterContainer.LoadFromText); } }
+
+        // The game's purchase table, read as PurchaseTable.LoadTable reads it.
+        public PurchaseTable Products { get { return Table(ref products, "purchase_table", t => { PurchaseTable p = new PurchaseTable(); p.LoadFromText(t); return p; }); } }
+
+        // The game's task table as GameManager.LoadData reads it (TaskContainer.LoadFromText).
+        public TaskContainer Tasks { get { return Table(ref tasks, "task", TaskContainer.LoadFromText); } }
 
         // A seeded card that names only CharacterId (and Level) takes the rest from the character table.
         void FillSeedCards()
@@ -244,7 +239,7 @@ namespace GameServer
                 ["POST GuildReward"] = GuildReward,
                 ["GET LoadGuildTask"] = r => Enc(Store.GuildTasks.FindAll(t => t.PlayerId == r.Int("playerid")).ToArray()),
                 ["GET GuildBuyHero"] = BuyGuildHero,
-                ["GET Invite"] = r => r.Has("iid") ? Enc(Store.Invitees.FindAll(f => f.PlayerId == r.Int("iid")).Select(FillFriend).ToArray()) : Enc(Store.InviteTasks.FindAll(t => t.PlayerId == r.Int("playerid")).ToArray()),
+                ["GET Invite"] = r => r.Has("sid") ? CreateInvite(r) : r.Has("iid") ? Enc(Store.Invitees.FindAll(f => f.PlayerId == r.Int("iid")).Select(FillFriend).ToArray()) : Enc(Store.InviteTasks.FindAll(t => t.PlayerId == r.Int("playerid")).ToArray()),
                 ["GET Reward"] = r => Enc(Store.Invitees.Count(f => f.PlayerId == r.Int("id"))),
             };
         }
@@ -441,6 +436,18 @@ namespace GameServer
             t.Id = old != null ? old.Id : (t.Id != 0 ? t.Id : Store.NewId());
             list.Remove(old);
             list.Add(t);
+        }
+
+        // The invitee (iid) is recorded once under his inviter (sid) and gets the task table's Invitee tasks, complete,
+        // as his own tasks: /CheckReward and /TaskReward pay each once.
+        Reply CreateInvite(Req r)
+        {
+            int iid = r.Int("iid");
+            if (Store.FindPlayer(r.Int("sid")) == null) return Err(MNEErrorCode.NoPlayerFound);
+            if (!Store.Invitees.Exists(f => f.FriendId == iid)) Store.Invitees.Add(new Friend { Id = Store.NewId(), PlayerId = r.Int("sid"), FriendId = iid });
+            List<TaskProgress> gifts = Store.Tasks.FindAll(t => t.PlayerId == iid && t.Category == TaskCategory.Invitee);
+            if (gifts.Count == 0) Store.Tasks.AddRange(gifts = Tasks.tasks.FindAll(t => t.Category == TaskCategory.Invitee).Select(t => new TaskProgress(t) { Id = Store.NewId(), PlayerId = iid, Status = TaskStatus.Complete, UpdateDate = Now }).ToList());
+            return Enc(gifts.ToArray());
         }
 
         Reply CheckReward(Req r)

@@ -199,30 +199,58 @@ public class TaskTests
     }
 
     [Fact]
-    public void NewPlayerGift_ListsItsTasks_AndClaimsThem()
+    public void NewPlayerGift_TakesTheInvitersCode_ListsTheGiftTasks_AndClaimsEachOnce()
     {
         try
         {
-            Player me = TestGame.SeedPlayer(null, 1);
+            Player inviter = TestGame.SeedPlayer(p => p.Level = 55, 1), me = TestGame.SeedPlayer(null, 1);
             MainMenu mm = Start(me, Noon);
             GameManager gm = GameManager.GetInstance();
-            // The gift tasks an invite code would have brought (nothing in the game enters one).
-            gm.TaskInvitee.Clear();
-            foreach (int id in new[] { 291, 292 }) gm.TaskInvitee.Add(new TaskProgress(gm.TaskContainer.Find(id)) { PlayerId = me.PlayerId, Status = TaskStatus.Complete, UpdateDate = Noon });
             int errors = PlayerLoop.ExceptionCount;
-
-            mm.OnNewPlayerGift();
+            mm.OnInviteButtonClicked();
             NewPlayerGift gift = mm.screen[MainMenu.SCREEN_NEWPLAYERGIFT].GetComponent<NewPlayerGift>();
+            GameObject confirm = PlayerLoop.FindByPath(Scenes.MainMenuPath + "/screen22/btnConfirm");
+
+            // Not a number, not a code InviteReward shows, a code of nobody: a tip, no invitee and no gift.
+            int code = ((inviter.PlayerId + 13) * 2 + 14) * 2 + 5;
+            foreach (string bad in new[] { "abc", (code + 1).ToString("D9"), (code + 4 * 100000).ToString("D9") })
+            {
+                gift.inputCode.value = bad;
+                UICamera.Notify(confirm, "OnClick", null);
+                PlayerLoop.WaitIdle();
+                Assert.Equal(LocalizationX.instance.Get("NoPlayerFound"), TestGame.TipText());
+                TestGame.Tip().OnTipConfirm();
+            }
+            Assert.DoesNotContain(TestServer.Store.Invitees, f => f.FriendId == me.PlayerId);
+            Assert.Empty(gm.TaskInvitee);
+
+            // The inviter's code as InviteReward shows it: the gift tasks, each paid once.
+            gift.inputCode.value = code.ToString("D9");
+            UICamera.Notify(confirm, "OnClick", null);
             Assert.True(TestGame.WaitFor(() => gift.taskContainer.transform.childCount == 2, 100));
-            PlayerLoop.Frames(1);
+            PlayerLoop.WaitIdle();
             int diamond = gm.CurrentPlayer.Diamond, cards = gm.CurrentPlayer.MyCharacter.Count;
-            Claim(gift.taskContainer, 291);
+            foreach (int id in new[] { 291, 292, 291 })
+            {
+                Row(gift.taskContainer, id).OnInviteeItemClicked();
+                PlayerLoop.WaitIdle();
+                PlayerLoop.Frames(3);
+                PlayerLoop.WaitIdle();
+            }
+            Assert.Equal("你已经领取过该奖励!", TestGame.TipText());
             Assert.Equal(diamond + 50, gm.CurrentPlayer.Diamond);
-            Claim(gift.taskContainer, 292);
+            Assert.Equal(diamond + 50, TestServer.Store.FindPlayer(me.PlayerId).Diamond);
+            Assert.Equal(diamond + 50, int.Parse(mm.header.diamondLabel.text));
             Assert.Equal(cards + 1, gm.CurrentPlayer.MyCharacter.Count);
             Assert.Equal(13, gm.CurrentPlayer.MyCharacter[cards].CharacterId);
-            Assert.Equal(2, gift.taskContainer.transform.childCount);
             Assert.Equal(errors, PlayerLoop.ExceptionCount);
+
+            // The inviter's invitee list shows him.
+            mm = Start(inviter, Noon);
+            mm.OnInviteFriend();
+            InviteFriend invitees = mm.screen[MainMenu.SCREEN_INVITEFRIEND].GetComponent<InviteFriend>();
+            Assert.True(TestGame.WaitFor(() => invitees.friendGrid.transform.childCount == 1, 200));
+            Assert.Equal(me.Name, invitees.friendGrid.GetComponentInChildren<FriendItemTemplate>().nameLabel.text);
         }
         finally { TestServer.Host.Clock = () => DateTime.Now; }
     }

@@ -113,6 +113,10 @@ public static partial class Scenes
         invite.goInviteCode = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen23/goInviteCode");
         invite.goButtonInfoBar = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen23/goButtonInfoBar");
         foreach (GameObject g in new[] { invite.goShowTipNo, invite.goInviteCode, invite.goButtonInfoBar }) g.SetActive(false);   // fields are filled only after the builder returns
+        // The new-player gift screen's confirm button sends the typed invite code (its input is NewPlayerGift.inputCode).
+        UIButtonMessage giftConfirm = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen22/btnConfirm", typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
+        giftConfirm.target = menu.screen[MainMenu.SCREEN_NEWPLAYERGIFT];
+        giftConfirm.functionName = "OnConfirmClicked";
         // The reward list's grid sorts by TaskMenu's onCustomSort (task priority).
         TaskMenu taskMenu = menu.screen[MainMenu.SCREEN_REWARD].GetComponent<TaskMenu>();
         // (Set once the filler has made it: a UIGrid the builder placed would be reused for every other UIGrid field.)
