@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -667,18 +668,16 @@ namespace UnityEngine
             return p;
         }
 
-        // The scene object at a full path "Root/child/grandchild" (inactive ones too), or null.
+        // The scene object at a full path "Root/child/grandchild" (inactive ones too), or null; "path#n" is the n-th object at that path (rows of a list share a name).
         public static GameObject FindByPath(string path)
         {
+            int hash = path.LastIndexOf('#'), n;
+            if (hash < 0 || !int.TryParse(path.Substring(hash + 1), out n)) n = 1; else path = path.Substring(0, hash);
             string[] parts = path.Trim('/').Split('/');
-            foreach (GameObject root in new List<GameObject>(AllRoots))
-            {
-                if (root.name != parts[0]) continue;
-                Transform t = root.tr;
-                for (int i = 1; i < parts.Length && t != null; i++) t = t.FindDirect(parts[i]);
-                if (t != null) return t.go;
-            }
-            return null;
+            List<Transform> found = new List<Transform>();
+            foreach (GameObject root in AllRoots) if (root.name == parts[0]) found.Add(root.tr);
+            for (int i = 1; i < parts.Length; i++) found = found.SelectMany(t => t.children).Where(c => c.go.name == parts[i] && !c.go.destroyed).ToList();
+            return n >= 1 && n <= found.Count ? found[n - 1].go : null;
         }
 
         // ---- input ----

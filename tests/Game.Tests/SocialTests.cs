@@ -161,13 +161,13 @@ public class SocialTests
             TaskItemUI item = invite.taskContainer.transform.GetChild(0).GetComponent<TaskItemUI>();
             Assert.Equal(281, item.GetTask().TaskId);
             int diamonds = gm.CurrentPlayer.Diamond;
-            item.OnTaskItemClicked();
+            UICamera.Notify(item.gameObject, "OnClick", null);   // the invite list's row: OnInviteeItemClicked
             PlayerLoop.WaitIdle();
             Assert.True(TestGame.WaitFor(() => gm.CurrentPlayer.Diamond == diamonds + 50, 200));
             PlayerLoop.WaitIdle();
             Assert.Equal(diamonds + 50, TestServer.Store.FindPlayer(me.PlayerId).Diamond);
             Assert.True(TestGame.WaitFor(() => invite.taskContainer.transform.childCount == 1 && invite.taskContainer.transform.GetChild(0).GetComponent<TaskItemUI>() != item, 200));
-            invite.taskContainer.transform.GetChild(0).GetComponent<TaskItemUI>().OnTaskItemClicked();
+            UICamera.Notify(invite.taskContainer.transform.GetChild(0).gameObject, "OnClick", null);
             PlayerLoop.WaitIdle();
             Assert.Equal("你已经领取过该奖励!", TestGame.TipText());
             TestGame.Tip().OnTipConfirm();

@@ -39,7 +39,7 @@ public class TaskTests
     // Clicks a task row (its prefab wires the click to OnTaskItemClicked) and runs until the claim and the list refresh are done.
     static void Claim(GameObject grid, int taskId)
     {
-        Row(grid, taskId).OnTaskItemClicked();
+        UICamera.Notify(Row(grid, taskId).gameObject, "OnClick", null);
         PlayerLoop.WaitIdle();
         PlayerLoop.Frames(3);
         PlayerLoop.WaitIdle();

@@ -117,6 +117,13 @@ public static partial class Scenes
         TaskMenu taskMenu = menu.screen[MainMenu.SCREEN_REWARD].GetComponent<TaskMenu>();
         // (Set once the filler has made it: a UIGrid the builder placed would be reused for every other UIGrid field.)
         root.AddComponent<SceneWiring>().wire = () => taskMenu.taskContainer.GetComponent<UIGrid>().sorting = UIGrid.Sorting.Custom;
+        // Rows made from missing prefabs answer a click with the handler the prefab wires (the invite list's rows: the invitee handler).
+        RowClick taskRow = Resources.Load<GameObject>("UIPrefabs/TaskItemTemplate").GetComponent<RowClick>();
+        taskRow.handler = "OnTaskItemClicked";
+        taskRow.list = typeof(InviteReward);
+        taskRow.listHandler = "OnInviteeItemClicked";
+        BookShelfUI books = menu.screen[MainMenu.SCREEN_WORDLIBRARY].GetComponent<BookShelfUI>();
+        root.AddComponent<SceneWiring>().wire = () => books.bookItemPrefab.GetComponent<RowClick>().handler = "OnButtonClicked";
         // The survey window MainMenu clones carries SurveySystemUI (UISystem keys the window by it).
         menu.surveyWindowTemplate = PlayerLoop.CreateSceneObject(MainMenuPath + "/surveyWindowTemplate", typeof(SurveySystemUI));
         menu.surveyWindowTemplate.SetActive(false);
