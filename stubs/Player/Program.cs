@@ -79,7 +79,7 @@ public static class Program
         errors.Clear();
     }
 
-    static void Command(string line)
+    public static void Command(string line)
     {
         int sp = line.IndexOf(' ');
         string verb = sp < 0 ? line : line.Substring(0, sp), rest = sp < 0 ? "" : line.Substring(sp + 1).Trim();
@@ -120,7 +120,7 @@ public static class Program
         output.Write(sb.ToString());
     }
 
-    // Invokes a method (public or not) on every active instance of the component named by its simple type name.
+    // Invokes a public method on every active instance of the component named by its simple type name, as the scene's wiring would (private handlers run by `click`).
     static void Call(string typeName, string method, string[] args)
     {
         Type type = new[] { typeof(GameApplication), typeof(UICamera), typeof(Component), typeof(anysdk.AnySDKIAP) }.Select(t => t.Assembly).Distinct()
@@ -130,9 +130,9 @@ public static class Program
         if (found.Length == 0) throw new ArgumentException("no active " + typeName);
         MethodInfo m = null;
         for (Type k = type; k != null && m == null; k = k.BaseType)
-            m = k.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+            m = k.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.DeclaredOnly)
                 .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-        if (m == null) throw new ArgumentException("no method " + typeName + "." + method + " taking " + args.Length + " argument(s)");
+        if (m == null) throw new ArgumentException("no public method " + typeName + "." + method + " taking " + args.Length + " argument(s)");
         ParameterInfo[] ps = m.GetParameters();
         object[] values = new object[args.Length];
         for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType);

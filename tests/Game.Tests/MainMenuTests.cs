@@ -251,7 +251,7 @@ public class MainMenuTests
         Action<string, string> refused = (name, tip) =>
         {
             mm.nameLabel.value = name;
-            TestGame.Call(mm, "OnUpdateUsername");
+            TestGame.Click(Scenes.MainMenuPath + "/OnUpdateUsername");
             Assert.Equal(tip, TestGame.TipText());
             TestGame.Tip().OnTipConfirm();
         };
@@ -260,7 +260,7 @@ public class MainMenuTests
 
         // A name another player has: confirmed, sent, refused by the server.
         mm.nameLabel.value = other.Name;
-        TestGame.Call(mm, "OnUpdateUsername");
+        TestGame.Click(Scenes.MainMenuPath + "/OnUpdateUsername");
         Assert.Equal(string.Format(Loc("NEED_SOME_DIAMOND_CONFIRM"), 20), TestGame.TipText());
         TestGame.Tip().OnTipConfirm();
         PlayerLoop.WaitIdle();
@@ -270,10 +270,10 @@ public class MainMenuTests
 
         // A free name and the other gender.
         string name = seeded.Name + "New";
-        mm.changeNameMale.value = false;
-        mm.changeNameFemale.value = true;
+        TestGame.Click(Scenes.MainMenuPath + "/changeNameFemale");   // one radio pair: male goes off
+        Assert.False(mm.changeNameMale.value);
         mm.nameLabel.value = name;
-        TestGame.Call(mm, "OnUpdateUsername");
+        TestGame.Click(Scenes.MainMenuPath + "/OnUpdateUsername");
         TestGame.Tip().OnTipConfirm();
         PlayerLoop.WaitIdle();
         Assert.False(mm.UsernamePopup.activeSelf);

@@ -14,7 +14,7 @@ public class ShopTests
     static ShopMenu OpenShop(Player seeded, out MainMenu mm)
     {
         mm = TestGame.ContinueToMainMenu(seeded);
-        TestGame.Call(mm, "OnShop");
+        TestGame.Click(Scenes.MainMenuPath + "/OnShop");   // the scene's shop button
         MainMenu menu = mm;
         Assert.True(PlayerLoop.RunUntil(() => menu.screen[MainMenu.SCREEN_SHOP].activeSelf, 200), "shop not shown");
         PlayerLoop.Frames(35);
@@ -105,6 +105,9 @@ public class ShopTests
         SellItemUI pack = ui.diamondGrid.GetComponentsInChildren<SellItemUI>().First(s => s.sellid == 200002);
 
         UICamera.Notify(pack.gameObject, "OnClick", null);   // the IAP stand-in answers unpaid
+        Settle();
+        // The start's `call` reaches public handlers only: the private order post is refused.
+        Assert.Throws<ArgumentException>(() => Program.Command("call ShopSystemUI SaveBuyDiamondImpl"));
         Settle();
         Assert.DoesNotContain(TestServer.Store.Orders, o => o.PlayerId == seeded.PlayerId);
         Assert.Equal(100, Gm.CurrentPlayer.Diamond);

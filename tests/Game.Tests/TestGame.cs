@@ -69,7 +69,10 @@ public static class TestGame
         return MainMenu.instance;
     }
 
-    // Calls a handler by name on a component (public or not, by argument count), as the scene's button wiring or the console's `call` would.
+    // Clicks the scene object at a path ("path#n": the n-th of that name), as the console's `click` does.
+    public static void Click(string path) { UICamera.Notify(PlayerLoop.FindByPath(path), "OnClick", null); }
+
+    // Calls a handler by name on a component (public or not, by argument count), as the scene's button wiring would (the console's `call` reaches public ones only).
     public static object Call(object target, string method, params object[] args)
     {
         foreach (System.Reflection.MethodInfo m in target.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))

@@ -343,7 +343,7 @@ public class WordTests
         Assert.Equal(new[] { "学习中", "点击购买", "点击切换" }, new[] { books[0].tipLabel.text, books[1].tipLabel.text, books[3].tipLabel.text });
 
         // A locked book goes to the shop.
-        UICamera.Notify(PlayerLoop.FindByPath(Scenes.MainMenuPath + "/screen18/bookItemGrid/BookItem#2"), "OnClick", null);   // as `click` does
+        TestGame.Click(Scenes.MainMenuPath + "/screen18/bookItemGrid/BookItem#2");   // as `click` does
         Assert.True(mm.screen[MainMenu.SCREEN_SHOP].activeSelf);
         Assert.Null(TestGame.Find<GameMessageBox>());
 

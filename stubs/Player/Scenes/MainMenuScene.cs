@@ -105,6 +105,7 @@ public static partial class Scenes
         PlayerLoop.CreateSceneObject(MainMenuPath + "/messageBox", typeof(MessagePopup)).SetActive(false);
         menu.UsernamePopup = PlayerLoop.CreateSceneObject(MainMenuPath + "/UsernamePopup");
         menu.UsernamePopup.SetActive(false);
+        root.AddComponent<SceneWiring>().wire = () => menu.changeNameMale.group = menu.changeNameFemale.group = 1;   // the popup's gender radio pair
         menu.planPopup = PlayerLoop.CreateSceneObject(MainMenuPath + "/planPopup");
         menu.planPopup.SetActive(false);
         // The invite screen's "level too low" notice and code bar start hidden; InviteReward shows them.
@@ -155,17 +156,18 @@ public static partial class Scenes
         menu.screen[MainMenu.SCREEN_SHOP].AddComponent<ShopSystemUI>();   // ShopMenu finds it on its own object
         // The shop's draw buttons: ShopMenu.OnDrawCard tells them apart by name (a UIButtonMessage sends the button along).
         foreach (string b in new[] { "btnDrawCard0", "btnDrawCard1", "btnDrawCard2", "btnDraw10Card0", "btnDraw10Card1", "btnDraw10Card2" })
-        {
-            UIButtonMessage draw = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen3/" + b, typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
-            draw.target = menu.screen[MainMenu.SCREEN_SHOP];
-            draw.functionName = "OnDrawCard";
-        }
+            Button(MainMenuPath + "/screen3/" + b, menu.screen[MainMenu.SCREEN_SHOP], "OnDrawCard");
+        // The buttons of private handlers (`call` reaches public ones only): click "UI Root/MainMenu/OnShop" and so on.
+        Buttons(menu, "OnGoOn", "OnShop", "OnOther", "OnHeroConfirm", "OnHeroDeselect", "OnCloseDetail", "OnSellConfirm", "OnToPlan", "OnTutorial",
+            "OnAddCoin", "OnAddDiamond", "OnShowReg", "OnReg", "OnCloseReg", "OnWordBackUp", "OnCloseUsername", "OnUpdateUsername", "LoadSurveyFromServer");
+        Buttons(menu.screen[MainMenu.SCREEN_HERO_LEVEL].GetComponent<LevelUpMenu>(), "OnConfirmLevelup");
 
         // otherMenu's pages; page 2 is the settings page.
         otherMenu other = menu.screen[MainMenu.SCREEN_OTHER].GetComponent<otherMenu>();
         other.screenList = new GameObject[10];   // 0..7 the pages, 8 the bound account, 9 change password
         for (int i = 0; i < other.screenList.Length; i++)
             other.screenList[i] = i == 2 ? PlayerLoop.CreateSceneObject(MainMenuPath + "/screen5/screenList2", typeof(setUp)) : PlayerLoop.CreateSceneObject(MainMenuPath + "/screen5/screenList" + i);
+        Buttons(other, "OnAnnouncement", "OnSetUp", "OnMap", "OnAccount", "OnHelp", "OnDevelement", "OnAgreement", "OnSignOut", "changPassword", "onChangPassword");
 
         // The guild's sub-windows (each a GuildbaseUI subclass) start hidden; GuildWindow shows one at a time.
         string guildPath = MainMenuPath + "/screen19/";

@@ -18,6 +18,19 @@ public static partial class Scenes
         RegisterDevScenes();
     }
 
+    // The scene's buttons wired (UIButtonMessage) to a component's handlers, private ones too: each a child named after its handler.
+    static void Buttons(Component target, params string[] handlers)
+    {
+        foreach (string h in handlers) Button(PlayerLoop.Path(target.gameObject) + "/" + h, target.gameObject, h);
+    }
+
+    static void Button(string path, GameObject target, string handler)
+    {
+        UIButtonMessage b = PlayerLoop.CreateSceneObject(path, typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
+        b.target = target;
+        b.functionName = handler;
+    }
+
     static partial void RegisterBoot();
     static partial void RegisterSplash();
     static partial void RegisterMainMenu();
