@@ -70,10 +70,13 @@ namespace UnityEngine
             foreach (Component c in components) if (!c.destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
             return null;
         }
-        internal Component PlaceholderAdd(Type type)
+        // A placeholder adds the component it lacks (InChildren: on a new child named after the type, as the prefab would have it).
+        internal Component PlaceholderAdd(Type type, bool onChild = false)
         {
             if (!placeholder || destroyed || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || type.ContainsGenericParameters) return null;
-            return AddComponent(type);
+            GameObject g = onChild ? PlayerLoop.NewPlaceholderChild(this, type.Name, false) : this;
+            g.fillDepth = fillDepth;   // filled as deep as the object itself
+            return g.AddComponent(type);
         }
 
         public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
@@ -91,7 +94,7 @@ namespace UnityEngine
         {
             List<Component> r = new List<Component>();
             Collect(type, includeInactive || placeholder, r, true);
-            return r.Count > 0 ? r[0] : PlaceholderAdd(type);
+            return r.Count > 0 ? r[0] : PlaceholderAdd(type, true);
         }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }

@@ -66,7 +66,7 @@ public class BattleTests
         if (helper != null) UICamera.Notify(Assert.IsType<GameObject>(HelperItem(helper)), "OnClick", null);
         else TestGame.Find<SelectFriendMenu>().OnSkipSelectFriend();
         PlayerLoop.Frames(2);
-        mm.gameObject.SendMessage("OnGoOn");   // the confirm screen's button: the words of this battle, the team saved
+        TestGame.Click(Scenes.MainMenuPath + "/OnGoOn");   // the confirm screen's button: the words of this battle, the team saved
         PlayerLoop.WaitIdle();
         mm.OnIsWar();
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.BATTLE_SCREEN && BattleLogic.instance != null));

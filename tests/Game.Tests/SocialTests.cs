@@ -21,14 +21,6 @@ public class SocialTests
         TestServer.Store.Friends.Add(new Friend { Id = TestServer.Store.NewId(), PlayerId = from.PlayerId, FriendId = to.PlayerId, RequestState = StateType.Accepted });
     }
 
-    // A click on a list row's own button (the row's card is another widget in the real prefab).
-    static void Press(GameObject row)
-    {
-        UIButton.current = row.GetComponent<UIButton>();
-        EventDelegate.Execute(UIButton.current.onClick);
-        UIButton.current = null;
-    }
-
     static List<FriendItemTemplate> Rows(GameObject grid)
     {
         List<FriendItemTemplate> rows = new List<FriendItemTemplate>();
@@ -59,7 +51,7 @@ public class SocialTests
         Assert.Equal("1 / 1", menu.pageLabel.text);
 
         // The row's card shows the friend's hero.
-        EventDelegate.Execute(rows[0].GetComponentInChildren<CardItemUI>().GetComponent<UIEventTrigger>().onClick);
+        UICamera.Notify(rows[0].GetComponentInChildren<CardItemUI>().gameObject, "OnClick", null);
         Assert.True(mm.screen[MainMenu.SCREEN_HERO_DETAIL].activeSelf);
         Assert.Equal(high.Leader, mm.SelectedCardInBag.Id);
 
@@ -67,7 +59,7 @@ public class SocialTests
         UICamera.Notify(mm.closeHeroButon, "OnClick", null);
         Assert.True(mm.screen[MainMenu.SCREEN_FRIEND].activeSelf);
         PlayerLoop.Frames(2);
-        Press(Rows(menu.friendGrid)[0].gameObject);
+        UICamera.Notify(Rows(menu.friendGrid)[0].gameObject, "OnClick", null);   // the row's own (delete) button, not its card
         Assert.Equal(string.Format(Text("FRIEND_DELETE_TIP"), high.Name), TestGame.TipText());
         TestGame.Tip().OnTipConfirm();
         PlayerLoop.WaitIdle();
