@@ -213,6 +213,9 @@ public class SocialTests
             string file = GameManager.GetInstance().GetFilePath("VALNOLORShare.png");
 
             mm.header.OnTodayWordsClicked();
+            // One calendar, under the scene's one UI camera (the start's `call` reaches every active one).
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<SignUpDayUI>());
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<UICamera>());
             SignUpDayUI calendar = PlayerLoop.FindByPath("UI Root/Camera/SignUpDayUI").GetComponent<SignUpDayUI>();
             Assert.True(calendar.shareButton.gameObject.activeSelf);
             calendar.OnShareButtonClicked();

@@ -78,10 +78,13 @@ public static partial class Scenes
         PlayerLoop.SetArrayLength(typeof(otherMenu), "_hitTxt_changePW", 3);
         PlayerLoop.SetArrayLength(typeof(ShopMenu), "heroControl", 4);
 
-        UIRoot();
+        GameObject uiCamera = UIRoot();
         PlayerLoop.CreateSceneObject("AnySDKToolKit", typeof(AnySDKToolKit));
         GameObject root = PlayerLoop.CreateSceneObject(MainMenuPath, typeof(MainMenu), typeof(MainWindowUI), typeof(AudioSource));
-        PlayerLoop.CreateSceneObject(MainMenuPath + "/HeaderControl", typeof(HeaderControl));
+        HeaderControl header = PlayerLoop.CreateSceneObject(MainMenuPath + "/HeaderControl", typeof(HeaderControl)).GetComponent<HeaderControl>();
+        // The header's own calendar starts hidden (OnTodayWordsClicked opens another under the UI camera).
+        header.signUpDayScript = PlayerLoop.CreateSceneObject(MainMenuPath + "/HeaderControl/signUpDayScript", typeof(SignUpDayUI)).GetComponent<SignUpDayUI>();
+        header.signUpDayScript.gameObject.SetActive(false);
         PlayerLoop.CreateSceneObject(MainMenuPath + "/TabController", typeof(TabController));
         PlayerLoop.CreateSceneObject(MainMenuPath + "/TutorialSystemUI", typeof(TutorialSystemUI));
         // The main buttons (indexed by EMainButton); the tutorial finds the shop's as "BottomLeftButtons/btnShop".
@@ -90,6 +93,7 @@ public static partial class Scenes
             mainWindow.mainButtonList[i] = PlayerLoop.CreateSceneObject(MainMenuPath + "/BottomLeftButtons/btn" + (EMainButton)i, typeof(BoxCollider));
 
         MainMenu menu = root.GetComponent<MainMenu>();
+        menu.cameraUI = uiCamera.GetComponent<Camera>();   // the scene's one UI camera
         menu.screen = new GameObject[MainMenuScreens.Length];
         for (int i = 0; i < MainMenuScreens.Length; i++)
         {
