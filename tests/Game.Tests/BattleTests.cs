@@ -8,6 +8,8 @@ public class BattleTests
 {
     // ---- helpers ----
 
+    const string Battle = "UI Root/Camera/BattleLogic/";   // BattleLogic's buttons, named after their handlers
+
     // A player past the tutorial whose team is one card of the character table (id, level), stored on the server stand-in.
     static Player SeedBattler(int heroId, int heroLevel, Action<Player> change = null)
     {
@@ -94,7 +96,7 @@ public class BattleTests
     {
         return TestGame.WaitFor(() =>
         {
-            if (logic.ScreenStep == ScreenState.Helping) logic.gameObject.SendMessage("OnHelp");
+            if (logic.ScreenStep == ScreenState.Helping) TestGame.Click(Battle + "OnHelp");
             return QuestionUp(logic);
         }, 600);
     }
@@ -128,7 +130,7 @@ public class BattleTests
             if (Ended(logic)) break;
             if (logic.ScreenStep == ScreenState.Helping)
             {
-                logic.gameObject.SendMessage("OnHelp");
+                TestGame.Click(Battle + "OnHelp");
                 PlayerLoop.Frames(10);
                 continue;
             }
@@ -171,7 +173,7 @@ public class BattleTests
         Fight(logic, true);
         Assert.True(logic.clearPopup.activeSelf);
         PlayerLoop.Frames(60);
-        logic.gameObject.SendMessage("OnClear");   // the clear popup's button
+        TestGame.Click(Battle + "OnClear");   // the clear popup's button
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN && TestGame.Find<BattleEnd>() != null, 300));
         PlayerLoop.Frames(5);   // its Start opens the word screen
         return TestGame.Find<BattleEnd>();
@@ -210,7 +212,7 @@ public class BattleTests
         Assert.Equal(quest.Name, mm.heroTask[0].text);
         Assert.Equal("+" + quest.Exp, mm.heroTask[2].text);
         Assert.Equal(2, gm.CardsOnBattle.Count);
-        mm.gameObject.SendMessage("OnGoOn");
+        TestGame.Click(Scenes.MainMenuPath + "/OnGoOn");
         PlayerLoop.WaitIdle();
         Assert.True(mm.screen[MainMenu.SCREEN_WORDS].activeSelf);
         Assert.NotEmpty(WordScheduler.GetInstance().GetCurrentWordList());
@@ -282,7 +284,7 @@ public class BattleTests
         Assert.True(gm.Coin > 0);
         Assert.InRange(WordScheduler.GetInstance().GetAnsweredWords().Count, 1, answers);
         PlayerLoop.Frames(60);
-        logic.gameObject.SendMessage("OnClear");
+        TestGame.Click(Battle + "OnClear");
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN && TestGame.Find<BattleEnd>() != null, 300));
         Assert.Equal(before, PlayerLoop.ExceptionCount);
     }
@@ -299,7 +301,7 @@ public class BattleTests
         Assert.False(gm.IsLastBattleWin);
         Assert.Empty(gm.Heroes);
         int stamina = gm.CurrentPlayer.CurrentStamina, cost = gm.CurrentQuest.Stamina / 4;
-        logic.gameObject.SendMessage("GotoWarEnd");   // the game-over popup's button
+        TestGame.Click(Battle + "GotoWarEnd");   // the game-over popup's button
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN && TestGame.Find<BattleEnd>() != null, 300));
         int memories = TestServer.Store.WordMemories.Count;
         ThroughBattleEnd();
@@ -319,24 +321,24 @@ public class BattleTests
 
         // Pause stops the clock and shows the pause popup; pressing again resumes.
         PlayerLoop.Frames(20);
-        logic.gameObject.SendMessage("OnPause", logic.gameObject);
+        TestGame.Click(Battle + "OnPause");
         Assert.False(logic.timerActive);
         Assert.True(logic.pausePopup.activeSelf);
-        logic.gameObject.SendMessage("OnPause", logic.gameObject);
+        TestGame.Click(Battle + "OnPause");
         Assert.True(logic.timerActive);
         Assert.False(logic.pausePopup.activeSelf);
 
         // Voice plays the word's clip (a blank one here); the speed button toggles 1.5 and 3.
-        logic.gameObject.SendMessage("OnVoice");
+        TestGame.Click(Battle + "OnVoice");
         Assert.NotNull(logic.wordSound.clip);
         float speed = gm.battleSpeed;
-        logic.gameObject.SendMessage("OnChangeBattleMode");
+        TestGame.Click(Battle + "OnChangeBattleMode");
         Assert.Equal(speed == 1.5f ? 3f : 1.5f, gm.battleSpeed);
-        logic.gameObject.SendMessage("OnChangeBattleMode");
+        TestGame.Click(Battle + "OnChangeBattleMode");
         Assert.Equal(speed == 1.5f ? 1.5f : 3f, gm.battleSpeed);
 
         // Help shows the answer and counts as asked; help again, once the fight is over, goes on to the next question.
-        logic.gameObject.SendMessage("OnHelp");
+        TestGame.Click(Battle + "OnHelp");
         Assert.Equal(ScreenState.Helping, logic.ScreenStep);
         Assert.Equal(SelectResult.AskHelp, WordScheduler.GetInstance().GetAnsweredWords()[0].LastResult);
         Assert.True(HelpToNextQuestion(logic));
@@ -365,7 +367,7 @@ public class BattleTests
         Answer(logic, RightOption());
         Assert.Equal(1, logic.crazyComboCount);
 
-        logic.gameObject.SendMessage("OnQuit");
+        TestGame.Click(Battle + "OnQuit");
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.MAINMENU_SCREEN, 300));
         Assert.Equal(before, PlayerLoop.ExceptionCount);
     }
@@ -376,12 +378,12 @@ public class BattleTests
         BattleLogic logic = EnterBattle(SeedBattler(1, 1), 1000, 0);
         int before = PlayerLoop.ExceptionCount;
         // Study shows the explanation and records the word as not known.
-        logic.gameObject.SendMessage("StudyNewWord");
+        TestGame.Click(Battle + "StudyNewWord");
         Assert.Equal(ScreenState.Fighting, logic.ScreenStep);
         Assert.Equal(SelectResult.Wrong, WordScheduler.GetInstance().GetAnsweredWords()[0].LastResult);
         // Restart begins the quest again from its first battle.
         Assert.True(TestGame.WaitFor(() => QuestionUp(logic) || logic.ScreenStep == ScreenState.Helping, 600));
-        logic.gameObject.SendMessage("OnRestart");
+        TestGame.Click(Battle + "OnRestart");
         Assert.True(TestGame.WaitFor(() => QuestionUp(logic), 600));
         Assert.Equal(0, GameManager.GetInstance().Coin);
         // A sentence question (SHOW_SENTENSE on) takes the option that the word contains, short of its last letter.
@@ -432,7 +434,7 @@ public class BattleTests
             TutorialTemplate t = TestGame.Find<TutorialTemplate>();
             if (t != null && t.CanContinueAnywhere) t.ToNextTutorial();   // a tap on the tutorial's mask
             else if (ShownOptions(logic) == 4 && (logic.ScreenStep == ScreenState.Question || logic.ScreenStep == ScreenState.QuickAnswer)) Answer(logic, RightOption());
-            else if (logic.ScreenStep == ScreenState.Helping) logic.gameObject.SendMessage("OnHelp");
+            else if (logic.ScreenStep == ScreenState.Helping) TestGame.Click(Battle + "OnHelp");
             PlayerLoop.Frames(5);
         }
         Assert.True(logic.clearPopup.activeSelf);
@@ -453,7 +455,7 @@ public class BattleTests
         Assert.Contains(gm.Items, c => c.CharacterId == 95);   // the tutorial's card drop
         Assert.True(gm.IsLastBattleWin);
         PlayerLoop.Frames(60);
-        logic.gameObject.SendMessage("OnClear");
+        TestGame.Click(Battle + "OnClear");
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN, 300));
         Assert.Equal(0, PlayerLoop.ExceptionCount);
     }
@@ -490,7 +492,7 @@ public class BattleTests
         Player taken = SeedBattler(1, 1);
         BattleLogic logic = TutorialBattle(0);
         PlayerLoop.Frames(60);
-        logic.gameObject.SendMessage("OnClear");
+        TestGame.Click(Battle + "OnClear");
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN, 300));
         string name = NewName();
         List<string> titles = new List<string>();
@@ -618,7 +620,7 @@ public class BattleTests
         Assert.True(logic.gameOverPopup.activeSelf);
         int damage = BattleSystem.Instance.BattleRecord.DamagePerBattle;
         Assert.True(damage > 0);
-        logic.gameObject.SendMessage("GotoWarEnd");
+        TestGame.Click(Battle + "GotoWarEnd");
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN, 300));
         ThroughBattleEnd();
         BattlePlayerRecord rec = TestServer.Store.BattleRecords.Find(r => r.PlayerId == p.PlayerId && r.LocateName == "ExpeditionGlobalBoss");

@@ -138,7 +138,7 @@ public class CardTests
         ClickBagCard(9);
         Assert.Equal("艾莉", mm.heroAttribute[4].text);
         Assert.True(mm.confirmHeroButon.activeSelf);
-        TestGame.Call(mm, "OnHeroConfirm");
+        TestGame.Click(Scenes.MainMenuPath + "/OnHeroConfirm");
         Settle();
         Assert.True(TestGame.WaitFor(() => mm.screen[MainMenu.SCREEN_TEAM].activeSelf, 200));
 
@@ -164,7 +164,7 @@ public class CardTests
         CardInfoShowUI info = mm.screen[MainMenu.SCREEN_HERO_DETAIL].GetComponent<CardInfoShowUI>();
         for (int i = 0; i < 4 && mm.SelectedCardInBag.CharacterId != 211; i++) info.OnPageRightClicked(null);
         Assert.Equal(211, mm.SelectedCardInBag.CharacterId);
-        TestGame.Call(mm, "OnHeroConfirm");
+        TestGame.Click(Scenes.MainMenuPath + "/OnHeroConfirm");
         Settle();
 
         Assert.Equal("Not enough leadership to add this card to the team.", Popup.tipLabel.text);
@@ -183,7 +183,7 @@ public class CardTests
         Click(mm.heroTeamUI.memberTrans[1].gameObject);
         ClickBagCard(25);
         Assert.True(mm.deselectButton.activeSelf);
-        TestGame.Call(mm, "OnHeroDeselect");
+        TestGame.Click(Scenes.MainMenuPath + "/OnHeroDeselect");
         Settle();
         Assert.True(TestGame.WaitFor(() => mm.screen[MainMenu.SCREEN_TEAM].activeSelf, 200));
         Assert.Equal("41@0", ServerTeam(seeded));
@@ -191,7 +191,7 @@ public class CardTests
         PlayerLoop.Frames(40);   // the curtain opens again
         Click(mm.heroTeamUI.memberTrans[0].gameObject);
         ClickBagCard(41);
-        TestGame.Call(mm, "OnHeroDeselect");
+        TestGame.Click(Scenes.MainMenuPath + "/OnHeroDeselect");
         Settle();
         Assert.Equal("Your team needs at least one card.", Popup.tipLabel.text);
         Assert.Equal("41@0", ServerTeam(seeded));
@@ -213,7 +213,7 @@ public class CardTests
         ClickBagCard(3);
         Assert.Equal("2", bag.sellCountLabel.text);
         Assert.Equal("90", bag.sellValueLabel.text);   // 30 × 1 + 30 × 2
-        TestGame.Call(mm, "OnSellConfirm");
+        TestGame.Click(Scenes.MainMenuPath + "/OnSellConfirm");
         Settle();
 
         Assert.Equal(5090, GM.CurrentPlayer.Coin);
@@ -235,7 +235,7 @@ public class CardTests
 
         mm.OnSellTab(); PlayerLoop.Frames(2);
         ClickBagCard(211);
-        TestGame.Call(mm, "OnSellConfirm");
+        TestGame.Click(Scenes.MainMenuPath + "/OnSellConfirm");
         Settle();
         Assert.Equal("You chose a rare card. Are you sure?", Popup.tipLabel.text);
         Assert.True(Popup.buttonClose.activeSelf);   // OK / cancel
@@ -271,7 +271,7 @@ public class CardTests
         Assert.Equal("100", menu.coinLabel.text);
         Assert.Equal("+4", menu.levelPlusLabel.text);
         Assert.True(menu.confirmButon.GetComponent<UIButton>().isEnabled);
-        TestGame.Call(menu, "OnConfirmLevelup");
+        TestGame.Click(Scenes.MainMenuPath + "/screen8/OnConfirmLevelup");
         Settle();
 
         Assert.Equal(4900, GM.CurrentPlayer.Coin);
@@ -299,7 +299,7 @@ public class CardTests
         menu.OnElementButtonClicked(); PlayerLoop.Frames(2);
         ClickBagCard(241);
         PocketUI.Instance.ReactionButtonClicked(); PlayerLoop.Frames(2);
-        TestGame.Call(menu, "OnConfirmLevelup");
+        TestGame.Click(Scenes.MainMenuPath + "/screen8/OnConfirmLevelup");
         Settle();
 
         Assert.True(mm.messageBox.gameObject.activeSelf);

@@ -101,7 +101,7 @@ public class MainMenuTests
     {
         Tab(mm, "OnOther", MainMenu.SCREEN_OTHER);
         otherMenu other = mm.screen[MainMenu.SCREEN_OTHER].GetComponent<otherMenu>();
-        TestGame.Call(other, "OnSetUp");
+        TestGame.Click(Scenes.MainMenuPath + "/screen5/OnSetUp");
         Assert.True(other.screenList[2].activeSelf);
         return other.screenList[2].GetComponent<setUp>();
     }
@@ -185,13 +185,13 @@ public class MainMenuTests
         Player seeded = TestGame.SeedPlayer(null, 41);
         MainMenu mm = TestGame.ContinueToMainMenu(seeded);
         Tab(mm, "OnOther", MainMenu.SCREEN_OTHER);
-        TestGame.Call(mm, "OnShowReg");
+        TestGame.Click(Scenes.MainMenuPath + "/OnShowReg");
         Assert.True(mm.screen[16].activeSelf);
         Func<int> hint = () => Array.FindIndex(mm._regHitText, g => g.activeSelf);
         Action<string, string, string> reg = (e, pw, confirm) =>
         {
             mm._inputEmail.value = e; mm._inputPassword.value = pw; mm._inputPasswordConfirm.value = confirm;
-            TestGame.Call(mm, "OnReg");
+            TestGame.Click(Scenes.MainMenuPath + "/OnReg");
             PlayerLoop.WaitIdle();
         };
         Assert.Equal(-1, hint());
@@ -214,13 +214,13 @@ public class MainMenuTests
         // Change the password: the old one's MD5 must match, the new one typed twice.
         Tab(mm, "OnOther", MainMenu.SCREEN_OTHER);
         otherMenu other = mm.screen[MainMenu.SCREEN_OTHER].GetComponent<otherMenu>();
-        TestGame.Call(other, "changPassword");
+        TestGame.Click(Scenes.MainMenuPath + "/screen5/changPassword");
         Assert.True(other.screenList[9].activeSelf);
         Func<int> pwHint = () => Array.FindIndex(other._hitTxt_changePW, g => g.activeSelf);
         Action<string, string, string> change = (old, pw, confirm) =>
         {
             other.originInput.value = old; other.newInput.value = pw; other.confirmInput.value = confirm;
-            TestGame.Call(other, "onChangPassword");
+            TestGame.Click(Scenes.MainMenuPath + "/screen5/onChangPassword");
             PlayerLoop.WaitIdle();
         };
         change("wrong", "xyz", "xyz");
@@ -233,7 +233,7 @@ public class MainMenuTests
         Assert.Equal(Utils.GetMd5Hash("xyz"), TestServer.Store.FindPlayer(seeded.PlayerId).Password);
 
         // The account page now shows the bound e-mail.
-        TestGame.Call(other, "OnAccount");
+        TestGame.Click(Scenes.MainMenuPath + "/screen5/OnAccount");
         Assert.True(other.screenList[8].activeSelf);
         Assert.Equal(email, other._emailTxt.text);
         Assert.Equal(0, PlayerLoop.ExceptionCount);

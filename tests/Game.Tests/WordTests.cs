@@ -123,7 +123,7 @@ public class WordTests
         mm.OnQuest(new GameObject("0"));
         Settle();
         mm.screen[MainMenu.SCREEN_SELECT_FRIEND].GetComponent<SelectFriendMenu>().OnSkipSelectFriend();
-        TestGame.Call(mm, "OnGoOn");
+        TestGame.Click(Scenes.MainMenuPath + "/OnGoOn");
         Settle();
         mm.OnIsWar();
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.BATTLE_SCREEN, 600));
@@ -259,7 +259,7 @@ public class WordTests
         Assert.Equal(30, Stored(seeded.PlayerId, 3).WordRecord.Count);
         TestGame.Tip().OnTipConfirm();
         TestServer.Store.WordTables.RemoveAll(h => h.PlayerId == seeded.PlayerId);
-        TestGame.Call(mm, "OnWordBackUp");
+        TestGame.Click(Scenes.MainMenuPath + "/OnWordBackUp");
         Settle();
         Assert.Equal(30, Stored(seeded.PlayerId, 3).WordRecord.Count);
         Assert.True(TestGame.WaitFor(() => !mm.loadingPopup.gameObject.activeSelf, 100));   // it closes two seconds after the reply

@@ -9,7 +9,7 @@ public static partial class Scenes
         {
             UIRoot();
             const string E = "UI Root/Camera/BattleEnd";
-            PlayerLoop.CreateSceneObject(E, typeof(BattleEnd));
+            Buttons(PlayerLoop.CreateSceneObject(E, typeof(BattleEnd)).GetComponent<BattleEnd>(), "OnAddFriend", "GoToMain");
             PlayerLoop.CreateSceneObject(E + "/CurtainAnimation", typeof(CurtainAnimation));
             // The book label sits in a frame widget that the word show state shows and hides (its parent UIRect); the frame
             // has a root of its own, since a widget placed under the UI Root would be taken by every field of its type there.

@@ -61,6 +61,10 @@ public static partial class Scenes
             PlayerLoop.CreateSceneObject("exampleItem/right/1/1", typeof(UILabel));
             PlayerLoop.CreateSceneObject("exampleItem/wrong");
 
+            // The buttons of BattleLogic's private handlers; a hero card of the tutorial pick sends OnSelectHero with itself.
+            Buttons(logic, "OnHelp", "OnConfirmSelectHero", "OnClear", "OnCancel", "OnRestart", "OnQuit", "OnVoice", "OnChangeBattleMode", "StudyNewWord", "GotoWarEnd", "OnPause");
+            foreach (GameObject card in logic.heroReplace) card.AddComponent<UIEventTrigger>().onClick.Add(new EventDelegate(() => logic.SendMessage("OnSelectHero", card)));
+
             control.heroContainer = PlayerLoop.CreateSceneObject(C + "/HeroContainer");
             control.monsterContainer = PlayerLoop.CreateSceneObject(C + "/MonsterContainer");
             control.dropItem = PlayerLoop.CreateSceneObject("dropItem/0/0/0", typeof(MeshRenderer)).transform.parent.parent.parent.gameObject;
