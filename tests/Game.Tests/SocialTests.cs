@@ -21,14 +21,6 @@ public class SocialTests
         TestServer.Store.Friends.Add(new Friend { Id = TestServer.Store.NewId(), PlayerId = from.PlayerId, FriendId = to.PlayerId, RequestState = StateType.Accepted });
     }
 
-    // A click on a list row's own button (the row's card is another widget in the real prefab).
-    static void Press(GameObject row)
-    {
-        UIButton.current = row.GetComponent<UIButton>();
-        EventDelegate.Execute(UIButton.current.onClick);
-        UIButton.current = null;
-    }
-
     static List<FriendItemTemplate> Rows(GameObject grid)
     {
         List<FriendItemTemplate> rows = new List<FriendItemTemplate>();
@@ -59,7 +51,7 @@ public class SocialTests
         Assert.Equal("1 / 1", menu.pageLabel.text);
 
         // The row's card shows the friend's hero.
-        EventDelegate.Execute(rows[0].GetComponentInChildren<CardItemUI>().GetComponent<UIEventTrigger>().onClick);
+        UICamera.Notify(rows[0].GetComponentInChildren<CardItemUI>().gameObject, "OnClick", null);
         Assert.True(mm.screen[MainMenu.SCREEN_HERO_DETAIL].activeSelf);
         Assert.Equal(high.Leader, mm.SelectedCardInBag.Id);
 
@@ -67,7 +59,7 @@ public class SocialTests
         UICamera.Notify(mm.closeHeroButon, "OnClick", null);
         Assert.True(mm.screen[MainMenu.SCREEN_FRIEND].activeSelf);
         PlayerLoop.Frames(2);
-        Press(Rows(menu.friendGrid)[0].gameObject);
+        UICamera.Notify(Rows(menu.friendGrid)[0].gameObject, "OnClick", null);   // the row's own (delete) button, not its card
         Assert.Equal(string.Format(Text("FRIEND_DELETE_TIP"), high.Name), TestGame.TipText());
         TestGame.Tip().OnTipConfirm();
         PlayerLoop.WaitIdle();
@@ -161,13 +153,13 @@ public class SocialTests
             TaskItemUI item = invite.taskContainer.transform.GetChild(0).GetComponent<TaskItemUI>();
             Assert.Equal(281, item.GetTask().TaskId);
             int diamonds = gm.CurrentPlayer.Diamond;
-            item.OnTaskItemClicked();
+            UICamera.Notify(item.gameObject, "OnClick", null);   // the invite list's row: OnInviteeItemClicked
             PlayerLoop.WaitIdle();
             Assert.True(TestGame.WaitFor(() => gm.CurrentPlayer.Diamond == diamonds + 50, 200));
             PlayerLoop.WaitIdle();
             Assert.Equal(diamonds + 50, TestServer.Store.FindPlayer(me.PlayerId).Diamond);
             Assert.True(TestGame.WaitFor(() => invite.taskContainer.transform.childCount == 1 && invite.taskContainer.transform.GetChild(0).GetComponent<TaskItemUI>() != item, 200));
-            invite.taskContainer.transform.GetChild(0).GetComponent<TaskItemUI>().OnTaskItemClicked();
+            UICamera.Notify(invite.taskContainer.transform.GetChild(0).gameObject, "OnClick", null);
             PlayerLoop.WaitIdle();
             Assert.Equal("你已经领取过该奖励!", TestGame.TipText());
             TestGame.Tip().OnTipConfirm();
@@ -221,6 +213,9 @@ public class SocialTests
             string file = GameManager.GetInstance().GetFilePath("VALNOLORShare.png");
 
             mm.header.OnTodayWordsClicked();
+            // One calendar, under the scene's one UI camera (the start's `call` reaches every active one).
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<SignUpDayUI>());
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<UICamera>());
             SignUpDayUI calendar = PlayerLoop.FindByPath("UI Root/Camera/SignUpDayUI").GetComponent<SignUpDayUI>();
             Assert.True(calendar.shareButton.gameObject.activeSelf);
             calendar.OnShareButtonClicked();

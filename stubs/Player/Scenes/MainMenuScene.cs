@@ -78,10 +78,13 @@ public static partial class Scenes
         PlayerLoop.SetArrayLength(typeof(otherMenu), "_hitTxt_changePW", 3);
         PlayerLoop.SetArrayLength(typeof(ShopMenu), "heroControl", 4);
 
-        UIRoot();
+        GameObject uiCamera = UIRoot();
         PlayerLoop.CreateSceneObject("AnySDKToolKit", typeof(AnySDKToolKit));
         GameObject root = PlayerLoop.CreateSceneObject(MainMenuPath, typeof(MainMenu), typeof(MainWindowUI), typeof(AudioSource));
-        PlayerLoop.CreateSceneObject(MainMenuPath + "/HeaderControl", typeof(HeaderControl));
+        HeaderControl header = PlayerLoop.CreateSceneObject(MainMenuPath + "/HeaderControl", typeof(HeaderControl)).GetComponent<HeaderControl>();
+        // The header's own calendar starts hidden (OnTodayWordsClicked opens another under the UI camera).
+        header.signUpDayScript = PlayerLoop.CreateSceneObject(MainMenuPath + "/HeaderControl/signUpDayScript", typeof(SignUpDayUI)).GetComponent<SignUpDayUI>();
+        header.signUpDayScript.gameObject.SetActive(false);
         PlayerLoop.CreateSceneObject(MainMenuPath + "/TabController", typeof(TabController));
         PlayerLoop.CreateSceneObject(MainMenuPath + "/TutorialSystemUI", typeof(TutorialSystemUI));
         // The main buttons (indexed by EMainButton); the tutorial finds the shop's as "BottomLeftButtons/btnShop".
@@ -90,6 +93,7 @@ public static partial class Scenes
             mainWindow.mainButtonList[i] = PlayerLoop.CreateSceneObject(MainMenuPath + "/BottomLeftButtons/btn" + (EMainButton)i, typeof(BoxCollider));
 
         MainMenu menu = root.GetComponent<MainMenu>();
+        menu.cameraUI = uiCamera.GetComponent<Camera>();   // the scene's one UI camera
         menu.screen = new GameObject[MainMenuScreens.Length];
         for (int i = 0; i < MainMenuScreens.Length; i++)
         {
@@ -105,6 +109,7 @@ public static partial class Scenes
         PlayerLoop.CreateSceneObject(MainMenuPath + "/messageBox", typeof(MessagePopup)).SetActive(false);
         menu.UsernamePopup = PlayerLoop.CreateSceneObject(MainMenuPath + "/UsernamePopup");
         menu.UsernamePopup.SetActive(false);
+        root.AddComponent<SceneWiring>().wire = () => menu.changeNameMale.group = menu.changeNameFemale.group = 1;   // the popup's gender radio pair
         menu.planPopup = PlayerLoop.CreateSceneObject(MainMenuPath + "/planPopup");
         menu.planPopup.SetActive(false);
         // The invite screen's "level too low" notice and code bar start hidden; InviteReward shows them.
@@ -121,6 +126,13 @@ public static partial class Scenes
         TaskMenu taskMenu = menu.screen[MainMenu.SCREEN_REWARD].GetComponent<TaskMenu>();
         // (Set once the filler has made it: a UIGrid the builder placed would be reused for every other UIGrid field.)
         root.AddComponent<SceneWiring>().wire = () => taskMenu.taskContainer.GetComponent<UIGrid>().sorting = UIGrid.Sorting.Custom;
+        // Rows made from missing prefabs answer a click with the handler the prefab wires (the invite list's rows: the invitee handler).
+        RowClick taskRow = Resources.Load<GameObject>("UIPrefabs/TaskItemTemplate").GetComponent<RowClick>();
+        taskRow.handler = "OnTaskItemClicked";
+        taskRow.list = typeof(InviteReward);
+        taskRow.listHandler = "OnInviteeItemClicked";
+        BookShelfUI books = menu.screen[MainMenu.SCREEN_WORDLIBRARY].GetComponent<BookShelfUI>();
+        root.AddComponent<SceneWiring>().wire = () => books.bookItemPrefab.GetComponent<RowClick>().handler = "OnButtonClicked";
         // The survey window MainMenu clones carries SurveySystemUI (UISystem keys the window by it).
         menu.surveyWindowTemplate = PlayerLoop.CreateSceneObject(MainMenuPath + "/surveyWindowTemplate", typeof(SurveySystemUI));
         menu.surveyWindowTemplate.SetActive(false);
@@ -139,7 +151,7 @@ public static partial class Scenes
         // A slot's card model sits under a parent whose name carries the slot index (OnHeroButtonClicked hands that parent to OnChangeHero).
         heroTeam.memberTrans = new Transform[6];
         for (int i = 0; i < heroTeam.memberTrans.Length; i++)
-            heroTeam.memberTrans[i] = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/HeroTeamUI/member" + i + "/model").transform;
+            heroTeam.memberTrans[i] = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/HeroTeamUI/member" + i + "/model", typeof(CardModelTemplate)).transform;
         // Material slots: LevelUpMenu.InitHero indexes 8 children of heroList; EvolutionMenu lists the CardItemUIs under itemList.
         LevelUpMenu levelUp = menu.screen[MainMenu.SCREEN_HERO_LEVEL].GetComponent<LevelUpMenu>();
         EvolutionMenu evolution = menu.screen[MainMenu.SCREEN_HERO_EVO].GetComponent<EvolutionMenu>();
@@ -152,17 +164,18 @@ public static partial class Scenes
         menu.screen[MainMenu.SCREEN_SHOP].AddComponent<ShopSystemUI>();   // ShopMenu finds it on its own object
         // The shop's draw buttons: ShopMenu.OnDrawCard tells them apart by name (a UIButtonMessage sends the button along).
         foreach (string b in new[] { "btnDrawCard0", "btnDrawCard1", "btnDrawCard2", "btnDraw10Card0", "btnDraw10Card1", "btnDraw10Card2" })
-        {
-            UIButtonMessage draw = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen3/" + b, typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
-            draw.target = menu.screen[MainMenu.SCREEN_SHOP];
-            draw.functionName = "OnDrawCard";
-        }
+            Button(MainMenuPath + "/screen3/" + b, menu.screen[MainMenu.SCREEN_SHOP], "OnDrawCard");
+        // The buttons of private handlers (`call` reaches public ones only): click "UI Root/MainMenu/OnShop" and so on.
+        Buttons(menu, "OnGoOn", "OnShop", "OnOther", "OnHeroConfirm", "OnHeroDeselect", "OnCloseDetail", "OnSellConfirm", "OnToPlan", "OnTutorial",
+            "OnAddCoin", "OnAddDiamond", "OnShowReg", "OnReg", "OnCloseReg", "OnWordBackUp", "OnCloseUsername", "OnUpdateUsername", "LoadSurveyFromServer");
+        Buttons(menu.screen[MainMenu.SCREEN_HERO_LEVEL].GetComponent<LevelUpMenu>(), "OnConfirmLevelup");
 
         // otherMenu's pages; page 2 is the settings page.
         otherMenu other = menu.screen[MainMenu.SCREEN_OTHER].GetComponent<otherMenu>();
         other.screenList = new GameObject[10];   // 0..7 the pages, 8 the bound account, 9 change password
         for (int i = 0; i < other.screenList.Length; i++)
             other.screenList[i] = i == 2 ? PlayerLoop.CreateSceneObject(MainMenuPath + "/screen5/screenList2", typeof(setUp)) : PlayerLoop.CreateSceneObject(MainMenuPath + "/screen5/screenList" + i);
+        Buttons(other, "OnAnnouncement", "OnSetUp", "OnMap", "OnAccount", "OnHelp", "OnDevelement", "OnAgreement", "OnSignOut", "changPassword", "onChangPassword");
 
         // The guild's sub-windows (each a GuildbaseUI subclass) start hidden; GuildWindow shows one at a time.
         string guildPath = MainMenuPath + "/screen19/";
