@@ -647,17 +647,48 @@ namespace GameServer
                 Store.WordMemories.RemoveAll(x => x.PlayerId == m.PlayerId);
                 Store.WordMemories.Add(m.WordMemory);
             }
-            if (m.BattleRecord != null)
-            {
-                BattlePlayerRecord rec = TodayRecord(m.PlayerId, m.BattleRecord.LocateName ?? string.Empty, m.BattleRecord.SceneId, m.BattleRecord.QuestId);
-                rec.Damage = m.BattleRecord.Damage;
-                rec.DamagePerBattle = m.BattleRecord.DamagePerBattle;
-                rec.FightCount++;
-                rec.UpdateTime = Now;
-                m.BattleRecord = rec;
-            }
+            if (m.BattleRecord != null) Fought(m);
+            Reward(m.PlayerStuff ?? Store.FindPlayer(m.PlayerId), m);
             PlayerOut(m.PlayerStuff);
             return Enc(m);
+        }
+
+        // The battle's rewards go onto the stored player (a new player's is the echoed PlayerStuff, which replaces the client's
+        // own) as BattleEnd.SendResultAfter gives them to the client's: a win's level bonus (GameManager.LevelupByBonus), gold and
+        // exp, and the stamina cost unless the player levelled up.
+        void Reward(Player p, BattleResultNetMsg m)
+        {
+            if (p == null) return;
+            if (m.IsWin)
+            {
+                GameManager gm = (GameManager)Activator.CreateInstance(typeof(GameManager), true);
+                gm.CurrentPlayer = p;
+                gm.LevelupByBonus(m.LevelInfo);
+                p.Coin += m.RewardGold;
+                p.Exp += m.RewardExp;
+            }
+            if (!m.IsWin || m.LevelInfo.Level == 0) p.CurrentStamina = Math.Max(p.CurrentStamina - m.StamainaConsume, 0);
+        }
+
+        // A boss fight: the client counts only this fight's damage (DamagePerBattle, from 0 on the record it was given); it adds
+        // to the player's total on the day's record and comes off the boss fought (the expedition's shared boss or the player's
+        // guild boss). A guild boss's fight count goes back as the member's count that GuildBossWindow checks.
+        void Fought(BattleResultNetMsg m)
+        {
+            string locate = m.BattleRecord.LocateName ?? string.Empty;
+            BattlePlayerRecord rec = TodayRecord(m.PlayerId, locate, m.BattleRecord.SceneId, m.BattleRecord.QuestId);
+            int damage = m.BattleRecord.DamagePerBattle;
+            rec.Damage += damage;
+            rec.FightCount++;
+            rec.UpdateTime = Now;
+            m.BattleRecord = rec;
+            Player p = Store.FindPlayer(m.PlayerId);
+            MonsterBattleInfo boss = Store.Monsters.Find(x => x.LocateName == locate);
+            GuildBossInfo guildBoss = Store.GuildBosses.Find(b => b.LocateName == locate && p != null && b.GuildModelId == p.GuildId);
+            if (boss != null) boss.CurrentHp -= damage;
+            if (guildBoss != null) guildBoss.CurrentHp -= damage;
+            if (locate == "GuildDefenseBoss") m.CurGuildDefenseFight = rec.FightCount;
+            if (locate == "GuildAttackBoss") m.CurGuildAttackFight = rec.FightCount;
         }
 
         // ---- guilds ----

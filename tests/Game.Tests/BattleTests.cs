@@ -460,6 +460,9 @@ public class BattleTests
 
     // ---- job 12: the battle end ----
 
+    // What a battle's result changes on a player: coins, exp, level, stamina and its maximum.
+    static int[] Rewarded(Player x) { return new[] { x.Coin, x.Exp, x.Level, x.CurrentStamina, x.Stamina }; }
+
     [Fact]
     public void Job12_WinShowsRewardsSavesAndReturns()
     {
@@ -482,6 +485,9 @@ public class BattleTests
         Assert.Equal(GameStatus.Unlocked, TestServer.Store.Quests.Find(q => q.PlayerId == p.PlayerId && q.SceneId == 0 && q.QuestId == 1).Status);
         Assert.Equal(GameStatus.Unlocked, gm.SceneContainer.GetQuest(0, 1).Status);
         Assert.Contains(TestServer.Store.WordMemories, m => m.PlayerId == p.PlayerId);
+        int[] shown = Rewarded(me);
+        Continue(p);   // a new start: the server kept them
+        Assert.Equal(shown, Rewarded(GameManager.GetInstance().CurrentPlayer));
     }
 
     [Fact]
@@ -493,6 +499,8 @@ public class BattleTests
         logic.gameObject.SendMessage("OnClear");
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN, 300));
         string name = NewName();
+        Player mine = GameManager.GetInstance().CurrentPlayer;   // the client gives the rewards to this one, then takes the server's echo
+        int coin = mine.Coin;
         List<string> titles = new List<string>();
         ThroughBattleEnd(login =>
         {
@@ -510,6 +518,9 @@ public class BattleTests
         Assert.Equal(stored.PlayerId, PlayerPrefs.GetInt(Constants.KEY_PLAYER_ID));
         Assert.Contains(TestServer.Store.CardsOf(stored.PlayerId), c => c.CharacterId == Constants.CANDIDATE_HERO_ID[0]);
         Assert.Equal(Constants.MAINMENU_SCREEN, Application.loadedLevelName);
+        Assert.True(mine.Coin > coin && mine.Level > 1);   // the tutorial's gold and level-up
+        Assert.Equal(Rewarded(mine), Rewarded(me));
+        Assert.Equal(Rewarded(mine), Rewarded(stored));
     }
 
     [Fact]
@@ -601,19 +612,29 @@ public class BattleTests
         Assert.Equal(Constants.MAINMENU_SCREEN, Application.loadedLevelName);
     }
 
+    // The expedition from MainMenu's button into the battle against the server's boss (character 361, group 0, slot 1).
+    static Character ExpeditionBoss(Player p)
+    {
+        Expedition(p, DateTime.Today.AddHours(10));
+        Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.BATTLE_SCREEN && BattleLogic.instance != null, 300));
+        Assert.True(TestGame.WaitFor(() => QuestionUp(BattleLogic.instance), 600));
+        Assert.Equal(1600, GameManager.GetInstance().CurrentQuest.SceneId);
+        return Assert.Single(GameManager.GetInstance().Monsters);
+    }
+
     [Fact]
     public void Job14_ExpeditionFightsTheServersBossAndCountsTheFight()
     {
         Player p = SeedBattler(216, 1, x => x.Level = 15);   // a weak hero: the boss ends the fight
-        Expedition(p, DateTime.Today.AddHours(10));
-        Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.BATTLE_SCREEN && BattleLogic.instance != null, 300));
+        Character monster = ExpeditionBoss(p);
         int before = PlayerLoop.ExceptionCount;
         BattleLogic logic = BattleLogic.instance;
-        Assert.True(TestGame.WaitFor(() => QuestionUp(logic), 600));
         GameManager gm = GameManager.GetInstance();
-        Assert.Equal(1600, gm.CurrentQuest.SceneId);
+        MonsterBattleInfo boss = TestServer.Store.Monsters.Find(x => x.LocateName == "ExpeditionGlobalBoss");
+        int hp = boss.CurrentHp;
+        Assert.Equal(361, monster.CharacterId);
+        Assert.Equal(hp, monster.CurrentHP);
         Assert.Equal(Category.ExpeditionScene, BattleSystem.Instance.CurrentSceneType);
-        Assert.Single(gm.Monsters);
         Fight(logic, true);
         Assert.True(logic.gameOverPopup.activeSelf);
         int damage = BattleSystem.Instance.BattleRecord.DamagePerBattle;
@@ -623,9 +644,11 @@ public class BattleTests
         ThroughBattleEnd();
         BattlePlayerRecord rec = TestServer.Store.BattleRecords.Find(r => r.PlayerId == p.PlayerId && r.LocateName == "ExpeditionGlobalBoss");
         Assert.Equal(1, rec.FightCount);
-        Assert.Equal(damage, rec.DamagePerBattle);
+        Assert.Equal(damage, rec.Damage);
+        Assert.Equal(hp - damage, boss.CurrentHp);
         Assert.Equal(1, gm.ExpeditionFightCount);
         Assert.Equal(Constants.MAINMENU_SCREEN, Application.loadedLevelName);
         Assert.Equal(before, PlayerLoop.ExceptionCount);
+        Assert.Equal(hp - damage, ExpeditionBoss(p).CurrentHP);   // the next fight meets the boss as this one left it
     }
 }

@@ -72,9 +72,10 @@ public class GuildTests
             && logic.timerActive && logic.optionList.transform.childCount == WordScheduler.GetInstance().GetCurrentWord().OtherOptions.Count;
     }
 
-    // Answers every question wrong until the team falls.
+    // Answers the first question right and every other wrong until the team falls.
     static void LoseBattle(BattleLogic logic)
     {
+        bool hit = true;
         for (int guard = 0; guard < 200 && !Ended(logic); guard++)
         {
             Assert.True(TestGame.WaitFor(() => Ended(logic) || logic.ScreenStep == ScreenState.Helping || QuestionUp(logic), 900));
@@ -83,7 +84,8 @@ public class GuildTests
             Word w = WordScheduler.GetInstance().GetCurrentWord();
             int right = w.OtherOptions.IndexOf(w.Definition);
             if (right < 0) right = w.OtherOptions.IndexOf(Text("NOTHING_ANSWER_RIGHT"));
-            UICamera.Notify(Child(Child(logic.optionList, ((right + 1) % w.OtherOptions.Count).ToString()), "Button"), "OnClick", null);
+            UICamera.Notify(Child(Child(logic.optionList, (hit ? right : (right + 1) % w.OtherOptions.Count).ToString()), "Button"), "OnClick", null);
+            hit = false;
             PlayerLoop.Frames(2);
         }
         Assert.True(TestGame.WaitFor(() => Ended(logic), 600));
@@ -447,6 +449,9 @@ public class GuildTests
         Assert.Equal(errors, PlayerLoop.ExceptionCount);
         TestGame.Find<BattleEnd>().OnContinue();                      // sends the result (with the guild's boss levels)
         Assert.True(TestGame.WaitFor(() => rec.FightCount == 1, 600));
+        Assert.True(rec.Damage > 0);                                  // the fight's damage, off the guild's boss
+        Assert.Equal(20000 - rec.Damage, TestServer.Store.GuildBosses.Find(b => b.GuildModelId == g.Id && b.SceneId == 1901).CurrentHp);
+        Assert.True(TestGame.WaitFor(() => GuildSystem.Instance.GetMember(me.PlayerId).CurGuildDefenseFight == 1));
     }
 
     [Fact]
