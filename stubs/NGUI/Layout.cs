@@ -217,4 +217,7 @@ public class UIDragDropItem : MonoBehaviour
         UITable table = NGUITools.FindInParents<UITable>(transform.parent);
         if (table != null) table.repositionNow = true;
     }
+
+    // The end of a drag lets the item go over the object under the pointer.
+    void OnDragEnd() { OnDragDropRelease(UICamera.hoveredObject); }
 }

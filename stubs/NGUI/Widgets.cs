@@ -80,7 +80,7 @@ public class UILabel : UIWidget
     public enum Effect { None, Shadow, Outline }
     public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
 
-    string mText = "";
+    [SerializeField] string mText = "";   // serialized as in NGUI: a cloned label keeps its text
     int mFontSize = 16;
     NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
     Overflow mOverflow = Overflow.ShrinkContent;

@@ -89,6 +89,7 @@ public static class Program
             case "show": Show(); break;
             case "call": Call(words[0], words[1], words.Skip(2).ToArray()); break;
             case "click": UICamera.Notify(Find(Unquote(rest)), "OnClick", null); break;
+            case "drag": Drag(Find(words[0]), Find(words[1])); break;
             case "type":
                 string text;
                 GameObject go = FindPrefix(rest, out text);
@@ -100,8 +101,17 @@ public static class Program
             case "gui": PlayerLoop.PressGuiButton(rest); PlayerLoop.Frames(1); break;
             case "wait": PlayerLoop.Frames(int.Parse(rest)); break;
             case "scene": Application.LoadLevel(rest); break;
-            default: throw new ArgumentException("unknown command: " + verb + " (show, call, click, type, key, gui, wait, scene, quit)");
+            default: throw new ArgumentException("unknown command: " + verb + " (show, call, click, drag, type, key, gui, wait, scene, quit)");
         }
+    }
+
+    // NGUI's drag and drop: the dragged item hears the drag end over the surface, the surface hears the drop.
+    static void Drag(GameObject item, GameObject surface)
+    {
+        UICamera.hoveredObject = surface;
+        UICamera.Notify(item, "OnDragEnd", null);
+        UICamera.Notify(surface, "OnDrop", item);
+        UICamera.hoveredObject = null;
     }
 
     // The loaded level, the open popups, and the text of every active label and input.

@@ -210,6 +210,9 @@ public class BattleTests
         Assert.Equal(quest.Name, mm.heroTask[0].text);
         Assert.Equal("+" + quest.Exp, mm.heroTask[2].text);
         Assert.Equal(2, gm.CardsOnBattle.Count);
+        // The confirm screen's line-up: the team's card in slot 0, the helper's in the last free slot, the rest empty.
+        CardItemUI[] slots = mm.gotoWarList.GetComponentsInChildren<CardItemUI>();
+        Assert.Equal("342,0,0,0,0,20", string.Join(",", Array.ConvertAll(slots, c => c.GetCard() == null ? 0 : c.GetCard().CharacterId)));
         mm.gameObject.SendMessage("OnGoOn");
         PlayerLoop.WaitIdle();
         Assert.True(mm.screen[MainMenu.SCREEN_WORDS].activeSelf);

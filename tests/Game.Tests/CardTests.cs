@@ -89,7 +89,7 @@ public class CardTests
         Clean(errors);
     }
 
-    // Job 15: the union panel lists the unions a card belongs to; an evolution material opens the traits popup with the quests that drop it.
+    // Job 15: the union panel lists the unions a card belongs to (paging hides them); an evolution material opens the traits popup with the quests that drop it.
     [Fact]
     public void CardDetail_ShowsUnionsAndWhereMaterialsDrop()
     {
@@ -106,6 +106,8 @@ public class CardTests
         Assert.Equal(1, info.unionGrid.transform.childCount);   // 森林之友: cards 1 and 3
         Assert.Single(CardUnionTable.Instance.MatchUnion(new List<int> { 1, 3 }));
         Assert.Empty(CardUnionTable.Instance.MatchUnion(new List<int> { 1, 41 }));
+        info.OnPageRightClicked(null); PlayerLoop.Frames(2);   // paging back to the card's info hides the union items
+        Assert.False(info.unionGrid.transform.GetChild(0).gameObject.activeInHierarchy);
 
         // Card 1 evolves with card 61, which quest 森林入口 drops.
         mm.OnEvoTab(); PlayerLoop.Frames(2);
@@ -122,11 +124,12 @@ public class CardTests
         Clean(errors);
     }
 
-    // Job 16: a team slot opens the bag in build mode; a card's detail confirms it into the slot, the server keeps the new team and the team screen shows it.
+    // Job 16: a team slot opens the bag in build mode; a card's detail confirms it into the slot, the server keeps the new team,
+    // the team screen shows it and the union the new team forms (森林之友: cards 1 and 3) is played on the team screen's banner.
     [Fact]
     public void TeamSetup_PutsCardIntoSlot()
     {
-        Player seeded = Seed(new[] { 41, 25 }, new[] { 9 });
+        Player seeded = Seed(new[] { 1, 25 }, new[] { 3 });
         MainMenu mm = TestGame.ContinueToMainMenu(seeded);
         int errors = PlayerLoop.ExceptionCount;
         HeroTeamUI team = mm.heroTeamUI;
@@ -135,16 +138,19 @@ public class CardTests
         Assert.Equal("甘道夫", team.GetSelectedCard().Name);
         Assert.True(mm.screen[MainMenu.SCREEN_POCKETWINDOW].activeSelf);
         Assert.True(PocketUI.Instance.buildTeamTab.gameObject.activeSelf);
-        ClickBagCard(9);
-        Assert.Equal("艾莉", mm.heroAttribute[4].text);
+        ClickBagCard(3);
+        Assert.Equal("森林小精灵", mm.heroAttribute[4].text);
         Assert.True(mm.confirmHeroButon.activeSelf);
         TestGame.Call(mm, "OnHeroConfirm");
         Settle();
         Assert.True(TestGame.WaitFor(() => mm.screen[MainMenu.SCREEN_TEAM].activeSelf, 200));
 
-        Assert.Equal("41@0,9@1", ServerTeam(seeded));
-        Assert.Equal("艾莉", team.memberTrans[1].GetComponent<CardModelTemplate>().GetCard().Name);
-        Assert.Equal("8 / 50", mm.screen[MainMenu.SCREEN_TEAM].GetComponent<ShowStageShortcutUI>().leaderShipLabel.text);
+        Assert.Equal("1@0,3@1", ServerTeam(seeded));
+        Assert.Equal("森林小精灵", team.memberTrans[1].GetComponent<CardModelTemplate>().GetCard().Name);
+        ShowStageShortcutUI shortcut = mm.screen[MainMenu.SCREEN_TEAM].GetComponent<ShowStageShortcutUI>();
+        Assert.Equal("6 / 50", shortcut.leaderShipLabel.text);
+        Assert.True(TestGame.WaitFor(() => shortcut.unionBattleAnimation.gameObject.activeSelf, 200));
+        Assert.Equal("森林之友", shortcut.unionBattleAnimation.labelGrid.GetComponentInChildren<UILabel>().text);
         Clean(errors);
     }
 

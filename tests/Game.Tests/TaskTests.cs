@@ -233,42 +233,38 @@ public class TaskTests
         Player me = TestGame.SeedPlayer(null, 1);
         MainMenu mm = Start(me, Noon);
         int errors = PlayerLoop.ExceptionCount;
-        // The survey window's two questions, each a row of check boxes (the window prefab's content).
-        for (int q = 1; q <= 2; q++)
-        {
-            GameObject item = NGUITools.AddChild(mm.surveyWindowTemplate, new GameObject("q" + q));
-            item.AddComponent<SurveyItemUI>().mId = q;
-            for (int c = 0; c < 3; c++) NGUITools.AddChild(item, new GameObject("c" + c)).AddComponent<CheckItemUI>().gameObject.AddComponent<UIToggle>();
-        }
-
-        TestGame.Call(mm, "LoadSurveyFromServer");
+        UICamera.Notify(mm.mSurveyButton, "OnClick", null);
         PlayerLoop.WaitIdle();
         PlayerLoop.Frames(1);
         SurveySystemUI survey = UISystem.Instance.GetUIWindow<SurveySystemUI>();
         Assert.True(survey.gameObject.activeInHierarchy);
-        SurveyItemUI[] items = survey.GetComponentsInChildren<SurveyItemUI>();
-        items[0].GetComponentsInChildren<UIToggle>()[1].value = true;
+        // The window's questions: one answer (1), several answers (2), a comment (3).
+        Action<string> click = path => UICamera.Notify(survey.transform.Find(path).gameObject, "OnClick", null);
+        Assert.Equal("What do you learn words for?", survey.transform.Find("item2/question").GetComponent<UILabel>().text);
+        click("item1/option1");
+        click("item1/option2");   // one answer: the second replaces the first
+        survey.transform.Find("item3/input").GetComponent<UIInput>().value = "More words";   // as `type` does
 
         survey.OnCommitSurvey(null);
         Assert.Equal("你还有第 2  题尚未回答。", mm.messageBox.textLabel.text);
         Assert.Empty(TestServer.Store.Surveys.FindAll(s => s.PlayerId == me.PlayerId));
 
-        items[1].GetComponentsInChildren<UIToggle>()[2].value = true;
+        click("item2/option1");
+        click("item2/option3");
         survey.OnCommitSurvey(null);
         PlayerLoop.WaitIdle();
         GameSurvey saved = TestServer.Store.Surveys.Find(s => s.PlayerId == me.PlayerId);
         Assert.Equal(Constants.SURVEY_ID, saved.SurveyId);
         Assert.Equal(1, saved.Commited);
-        Assert.Equal("2;3", saved.Answer);
+        Assert.Equal("2;1,3;More words", saved.Answer);
         Assert.Equal(Constants.SURVEY_ID, PlayerPrefs.GetInt(Constants.KEY_SURVEY));
         Assert.False(survey.gameObject.activeSelf);
         Assert.Equal(errors, PlayerLoop.ExceptionCount);
 
-        // Next time the server has it: no window, the key is set.
-        PlayerPrefs.DeleteKey(Constants.KEY_SURVEY);
-        UISystem.Instance.DestroyUIWindow<SurveySystemUI>();
+        // The next session (fresh prefs) learns it from the server: no window, the key is set.
         SurveySystem.GetInstance().IsCommitedOnServer = false;
-        TestGame.Call(mm, "LoadSurveyFromServer");
+        mm = Start(me, Noon);
+        UICamera.Notify(mm.mSurveyButton, "OnClick", null);
         PlayerLoop.WaitIdle();
         Assert.Equal(Constants.SURVEY_ID, PlayerPrefs.GetInt(Constants.KEY_SURVEY));
         Assert.Null(UISystem.Instance.GetUIWindow<SurveySystemUI>());

@@ -35,12 +35,12 @@ public static partial class Scenes
 
             // Parts whose children the code indexes get roots of their own: a widget placed under the UI Root would be
             // taken by every field of its type there (the filler reuses components the builder placed).
-            // The hero cards of the tutorial pick: child 4 is the selection mark, child 6 the name label.
+            // The hero cards of the tutorial pick: child 4 is the selection mark, child 6 the name label (the candidate's name).
             logic.heroReplace = new GameObject[3];
             for (int i = 0; i < 3; i++)
             {
                 logic.heroReplace[i] = BattlePart("CardItem" + i, 6);
-                PlayerLoop.CreateSceneObject("CardItem" + i + "/6", typeof(UILabel));
+                PlayerLoop.CreateSceneObject("CardItem" + i + "/6", typeof(UILabel)).GetComponent<UILabel>().text = GameManager.GetInstance().CharacterContainer.GetCharacter(Constants.CANDIDATE_HERO_ID[i], 1).Name;
             }
             logic.tutorialScene = BattlePart(L + "/tutorialScene", 4);
             // The tutorial's word list sits on its word screen; a row: child 1 the word label, child 0 the other.

@@ -179,6 +179,48 @@ public static partial class Scenes
         WordListMenu wordList = menu.screen[MainMenu.SCREEN_WORDLIST].GetComponent<WordListMenu>();
         root.AddComponent<SceneWiring>().wire = () => wordList.pageLabel[2] = wordList.pageInput.label;
 
+        // The confirm screen's team slots, named by team order and placed in that order left to right (ShowConfirmHeroScreen sorts them by position; dragging one on another swaps them).
+        for (int i = 0; i < Constants.TEAM_CAPACITY; i++)
+            menu.gotoWarList = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen11/gotoWarList/" + i, typeof(CardItemUI), typeof(TeamDragDropItem)).transform.parent.gameObject;
+        for (int i = 0; i < Constants.TEAM_CAPACITY; i++) menu.gotoWarList.transform.GetChild(i).localPosition = new Vector3(i * 100, 0, 0);
+        // The team screen: the leadership panel the guide outlines, and the union banner's four labels (each scales in).
+        ShowStageShortcutUI shortcut = menu.screen[MainMenu.SCREEN_TEAM].GetComponent<ShowStageShortcutUI>();
+        shortcut.leaderShipLabel = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/ShowStageShortcutUI/Leadership", typeof(UILabel)).GetComponent<UILabel>();
+        shortcut.unionBattleAnimation = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/unionBattleAnimation", typeof(CardUnionBattleAnimation)).GetComponent<CardUnionBattleAnimation>();
+        for (int i = 0; i < 4; i++)
+            shortcut.unionBattleAnimation.labelGrid = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/unionBattleAnimation/labelGrid/" + i, typeof(UILabel), typeof(TweenScale)).transform.parent.gameObject;
+        // A scene item is a button with its collider (the guide's click target); the card detail's union list sits in its union page.
+        adventure.sceneItem = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen1/sceneItem", typeof(UIButton), typeof(BoxCollider));
+        CardInfoShowUI cardInfo = menu.screen[MainMenu.SCREEN_HERO_DETAIL].GetComponent<CardInfoShowUI>();
+        cardInfo.unionGrid = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen7/cardUnionArea/unionGrid", typeof(UIGrid));
+        cardInfo.cardUnionArea = cardInfo.unionGrid.transform.parent.gameObject;
+        // The survey window's questions (ids 1..3: one answer, several answers, a comment) and the menu's survey button that opens it.
+        string[] questions = { "How do you like the game?", "What do you learn words for?", "Anything else to tell us?" };
+        string[] options = { "Very much", "It's fine", "Not much", "Exams", "Work", "Fun" };
+        for (int q = 0; q < 3; q++)
+        {
+            string row = MainMenuPath + "/surveyWindowTemplate/item" + (q + 1);
+            SurveyItemUI item = PlayerLoop.CreateSceneObject(row, typeof(SurveyItemUI)).GetComponent<SurveyItemUI>();
+            item.mId = q + 1;
+            item.mType = (SurveyItemType)q;
+            item.mQuestionLabel = PlayerLoop.CreateSceneObject(row + "/question", typeof(UILabel)).GetComponent<UILabel>();
+            item.mQuestionLabel.text = questions[q];
+            for (int o = 0; o < 3 && item.mType != SurveyItemType.Commont; o++)
+            {
+                CheckItemUI check = PlayerLoop.CreateSceneObject(row + "/option" + (o + 1), typeof(CheckItemUI), typeof(UIToggle)).GetComponent<CheckItemUI>();
+                check.GetComponent<UIToggle>().group = item.mType == SurveyItemType.SingleChoice ? 116 : 0;
+                check.mTextLabel = PlayerLoop.CreateSceneObject(row + "/option" + (o + 1) + "/text", typeof(UILabel)).GetComponent<UILabel>();
+                check.mTextLabel.text = options[q * 3 + o];
+            }
+            if (item.mType != SurveyItemType.Commont) continue;
+            UIInput input = PlayerLoop.CreateSceneObject(row + "/input", typeof(UIInput), typeof(UILabel)).GetComponent<UIInput>();
+            item.mInputLabel = input.label = input.GetComponent<UILabel>();
+        }
+        UIButtonMessage surveyButton = PlayerLoop.CreateSceneObject(MainMenuPath + "/mSurveyButton", typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
+        surveyButton.target = root;
+        surveyButton.functionName = "LoadSurveyFromServer";
+        menu.mSurveyButton = surveyButton.gameObject;
+
         // Screens start hidden and wake when shown; the bag wakes with the scene since PocketUI.Instance is used before its screen is shown.
         for (int i = 0; i < menu.screen.Length; i++)
             if (i != MainMenu.SCREEN_POCKETWINDOW) menu.screen[i].SetActive(false);
