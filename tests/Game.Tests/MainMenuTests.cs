@@ -364,12 +364,22 @@ public class MainMenuTests
         return f.GetValue(fsm).GetType().Name;
     }
 
+    // A click as the console's `click` sends it, then the frames that follow.
+    static void Click(GameObject go) { UICamera.Notify(go, "OnClick", null); PlayerLoop.WaitIdle(); PlayerLoop.Frames(30); PlayerLoop.WaitIdle(); }
+    // A tap on the guide's mask (`call TutorialTemplate ToNextTutorial`).
+    static void Tap() { TestGame.Find<TutorialTemplate>().ToNextTutorial(); PlayerLoop.WaitIdle(); PlayerLoop.Frames(30); PlayerLoop.WaitIdle(); }
+
     [Fact]
-    public void BackFromTheFirstBattleTheMenuGuideStartsAtTheShopAndMovesOnWithTheShopAndTheDraw()
+    public void BackFromTheFirstBattleTheMenuGuideWalksThroughShopTeamQuestAndHelperIntoTheSecondBattle()
     {
-        Player seeded = TestGame.SeedPlayer(null, 41, 25);
+        TestGame.SeedPlayer(null, 20);   // a helper to hire
+        // As the first battle leaves a new player: the chosen hero in the team, the dropped card in the bag, the first quest won.
+        Player seeded = TestGame.SeedPlayer(null, 41);
+        TestServer.Store.AddCard(new TeamCharacter(Gm.CharacterContainer.GetCharacter(95, 1)) { PlayerId = seeded.PlayerId, ObtainDate = DateTime.Now });
+        for (int q = 0; q < 2; q++)
+            TestServer.Store.Quests.Add(new QuestProgress { Id = TestServer.Store.NewId(), PlayerId = seeded.PlayerId, SceneId = 0, QuestId = q, Status = q == 0 ? GameStatus.Complete : GameStatus.Unlocked });
         MainMenu before = TestGame.ContinueToMainMenu(seeded);
-        // As BattleEnd brings a new player back after the first battle: the step the first battle ends on, no sync request.
+        // As BattleEnd brings them back: the step the first battle ends on, no sync request.
         Gm.CurrentPlayer.TutorialStep = TutorialStep.FirstBattleDone;
         Gm.SyncDataInMainMenu = false;
         Application.LoadLevelAsync(Constants.MAINMENU_SCREEN);
@@ -383,14 +393,52 @@ public class MainMenuTests
         Assert.Equal(TutorialStep.tearmSet_2, Gm.CurrentPlayer.TutorialStep);
         Assert.Contains("招募", TestGame.Find<TutorialTemplate>().dialogLabel.text);
 
-        // The shop tab moves it to the draw button, the draw to the new card.
-        Tab(mm, "OnShop", MainMenu.SCREEN_SHOP);
+        // The shop button moves it to the draw button, the draw to the new card, its detail to the team.
+        Click(PlayerLoop.FindByPath(Scenes.MainMenuPath + "/BottomLeftButtons/btnShop"));
+        Assert.True(mm.screen[MainMenu.SCREEN_SHOP].activeSelf);
         Assert.Equal("TutorialMainMenutearmSet2", TutorialState());
         Assert.Equal(TutorialStep.tearmSet_3, Gm.CurrentPlayer.TutorialStep);
-        TestGame.Call(mm.shopScreen, "OnDrawCard", mm.shopScreen.transform.Find("btnDrawCard1").gameObject);
-        PlayerLoop.WaitIdle();
+        Click(mm.shopScreen.transform.Find("DrawCard/btnDrawCard1").gameObject);   // the draw button the guide points at
         Assert.Equal("TutorialMainMenutearmSet3", TutorialState());
         Assert.Equal(TutorialStep.tearmSet_4, Gm.CurrentPlayer.TutorialStep);
+        PlayerLoop.Frames(400);
+        mm.shopScreen.OnHeroDetailed();
+        for (int i = 0; i < 4; i++) Tap();   // the team, the leader, the leadership panel (step 7)
+        Assert.Equal("TutorialMainMenutearmSet8", TutorialState());
+
+        // Slot 2 opens the bag; a card, its confirm button, then the Battle shortcut and the games list.
+        Click(mm.heroTeamUI.memberTrans[1].gameObject);
+        Tap();
+        Assert.Equal("TutorialMainMenutearmSet10", TutorialState());
+        Click(PocketUI.Instance.GetCardByGridIndex(1).gameObject);
+        Assert.Equal("TutorialMainMenutearmSet11", TutorialState());
+        Click(mm.screen[MainMenu.SCREEN_HERO_DETAIL].GetComponent<CardInfoShowUI>().GetButtonConfirm());
+        Assert.Equal("TutorialMainMenutearmSet12", TutorialState());
+        Click(mm.screen[MainMenu.SCREEN_TEAM].GetComponent<ShowStageShortcutUI>().GetShortcutButton(EShortcutButton.Battle));
+        Assert.Equal("TutorialMainMenutearmSet13", TutorialState());
+        Assert.True(mm.screen[MainMenu.SCREEN_GAME].activeSelf);
+        // The guide's target is the first scene (a click there opens it, rebuilding the list at once).
+        GameObject firstScene = mm.gameList.transform.GetChild(0).gameObject;
+        Assert.NotNull(firstScene.GetComponent<UIEventTrigger>());
+        Click(firstScene);
+        Tap();
+        Click(mm.gameList.transform.Find("1").gameObject);   // the quest the guide points at
+        Tap();
+        Assert.Equal("TutorialMainMenutearmSet16", TutorialState());
+
+        // The helper, then the drag of the leader onto the helper's slot, then the go-on button starts the battle.
+        Click(mm.screen[MainMenu.SCREEN_SELECT_FRIEND].GetComponent<SelectFriendMenu>().GetFriendGrid().transform.GetChild(0).gameObject);
+        Assert.Equal("TutorialMainMenutearmSet17", TutorialState());
+        GameObject leader = mm.gotoWarList.transform.Find("0").gameObject, helperSlot = mm.gotoWarList.transform.Find("5").gameObject;
+        Assert.Equal(41, leader.GetComponent<CardItemUI>().GetCard().CharacterId);
+        Assert.Equal(Gm.friend.FriendHero.CharacterId, helperSlot.GetComponent<CardItemUI>().GetCard().CharacterId);
+        UICamera.hoveredObject = helperSlot;   // as the console's `drag` does
+        UICamera.Notify(leader, "OnDragEnd", null);
+        UICamera.hoveredObject = null;
+        Assert.Equal("TutorialMainMenutearmSet18", TutorialState());
+        Assert.Equal("5", leader.name);
+        Click(PlayerLoop.FindByPath(Scenes.MainMenuPath + "/screen11/Hero/ConfirmHero/btnComfirmHero"));
+        Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == Constants.BATTLE_SCREEN, 300));
         Assert.Equal(0, PlayerLoop.ExceptionCount);
     }
 

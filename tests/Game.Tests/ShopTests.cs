@@ -25,7 +25,7 @@ public class ShopTests
     // The scene's draw button of that name, clicked.
     static void Click(string button)
     {
-        UICamera.Notify(PlayerLoop.FindByPath(Scenes.MainMenuPath + "/screen3/" + button), "OnClick", null);
+        UICamera.Notify(PlayerLoop.FindByPath(Scenes.MainMenuPath + "/screen3/DrawCard/" + button), "OnClick", null);
         PlayerLoop.Frames(5);
         PlayerLoop.WaitIdle();
     }

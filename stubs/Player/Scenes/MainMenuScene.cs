@@ -84,10 +84,11 @@ public static partial class Scenes
         PlayerLoop.CreateSceneObject(MainMenuPath + "/HeaderControl", typeof(HeaderControl));
         PlayerLoop.CreateSceneObject(MainMenuPath + "/TabController", typeof(TabController));
         PlayerLoop.CreateSceneObject(MainMenuPath + "/TutorialSystemUI", typeof(TutorialSystemUI));
-        // The main buttons (indexed by EMainButton); the tutorial finds the shop's as "BottomLeftButtons/btnShop".
+        // The main buttons (indexed by EMainButton), each sending its MainMenu handler; the tutorial finds the shop's as "BottomLeftButtons/btnShop".
         MainWindowUI mainWindow = root.GetComponent<MainWindowUI>();
+        string[] mainHandlers = { "OnMyTeam", "OnGamesList", "OnWord", "OnShop", "OnFriends", "OnOther" };
         for (int i = 0; i < (int)EMainButton.Count; i++)
-            mainWindow.mainButtonList[i] = PlayerLoop.CreateSceneObject(MainMenuPath + "/BottomLeftButtons/btn" + (EMainButton)i, typeof(BoxCollider));
+            mainWindow.mainButtonList[i] = Button(MainMenuPath + "/BottomLeftButtons/btn" + (EMainButton)i, root, mainHandlers[i]);
 
         MainMenu menu = root.GetComponent<MainMenu>();
         menu.screen = new GameObject[MainMenuScreens.Length];
@@ -146,13 +147,9 @@ public static partial class Scenes
         }
         PlayerLoop.CreateSceneObject(MainMenuPath + "/CommandInput", typeof(CommandInput));   // the developer console (addcard)
         menu.screen[MainMenu.SCREEN_SHOP].AddComponent<ShopSystemUI>();   // ShopMenu finds it on its own object
-        // The shop's draw buttons: ShopMenu.OnDrawCard tells them apart by name (a UIButtonMessage sends the button along).
+        // The shop's draw buttons (under DrawCard, where the guide finds them): ShopMenu.OnDrawCard tells them apart by name (a UIButtonMessage sends the button along).
         foreach (string b in new[] { "btnDrawCard0", "btnDrawCard1", "btnDrawCard2", "btnDraw10Card0", "btnDraw10Card1", "btnDraw10Card2" })
-        {
-            UIButtonMessage draw = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen3/" + b, typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
-            draw.target = menu.screen[MainMenu.SCREEN_SHOP];
-            draw.functionName = "OnDrawCard";
-        }
+            Button(MainMenuPath + "/screen3/DrawCard/" + b, menu.screen[MainMenu.SCREEN_SHOP], "OnDrawCard");
 
         // otherMenu's pages; page 2 is the settings page.
         otherMenu other = menu.screen[MainMenu.SCREEN_OTHER].GetComponent<otherMenu>();
@@ -179,21 +176,28 @@ public static partial class Scenes
         WordListMenu wordList = menu.screen[MainMenu.SCREEN_WORDLIST].GetComponent<WordListMenu>();
         root.AddComponent<SceneWiring>().wire = () => wordList.pageLabel[2] = wordList.pageInput.label;
 
-        // The confirm screen's team slots, named by team order and placed in that order left to right (ShowConfirmHeroScreen sorts them by position; dragging one on another swaps them).
+        // The confirm screen's team slots, named by team order and placed in that order left to right (ShowConfirmHeroScreen sorts them by position;
+        // dragging one on another swaps them), and its go-on button, which the guide finds as "Hero/ConfirmHero/btnComfirmHero".
         for (int i = 0; i < Constants.TEAM_CAPACITY; i++)
-            menu.gotoWarList = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen11/gotoWarList/" + i, typeof(CardItemUI), typeof(TeamDragDropItem)).transform.parent.gameObject;
+            menu.gotoWarList = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen11/HeroElementList/" + i, typeof(CardItemUI), typeof(TeamDragDropItem)).transform.parent.gameObject;
+        Button(MainMenuPath + "/screen11/Hero/ConfirmHero/btnComfirmHero", root, "OnGoOn");
         for (int i = 0; i < Constants.TEAM_CAPACITY; i++) menu.gotoWarList.transform.GetChild(i).localPosition = new Vector3(i * 100, 0, 0);
-        // The team screen: the leadership panel the guide outlines, and the union banner's four labels (each scales in).
+        // The team screen: its shortcut buttons and the leadership panel (the guide finds them under "ShowStageShortcutUI"), and the union banner's four labels (each scales in).
         ShowStageShortcutUI shortcut = menu.screen[MainMenu.SCREEN_TEAM].GetComponent<ShowStageShortcutUI>();
+        for (int i = 0; i < (int)EShortcutButton.Count; i++)
+            shortcut.ShortcutButtons[i] = Button(MainMenuPath + "/screen0/ShowStageShortcutUI/ShortcutArea/Button" + (EShortcutButton)i, shortcut.gameObject, "On" + (EShortcutButton)i + "ButtonClicked");
         shortcut.leaderShipLabel = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/ShowStageShortcutUI/Leadership", typeof(UILabel)).GetComponent<UILabel>();
         shortcut.unionBattleAnimation = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/unionBattleAnimation", typeof(CardUnionBattleAnimation)).GetComponent<CardUnionBattleAnimation>();
         for (int i = 0; i < 4; i++)
             shortcut.unionBattleAnimation.labelGrid = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/unionBattleAnimation/labelGrid/" + i, typeof(UILabel), typeof(TweenScale)).transform.parent.gameObject;
-        // A scene item is a button with its collider (the guide's click target); the card detail's union list sits in its union page.
+        // A scene item is a button with its collider (the guide's click target); the card detail's union list sits in its union page, its confirm button confirms the card.
         adventure.sceneItem = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen1/sceneItem", typeof(UIButton), typeof(BoxCollider));
+        menu.gameList = new GameObject("gameList", typeof(UIGrid));   // a plain grid: no collider of its own for the guide to find
+        menu.gameList.transform.parent = root.transform;
         CardInfoShowUI cardInfo = menu.screen[MainMenu.SCREEN_HERO_DETAIL].GetComponent<CardInfoShowUI>();
         cardInfo.unionGrid = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen7/cardUnionArea/unionGrid", typeof(UIGrid));
         cardInfo.cardUnionArea = cardInfo.unionGrid.transform.parent.gameObject;
+        cardInfo.mButtonConfirm = Button(MainMenuPath + "/screen7/mButtonConfirm", root, "OnHeroConfirm");
         // The survey window's questions (ids 1..3: one answer, several answers, a comment) and the menu's survey button that opens it.
         string[] questions = { "How do you like the game?", "What do you learn words for?", "Anything else to tell us?" };
         string[] options = { "Very much", "It's fine", "Not much", "Exams", "Work", "Fun" };
@@ -216,13 +220,19 @@ public static partial class Scenes
             UIInput input = PlayerLoop.CreateSceneObject(row + "/input", typeof(UIInput), typeof(UILabel)).GetComponent<UIInput>();
             item.mInputLabel = input.label = input.GetComponent<UILabel>();
         }
-        UIButtonMessage surveyButton = PlayerLoop.CreateSceneObject(MainMenuPath + "/mSurveyButton", typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
-        surveyButton.target = root;
-        surveyButton.functionName = "LoadSurveyFromServer";
-        menu.mSurveyButton = surveyButton.gameObject;
+        menu.mSurveyButton = Button(MainMenuPath + "/mSurveyButton", root, "LoadSurveyFromServer");
 
         // Screens start hidden and wake when shown; the bag wakes with the scene since PocketUI.Instance is used before its screen is shown.
         for (int i = 0; i < menu.screen.Length; i++)
             if (i != MainMenu.SCREEN_POCKETWINDOW) menu.screen[i].SetActive(false);
+    }
+
+    // A button as the scene wires it: a click sends `function` to `target` (with the button along).
+    static GameObject Button(string path, GameObject target, string function)
+    {
+        UIButtonMessage b = PlayerLoop.CreateSceneObject(path, typeof(UIButtonMessage), typeof(BoxCollider)).GetComponent<UIButtonMessage>();
+        b.target = target;
+        b.functionName = function;
+        return b.gameObject;
     }
 }
