@@ -87,10 +87,11 @@ public static partial class Scenes
         header.signUpDayScript.gameObject.SetActive(false);
         PlayerLoop.CreateSceneObject(MainMenuPath + "/TabController", typeof(TabController));
         PlayerLoop.CreateSceneObject(MainMenuPath + "/TutorialSystemUI", typeof(TutorialSystemUI));
-        // The main buttons (indexed by EMainButton); the tutorial finds the shop's as "BottomLeftButtons/btnShop".
+        // The main buttons (indexed by EMainButton), each sending its MainMenu handler; the tutorial finds the shop's as "BottomLeftButtons/btnShop".
         MainWindowUI mainWindow = root.GetComponent<MainWindowUI>();
+        string[] mainHandlers = { "OnMyTeam", "OnGamesList", "OnWord", "OnShop", "OnFriends", "OnOther" };
         for (int i = 0; i < (int)EMainButton.Count; i++)
-            mainWindow.mainButtonList[i] = PlayerLoop.CreateSceneObject(MainMenuPath + "/BottomLeftButtons/btn" + (EMainButton)i, typeof(BoxCollider));
+            mainWindow.mainButtonList[i] = Button(MainMenuPath + "/BottomLeftButtons/btn" + (EMainButton)i, root, mainHandlers[i]);
 
         MainMenu menu = root.GetComponent<MainMenu>();
         menu.cameraUI = uiCamera.GetComponent<Camera>();   // the scene's one UI camera
@@ -119,9 +120,7 @@ public static partial class Scenes
         invite.goButtonInfoBar = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen23/goButtonInfoBar");
         foreach (GameObject g in new[] { invite.goShowTipNo, invite.goInviteCode, invite.goButtonInfoBar }) g.SetActive(false);   // fields are filled only after the builder returns
         // The new-player gift screen's confirm button sends the typed invite code (its input is NewPlayerGift.inputCode).
-        UIButtonMessage giftConfirm = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen22/btnConfirm", typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
-        giftConfirm.target = menu.screen[MainMenu.SCREEN_NEWPLAYERGIFT];
-        giftConfirm.functionName = "OnConfirmClicked";
+        Button(MainMenuPath + "/screen22/btnConfirm", menu.screen[MainMenu.SCREEN_NEWPLAYERGIFT], "OnConfirmClicked");
         // The reward list's grid sorts by TaskMenu's onCustomSort (task priority).
         TaskMenu taskMenu = menu.screen[MainMenu.SCREEN_REWARD].GetComponent<TaskMenu>();
         // (Set once the filler has made it: a UIGrid the builder placed would be reused for every other UIGrid field.)
@@ -162,9 +161,9 @@ public static partial class Scenes
         }
         PlayerLoop.CreateSceneObject(MainMenuPath + "/CommandInput", typeof(CommandInput));   // the developer console (addcard)
         menu.screen[MainMenu.SCREEN_SHOP].AddComponent<ShopSystemUI>();   // ShopMenu finds it on its own object
-        // The shop's draw buttons: ShopMenu.OnDrawCard tells them apart by name (a UIButtonMessage sends the button along).
+        // The shop's draw buttons (under DrawCard, where the guide finds them): ShopMenu.OnDrawCard tells them apart by name (a UIButtonMessage sends the button along).
         foreach (string b in new[] { "btnDrawCard0", "btnDrawCard1", "btnDrawCard2", "btnDraw10Card0", "btnDraw10Card1", "btnDraw10Card2" })
-            Button(MainMenuPath + "/screen3/" + b, menu.screen[MainMenu.SCREEN_SHOP], "OnDrawCard");
+            Button(MainMenuPath + "/screen3/DrawCard/" + b, menu.screen[MainMenu.SCREEN_SHOP], "OnDrawCard");
         // The buttons of private handlers (`call` reaches public ones only): click "UI Root/MainMenu/OnShop" and so on.
         Buttons(menu, "OnGoOn", "OnShop", "OnOther", "OnHeroConfirm", "OnHeroDeselect", "OnCloseDetail", "OnSellConfirm", "OnToPlan", "OnTutorial",
             "OnAddCoin", "OnAddDiamond", "OnShowReg", "OnReg", "OnCloseReg", "OnWordBackUp", "OnCloseUsername", "OnUpdateUsername", "LoadSurveyFromServer");
@@ -195,6 +194,52 @@ public static partial class Scenes
         // The word list's jump reads the typed page from pageLabel[2], the page input's own label.
         WordListMenu wordList = menu.screen[MainMenu.SCREEN_WORDLIST].GetComponent<WordListMenu>();
         root.AddComponent<SceneWiring>().wire = () => wordList.pageLabel[2] = wordList.pageInput.label;
+
+        // The confirm screen's team slots, named by team order and placed in that order left to right (ShowConfirmHeroScreen sorts them by position;
+        // dragging one on another swaps them), and its go-on button, which the guide finds as "Hero/ConfirmHero/btnComfirmHero".
+        for (int i = 0; i < Constants.TEAM_CAPACITY; i++)
+            menu.gotoWarList = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen11/HeroElementList/" + i, typeof(CardItemUI), typeof(TeamDragDropItem)).transform.parent.gameObject;
+        Button(MainMenuPath + "/screen11/Hero/ConfirmHero/btnComfirmHero", root, "OnGoOn");
+        for (int i = 0; i < Constants.TEAM_CAPACITY; i++) menu.gotoWarList.transform.GetChild(i).localPosition = new Vector3(i * 100, 0, 0);
+        // The team screen: its shortcut buttons and the leadership panel (the guide finds them under "ShowStageShortcutUI"), and the union banner's four labels (each scales in).
+        ShowStageShortcutUI shortcut = menu.screen[MainMenu.SCREEN_TEAM].GetComponent<ShowStageShortcutUI>();
+        for (int i = 0; i < (int)EShortcutButton.Count; i++)
+            shortcut.ShortcutButtons[i] = Button(MainMenuPath + "/screen0/ShowStageShortcutUI/ShortcutArea/Button" + (EShortcutButton)i, shortcut.gameObject, "On" + (EShortcutButton)i + "ButtonClicked");
+        shortcut.leaderShipLabel = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/ShowStageShortcutUI/Leadership", typeof(UILabel)).GetComponent<UILabel>();
+        shortcut.unionBattleAnimation = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/unionBattleAnimation", typeof(CardUnionBattleAnimation)).GetComponent<CardUnionBattleAnimation>();
+        for (int i = 0; i < 4; i++)
+            shortcut.unionBattleAnimation.labelGrid = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/unionBattleAnimation/labelGrid/" + i, typeof(UILabel), typeof(TweenScale)).transform.parent.gameObject;
+        // A scene item is a button with its collider (the guide's click target); the card detail's union list sits in its union page, its confirm button confirms the card.
+        adventure.sceneItem = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen1/sceneItem", typeof(UIButton), typeof(BoxCollider));
+        menu.gameList = new GameObject("gameList", typeof(UIGrid));   // a plain grid: no collider of its own for the guide to find
+        menu.gameList.transform.parent = root.transform;
+        CardInfoShowUI cardInfo = menu.screen[MainMenu.SCREEN_HERO_DETAIL].GetComponent<CardInfoShowUI>();
+        cardInfo.unionGrid = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen7/cardUnionArea/unionGrid", typeof(UIGrid));
+        cardInfo.cardUnionArea = cardInfo.unionGrid.transform.parent.gameObject;
+        cardInfo.mButtonConfirm = Button(MainMenuPath + "/screen7/mButtonConfirm", root, "OnHeroConfirm");
+        // The survey window's questions (ids 1..3: one answer, several answers, a comment) and the menu's survey button that opens it.
+        string[] questions = { "How do you like the game?", "What do you learn words for?", "Anything else to tell us?" };
+        string[] options = { "Very much", "It's fine", "Not much", "Exams", "Work", "Fun" };
+        for (int q = 0; q < 3; q++)
+        {
+            string row = MainMenuPath + "/surveyWindowTemplate/item" + (q + 1);
+            SurveyItemUI item = PlayerLoop.CreateSceneObject(row, typeof(SurveyItemUI)).GetComponent<SurveyItemUI>();
+            item.mId = q + 1;
+            item.mType = (SurveyItemType)q;
+            item.mQuestionLabel = PlayerLoop.CreateSceneObject(row + "/question", typeof(UILabel)).GetComponent<UILabel>();
+            item.mQuestionLabel.text = questions[q];
+            for (int o = 0; o < 3 && item.mType != SurveyItemType.Commont; o++)
+            {
+                CheckItemUI check = PlayerLoop.CreateSceneObject(row + "/option" + (o + 1), typeof(CheckItemUI), typeof(UIToggle)).GetComponent<CheckItemUI>();
+                check.GetComponent<UIToggle>().group = item.mType == SurveyItemType.SingleChoice ? 116 : 0;
+                check.mTextLabel = PlayerLoop.CreateSceneObject(row + "/option" + (o + 1) + "/text", typeof(UILabel)).GetComponent<UILabel>();
+                check.mTextLabel.text = options[q * 3 + o];
+            }
+            if (item.mType != SurveyItemType.Commont) continue;
+            UIInput input = PlayerLoop.CreateSceneObject(row + "/input", typeof(UIInput), typeof(UILabel)).GetComponent<UIInput>();
+            item.mInputLabel = input.label = input.GetComponent<UILabel>();
+        }
+        menu.mSurveyButton = Button(MainMenuPath + "/mSurveyButton", root, "LoadSurveyFromServer");
 
         // Screens start hidden and wake when shown; the bag wakes with the scene since PocketUI.Instance is used before its screen is shown.
         for (int i = 0; i < menu.screen.Length; i++)

@@ -24,11 +24,13 @@ public static partial class Scenes
         foreach (string h in handlers) Button(PlayerLoop.Path(target.gameObject) + "/" + h, target.gameObject, h);
     }
 
-    static void Button(string path, GameObject target, string handler)
+    // A button as the scene wires it (with its collider): a click sends `function` to `target` (with the button along).
+    static GameObject Button(string path, GameObject target, string function)
     {
-        UIButtonMessage b = PlayerLoop.CreateSceneObject(path, typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
+        UIButtonMessage b = PlayerLoop.CreateSceneObject(path, typeof(UIButtonMessage), typeof(BoxCollider)).GetComponent<UIButtonMessage>();
         b.target = target;
-        b.functionName = handler;
+        b.functionName = function;
+        return b.gameObject;
     }
 
     static partial void RegisterBoot();
