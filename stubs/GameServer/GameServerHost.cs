@@ -210,7 +210,7 @@ namespace GameServer
                 ["POST CheckReward"] = CheckReward,
                 ["POST TaskReward"] = TaskReward,
                 ["GET GameSurvey"] = r => Enc(Store.Surveys.FindAll(s => s.PlayerId == r.Int("playerid")).ToArray()),
-                ["POST GameSurvey"] = r => { GameSurvey s = r.Read<GameSurvey>(); s.Id = Store.NewId(); s.CreateTime = Now; Store.Surveys.Add(s); return Enc(s); },
+                ["POST GameSurvey"] = SaveSurvey,
                 ["POST BookConsume"] = BookConsume,
                 ["GET WordTable"] = LoadWordTable,
                 ["POST WordTable"] = SaveWordTable,
@@ -219,8 +219,8 @@ namespace GameServer
                 ["POST BattleScene"] = BattleScene,
                 ["POST BattleEndResult"] = BattleResult,
                 ["POST ChangeTeam"] = ChangeTeam,
-                ["POST SellCard"] = r => { SellCardNetMsg m = r.Read<SellCardNetMsg>(); DeleteCards(m.Cards); return Enc(m); },
-                ["POST LevelUp"] = r => { LevelUpNetMsg m = r.Read<LevelUpNetMsg>(); DeleteCards(m.MaterialCardList); if (m.TargetCard != null) Store.AddCard(m.TargetCard); return Enc(m); },
+                ["POST SellCard"] = r => { SellCardNetMsg m = r.Read<SellCardNetMsg>(); AddCoins(m.PlayerId, DeleteCards(m.Cards, c => c.PriceOnSell())); return Enc(m); },
+                ["POST LevelUp"] = r => { LevelUpNetMsg m = r.Read<LevelUpNetMsg>(); AddCoins(m.PlayerId, -DeleteCards(m.MaterialCardList, c => c.GetFeedPoint())); if (m.TargetCard != null) Store.AddCard(m.TargetCard); return Enc(m); },
                 ["POST Evolution"] = Evolution,
                 ["POST ChangeNickName"] = ChangeNickName,
                 ["POST ChangeSchedule"] = ChangeSchedule,
@@ -244,7 +244,7 @@ namespace GameServer
                 ["POST GuildReward"] = GuildReward,
                 ["GET LoadGuildTask"] = r => Enc(Store.GuildTasks.FindAll(t => t.PlayerId == r.Int("playerid")).ToArray()),
                 ["GET GuildBuyHero"] = BuyGuildHero,
-                ["GET Invite"] = r => r.Has("iid") ? Enc(Store.Invitees.FindAll(f => f.PlayerId == r.Int("iid")).Select(FillFriend).ToArray()) : Enc(Store.InviteTasks.FindAll(t => t.PlayerId == r.Int("playerid")).ToArray()),
+                ["GET Invite"] = r => r.Has("iid") ? Enc(Store.Invitees.FindAll(f => f.PlayerId == r.Int("iid")).Select(FillFriend).ToArray()) : Apply(r),
                 ["GET Reward"] = r => Enc(Store.Invitees.Count(f => f.PlayerId == r.Int("id"))),
             };
         }
@@ -280,7 +280,13 @@ namespace GameServer
                 p = Store.Players.Find(x => x.Email == r.Str("email") && string.Equals(x.Password, r.Str("pwd"), StringComparison.OrdinalIgnoreCase));
                 if (p == null) return Err(MNEErrorCode.NoPlayerFound);
             }
-            if (p != null && r.Has("logintimestamp")) p.LoginTimeStamp = r.Int("logintimestamp");
+            if (p != null && r.Has("logintimestamp"))
+            {
+                // A login on a new server day starts the meal-time stamina flags again (the client only ever sets them).
+                if (p.LoginTime.Date != Now.Date) p.ReceivePS = "0-0";
+                p.LoginTimeStamp = r.Int("logintimestamp");
+                p.LoginTime = Now;
+            }
             return Enc(PlayerOut(p));
         }
 
@@ -328,9 +334,19 @@ namespace GameServer
             return Enc(c);
         }
 
-        void DeleteCards(List<TeamCharacter> cards)
+        // Deletes the cards and gives the sum of their worth (the client's rule for them: sell price, feed points).
+        int DeleteCards(List<TeamCharacter> cards, Func<TeamCharacter, int> worth)
         {
-            if (cards != null) foreach (TeamCharacter c in cards) if (c != null) Store.Cards.RemoveAll(x => x.Id == c.Id);
+            int sum = 0;
+            if (cards != null) foreach (TeamCharacter c in cards) if (c != null) { Store.Cards.RemoveAll(x => x.Id == c.Id); sum += worth(c); }
+            return sum;
+        }
+
+        // The coins a card sale, feeding or evolution moves, as the client moves them on its side.
+        void AddCoins(int playerId, int coins)
+        {
+            Player p = Store.FindPlayer(playerId);
+            if (p != null) p.Coin += coins;
         }
 
         // New cards from the character table: 10 for the ten-draws (drawType 3, 4, 5), else count; each draw kind picks among the rows the table marks for it.
@@ -410,8 +426,8 @@ namespace GameServer
         Reply Evolution(Req r)
         {
             EvolutionNetMsg m = r.Read<EvolutionNetMsg>();
-            DeleteCards(m.MaterialCardList);
-            if (m.SourceCard != null) Store.Cards.RemoveAll(x => x.Id == m.SourceCard.Id);
+            DeleteCards(m.MaterialCardList, c => 0);
+            if (m.SourceCard != null) { Store.Cards.RemoveAll(x => x.Id == m.SourceCard.Id); AddCoins(m.PlayerId, -m.SourceCard.EvolutionCost); }
             if (m.TargetCard != null)
             {
                 if (m.SourceCard != null && m.TargetCard.Id == m.SourceCard.Id) m.TargetCard.Id = 0;
@@ -458,7 +474,10 @@ namespace GameServer
             TaskRewardNetMsg m = r.Read<TaskRewardNetMsg>();
             CloseTask(Store.Tasks, m.TargetTask, m.PlayerId);
             if (m.TargetTask != null) Store.ClaimedRewards.Add(new CheckTaskMsg { PlayerId = m.PlayerId, RewardId = m.TargetTask.RewardUUID, TimeStamp = Now });
-            Grant(Store.FindPlayer(m.PlayerId), m.RewardList);
+            Player p = Store.FindPlayer(m.PlayerId);
+            // The sign-up day's claim is kept in the player's sign-up record, as TaskItemUI.SendTaskRewardAfter keeps it on the client.
+            if (p != null && m.TargetTask != null && m.TargetTask.Category == TaskCategory.SignUpDay) p.SaveDailyTaskFlag(Now);
+            Grant(p, m.RewardList);
             return Enc(m);
         }
 
@@ -482,6 +501,18 @@ namespace GameServer
                     d.RecieveDta = c.Id + "-" + cid;
                 }
             }
+        }
+
+        // The survey's 100 diamonds (SurveySystemUI.CommitedAfter adds them) are credited here: the header re-reads diamonds right after.
+        Reply SaveSurvey(Req r)
+        {
+            GameSurvey s = r.Read<GameSurvey>();
+            s.Id = Store.NewId();
+            s.CreateTime = Now;
+            Store.Surveys.Add(s);
+            Player p = Store.FindPlayer(s.PlayerId);
+            if (p != null) p.Diamond += 100;
+            return Enc(s);
         }
 
         // ---- word books ----
@@ -518,11 +549,12 @@ namespace GameServer
             return f;
         }
 
+        // Other players as helpers: the requester's friends as their stored rows (accepted once added), the others as strangers.
         Reply UnknownFriends(Req r)
         {
             UnknownFriendNetMsg m = r.Read<UnknownFriendNetMsg>();
             m.FriendList = Store.Players.FindAll(p => p.PlayerId != m.PlayerId)
-                .Select(p => FillFriend(new Friend { PlayerId = m.PlayerId, FriendId = p.PlayerId, LastLoginDate = Now })).ToList();
+                .Select(p => FillFriend(Store.Friends.Find(f => f.PlayerId == m.PlayerId && f.FriendId == p.PlayerId) ?? new Friend { PlayerId = m.PlayerId, FriendId = p.PlayerId, LastLoginDate = Now })).ToList();
             return Enc(m);
         }
 
@@ -563,6 +595,14 @@ namespace GameServer
             FriendsLoveMeNetMsg m = r.Read<FriendsLoveMeNetMsg>();
             m.FriendList = Store.Friends.FindAll(f => f.FriendId == m.FriendId).Select(Follower).ToList();
             return Enc(m);
+        }
+
+        // The player applies to invite: he is an inviter from now on (GameManager.SendApply sets IsInviter = 1 on the client), and gets his invite tasks.
+        Reply Apply(Req r)
+        {
+            Player p = Store.FindPlayer(r.Int("playerid"));
+            if (p != null) p.IsInviter = 1;
+            return Enc(Store.InviteTasks.FindAll(t => t.PlayerId == r.Int("playerid")).ToArray());
         }
 
         // ---- battles ----

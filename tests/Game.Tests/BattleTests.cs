@@ -189,8 +189,9 @@ public class BattleTests
     [Fact]
     public void Job9_SceneQuestAndHelperStartTheBattle()
     {
-        Player helper = SeedBattler(20, 10);
+        Player helper = SeedBattler(20, 10), pal = SeedBattler(20, 10);
         Player p = SeedBattler(342, 50);
+        TestServer.Store.Friends.Add(new Friend { Id = TestServer.Store.NewId(), PlayerId = p.PlayerId, FriendId = pal.PlayerId, RequestState = StateType.Accepted });
         MainMenu mm = Continue(p);
         GameManager gm = GameManager.GetInstance();
         mm.OnGamesList();
@@ -204,6 +205,10 @@ public class BattleTests
         UICamera.Notify(Child(mm.gameList, "0"), "OnClick", null);
         PlayerLoop.WaitIdle();
         Assert.NotNull(HelperItem(helper.Name));
+        // A friend among the helpers stays the friend (+20 friend points), not a stranger (+5).
+        Assert.Equal(new[] { pal.PlayerId }, FriendSystem.Instance.SelectAcceptFriend().ConvertAll(f => f.FriendId).ToArray());
+        if (HelperItem(pal.Name) != null)   // friends are listed beside fewer than 12 strangers
+            Assert.Equal(string.Format(LocalizationX.instance.Get("FRIEND_POINT_GAIN"), 20), HelperItem(pal.Name).GetComponent<FriendItemTemplate>().timeCardDescLabel.text);
         UICamera.Notify(HelperItem(helper.Name), "OnClick", null);
         PlayerLoop.Frames(2);
         Assert.Equal(helper.PlayerId, gm.friend.FriendId);
@@ -543,19 +548,17 @@ public class BattleTests
     [Fact]
     public void Job13_TheHelperBecomesAFriendUnlessTheListIsFull()
     {
-        Player helper = SeedBattler(20, 10);
-        Player p = SeedBattler(342, 50);
+        Player helper = SeedBattler(20, 10), pal = SeedBattler(20, 10);
+        Player p = SeedBattler(342, 50, x => x.MaxFriendCount = 1);
+        TestServer.Store.Friends.Add(new Friend { Id = TestServer.Store.NewId(), PlayerId = p.PlayerId, FriendId = pal.PlayerId, RequestState = StateType.Accepted });
         BattleLogic logic = EnterBattle(p, 0, 0, helper.Name);
         WinToBattleEnd(logic);
         string limitTip = null;
         ThroughBattleEnd(friend: be =>
         {
-            Player me = GameManager.GetInstance().CurrentPlayer;
-            int max = me.MaxFriendCount;
-            me.MaxFriendCount = FriendSystem.Instance.SelectAcceptFriend().Count;
-            be.gameObject.SendMessage("OnAddFriend");   // the offer's yes button
+            be.gameObject.SendMessage("OnAddFriend");   // the offer's yes button: the one friend fills the list
             limitTip = Tip();
-            me.MaxFriendCount = max;
+            GameManager.GetInstance().CurrentPlayer.MaxFriendCount = 2;
             GameLoadingPopupManager.Instance.GetLoadingPopup().OnTipConfirm();
             be.gameObject.SendMessage("OnAddFriend");
         });

@@ -217,6 +217,7 @@ public class CardTests
         Settle();
 
         Assert.Equal(5090, GM.CurrentPlayer.Coin);
+        Assert.Equal(5090, TestServer.Store.FindPlayer(seeded.PlayerId).Coin);
         List<int> left = ServerCards(seeded).ConvertAll(c => c.CharacterId);
         left.Sort();
         Assert.Equal(new List<int> { 9, 41 }, left);
@@ -275,6 +276,7 @@ public class CardTests
         Settle();
 
         Assert.Equal(4900, GM.CurrentPlayer.Coin);
+        Assert.Equal(4900, TestServer.Store.FindPlayer(seeded.PlayerId).Coin);
         Assert.Equal(5, GM.CurrentPlayer.MyCharacter.Find(c => c.CharacterId == 41).Level);
         Assert.Null(GM.CurrentPlayer.MyCharacter.Find(c => c.CharacterId == 241));
         List<TeamCharacter> stored = ServerCards(seeded);
@@ -329,6 +331,7 @@ public class CardTests
         Settle();
 
         Assert.Equal(4900, GM.CurrentPlayer.Coin);
+        Assert.Equal(4900, TestServer.Store.FindPlayer(seeded.PlayerId).Coin);
         Assert.Equal(new[] { 42 }, GM.CurrentPlayer.MyCharacter.ConvertAll(c => c.CharacterId).ToArray());
         Assert.Equal("42@0", ServerTeam(seeded));
         Assert.Single(ServerCards(seeded));

@@ -218,9 +218,10 @@ public class ShopTests
     }
 
     [Fact]
-    public void FreeStaminaAtLunchTimeGivesFortyOncePerSlot()
+    public void FreeStaminaAtLunchTimeGivesFortyOncePerSlotAndDay()
     {
-        Player seeded = TestGame.SeedPlayer(p => { p.Stamina = 60; p.CurrentStamina = 5; }, 41, 25);
+        // Took lunch yesterday: the flag starts again on the new server day.
+        Player seeded = TestGame.SeedPlayer(p => { p.Stamina = 60; p.CurrentStamina = 5; p.ReceivePS = "1-0"; p.LoginTime = DateTime.Today.AddDays(-1).AddHours(12); }, 41, 25);
         MainMenu mm = BootAt(12, 30, seeded);
         int exceptions = PlayerLoop.ExceptionCount;
         ShowStageShortcutUI shortcuts = mm.screen[MainMenu.SCREEN_TEAM].GetComponent<ShowStageShortcutUI>();
@@ -238,6 +239,12 @@ public class ShopTests
         Assert.Equal("你已经领取过体力!", TestGame.TipText());
         Assert.Equal(45, TestServer.Store.FindPlayer(seeded.PlayerId).CurrentStamina);
         Assert.Equal(exceptions, PlayerLoop.ExceptionCount);
+
+        // A new start the same day keeps it.
+        BootAt(13, 0, seeded).screen[MainMenu.SCREEN_TEAM].GetComponent<ShowStageShortcutUI>().OnPhysicalButtonClicked();
+        Settle(5);
+        Assert.Equal("你已经领取过体力!", TestGame.TipText());
+        Assert.Equal(45, Gm.CurrentPlayer.CurrentStamina);
     }
 
     [Fact]

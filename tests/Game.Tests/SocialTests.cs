@@ -153,6 +153,7 @@ public class SocialTests
             Assert.True(TestGame.WaitFor(() => invite.taskContainer.transform.childCount == 1, 200));
             PlayerLoop.WaitIdle();
             Assert.Equal(1, gm.CurrentPlayer.IsInviter);
+            Assert.Equal(1, TestServer.Store.FindPlayer(me.PlayerId).IsInviter);
             Assert.True(invite.goInvite.activeSelf && invite.goInviteCode.activeSelf);
             Assert.False(invite.goApply.activeSelf);
             Assert.Equal((((me.PlayerId + 13) * 2 + 14) * 2 + 5).ToString("D9"), invite.lblInviteCode.text);

@@ -194,6 +194,11 @@ public class TaskTests
             Assert.Equal("mark3", Mark(calendar, Noon));
             Assert.Equal(string.Format(LocalizationX.instance.Get("DAILY_TASK_COMPLETED_DAYS"), 4), calendar.completeDaysLabel.text);
             Assert.Equal(errors, PlayerLoop.ExceptionCount);
+
+            // A new start shows the claimed day too.
+            Start(me, Noon.AddHours(1)).header.OnTodayWordsClicked();
+            Assert.Equal("mark3", Mark(Calendar(), Noon));
+            Assert.Equal(string.Format(LocalizationX.instance.Get("DAILY_TASK_COMPLETED_DAYS"), 4), Calendar().completeDaysLabel.text);
         }
         finally { TestServer.Host.Clock = () => DateTime.Now; }
     }
@@ -232,7 +237,7 @@ public class TaskTests
     {
         Player me = TestGame.SeedPlayer(null, 1);
         MainMenu mm = Start(me, Noon);
-        int errors = PlayerLoop.ExceptionCount;
+        int errors = PlayerLoop.ExceptionCount, diamond = me.Diamond;
         // The survey window's two questions, each a row of check boxes (the window prefab's content).
         for (int q = 1; q <= 2; q++)
         {
@@ -262,6 +267,8 @@ public class TaskTests
         Assert.Equal("2;3", saved.Answer);
         Assert.Equal(Constants.SURVEY_ID, PlayerPrefs.GetInt(Constants.KEY_SURVEY));
         Assert.False(survey.gameObject.activeSelf);
+        Assert.Equal((diamond + 100).ToString(), mm.header.diamondLabel.text);   // the header re-reads the player
+        Assert.Equal(diamond + 100, TestServer.Store.FindPlayer(me.PlayerId).Diamond);
         Assert.Equal(errors, PlayerLoop.ExceptionCount);
 
         // Next time the server has it: no window, the key is set.
