@@ -475,7 +475,9 @@ namespace GameServer
         Reply TaskReward(Req r)
         {
             TaskRewardNetMsg m = r.Read<TaskRewardNetMsg>();
-            CloseTask(Store.Tasks, m.TargetTask, m.PlayerId);
+            // A guild boss-rank task (from /LoadGuildTask) is closed among the guild tasks, any other among the player's tasks.
+            bool guildTask = m.TargetTask != null && Store.GuildTasks.Exists(x => x.PlayerId == m.PlayerId && x.Id == m.TargetTask.Id);
+            CloseTask(guildTask ? Store.GuildTasks : Store.Tasks, m.TargetTask, m.PlayerId);
             if (m.TargetTask != null) Store.ClaimedRewards.Add(new CheckTaskMsg { PlayerId = m.PlayerId, RewardId = m.TargetTask.RewardUUID, TimeStamp = Now });
             Player p = Store.FindPlayer(m.PlayerId);
             // The sign-up day's claim is kept in the player's sign-up record, as TaskItemUI.SendTaskRewardAfter keeps it on the client.

@@ -574,12 +574,13 @@ public class GuildTests
             Settle();
             Assert.Equal(600, cur.GuildCoin);
             Assert.Equal(TaskStatus.Close, GameManager.GetInstance().GuildBossTaskList.Single(t => t.TaskId == 301).Status);
-            Assert.Contains(TestServer.Store.Tasks, t => t.PlayerId == me.PlayerId && t.TaskId == 301 && t.Status == TaskStatus.Close);
+            Assert.Equal(TaskStatus.Close, TestServer.Store.GuildTasks.Single(t => t.Id == bossTask.Id).Status);
             Assert.Equal(errors, PlayerLoop.ExceptionCount);
 
             Shown<GuildMainWindow>(OpenGuild(me), EGuildWindow.Main).OnRewardButtonClicked();   // a new start offers no rank reward again
             Settle();
             Assert.Equal(new[] { 301 }, ids());
+            Assert.Equal(TaskStatus.Close, GameManager.GetInstance().GuildBossTaskList.Single().Status);   // listed as claimed
             Assert.Equal(600, GameManager.GetInstance().CurrentPlayer.GuildCoin);
         }
         finally { TestServer.Host.Clock = clock; }
