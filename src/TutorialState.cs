@@ -446,6 +446,9 @@ public class TutorialMainMenutearmSet13 : StateChart.IState<TutorialStateMachine
 
     protected override void OnEntry(TutorialStateMachine fsm)
     {
+        // MainMenu.OnScene moves on at this stored step: the scene item's click rebuilds the list
+        // (its own trigger is gone before it hears the click).
+        GameManager.GetInstance().CurrentPlayer.TutorialStep = TutorialStep.tearmSet_14;
         // Screen 1 must carry an AdventureUI. Its item grid is the area list the player has to
         // tap.
         var grid = MainMenu.instance.screen[1].GetComponent<AdventureUI>().GetItemGrid();

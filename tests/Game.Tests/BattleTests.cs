@@ -8,7 +8,7 @@ public class BattleTests
 {
     // ---- helpers ----
 
-    const string Battle = "UI Root/Camera/BattleLogic/";   // BattleLogic's buttons, named after their handlers
+    internal const string Battle = "UI Root/Camera/BattleLogic/";   // BattleLogic's buttons, named after their handlers
 
     // A player past the tutorial whose team is one card of the character table (id, level), stored on the server stand-in.
     static Player SeedBattler(int heroId, int heroLevel, Action<Player> change = null)
@@ -77,7 +77,7 @@ public class BattleTests
         return logic;
     }
 
-    static bool QuestionUp(BattleLogic logic)
+    internal static bool QuestionUp(BattleLogic logic)
     {
         return (logic.ScreenStep == ScreenState.Question || logic.ScreenStep == ScreenState.CrazyAnswer || logic.ScreenStep == ScreenState.QuickAnswer)
             && logic.timerActive && ShownOptions(logic) > 0 && ShownOptions(logic) == WordScheduler.GetInstance().GetCurrentWord().OtherOptions.Count;
@@ -104,7 +104,7 @@ public class BattleTests
     static bool Ended(BattleLogic logic) { return logic.clearPopup.activeSelf || logic.gameOverPopup.activeSelf; }
 
     // The option that answers the question on screen: the one whose definition is the word's (the "nothing is right" option when none is).
-    static int RightOption()
+    internal static int RightOption()
     {
         Word w = WordScheduler.GetInstance().GetCurrentWord();
         int i = w.OtherOptions.IndexOf(w.Definition);
@@ -114,7 +114,7 @@ public class BattleTests
     static int WrongOption() { return (RightOption() + 1) % WordScheduler.GetInstance().GetCurrentWord().OtherOptions.Count; }
 
     // Clicks an answer button as shown: the option named by its index holds the button.
-    static void Answer(BattleLogic logic, int option)
+    internal static void Answer(BattleLogic logic, int option)
     {
         UICamera.Notify(Child(Child(logic.optionList, option.ToString()), "Button"), "OnClick", null);
     }
@@ -151,7 +151,7 @@ public class BattleTests
 
     // Presses the result screen's continue button until it leaves for MainMenu or Battle; the name prompt and the
     // add-friend offer go to the given handlers (without one the offer is passed with continue).
-    static void ThroughBattleEnd(Action<LoginConfigUI> name = null, Action<BattleEnd> friend = null)
+    internal static void ThroughBattleEnd(Action<LoginConfigUI> name = null, Action<BattleEnd> friend = null)
     {
         for (int guard = 0; guard < 20 && Application.loadedLevelName == Constants.RESULT_SCREEN; guard++)
         {

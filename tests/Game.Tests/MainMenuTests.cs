@@ -379,9 +379,9 @@ public class MainMenuTests
         for (int q = 0; q < 2; q++)
             TestServer.Store.Quests.Add(new QuestProgress { Id = TestServer.Store.NewId(), PlayerId = seeded.PlayerId, SceneId = 0, QuestId = q, Status = q == 0 ? GameStatus.Complete : GameStatus.Unlocked });
         MainMenu before = TestGame.ContinueToMainMenu(seeded);
-        // As BattleEnd brings them back: the step the first battle ends on, no sync request.
+        // As BattleEnd brings a new player back: the step the first battle ends on, no sync request, the team never loaded.
         Gm.CurrentPlayer.TutorialStep = TutorialStep.FirstBattleDone;
-        Gm.SyncDataInMainMenu = false;
+        Gm.SyncDataInMainMenu = Gm.hasInitSyncTeamData = false;
         Application.LoadLevelAsync(Constants.MAINMENU_SCREEN);
         Assert.True(PlayerLoop.RunUntil(() => MainMenu.instance != null && MainMenu.instance != before && MainMenu.instance.screen[MainMenu.SCREEN_TEAM].activeSelf));
         PlayerLoop.WaitIdle();
@@ -421,7 +421,7 @@ public class MainMenuTests
         GameObject firstScene = mm.gameList.transform.GetChild(0).gameObject;
         Assert.NotNull(firstScene.GetComponent<UIEventTrigger>());
         Click(firstScene);
-        Tap();
+        Assert.Equal("TutorialMainMenutearmSet14", TutorialState());
         Click(mm.gameList.transform.Find("1").gameObject);   // the quest the guide points at
         Tap();
         Assert.Equal("TutorialMainMenutearmSet16", TutorialState());
@@ -438,7 +438,34 @@ public class MainMenuTests
         Assert.Equal("TutorialMainMenutearmSet18", TutorialState());
         Assert.Equal("5", leader.name);
         Click(PlayerLoop.FindByPath(Scenes.MainMenuPath + "/screen11/Hero/ConfirmHero/btnComfirmHero"));
-        Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == Constants.BATTLE_SCREEN, 300));
+        Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == Constants.BATTLE_SCREEN && BattleLogic.instance != null, 300));
+
+        // The second battle, answered right to the clear; the result screens lead back to the menu's guide (step 21).
+        BattleLogic logic = BattleLogic.instance;
+        for (int guard = 0; guard < 300 && !logic.clearPopup.activeSelf; guard++)
+        {
+            if (BattleTests.QuestionUp(logic)) BattleTests.Answer(logic, BattleTests.RightOption());
+            else if (logic.ScreenStep == ScreenState.Helping) TestGame.Click(BattleTests.Battle + "OnHelp");
+            PlayerLoop.Frames(5);
+        }
+        PlayerLoop.Frames(60);
+        TestGame.Click(BattleTests.Battle + "OnClear");
+        Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == Constants.RESULT_SCREEN, 300));
+        BattleTests.ThroughBattleEnd();
+        Assert.True(PlayerLoop.RunUntil(() => TutorialState() == "TutorialMainMenuTearmSet21", 300));
+
+        // Back in the menu: a tap, the reward shortcut, the exp-card task's row (its card comes), the tab bar's back button.
+        mm = MainMenu.instance;
+        Tap();
+        Click(mm.GetComponent<MainWindowUI>().GetShowStageShortcutUI().GetShortcutButton(EShortcutButton.Reward));
+        Assert.Equal("TutorialMainMenuTearmSet23", TutorialState());
+        Click(mm.screen[MainMenu.SCREEN_REWARD].GetComponentsInChildren<TaskItemUI>().First(r => r.GetTask().TaskId == 3).gameObject);
+        Assert.Equal("TutorialMainMenuTearmSet24", TutorialState());
+        Assert.Contains(Gm.CurrentPlayer.MyCharacter, c => c.CharacterId == 241);
+        Click(mm.GetComponentInChildren<TabController>().reactionButton.gameObject);
+        Assert.Equal("TutorialMainMenuTearmSet25", TutorialState());
+        Click(mm.GetComponent<MainWindowUI>().GetShowStageShortcutUI().GetShortcutButton(EShortcutButton.Upgrate));
+        Assert.Equal("TutorialMainMenuTearmSet26", TutorialState());
         Assert.Equal(0, PlayerLoop.ExceptionCount);
     }
 

@@ -85,7 +85,8 @@ public static partial class Scenes
         // The header's own calendar starts hidden (OnTodayWordsClicked opens another under the UI camera).
         header.signUpDayScript = PlayerLoop.CreateSceneObject(MainMenuPath + "/HeaderControl/signUpDayScript", typeof(SignUpDayUI)).GetComponent<SignUpDayUI>();
         header.signUpDayScript.gameObject.SetActive(false);
-        PlayerLoop.CreateSceneObject(MainMenuPath + "/TabController", typeof(TabController));
+        TabController tabs = PlayerLoop.CreateSceneObject(MainMenuPath + "/TabController", typeof(TabController)).GetComponent<TabController>();
+        root.AddComponent<SceneWiring>().wire = () => tabs.reactionButton.onClick.Add(new EventDelegate(tabs.OnReactionButtonClicked));   // the tab bar's back button
         PlayerLoop.CreateSceneObject(MainMenuPath + "/TutorialSystemUI", typeof(TutorialSystemUI));
         // The main buttons (indexed by EMainButton), each sending its MainMenu handler; the tutorial finds the shop's as "BottomLeftButtons/btnShop".
         MainWindowUI mainWindow = root.GetComponent<MainWindowUI>();
@@ -126,6 +127,8 @@ public static partial class Scenes
         // (Set once the filler has made it: a UIGrid the builder placed would be reused for every other UIGrid field.)
         root.AddComponent<SceneWiring>().wire = () => taskMenu.taskContainer.GetComponent<UIGrid>().sorting = UIGrid.Sorting.Custom;
         // Rows made from missing prefabs answer a click with the handler the prefab wires (the invite list's rows: the invitee handler).
+        // Its tab group's back button returns to the team screen.
+        PlayerLoop.CreateSceneObject(MainMenuPath + "/screen12/tabAgent", typeof(TabAgent)).GetComponent<TabAgent>().ReactCallback = new EventDelegate(menu.OnMyTeam);
         RowClick taskRow = Resources.Load<GameObject>("UIPrefabs/TaskItemTemplate").GetComponent<RowClick>();
         taskRow.handler = "OnTaskItemClicked";
         taskRow.list = typeof(InviteReward);
@@ -167,7 +170,8 @@ public static partial class Scenes
         // The buttons of private handlers (`call` reaches public ones only): click "UI Root/MainMenu/OnShop" and so on.
         Buttons(menu, "OnGoOn", "OnShop", "OnOther", "OnHeroConfirm", "OnHeroDeselect", "OnCloseDetail", "OnSellConfirm", "OnToPlan", "OnTutorial",
             "OnAddCoin", "OnAddDiamond", "OnShowReg", "OnReg", "OnCloseReg", "OnWordBackUp", "OnCloseUsername", "OnUpdateUsername", "LoadSurveyFromServer");
-        Buttons(menu.screen[MainMenu.SCREEN_HERO_LEVEL].GetComponent<LevelUpMenu>(), "OnConfirmLevelup");
+        Buttons(levelUp, "OnConfirmLevelup");
+        levelUp.targetHero = Button(MainMenuPath + "/screen8/targetHero", root, "OnSelectLevelupTarget");   // the hero to level up: a tap opens the bag
 
         // otherMenu's pages; page 2 is the settings page.
         otherMenu other = menu.screen[MainMenu.SCREEN_OTHER].GetComponent<otherMenu>();
