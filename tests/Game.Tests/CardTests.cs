@@ -277,7 +277,7 @@ public class CardTests
         Assert.Equal("100", menu.coinLabel.text);
         Assert.Equal("+4", menu.levelPlusLabel.text);
         Assert.True(menu.confirmButon.GetComponent<UIButton>().isEnabled);
-        TestGame.Click(Scenes.MainMenuPath + "/screen8/OnConfirmLevelup");
+        TestGame.Click(Scenes.MainMenuPath + "/LevelupScreen/ComfirmButton");
         Settle();
 
         Assert.Equal(4900, GM.CurrentPlayer.Coin);
@@ -305,7 +305,7 @@ public class CardTests
         menu.OnElementButtonClicked(); PlayerLoop.Frames(2);
         ClickBagCard(241);
         PocketUI.Instance.ReactionButtonClicked(); PlayerLoop.Frames(2);
-        TestGame.Click(Scenes.MainMenuPath + "/screen8/OnConfirmLevelup");
+        TestGame.Click(Scenes.MainMenuPath + "/LevelupScreen/ComfirmButton");
         Settle();
 
         Assert.True(mm.messageBox.gameObject.activeSelf);

@@ -370,7 +370,7 @@ public class MainMenuTests
     static void Tap() { TestGame.Find<TutorialTemplate>().ToNextTutorial(); PlayerLoop.WaitIdle(); PlayerLoop.Frames(30); PlayerLoop.WaitIdle(); }
 
     [Fact]
-    public void BackFromTheFirstBattleTheMenuGuideWalksThroughShopTeamQuestAndHelperIntoTheSecondBattle()
+    public void BackFromTheFirstBattleTheMenuGuideWalksThroughTheSecondBattleRewardLevelUpAndEvolutionAndSavesTheStep()
     {
         TestGame.SeedPlayer(null, 20);   // a helper to hire
         // As the first battle leaves a new player: the chosen hero in the team, the dropped card in the bag, the first quest won.
@@ -466,26 +466,34 @@ public class MainMenuTests
         Assert.Equal("TutorialMainMenuTearmSet25", TutorialState());
         Click(mm.GetComponent<MainWindowUI>().GetShowStageShortcutUI().GetShortcutButton(EShortcutButton.Upgrate));
         Assert.Equal("TutorialMainMenuTearmSet26", TutorialState());
-        Assert.Equal(0, PlayerLoop.ExceptionCount);
-    }
+        // The level-up: its target hero, hero 41 from the bag, material slot 0, the exp card, the bag's confirm, the level-up confirm.
+        LevelUpMenu levelUp = mm.screen[MainMenu.SCREEN_HERO_LEVEL].GetComponent<LevelUpMenu>();
+        Click(levelUp.targetHero);
+        Click(PocketUI.Instance.GetCardByCharacterId(c => c.GetCard().CharacterId == 41).gameObject);
+        Click(PlayerLoop.FindByPath(Scenes.MainMenuPath + "/LevelupScreen/HeroElementList/HeroGrid/0"));
+        Click(PocketUI.Instance.GetCardByCharacterId(c => c.GetCard().CharacterId == 241).gameObject);
+        Click(PocketUI.Instance.materialConfirmButton.gameObject);
+        Assert.Equal("TutorialMainMenuTearmSet31", TutorialState());
+        Click(levelUp.transform.Find("ComfirmButton").gameObject);
+        Assert.Equal("TutorialMainMenuTearmSet32", TutorialState());
+        Assert.DoesNotContain(Gm.CurrentPlayer.MyCharacter, c => c.CharacterId == 241);
 
-    [Fact]
-    public void LeavingTheGuidesEvolutionCongratulationSavesTheTutorialStepWithThePlayer()
-    {
-        Player seeded = TestGame.SeedPlayer(p => p.TutorialStep = TutorialStep.onAdventureButton, 41, 25);
-        MainMenu mm = TestGame.ContinueToMainMenu(seeded);
-        // The guide at the evolution confirm (36); the confirm's event brings the congratulation, step 39 held locally only.
-        TutorialSystem.Instance.Transit(typeof(TutorialMainMenuTearmSet36));
-        Assert.Equal(TutorialStep.tearmSet_37, Gm.CurrentPlayer.TutorialStep);
-        TutorialSystem.Instance.ProcessEvent(new TutorialEvolutionConfirmEvent());
+        // The evolution: a tap, the level-up shortcut, the evolve tab, its hero slot, hero 41, the confirm (step 39 held locally).
+        Tap();
+        Click(mm.GetComponent<MainWindowUI>().GetShowStageShortcutUI().GetShortcutButton(EShortcutButton.Upgrate));
+        Click(mm.GetComponentInChildren<TabController>().GetTabByIndex(1).gameObject);
+        EvolutionMenu evolution = mm.screen[MainMenu.SCREEN_HERO_EVO].GetComponent<EvolutionMenu>();
+        Click(evolution.sourceCardTemplate.gameObject);
+        Click(PocketUI.Instance.GetCardByCharacterId(c => c.GetCard().CharacterId == 41).gameObject);
+        Assert.Equal("TutorialMainMenuTearmSet36", TutorialState());
+        Click(evolution.ConfrimEvolutionButton.gameObject);
         Assert.Equal("TutorialMainMenuTearmSet37", TutorialState());
-        Assert.False(mm.screen[9].GetComponent<EvolutionMenu>().ConfrimEvolutionButton.isEnabled);
+        Assert.False(evolution.ConfrimEvolutionButton.isEnabled);
         Assert.Equal(TutorialStep.tearmSet_39, Gm.CurrentPlayer.TutorialStep);
-        Assert.Equal(TutorialStep.onAdventureButton, TestServer.Store.FindPlayer(seeded.PlayerId).TutorialStep);
+        Assert.NotEqual(TutorialStep.tearmSet_39, TestServer.Store.FindPlayer(seeded.PlayerId).TutorialStep);
 
-        // A tap anywhere moves on to the Battle shortcut; leaving the congratulation saves the player.
-        TestGame.Call(TestGame.Find<TutorialTemplate>(), "ToNextTutorial");
-        PlayerLoop.WaitIdle();
+        // A tap on the congratulation moves on to the Battle shortcut and saves the player.
+        Tap();
         Assert.Equal("TutorialMainMenuTearmSet37_1", TutorialState());
         Assert.True(mm.screen[MainMenu.SCREEN_TEAM].activeSelf);
         Assert.Equal(TutorialStep.tearmSet_39, TestServer.Store.FindPlayer(seeded.PlayerId).TutorialStep);

@@ -1,5 +1,6 @@
 // Stand-in for the "MainMenu" scene: MainMenu with its screens (screen[i] and the component each carries), header, tabs, tutorial, shop and SDK roots.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes
@@ -99,7 +100,7 @@ public static partial class Scenes
         menu.screen = new GameObject[MainMenuScreens.Length];
         for (int i = 0; i < MainMenuScreens.Length; i++)
         {
-            string path = MainMenuPath + "/screen" + i;
+            string path = MainMenuPath + (i == MainMenu.SCREEN_HERO_LEVEL ? "/LevelupScreen" : "/screen" + i);   // the guide finds the level-up screen by name
             menu.screen[i] = MainMenuScreens[i] == null ? PlayerLoop.CreateSceneObject(path) : PlayerLoop.CreateSceneObject(path, MainMenuScreens[i]);
         }
         // Lists whose grid sits in a scroll view (the code finds it with FindInParents): friends, followers, invitees, the guild's rank lists.
@@ -159,7 +160,7 @@ public static partial class Scenes
         EvolutionMenu evolution = menu.screen[MainMenu.SCREEN_HERO_EVO].GetComponent<EvolutionMenu>();
         for (int i = 0; i < 8; i++)
         {
-            levelUp.heroList = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen8/heroList/material" + i, typeof(CardItemUI)).transform.parent.gameObject;
+            levelUp.heroList = PlayerLoop.CreateSceneObject(MainMenuPath + "/LevelupScreen/HeroElementList/HeroGrid/" + i, typeof(CardItemUI)).transform.parent.gameObject;   // where the guide finds slot 0
             evolution.itemList = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen9/itemList/material" + i, typeof(CardItemUI)).transform.parent.gameObject;
         }
         PlayerLoop.CreateSceneObject(MainMenuPath + "/CommandInput", typeof(CommandInput));   // the developer console (addcard)
@@ -170,8 +171,24 @@ public static partial class Scenes
         // The buttons of private handlers (`call` reaches public ones only): click "UI Root/MainMenu/OnShop" and so on.
         Buttons(menu, "OnGoOn", "OnShop", "OnOther", "OnHeroConfirm", "OnHeroDeselect", "OnCloseDetail", "OnSellConfirm", "OnToPlan", "OnTutorial",
             "OnAddCoin", "OnAddDiamond", "OnShowReg", "OnReg", "OnCloseReg", "OnWordBackUp", "OnCloseUsername", "OnUpdateUsername", "LoadSurveyFromServer");
-        Buttons(levelUp, "OnConfirmLevelup");
-        levelUp.targetHero = Button(MainMenuPath + "/screen8/targetHero", root, "OnSelectLevelupTarget");   // the hero to level up: a tap opens the bag
+        Button(MainMenuPath + "/LevelupScreen/ComfirmButton", levelUp.gameObject, "OnConfirmLevelup");   // the guide finds it by this name
+        // The heroes to level up and to evolve: a tap opens the bag.
+        levelUp.targetHero = Button(MainMenuPath + "/LevelupScreen/targetHero", root, "OnSelectLevelupTarget");
+        evolution.sourceCardTemplate = Button(MainMenuPath + "/screen9/sourceCardTemplate", root, "OnSelectEvolutionTarget").GetComponent<CardModelTemplate>();
+        // The level-up and evolution screens share a tab group (level up, evolve); the tabs tell their index by name.
+        foreach (GameObject screen in new[] { levelUp.gameObject, evolution.gameObject })
+        {
+            TabAgent agent = PlayerLoop.CreateSceneObject(PlayerLoop.Path(screen) + "/tabAgent", typeof(TabAgent)).GetComponent<TabAgent>();
+            agent.ButtonNames = new List<string> { "升级", "进化" };
+            agent.ButtonActions = new List<EventDelegate> { new EventDelegate(menu.OnLevelUp), new EventDelegate(menu.OnEvoTab) };
+            agent.StartTabIndex = screen == evolution.gameObject ? 1 : 0;
+        }
+        root.AddComponent<SceneWiring>().wire = () =>
+        {
+            foreach (TabButton tab in tabs.TabList) tab.gameObject.AddComponent<UIEventTrigger>().onClick.Add(new EventDelegate(tabs.OnTabClicked));
+            pocket.materialConfirmButton.onClick.Add(new EventDelegate(menu.OnLevelupConfirm));
+            evolution.ConfrimEvolutionButton.onClick.Add(new EventDelegate(evolution.OnConfirmEvolution));
+        };
 
         // otherMenu's pages; page 2 is the settings page.
         otherMenu other = menu.screen[MainMenu.SCREEN_OTHER].GetComponent<otherMenu>();
