@@ -87,7 +87,6 @@ public static partial class Scenes
         header.signUpDayScript = PlayerLoop.CreateSceneObject(MainMenuPath + "/HeaderControl/signUpDayScript", typeof(SignUpDayUI)).GetComponent<SignUpDayUI>();
         header.signUpDayScript.gameObject.SetActive(false);
         TabController tabs = PlayerLoop.CreateSceneObject(MainMenuPath + "/TabController", typeof(TabController)).GetComponent<TabController>();
-        root.AddComponent<SceneWiring>().wire = () => tabs.reactionButton.onClick.Add(new EventDelegate(tabs.OnReactionButtonClicked));   // the tab bar's back button
         PlayerLoop.CreateSceneObject(MainMenuPath + "/TutorialSystemUI", typeof(TutorialSystemUI));
         // The main buttons (indexed by EMainButton), each sending its MainMenu handler; the tutorial finds the shop's as "BottomLeftButtons/btnShop".
         MainWindowUI mainWindow = root.GetComponent<MainWindowUI>();
@@ -127,9 +126,9 @@ public static partial class Scenes
         TaskMenu taskMenu = menu.screen[MainMenu.SCREEN_REWARD].GetComponent<TaskMenu>();
         // (Set once the filler has made it: a UIGrid the builder placed would be reused for every other UIGrid field.)
         root.AddComponent<SceneWiring>().wire = () => taskMenu.taskContainer.GetComponent<UIGrid>().sorting = UIGrid.Sorting.Custom;
-        // Rows made from missing prefabs answer a click with the handler the prefab wires (the invite list's rows: the invitee handler).
         // Its tab group's back button returns to the team screen.
         PlayerLoop.CreateSceneObject(MainMenuPath + "/screen12/tabAgent", typeof(TabAgent)).GetComponent<TabAgent>().ReactCallback = new EventDelegate(menu.OnMyTeam);
+        // Rows made from missing prefabs answer a click with the handler the prefab wires (the invite list's rows: the invitee handler).
         RowClick taskRow = Resources.Load<GameObject>("UIPrefabs/TaskItemTemplate").GetComponent<RowClick>();
         taskRow.handler = "OnTaskItemClicked";
         taskRow.list = typeof(InviteReward);
@@ -183,8 +182,10 @@ public static partial class Scenes
             agent.ButtonActions = new List<EventDelegate> { new EventDelegate(menu.OnLevelUp), new EventDelegate(menu.OnEvoTab) };
             agent.StartTabIndex = screen == evolution.gameObject ? 1 : 0;
         }
+        // The tab bar's tabs and back button, the bag's material confirm, the evolve button.
         root.AddComponent<SceneWiring>().wire = () =>
         {
+            tabs.reactionButton.onClick.Add(new EventDelegate(tabs.OnReactionButtonClicked));
             foreach (TabButton tab in tabs.TabList) tab.gameObject.AddComponent<UIEventTrigger>().onClick.Add(new EventDelegate(tabs.OnTabClicked));
             pocket.materialConfirmButton.onClick.Add(new EventDelegate(menu.OnLevelupConfirm));
             evolution.ConfrimEvolutionButton.onClick.Add(new EventDelegate(evolution.OnConfirmEvolution));
