@@ -466,6 +466,7 @@ public class MainMenuTests
         Assert.Equal("TutorialMainMenuTearmSet25", TutorialState());
         Click(mm.GetComponent<MainWindowUI>().GetShowStageShortcutUI().GetShortcutButton(EShortcutButton.Upgrate));
         Assert.Equal("TutorialMainMenuTearmSet26", TutorialState());
+
         // The level-up: its target hero, hero 41 from the bag, material slot 0, the exp card, the bag's confirm, the level-up confirm.
         LevelUpMenu levelUp = mm.screen[MainMenu.SCREEN_HERO_LEVEL].GetComponent<LevelUpMenu>();
         Click(levelUp.targetHero);
