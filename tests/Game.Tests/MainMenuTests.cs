@@ -370,7 +370,7 @@ public class MainMenuTests
     static void Tap() { TestGame.Find<TutorialTemplate>().ToNextTutorial(); PlayerLoop.WaitIdle(); PlayerLoop.Frames(30); PlayerLoop.WaitIdle(); }
 
     [Fact]
-    public void BackFromTheFirstBattleTheMenuGuideWalksThroughShopTeamQuestAndHelperIntoTheSecondBattle()
+    public void BackFromTheFirstBattleTheMenuGuideWalksThroughTheSecondBattleRewardLevelUpAndEvolutionAndSavesTheStep()
     {
         TestGame.SeedPlayer(null, 20);   // a helper to hire
         // As the first battle leaves a new player: the chosen hero in the team, the dropped card in the bag, the first quest won.
@@ -379,9 +379,9 @@ public class MainMenuTests
         for (int q = 0; q < 2; q++)
             TestServer.Store.Quests.Add(new QuestProgress { Id = TestServer.Store.NewId(), PlayerId = seeded.PlayerId, SceneId = 0, QuestId = q, Status = q == 0 ? GameStatus.Complete : GameStatus.Unlocked });
         MainMenu before = TestGame.ContinueToMainMenu(seeded);
-        // As BattleEnd brings them back: the step the first battle ends on, no sync request.
+        // As BattleEnd brings a new player back: the step the first battle ends on, no sync request, the team never loaded.
         Gm.CurrentPlayer.TutorialStep = TutorialStep.FirstBattleDone;
-        Gm.SyncDataInMainMenu = false;
+        Gm.SyncDataInMainMenu = Gm.hasInitSyncTeamData = false;
         Application.LoadLevelAsync(Constants.MAINMENU_SCREEN);
         Assert.True(PlayerLoop.RunUntil(() => MainMenu.instance != null && MainMenu.instance != before && MainMenu.instance.screen[MainMenu.SCREEN_TEAM].activeSelf));
         PlayerLoop.WaitIdle();
@@ -421,7 +421,7 @@ public class MainMenuTests
         GameObject firstScene = mm.gameList.transform.GetChild(0).gameObject;
         Assert.NotNull(firstScene.GetComponent<UIEventTrigger>());
         Click(firstScene);
-        Tap();
+        Assert.Equal("TutorialMainMenutearmSet14", TutorialState());
         Click(mm.gameList.transform.Find("1").gameObject);   // the quest the guide points at
         Tap();
         Assert.Equal("TutorialMainMenutearmSet16", TutorialState());
@@ -438,27 +438,63 @@ public class MainMenuTests
         Assert.Equal("TutorialMainMenutearmSet18", TutorialState());
         Assert.Equal("5", leader.name);
         Click(PlayerLoop.FindByPath(Scenes.MainMenuPath + "/screen11/Hero/ConfirmHero/btnComfirmHero"));
-        Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == Constants.BATTLE_SCREEN, 300));
-        Assert.Equal(0, PlayerLoop.ExceptionCount);
-    }
+        Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == Constants.BATTLE_SCREEN && BattleLogic.instance != null, 300));
 
-    [Fact]
-    public void LeavingTheGuidesEvolutionCongratulationSavesTheTutorialStepWithThePlayer()
-    {
-        Player seeded = TestGame.SeedPlayer(p => p.TutorialStep = TutorialStep.onAdventureButton, 41, 25);
-        MainMenu mm = TestGame.ContinueToMainMenu(seeded);
-        // The guide at the evolution confirm (36); the confirm's event brings the congratulation, step 39 held locally only.
-        TutorialSystem.Instance.Transit(typeof(TutorialMainMenuTearmSet36));
-        Assert.Equal(TutorialStep.tearmSet_37, Gm.CurrentPlayer.TutorialStep);
-        TutorialSystem.Instance.ProcessEvent(new TutorialEvolutionConfirmEvent());
+        // The second battle, answered right to the clear; the result screens lead back to the menu's guide (step 21).
+        BattleLogic logic = BattleLogic.instance;
+        for (int guard = 0; guard < 300 && !logic.clearPopup.activeSelf; guard++)
+        {
+            if (BattleTests.QuestionUp(logic)) BattleTests.Answer(logic, BattleTests.RightOption());
+            else if (logic.ScreenStep == ScreenState.Helping) TestGame.Click(BattleTests.Battle + "OnHelp");
+            PlayerLoop.Frames(5);
+        }
+        PlayerLoop.Frames(60);
+        TestGame.Click(BattleTests.Battle + "OnClear");
+        Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == Constants.RESULT_SCREEN, 300));
+        BattleTests.ThroughBattleEnd();
+        Assert.True(PlayerLoop.RunUntil(() => TutorialState() == "TutorialMainMenuTearmSet21", 300));
+
+        // Back in the menu: a tap, the reward shortcut, the exp-card task's row (its card comes), the tab bar's back button.
+        mm = MainMenu.instance;
+        Tap();
+        Click(mm.GetComponent<MainWindowUI>().GetShowStageShortcutUI().GetShortcutButton(EShortcutButton.Reward));
+        Assert.Equal("TutorialMainMenuTearmSet23", TutorialState());
+        Click(mm.screen[MainMenu.SCREEN_REWARD].GetComponentsInChildren<TaskItemUI>().First(r => r.GetTask().TaskId == 3).gameObject);
+        Assert.Equal("TutorialMainMenuTearmSet24", TutorialState());
+        Assert.Contains(Gm.CurrentPlayer.MyCharacter, c => c.CharacterId == 241);
+        Click(mm.GetComponentInChildren<TabController>().reactionButton.gameObject);
+        Assert.Equal("TutorialMainMenuTearmSet25", TutorialState());
+        Click(mm.GetComponent<MainWindowUI>().GetShowStageShortcutUI().GetShortcutButton(EShortcutButton.Upgrate));
+        Assert.Equal("TutorialMainMenuTearmSet26", TutorialState());
+
+        // The level-up: its target hero, hero 41 from the bag, material slot 0, the exp card, the bag's confirm, the level-up confirm.
+        LevelUpMenu levelUp = mm.screen[MainMenu.SCREEN_HERO_LEVEL].GetComponent<LevelUpMenu>();
+        Click(levelUp.targetHero);
+        Click(PocketUI.Instance.GetCardByCharacterId(c => c.GetCard().CharacterId == 41).gameObject);
+        Click(PlayerLoop.FindByPath(Scenes.MainMenuPath + "/LevelupScreen/HeroElementList/HeroGrid/0"));
+        Click(PocketUI.Instance.GetCardByCharacterId(c => c.GetCard().CharacterId == 241).gameObject);
+        Click(PocketUI.Instance.materialConfirmButton.gameObject);
+        Assert.Equal("TutorialMainMenuTearmSet31", TutorialState());
+        Click(levelUp.transform.Find("ComfirmButton").gameObject);
+        Assert.Equal("TutorialMainMenuTearmSet32", TutorialState());
+        Assert.DoesNotContain(Gm.CurrentPlayer.MyCharacter, c => c.CharacterId == 241);
+
+        // The evolution: a tap, the level-up shortcut, the evolve tab, its hero slot, hero 41, the confirm (step 39 held locally).
+        Tap();
+        Click(mm.GetComponent<MainWindowUI>().GetShowStageShortcutUI().GetShortcutButton(EShortcutButton.Upgrate));
+        Click(mm.GetComponentInChildren<TabController>().GetTabByIndex(1).gameObject);
+        EvolutionMenu evolution = mm.screen[MainMenu.SCREEN_HERO_EVO].GetComponent<EvolutionMenu>();
+        Click(evolution.sourceCardTemplate.gameObject);
+        Click(PocketUI.Instance.GetCardByCharacterId(c => c.GetCard().CharacterId == 41).gameObject);
+        Assert.Equal("TutorialMainMenuTearmSet36", TutorialState());
+        Click(evolution.ConfrimEvolutionButton.gameObject);
         Assert.Equal("TutorialMainMenuTearmSet37", TutorialState());
-        Assert.False(mm.screen[9].GetComponent<EvolutionMenu>().ConfrimEvolutionButton.isEnabled);
+        Assert.False(evolution.ConfrimEvolutionButton.isEnabled);
         Assert.Equal(TutorialStep.tearmSet_39, Gm.CurrentPlayer.TutorialStep);
-        Assert.Equal(TutorialStep.onAdventureButton, TestServer.Store.FindPlayer(seeded.PlayerId).TutorialStep);
+        Assert.NotEqual(TutorialStep.tearmSet_39, TestServer.Store.FindPlayer(seeded.PlayerId).TutorialStep);
 
-        // A tap anywhere moves on to the Battle shortcut; leaving the congratulation saves the player.
-        TestGame.Call(TestGame.Find<TutorialTemplate>(), "ToNextTutorial");
-        PlayerLoop.WaitIdle();
+        // A tap on the congratulation moves on to the Battle shortcut and saves the player.
+        Tap();
         Assert.Equal("TutorialMainMenuTearmSet37_1", TutorialState());
         Assert.True(mm.screen[MainMenu.SCREEN_TEAM].activeSelf);
         Assert.Equal(TutorialStep.tearmSet_39, TestServer.Store.FindPlayer(seeded.PlayerId).TutorialStep);

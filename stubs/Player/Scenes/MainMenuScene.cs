@@ -1,5 +1,6 @@
 // Stand-in for the "MainMenu" scene: MainMenu with its screens (screen[i] and the component each carries), header, tabs, tutorial, shop and SDK roots.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes
@@ -85,7 +86,7 @@ public static partial class Scenes
         // The header's own calendar starts hidden (OnTodayWordsClicked opens another under the UI camera).
         header.signUpDayScript = PlayerLoop.CreateSceneObject(MainMenuPath + "/HeaderControl/signUpDayScript", typeof(SignUpDayUI)).GetComponent<SignUpDayUI>();
         header.signUpDayScript.gameObject.SetActive(false);
-        PlayerLoop.CreateSceneObject(MainMenuPath + "/TabController", typeof(TabController));
+        TabController tabs = PlayerLoop.CreateSceneObject(MainMenuPath + "/TabController", typeof(TabController)).GetComponent<TabController>();
         PlayerLoop.CreateSceneObject(MainMenuPath + "/TutorialSystemUI", typeof(TutorialSystemUI));
         // The main buttons (indexed by EMainButton), each sending its MainMenu handler; the tutorial finds the shop's as "BottomLeftButtons/btnShop".
         MainWindowUI mainWindow = root.GetComponent<MainWindowUI>();
@@ -98,7 +99,7 @@ public static partial class Scenes
         menu.screen = new GameObject[MainMenuScreens.Length];
         for (int i = 0; i < MainMenuScreens.Length; i++)
         {
-            string path = MainMenuPath + "/screen" + i;
+            string path = MainMenuPath + (i == MainMenu.SCREEN_HERO_LEVEL ? "/LevelupScreen" : "/screen" + i);   // the guide finds the level-up screen by name
             menu.screen[i] = MainMenuScreens[i] == null ? PlayerLoop.CreateSceneObject(path) : PlayerLoop.CreateSceneObject(path, MainMenuScreens[i]);
         }
         // Lists whose grid sits in a scroll view (the code finds it with FindInParents): friends, followers, invitees, the guild's rank lists.
@@ -125,6 +126,8 @@ public static partial class Scenes
         TaskMenu taskMenu = menu.screen[MainMenu.SCREEN_REWARD].GetComponent<TaskMenu>();
         // (Set once the filler has made it: a UIGrid the builder placed would be reused for every other UIGrid field.)
         root.AddComponent<SceneWiring>().wire = () => taskMenu.taskContainer.GetComponent<UIGrid>().sorting = UIGrid.Sorting.Custom;
+        // Its tab group's back button returns to the team screen.
+        PlayerLoop.CreateSceneObject(MainMenuPath + "/screen12/tabAgent", typeof(TabAgent)).GetComponent<TabAgent>().ReactCallback = new EventDelegate(menu.OnMyTeam);
         // Rows made from missing prefabs answer a click with the handler the prefab wires (the invite list's rows: the invitee handler).
         RowClick taskRow = Resources.Load<GameObject>("UIPrefabs/TaskItemTemplate").GetComponent<RowClick>();
         taskRow.handler = "OnTaskItemClicked";
@@ -156,7 +159,7 @@ public static partial class Scenes
         EvolutionMenu evolution = menu.screen[MainMenu.SCREEN_HERO_EVO].GetComponent<EvolutionMenu>();
         for (int i = 0; i < 8; i++)
         {
-            levelUp.heroList = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen8/heroList/material" + i, typeof(CardItemUI)).transform.parent.gameObject;
+            levelUp.heroList = PlayerLoop.CreateSceneObject(MainMenuPath + "/LevelupScreen/HeroElementList/HeroGrid/" + i, typeof(CardItemUI)).transform.parent.gameObject;   // where the guide finds slot 0
             evolution.itemList = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen9/itemList/material" + i, typeof(CardItemUI)).transform.parent.gameObject;
         }
         PlayerLoop.CreateSceneObject(MainMenuPath + "/CommandInput", typeof(CommandInput));   // the developer console (addcard)
@@ -167,7 +170,26 @@ public static partial class Scenes
         // The buttons of private handlers (`call` reaches public ones only): click "UI Root/MainMenu/OnShop" and so on.
         Buttons(menu, "OnGoOn", "OnShop", "OnOther", "OnHeroConfirm", "OnHeroDeselect", "OnCloseDetail", "OnSellConfirm", "OnToPlan", "OnTutorial",
             "OnAddCoin", "OnAddDiamond", "OnShowReg", "OnReg", "OnCloseReg", "OnWordBackUp", "OnCloseUsername", "OnUpdateUsername", "LoadSurveyFromServer");
-        Buttons(menu.screen[MainMenu.SCREEN_HERO_LEVEL].GetComponent<LevelUpMenu>(), "OnConfirmLevelup");
+        Button(MainMenuPath + "/LevelupScreen/ComfirmButton", levelUp.gameObject, "OnConfirmLevelup");   // the guide finds it by this name
+        // The heroes to level up and to evolve: a tap opens the bag.
+        levelUp.targetHero = Button(MainMenuPath + "/LevelupScreen/targetHero", root, "OnSelectLevelupTarget");
+        evolution.sourceCardTemplate = Button(MainMenuPath + "/screen9/sourceCardTemplate", root, "OnSelectEvolutionTarget").GetComponent<CardModelTemplate>();
+        // The level-up and evolution screens share a tab group (level up, evolve); the tabs tell their index by name.
+        foreach (GameObject screen in new[] { levelUp.gameObject, evolution.gameObject })
+        {
+            TabAgent agent = PlayerLoop.CreateSceneObject(PlayerLoop.Path(screen) + "/tabAgent", typeof(TabAgent)).GetComponent<TabAgent>();
+            agent.ButtonNames = new List<string> { "升级", "进化" };
+            agent.ButtonActions = new List<EventDelegate> { new EventDelegate(menu.OnLevelUp), new EventDelegate(menu.OnEvoTab) };
+            agent.StartTabIndex = screen == evolution.gameObject ? 1 : 0;
+        }
+        // The tab bar's tabs and back button, the bag's material confirm, the evolve button.
+        root.AddComponent<SceneWiring>().wire = () =>
+        {
+            tabs.reactionButton.onClick.Add(new EventDelegate(tabs.OnReactionButtonClicked));
+            foreach (TabButton tab in tabs.TabList) tab.gameObject.AddComponent<UIEventTrigger>().onClick.Add(new EventDelegate(tabs.OnTabClicked));
+            pocket.materialConfirmButton.onClick.Add(new EventDelegate(menu.OnLevelupConfirm));
+            evolution.ConfrimEvolutionButton.onClick.Add(new EventDelegate(evolution.OnConfirmEvolution));
+        };
 
         // otherMenu's pages; page 2 is the settings page.
         otherMenu other = menu.screen[MainMenu.SCREEN_OTHER].GetComponent<otherMenu>();
