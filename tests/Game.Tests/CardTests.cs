@@ -141,7 +141,7 @@ public class CardTests
         ClickBagCard(3);
         Assert.Equal("森林小精灵", mm.heroAttribute[4].text);
         Assert.True(mm.confirmHeroButon.activeSelf);
-        TestGame.Click(Scenes.MainMenuPath + "/OnHeroConfirm");
+        TestGame.Click(Scenes.MainMenuPath + "/screen7/mButtonConfirm");
         Settle();
         Assert.True(TestGame.WaitFor(() => mm.screen[MainMenu.SCREEN_TEAM].activeSelf, 200));
 
@@ -170,7 +170,7 @@ public class CardTests
         CardInfoShowUI info = mm.screen[MainMenu.SCREEN_HERO_DETAIL].GetComponent<CardInfoShowUI>();
         for (int i = 0; i < 4 && mm.SelectedCardInBag.CharacterId != 211; i++) info.OnPageRightClicked(null);
         Assert.Equal(211, mm.SelectedCardInBag.CharacterId);
-        TestGame.Click(Scenes.MainMenuPath + "/OnHeroConfirm");
+        TestGame.Click(Scenes.MainMenuPath + "/screen7/mButtonConfirm");
         Settle();
 
         Assert.Equal("Not enough leadership to add this card to the team.", Popup.tipLabel.text);

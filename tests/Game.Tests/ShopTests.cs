@@ -14,7 +14,7 @@ public class ShopTests
     static ShopMenu OpenShop(Player seeded, out MainMenu mm)
     {
         mm = TestGame.ContinueToMainMenu(seeded);
-        TestGame.Click(Scenes.MainMenuPath + "/OnShop");   // the scene's shop button
+        TestGame.Click(Scenes.MainMenuPath + "/BottomLeftButtons/btnShop");   // the scene's shop button
         MainMenu menu = mm;
         Assert.True(PlayerLoop.RunUntil(() => menu.screen[MainMenu.SCREEN_SHOP].activeSelf, 200), "shop not shown");
         PlayerLoop.Frames(35);

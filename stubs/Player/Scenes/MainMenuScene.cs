@@ -167,9 +167,9 @@ public static partial class Scenes
         // The shop's draw buttons (under DrawCard, where the guide finds them): ShopMenu.OnDrawCard tells them apart by name (a UIButtonMessage sends the button along).
         foreach (string b in new[] { "btnDrawCard0", "btnDrawCard1", "btnDrawCard2", "btnDraw10Card0", "btnDraw10Card1", "btnDraw10Card2" })
             Button(MainMenuPath + "/screen3/DrawCard/" + b, menu.screen[MainMenu.SCREEN_SHOP], "OnDrawCard");
-        // The buttons of private handlers (`call` reaches public ones only): click "UI Root/MainMenu/OnShop" and so on.
-        Buttons(menu, "OnGoOn", "OnShop", "OnOther", "OnHeroConfirm", "OnHeroDeselect", "OnCloseDetail", "OnSellConfirm", "OnToPlan", "OnTutorial",
-            "OnAddCoin", "OnAddDiamond", "OnShowReg", "OnReg", "OnCloseReg", "OnWordBackUp", "OnCloseUsername", "OnUpdateUsername", "LoadSurveyFromServer");
+        // The buttons of private handlers (`call` reaches public ones only): click "UI Root/MainMenu/OnReg" and so on.
+        Buttons(menu, "OnHeroDeselect", "OnCloseDetail", "OnSellConfirm", "OnToPlan", "OnTutorial",
+            "OnAddCoin", "OnAddDiamond", "OnShowReg", "OnReg", "OnCloseReg", "OnWordBackUp", "OnCloseUsername", "OnUpdateUsername");
         Button(MainMenuPath + "/LevelupScreen/ComfirmButton", levelUp.gameObject, "OnConfirmLevelup");   // the guide finds it by this name
         // The heroes to level up and to evolve: a tap opens the bag.
         levelUp.targetHero = Button(MainMenuPath + "/LevelupScreen/targetHero", root, "OnSelectLevelupTarget");
