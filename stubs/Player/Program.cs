@@ -88,7 +88,12 @@ public static class Program
         {
             case "show": Show(); break;
             case "call": Call(words[0], words[1], words.Skip(2).ToArray()); break;
-            case "click": UICamera.Notify(Find(Unquote(rest)), "OnClick", null); break;
+            case "click":
+                // NGUI's raycast misses an object whose collider is off (GetComponents: a placeholder would add the one asked for).
+                GameObject target = Find(Unquote(rest));
+                if (target.GetComponents<Collider>().Any(c => !c.enabled)) throw new ArgumentException("the collider of " + rest + " is disabled: no touch reaches it");
+                UICamera.Notify(target, "OnClick", null);
+                break;
             case "drag": Drag(Find(words[0]), Find(words[1])); break;
             case "type":
                 string text;

@@ -297,6 +297,17 @@ public class BattleTests
         Assert.Equal(before, PlayerLoop.ExceptionCount);
     }
 
+    // A line-up forming a card union (森林之友: team card 1, helper leader 3) shows the union's banner and fights on to the end.
+    [Fact]
+    public void Job10_UnionLineUpShowsItsBannerAndWins()
+    {
+        Player helper = SeedBattler(3, 1);
+        BattleLogic logic = EnterBattle(SeedBattler(1, 1), 0, 0, helper.Name);
+        Assert.Equal("森林之友", logic.battleController.cardUnionAnimation.labelGrid.GetComponentInChildren<UILabel>(true).text);
+        Fight(logic, true);
+        Assert.True(logic.clearPopup.activeSelf);
+    }
+
     [Fact]
     public void Job10_WrongAnswersLoseAndTheFailBranchReturnsToMainMenu()
     {

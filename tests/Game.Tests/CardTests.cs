@@ -328,6 +328,8 @@ public class CardTests
 
         mm.OnEvoTab(); PlayerLoop.Frames(2);
         mm.OnSelectEvolutionTarget(); PlayerLoop.Frames(2);
+        // 216 cannot evolve: its collider is off, so the console's click does not reach it.
+        Assert.Throws<ArgumentException>(() => Program.Command("click " + PlayerLoop.Path(PocketUI.Instance.GetCardByCharacterId(c => c.GetCard().CharacterId == 216).gameObject)));
         ClickBagCard(41);
         Assert.Equal("100", evo.costLabel.text);
         Assert.Equal("", evo.warningLabel.text);

@@ -307,7 +307,7 @@ public class WordTests
         Assert.All(items(), i => Assert.False(i.wordExplainLabel.gameObject.activeSelf));
 
         // Word detail of the page's last word; next goes on to the next page's first word, previous comes back.
-        items()[19].OnWordClicked();
+        TestGame.Click(PlayerLoop.Path(list.wordItemGrid) + "/" + book.words[19].Vocab);   // the row, named by its word
         WordDetailUI detail = TestGame.Find<WordDetailUI>();
         Word w19 = book.words[19];
         Assert.Equal(new[] { w19.Vocab, w19.Pronunciation, w19.Definition, w19.ExampleEn, w19.ExampleNative },

@@ -213,9 +213,10 @@ public static partial class Scenes
         WordProgressMenu words = menu.screen[MainMenu.SCREEN_WORD].GetComponent<WordProgressMenu>();
         words.diagrams = new GameObject[WordDiagrams.Length];
         for (int i = 0; i < WordDiagrams.Length; i++) words.diagrams[i] = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen2/diagrams" + i, WordDiagrams[i]);
-        // The word list's jump reads the typed page from pageLabel[2], the page input's own label.
+        // The word list's jump reads the typed page from pageLabel[2], the page input's own label; a word row opens its word's detail.
         WordListMenu wordList = menu.screen[MainMenu.SCREEN_WORDLIST].GetComponent<WordListMenu>();
         root.AddComponent<SceneWiring>().wire = () => wordList.pageLabel[2] = wordList.pageInput.label;
+        root.AddComponent<SceneWiring>().wire = () => wordList.wordItem.GetComponent<RowClick>().handler = "OnWordClicked";
 
         // The confirm screen's team slots, named by team order and placed in that order left to right (ShowConfirmHeroScreen sorts them by position;
         // dragging one on another swaps them), and its go-on button, which the guide finds as "Hero/ConfirmHero/btnComfirmHero".
