@@ -134,19 +134,20 @@ public static class Program
         output.Write(sb.ToString());
     }
 
-    // Invokes a public method on every active instance of the component named by its simple type name, as the scene's wiring would (private handlers run by `click`).
+    // Invokes a public method the game's own code declares (on the component or its game base classes, none of the engine's, NGUI's or the SDKs')
+    // on every active instance of the game's component named by its simple type name, as the scene's wiring would (private handlers run by `click`).
     static void Call(string typeName, string method, string[] args)
     {
-        Type type = new[] { typeof(GameApplication), typeof(UICamera), typeof(Component), typeof(anysdk.AnySDKIAP) }.Select(t => t.Assembly).Distinct()
-            .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
-        if (type == null) throw new ArgumentException("no component type " + typeName);
+        Assembly game = typeof(GameApplication).Assembly;
+        Type type = game.GetTypes().FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
+        if (type == null) throw new ArgumentException("no component type " + typeName + " in the game's code");
         Object[] found = Object.FindObjectsOfType(type);
         if (found.Length == 0) throw new ArgumentException("no active " + typeName);
         MethodInfo m = null;
-        for (Type k = type; k != null && m == null; k = k.BaseType)
+        for (Type k = type; k != null && k.Assembly == game && m == null; k = k.BaseType)
             m = k.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.DeclaredOnly)
                 .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-        if (m == null) throw new ArgumentException("no public method " + typeName + "." + method + " taking " + args.Length + " argument(s)");
+        if (m == null) throw new ArgumentException("no public method of the game's code " + typeName + "." + method + " taking " + args.Length + " argument(s)");
         ParameterInfo[] ps = m.GetParameters();
         object[] values = new object[args.Length];
         for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType);

@@ -68,7 +68,7 @@ public class BattleTests
         if (helper != null) UICamera.Notify(Assert.IsType<GameObject>(HelperItem(helper)), "OnClick", null);
         else TestGame.Find<SelectFriendMenu>().OnSkipSelectFriend();
         PlayerLoop.Frames(2);
-        TestGame.Click(Scenes.MainMenuPath + "/screen11/Hero/ConfirmHero/btnComfirmHero");   // the confirm screen's button: the words of this battle, the team saved
+        TestGame.Click(Scenes.MainMenuPath + "/Hero/ConfirmHero/btnComfirmHero");   // the confirm screen's button: the words of this battle, the team saved
         PlayerLoop.WaitIdle();
         mm.OnIsWar();
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.BATTLE_SCREEN && BattleLogic.instance != null));
@@ -220,7 +220,7 @@ public class BattleTests
         // The confirm screen's line-up: the team's card in slot 0, the helper's in the last free slot, the rest empty.
         CardItemUI[] slots = mm.gotoWarList.GetComponentsInChildren<CardItemUI>();
         Assert.Equal("342,0,0,0,0,20", string.Join(",", Array.ConvertAll(slots, c => c.GetCard() == null ? 0 : c.GetCard().CharacterId)));
-        TestGame.Click(Scenes.MainMenuPath + "/screen11/Hero/ConfirmHero/btnComfirmHero");
+        TestGame.Click(Scenes.MainMenuPath + "/Hero/ConfirmHero/btnComfirmHero");
         PlayerLoop.WaitIdle();
         Assert.True(mm.screen[MainMenu.SCREEN_WORDS].activeSelf);
         Assert.NotEmpty(WordScheduler.GetInstance().GetCurrentWordList());

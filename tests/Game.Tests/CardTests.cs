@@ -382,7 +382,7 @@ public class CardTests
         Clean(errors);
     }
 
-    // Job 48: "addcard 9 9" stores card 9 at its max level 5, shows "GET CARD 9" and opens the bag in sell mode.
+    // Job 48: "addcard 9 9" typed into the console stores card 9 at its max level 5, shows "GET CARD 9" and opens the bag in sell mode.
     [Fact]
     public void AddCardCommand_SavesCardAndOpensSellBag()
     {
@@ -390,9 +390,7 @@ public class CardTests
         MainMenu mm = TestGame.ContinueToMainMenu(seeded);
         int errors = PlayerLoop.ExceptionCount;
 
-        CommandInput console = TestGame.Find<CommandInput>();
-        console.commandInput.value = "addcard 9 9";
-        console.OnSubmit();
+        Program.Command("type " + Scenes.MainMenuPath + "/CommandInput/commandInput addcard 9 9");
         Settle();
 
         Assert.Equal("GET CARD 9", Popup.tipLabel.text);

@@ -53,6 +53,7 @@ public class MainMenuTests
         Assert.NotEqual(0, mm.gameList.transform.childCount);
 
         Tab(mm, "OnWord", MainMenu.SCREEN_WORD);
+        Assert.False(mm.gameList.activeInHierarchy);   // the quest rows belong to the games screen
         Tab(mm, "OnShop", MainMenu.SCREEN_SHOP);
         Tab(mm, "OnOther", MainMenu.SCREEN_OTHER);
         Tab(mm, "OnFriends", MainMenu.SCREEN_FRIEND);
@@ -232,10 +233,12 @@ public class MainMenuTests
         Assert.True(other.screenList[0].activeSelf);
         Assert.Equal(Utils.GetMd5Hash("xyz"), TestServer.Store.FindPlayer(seeded.PlayerId).Password);
 
-        // The account page now shows the bound e-mail.
+        // The account page now shows the bound e-mail, which another page hides.
         TestGame.Click(Scenes.MainMenuPath + "/screen5/OnAccount");
         Assert.True(other.screenList[8].activeSelf);
         Assert.Equal(email, other._emailTxt.text);
+        TestGame.Click(Scenes.MainMenuPath + "/screen5/OnSetUp");
+        Assert.False(other._emailTxt.gameObject.activeInHierarchy);
         Assert.Equal(0, PlayerLoop.ExceptionCount);
     }
 
@@ -366,6 +369,8 @@ public class MainMenuTests
 
     // A click as the console's `click` sends it, then the frames that follow.
     static void Click(GameObject go) { UICamera.Notify(go, "OnClick", null); PlayerLoop.WaitIdle(); PlayerLoop.Frames(30); PlayerLoop.WaitIdle(); }
+    // The object the guide points at (as `show` names it).
+    static GameObject GuideTarget() { return (GameObject)typeof(TutorialTemplate).GetField("targetGO", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(TestGame.Find<TutorialTemplate>()); }
     // A tap on the guide's mask (`call TutorialTemplate ToNextTutorial`).
     static void Tap() { TestGame.Find<TutorialTemplate>().ToNextTutorial(); PlayerLoop.WaitIdle(); PlayerLoop.Frames(30); PlayerLoop.WaitIdle(); }
 
@@ -402,7 +407,8 @@ public class MainMenuTests
         Assert.Equal("TutorialMainMenutearmSet3", TutorialState());
         Assert.Equal(TutorialStep.tearmSet_4, Gm.CurrentPlayer.TutorialStep);
         PlayerLoop.Frames(400);
-        mm.shopScreen.OnHeroDetailed();
+        Assert.Same(mm.shopScreen.getCardTemplate.gameObject, GuideTarget());   // the drawn card; its detail follows
+        Click(GuideTarget());
         for (int i = 0; i < 4; i++) Tap();   // the team, the leader, the leadership panel (step 7)
         Assert.Equal("TutorialMainMenutearmSet8", TutorialState());
 
@@ -429,6 +435,7 @@ public class MainMenuTests
         // The helper, then the drag of the leader onto the helper's slot, then the go-on button starts the battle.
         Click(mm.screen[MainMenu.SCREEN_SELECT_FRIEND].GetComponent<SelectFriendMenu>().GetFriendGrid().transform.GetChild(0).gameObject);
         Assert.Equal("TutorialMainMenutearmSet17", TutorialState());
+        Assert.Same(mm.gotoWarList, GuideTarget());
         GameObject leader = mm.gotoWarList.transform.Find("0").gameObject, helperSlot = mm.gotoWarList.transform.Find("5").gameObject;
         Assert.Equal(41, leader.GetComponent<CardItemUI>().GetCard().CharacterId);
         Assert.Equal(Gm.friend.FriendHero.CharacterId, helperSlot.GetComponent<CardItemUI>().GetCard().CharacterId);
@@ -437,7 +444,7 @@ public class MainMenuTests
         UICamera.hoveredObject = null;
         Assert.Equal("TutorialMainMenutearmSet18", TutorialState());
         Assert.Equal("5", leader.name);
-        Click(PlayerLoop.FindByPath(Scenes.MainMenuPath + "/screen11/Hero/ConfirmHero/btnComfirmHero"));
+        Click(PlayerLoop.FindByPath(Scenes.MainMenuPath + "/Hero/ConfirmHero/btnComfirmHero"));
         Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == Constants.BATTLE_SCREEN && BattleLogic.instance != null, 300));
 
         // The second battle, answered right to the clear; the result screens lead back to the menu's guide (step 21).

@@ -25,7 +25,7 @@ public class ShopTests
     // The scene's draw button of that name, clicked.
     static void Click(string button)
     {
-        UICamera.Notify(PlayerLoop.FindByPath(Scenes.MainMenuPath + "/screen3/DrawCard/" + button), "OnClick", null);
+        UICamera.Notify(PlayerLoop.FindByPath(Scenes.MainMenuPath + "/ShopScreen/DrawCard/" + button), "OnClick", null);
         PlayerLoop.Frames(5);
         PlayerLoop.WaitIdle();
     }
@@ -106,8 +106,9 @@ public class ShopTests
 
         UICamera.Notify(pack.gameObject, "OnClick", null);   // the IAP stand-in answers unpaid
         Settle();
-        // The start's `call` reaches public handlers only: the private order post is refused.
-        Assert.Throws<ArgumentException>(() => Program.Command("call ShopSystemUI SaveBuyDiamondImpl"));
+        // The start's `call` reaches the game's public methods only: the private order post is refused, also through the engine's messages.
+        foreach (string c in new[] { "ShopSystemUI SaveBuyDiamondImpl", "ShopSystemUI SendMessage SaveBuyDiamondImpl", "ShopSystemUI Invoke SaveBuyDiamondImpl 0", "MainMenu BroadcastMessage SaveBuyDiamondImpl" })
+            Assert.Throws<ArgumentException>(() => Program.Command("call " + c));
         Settle();
         Assert.DoesNotContain(TestServer.Store.Orders, o => o.PlayerId == seeded.PlayerId);
         Assert.Equal(100, Gm.CurrentPlayer.Diamond);

@@ -123,7 +123,7 @@ public class WordTests
         mm.OnQuest(new GameObject("0"));
         Settle();
         mm.screen[MainMenu.SCREEN_SELECT_FRIEND].GetComponent<SelectFriendMenu>().OnSkipSelectFriend();
-        TestGame.Click(Scenes.MainMenuPath + "/screen11/Hero/ConfirmHero/btnComfirmHero");
+        TestGame.Click(Scenes.MainMenuPath + "/Hero/ConfirmHero/btnComfirmHero");
         Settle();
         mm.OnIsWar();
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.BATTLE_SCREEN, 600));

@@ -99,7 +99,8 @@ public static partial class Scenes
         menu.screen = new GameObject[MainMenuScreens.Length];
         for (int i = 0; i < MainMenuScreens.Length; i++)
         {
-            string path = MainMenuPath + (i == MainMenu.SCREEN_HERO_LEVEL ? "/LevelupScreen" : "/screen" + i);   // the guide finds the level-up screen by name
+            // The guide finds the level-up, shop and hero confirm screens by name.
+            string path = MainMenuPath + (i == MainMenu.SCREEN_HERO_LEVEL ? "/LevelupScreen" : i == MainMenu.SCREEN_SHOP ? "/ShopScreen" : i == MainMenu.SCREEN_HERO_CONFIRM ? "/Hero/ConfirmHero" : "/screen" + i);
             menu.screen[i] = MainMenuScreens[i] == null ? PlayerLoop.CreateSceneObject(path) : PlayerLoop.CreateSceneObject(path, MainMenuScreens[i]);
         }
         // Lists whose grid sits in a scroll view (the code finds it with FindInParents): friends, followers, invitees, the guild's rank lists.
@@ -162,11 +163,15 @@ public static partial class Scenes
             levelUp.heroList = PlayerLoop.CreateSceneObject(MainMenuPath + "/LevelupScreen/HeroElementList/HeroGrid/" + i, typeof(CardItemUI)).transform.parent.gameObject;   // where the guide finds slot 0
             evolution.itemList = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen9/itemList/material" + i, typeof(CardItemUI)).transform.parent.gameObject;
         }
-        PlayerLoop.CreateSceneObject(MainMenuPath + "/CommandInput", typeof(CommandInput));   // the developer console (addcard)
+        // The developer console (addcard): its input's submit runs the command.
+        CommandInput console = PlayerLoop.CreateSceneObject(MainMenuPath + "/CommandInput", typeof(CommandInput)).GetComponent<CommandInput>();
+        root.AddComponent<SceneWiring>().wire = () => console.commandInput.onSubmit.Add(new EventDelegate(console.OnSubmit));
         menu.screen[MainMenu.SCREEN_SHOP].AddComponent<ShopSystemUI>();   // ShopMenu finds it on its own object
         // The shop's draw buttons (under DrawCard, where the guide finds them): ShopMenu.OnDrawCard tells them apart by name (a UIButtonMessage sends the button along).
         foreach (string b in new[] { "btnDrawCard0", "btnDrawCard1", "btnDrawCard2", "btnDraw10Card0", "btnDraw10Card1", "btnDraw10Card2" })
-            Button(MainMenuPath + "/screen3/DrawCard/" + b, menu.screen[MainMenu.SCREEN_SHOP], "OnDrawCard");
+            Button(MainMenuPath + "/ShopScreen/DrawCard/" + b, menu.screen[MainMenu.SCREEN_SHOP], "OnDrawCard");
+        // The drawn card (the guide finds it as "ShopScreen/heroCard"): a tap shows its detail.
+        menu.screen[MainMenu.SCREEN_SHOP].GetComponent<ShopMenu>().getCardTemplate = Button(MainMenuPath + "/ShopScreen/heroCard", menu.screen[MainMenu.SCREEN_SHOP], "OnHeroDetailed").GetComponent<CardModelTemplate>();
         // The buttons of private handlers (`call` reaches public ones only): click "UI Root/MainMenu/OnReg" and so on.
         Buttons(menu, "OnHeroDeselect", "OnCloseDetail", "OnSellConfirm", "OnToPlan", "OnTutorial",
             "OnAddCoin", "OnAddDiamond", "OnShowReg", "OnReg", "OnCloseReg", "OnWordBackUp", "OnCloseUsername", "OnUpdateUsername");
@@ -193,9 +198,10 @@ public static partial class Scenes
 
         // otherMenu's pages; page 2 is the settings page.
         otherMenu other = menu.screen[MainMenu.SCREEN_OTHER].GetComponent<otherMenu>();
-        other.screenList = new GameObject[10];   // 0..7 the pages, 8 the bound account, 9 change password
+        other.screenList = new GameObject[10];   // 0..7 the pages, 8 the bound account (its e-mail), 9 change password
         for (int i = 0; i < other.screenList.Length; i++)
             other.screenList[i] = i == 2 ? PlayerLoop.CreateSceneObject(MainMenuPath + "/screen5/screenList2", typeof(setUp)) : PlayerLoop.CreateSceneObject(MainMenuPath + "/screen5/screenList" + i);
+        other._emailTxt = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen5/screenList8/_emailTxt", typeof(UILabel)).GetComponent<UILabel>();
         Buttons(other, "OnAnnouncement", "OnSetUp", "OnMap", "OnAccount", "OnHelp", "OnDevelement", "OnAgreement", "OnSignOut", "changPassword", "onChangPassword");
 
         // The guild's sub-windows (each a GuildbaseUI subclass) start hidden; GuildWindow shows one at a time.
@@ -218,10 +224,10 @@ public static partial class Scenes
         root.AddComponent<SceneWiring>().wire = () => wordList.pageLabel[2] = wordList.pageInput.label;
 
         // The confirm screen's team slots, named by team order and placed in that order left to right (ShowConfirmHeroScreen sorts them by position;
-        // dragging one on another swaps them), and its go-on button, which the guide finds as "Hero/ConfirmHero/btnComfirmHero".
+        // dragging one on another swaps them), and its go-on button; the guide finds them as "Hero/ConfirmHero/HeroElementList" and "Hero/ConfirmHero/btnComfirmHero".
         for (int i = 0; i < Constants.TEAM_CAPACITY; i++)
-            menu.gotoWarList = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen11/HeroElementList/" + i, typeof(CardItemUI), typeof(TeamDragDropItem)).transform.parent.gameObject;
-        Button(MainMenuPath + "/screen11/Hero/ConfirmHero/btnComfirmHero", root, "OnGoOn");
+            menu.gotoWarList = PlayerLoop.CreateSceneObject(MainMenuPath + "/Hero/ConfirmHero/HeroElementList/" + i, typeof(CardItemUI), typeof(TeamDragDropItem)).transform.parent.gameObject;
+        Button(MainMenuPath + "/Hero/ConfirmHero/btnComfirmHero", root, "OnGoOn");
         for (int i = 0; i < Constants.TEAM_CAPACITY; i++) menu.gotoWarList.transform.GetChild(i).localPosition = new Vector3(i * 100, 0, 0);
         // The team screen: its shortcut buttons and the leadership panel (the guide finds them under "ShowStageShortcutUI"), and the union banner's four labels (each scales in).
         ShowStageShortcutUI shortcut = menu.screen[MainMenu.SCREEN_TEAM].GetComponent<ShowStageShortcutUI>();
@@ -234,7 +240,7 @@ public static partial class Scenes
         // A scene item is a button with its collider (the guide's click target); the card detail's union list sits in its union page, its confirm button confirms the card.
         adventure.sceneItem = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen1/sceneItem", typeof(UIButton), typeof(BoxCollider));
         menu.gameList = new GameObject("gameList", typeof(UIGrid));   // a plain grid: no collider of its own for the guide to find
-        menu.gameList.transform.parent = root.transform;
+        menu.gameList.transform.parent = adventure.transform;   // the games screen's
         CardInfoShowUI cardInfo = menu.screen[MainMenu.SCREEN_HERO_DETAIL].GetComponent<CardInfoShowUI>();
         cardInfo.unionGrid = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen7/cardUnionArea/unionGrid", typeof(UIGrid));
         cardInfo.cardUnionArea = cardInfo.unionGrid.transform.parent.gameObject;
