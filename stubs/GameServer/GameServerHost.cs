@@ -739,6 +739,20 @@ namespace GameServer
             if (guildBoss != null) guildBoss.CurrentHp -= damage;
             if (locate == "GuildDefenseBoss") m.CurGuildDefenseFight = rec.FightCount;
             if (locate == "GuildAttackBoss") m.CurGuildAttackFight = rec.FightCount;
+            // The fight's damage also goes onto the fighter's row of that boss's damage ranking (his guild, the boss level the
+            // client sends as fought; a new row the first time), which /GuildDefenseBossRank and /GuildAttackBossRank answer.
+            if (p != null && locate == "GuildDefenseBoss")
+            {
+                GuildDefenseBossRank d = Store.DefenseRanks.Find(x => x.GuildModelId == p.GuildId && x.BossLevel == m.CurDefenseBossLevel && x.PlayerId == p.PlayerId);
+                if (d == null) Store.DefenseRanks.Add(d = new GuildDefenseBossRank { GuildDefenseBossRankId = Store.NewId(), GuildModelId = p.GuildId, BossLevel = m.CurDefenseBossLevel, PlayerId = p.PlayerId });
+                d.Damage += damage; d.PlayerName = p.Name; d.PlayerLevel = p.Level; d.MonthTaskType = p.MonthTaskType; d.Hero = LeaderCard(p); d.UpdateDate = Now;
+            }
+            if (p != null && locate == "GuildAttackBoss")
+            {
+                GuildAttackBossRank a = Store.AttackRanks.Find(x => x.GuildModelId == p.GuildId && x.BossLevel == m.CurAttackBossLevel && x.PlayerId == p.PlayerId);
+                if (a == null) Store.AttackRanks.Add(a = new GuildAttackBossRank { GuildAttackBossRankId = Store.NewId(), GuildModelId = p.GuildId, BossLevel = m.CurAttackBossLevel, PlayerId = p.PlayerId });
+                a.Damage += damage; a.PlayerName = p.Name; a.PlayerLevel = p.Level; a.MonthTaskType = p.MonthTaskType; a.Hero = LeaderCard(p); a.UpdateDate = Now;
+            }
         }
 
         // ---- guilds ----
@@ -858,19 +872,34 @@ namespace GameServer
             return Enc(m);
         }
 
-        // The member's donation count for that type +1; the rest is read back from the guild and its members.
+        // A donation is the 50 diamonds GuildFlagWindow asks for: refused as full once that flag's level (AttackIncrease / DefenseIncrease)
+        // has reached the boss's current level, as nodiamond when the stored player has fewer; else taken from him and added to the
+        // member's donated diamonds of that type (this week's and total) and his count. When the guild's sum of that type reaches the
+        // 2000 + 1000 × level the window shows, the level goes up by one (LevelUp = 10) and the members' sum starts again from 0.
         Reply Donate(Req r)
         {
             GuildMember member = Store.FindMember(r.Int("guildid"), r.Int("playerid"));
             GuildModel g = Store.FindGuild(r.Int("guildid"));
-            if (member == null || g == null) return Enc(new GuildDonateNetMsg { DStatus = DonateStatus.failed });
-            if (r.Int("donatetype") == 1) member.AttackDonateCount++; else member.DefenseDonateCount++;
+            Player p = Store.FindPlayer(r.Int("playerid"));
+            if (member == null || g == null || p == null) return Enc(new GuildDonateNetMsg { DStatus = DonateStatus.failed });
+            bool attack = r.Int("donatetype") == 1;
             List<GuildMember> all = Store.GuildMembers.FindAll(x => x.GuildId == g.Id);
+            DonateStatus status = (attack ? g.AttackIncrease >= g.CurAttackBossLevel : g.DefenseIncrease >= g.CurDefenseBossLevel) ? DonateStatus.full
+                : p.Diamond < 50 ? DonateStatus.nodiamond : DonateStatus.success;
+            int levelUp = 0;
+            if (status == DonateStatus.success)
+            {
+                p.Diamond -= 50;
+                if (attack) { member.AttackDonateCount++; member.DonateAttackDiamonds += 50; member.DonateTotalAttackDiamonds += 50; }
+                else { member.DefenseDonateCount++; member.DonateDefenseDiamonds += 50; member.DonateTotalDefenseDiamonds += 50; }
+                if (attack && all.Sum(x => x.DonateAttackDiamonds) >= 2000 + 1000 * g.AttackIncrease) { g.AttackIncrease++; all.ForEach(x => x.DonateAttackDiamonds = 0); levelUp = 10; }
+                if (!attack && all.Sum(x => x.DonateDefenseDiamonds) >= 2000 + 1000 * g.DefenseIncrease) { g.DefenseIncrease++; all.ForEach(x => x.DonateDefenseDiamonds = 0); levelUp = 10; }
+            }
             return Enc(new GuildDonateNetMsg
             {
-                DStatus = DonateStatus.success, AttackDonateCount = member.AttackDonateCount, DefenseDonateCount = member.DefenseDonateCount,
+                DStatus = status, AttackDonateCount = member.AttackDonateCount, DefenseDonateCount = member.DefenseDonateCount,
                 AllAttackDonateDiamonds = all.Sum(x => x.DonateAttackDiamonds), AllDefenseDonateDiamonds = all.Sum(x => x.DonateDefenseDiamonds),
-                AttackIncrease = g.AttackIncrease, DefenseIncrease = g.DefenseIncrease, LevelUp = 0
+                AttackIncrease = g.AttackIncrease, DefenseIncrease = g.DefenseIncrease, LevelUp = levelUp
             });
         }
 

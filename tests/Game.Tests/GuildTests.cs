@@ -311,52 +311,49 @@ public class GuildTests
         Player master = SeedPlayer(), me = SeedPlayer();
         GuildModel g = SeedGuild(master, (me, EGuildTitle.Newbie));
         g.CurDefenseBossLevel = 3; g.DefenseIncrease = 1;
-        TestServer.Store.FindMember(g.Id, me.PlayerId).DonateDefenseDiamonds = 300;
-        TestServer.Store.FindMember(g.Id, master.PlayerId).DonateDefenseDiamonds = 200;
-        TestServer.Store.FindMember(g.Id, master.PlayerId).DonateAttackDiamonds = 100;
+        GuildMember mine = TestServer.Store.FindMember(g.Id, me.PlayerId), his = TestServer.Store.FindMember(g.Id, master.PlayerId);
+        mine.DonateDefenseDiamonds = 300; his.DonateDefenseDiamonds = 2600; his.DonateAttackDiamonds = 100;
         GuildWindow w = OpenGuild(me);
         int errors = PlayerLoop.ExceptionCount;
         w.OnFlagButtonClicked();
         Settle();
         GuildFlagWindow flag = Shown<GuildFlagWindow>(w, EGuildWindow.Flag);
         Assert.Equal("1", flag.lbldefenseLevel.text);
-        Assert.Equal("500/3000", flag.lblDefenseFillNumber.text);
+        Assert.Equal("2900/3000", flag.lblDefenseFillNumber.text);
         Assert.Equal("100/2000", flag.lblAttackFillNumber.text);
 
-        Player cur = GameManager.GetInstance().CurrentPlayer;
+        Player cur = GameManager.GetInstance().CurrentPlayer, stored = TestServer.Store.FindPlayer(me.PlayerId);
         flag.OnAttackBossDonateButtonClicked();                       // the attack flag is at the attack boss's level (0)
         Assert.Equal(Text("BOSS_DONATE"), TakeTip());
         cur.Diamond = 49;
         flag.OnDefenseBossDonateButtonClicked();
         Assert.Equal(Text("DONATE_NODIAMOND"), TakeTip());
         cur.Diamond = 1000;
-        for (int i = 1; i <= 2; i++)
-        {
-            flag.OnDefenseBossDonateButtonClicked();
-            Settle();
-            Assert.Equal(i, TestServer.Store.FindMember(g.Id, me.PlayerId).DefenseDonateCount);
-            Assert.Equal(i, GuildSystem.Instance.GetMember(me.PlayerId).DefenseDonateCount);
-            Assert.Equal(DonateStatus.success, GameManager.GetInstance().GDonateNetMsg.DStatus);
-            Assert.Equal("500/3000", flag.lblDefenseFillNumber.text);
-        }
+        // The server's own refusals: the flag levelled to the boss's level meanwhile, the diamonds spent meanwhile.
+        g.DefenseIncrease = 3;
+        flag.OnDefenseBossDonateButtonClicked();
+        Settle();
+        Assert.Equal(Text("DONATE_FULL"), TakeTip());
+        g.DefenseIncrease = 1; stored.Diamond = 40;
+        flag.OnDefenseBossDonateButtonClicked();
+        Settle();
+        Assert.Equal(Text("DONNATE_FAILED"), TakeTip());
+        Assert.Equal((0, 40, 300), (mine.DefenseDonateCount, stored.Diamond, mine.DonateDefenseDiamonds));
+
+        stored.Diamond = 1000;
+        flag.OnDefenseBossDonateButtonClicked();
+        Settle();
+        Assert.Equal("2950/3000", flag.lblDefenseFillNumber.text);
+        Assert.Equal((1, 950, 350, 50), (mine.DefenseDonateCount, stored.Diamond, mine.DonateDefenseDiamonds, mine.DonateTotalDefenseDiamonds));
+        flag.OnDefenseBossDonateButtonClicked();                      // reaches the 3000 that level 1 needs
+        Settle();
+        Assert.Equal(Text("LEVELUP_SUCCESS"), TakeTip());
+        Assert.Equal(("2", "0/4000"), (flag.lbldefenseLevel.text, flag.lblDefenseFillNumber.text));
+        Assert.Equal((2, 2), (g.DefenseIncrease, GuildSystem.Instance.GetMyGuild().DefenseIncrease));
+        Assert.Equal((2, 900, 0, 0, 100), (mine.DefenseDonateCount, stored.Diamond, mine.DonateDefenseDiamonds, his.DonateDefenseDiamonds, mine.DonateTotalDefenseDiamonds));
+        Assert.Equal(2, GuildSystem.Instance.GetMember(me.PlayerId).DefenseDonateCount);
         flag.OnDefenseBossDonateButtonClicked();
         Assert.Equal(Text("REACHED_LIMIT"), TakeTip());
-        Assert.Equal(2, TestServer.Store.FindMember(g.Id, me.PlayerId).DefenseDonateCount);
-
-        // The other answers SendDonateMsg can bring: no diamonds, the flag full, the flag levelled up.
-        NetSystem.Message ok = new NetSystem.Message { State = NetSystem.Message.EState.NetOK };
-        GameManager.GetInstance().GDonateNetMsg = new GuildDonateNetMsg { DStatus = DonateStatus.nodiamond };
-        flag.DefenseDonateAfter(ok);
-        Assert.Equal(Text("DONNATE_FAILED"), TakeTip());
-        GameManager.GetInstance().GDonateNetMsg = new GuildDonateNetMsg { DStatus = DonateStatus.full };
-        flag.DefenseDonateAfter(ok);
-        Assert.Equal(Text("DONATE_FULL"), TakeTip());
-        GameManager.GetInstance().GDonateNetMsg = new GuildDonateNetMsg { DStatus = DonateStatus.success, LevelUp = 10, DefenseIncrease = 2, DefenseDonateCount = 2 };
-        flag.DefenseDonateAfter(ok);
-        Assert.Equal(Text("LEVELUP_SUCCESS"), TakeTip());
-        Assert.Equal("2", flag.lbldefenseLevel.text);
-        Assert.Equal("0/4000", flag.lblDefenseFillNumber.text);
-        Assert.Equal(2, GuildSystem.Instance.GetMyGuild().DefenseIncrease);
         Assert.Equal(errors, PlayerLoop.ExceptionCount);
     }
 
@@ -433,6 +430,7 @@ public class GuildTests
         TestServer.Store.FindMember(g.Id, me.PlayerId).CurGuildDefenseFight = 3;
         BattlePlayerRecord rec = new BattlePlayerRecord { Id = TestServer.Store.NewId(), PlayerId = me.PlayerId, LocateName = "GuildDefenseBoss", SceneId = 1901, FightCount = 3, UpdateTime = DateTime.Now };
         TestServer.Store.BattleRecords.Add(rec);
+        TestServer.Store.DefenseRanks.Add(new GuildDefenseBossRank { GuildDefenseBossRankId = TestServer.Store.NewId(), GuildModelId = g.Id, BossLevel = 3, PlayerId = me.PlayerId, PlayerName = me.Name, Damage = 2500 });
         GuildWindow w = OpenGuild(me);
         int errors = PlayerLoop.ExceptionCount;
         Shown<GuildMainWindow>(w, EGuildWindow.Main).OnBossChallengeButtonClicked();
@@ -473,6 +471,11 @@ public class GuildTests
         Assert.True(rec.Damage > 0);                                  // the fight's damage, off the guild's boss
         Assert.Equal(20000 - rec.Damage, TestServer.Store.GuildBosses.Find(b => b.GuildModelId == g.Id && b.SceneId == 1901).CurrentHp);
         Assert.True(TestGame.WaitFor(() => GuildSystem.Instance.GetMember(me.PlayerId).CurGuildDefenseFight == 1));
+
+        OpenGuild(me).OnDefenseDamageListButtonClicked();             // the fight's damage is on the member's row of the level-3 ranking
+        Settle();
+        GuildMemberTemplate row = Assert.Single(Rows<GuildMemberTemplate>(Shown<GuildDefenseRankWindow>(GuildWindow.Instance, EGuildWindow.DefenseBossRank).itemGrid));
+        Assert.Equal((me.Name, (2500 + rec.Damage).ToString()), (row.nameLabel.text, row.livenessLabel.text));
     }
 
     [Fact]
