@@ -584,7 +584,13 @@ public class BookShelf
 
     public bool LoadLocalBookProgress(int bookid)
     {
-        return false;
+        string sprocess = PlayerPrefs.GetString(LEARN_PROGRESS_LOCAL_KEY + "_" + bookid, string.Empty);
+        if (sprocess == string.Empty)
+        {
+            return false;
+        }
+        AddBookProcess(Utils.DeserializeObject<BookProgress>(sprocess));
+        return true;
     }
 
     public bool SaveLocalBookProgress()
@@ -595,6 +601,13 @@ public class BookShelf
 
     public bool SaveLocalBookProgress(int bookid)
     {
+        BookProgress process = GetBookProcess(bookid);
+        if (process == null)
+        {
+            return false;
+        }
+        PlayerPrefs.SetString(LEARN_PROGRESS_LOCAL_KEY + "_" + bookid, Utils.ObjectToString(process));
+        PlayerPrefs.Save();
         return true;
     }
 

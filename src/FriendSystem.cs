@@ -95,13 +95,13 @@ public class FriendSystem
         left = UnityEngine.Mathf.Min(r.Count, left);
         for (var i = 0; i < left;i++ )
         {
-            // The upper bound of Next is exclusive, so only indexes 0 to left-2 are drawn;
-            // duplicates are skipped, so fewer than left may be added.
-            var index = rd.Next(0, left-1);
+            // Draws from the friends not drawn yet, so left different friends are added.
+            var index = rd.Next(0, r.Count);
             var findone = r[index];
             var findit = rlist.Find(p=>p.FriendId == findone.FriendId);
             if (findit == null)
                 rlist.Add(r[index]);
+            r.RemoveAt(index);
         }
 
 

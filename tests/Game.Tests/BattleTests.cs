@@ -274,12 +274,33 @@ public class BattleTests
         Assert.Equal(Constants.MAINMENU_SCREEN, Application.loadedLevelName);
     }
 
+    [Fact]
+    public void Job9_EveryAcceptedFriendIsOfferedAsAHelper()
+    {
+        List<Player> all = new List<Player>(TestServer.Store.Players);
+        try
+        {
+            foreach (int n in new[] { 2, 3 })
+            {
+                Player p = SeedBattler(342, 50);
+                List<Player> pals = new List<Player>();
+                for (int i = 0; i < n; i++) pals.Add(SeedBattler(20, 10));
+                foreach (Player pal in pals) TestServer.Store.Friends.Add(new Friend { Id = TestServer.Store.NewId(), PlayerId = p.PlayerId, FriendId = pal.PlayerId, RequestState = StateType.Accepted });
+                TestServer.Store.Players.RemoveAll(x => x != p && !pals.Contains(x));   // no strangers fill the list of 12
+                ChooseQuest(Continue(p), 0, 0);
+                foreach (Player pal in pals) Assert.NotNull(HelperItem(pal.Name));
+            }
+        }
+        finally { TestServer.Store.Players.Clear(); TestServer.Store.Players.AddRange(all); }
+    }
+
     // ---- job 10: the word battle ----
 
     [Fact]
     public void Job10_RightAnswersWinTheQuest()
     {
-        BattleLogic logic = EnterBattle(SeedBattler(342, 50), 0, 0);
+        Player p = SeedBattler(342, 50);
+        BattleLogic logic = EnterBattle(p, 0, 0);
         GameManager gm = GameManager.GetInstance();
         int before = PlayerLoop.ExceptionCount;
         Word first = WordScheduler.GetInstance().GetCurrentWord();
@@ -295,6 +316,14 @@ public class BattleTests
         TestGame.Click(Battle + "OnClear");
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN && TestGame.Find<BattleEnd>() != null, 300));
         Assert.Equal(before, PlayerLoop.ExceptionCount);
+
+        // A new start continues with the words the battle kept on the device; the server holds no record.
+        string learnt = Utils.ObjectToString(BookShelf.Instance.ActiveBookProcess.WordRecord);
+        Assert.DoesNotContain(TestServer.Store.WordTables, h => h.PlayerId == p.PlayerId);
+        typeof(BookShelf).GetField("mInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        TestGame.ContinueToMainMenu(p, keepPrefs: true);
+        Assert.NotEqual("[]", learnt);
+        Assert.Equal(learnt, Utils.ObjectToString(BookShelf.Instance.ActiveBookProcess.WordRecord));
     }
 
     [Fact]
