@@ -69,10 +69,8 @@ public static partial class Scenes
             control.monsterContainer = PlayerLoop.CreateSceneObject(C + "/MonsterContainer");
             control.dropItem = PlayerLoop.CreateSceneObject("dropItem/0/0/0", typeof(MeshRenderer)).transform.parent.parent.parent.gameObject;
             control.cardModel = BattleCard("cardModel");
-            // The union banner's four labels (each scales in).
-            control.cardUnionAnimation = PlayerLoop.CreateSceneObject(C + "/cardUnionAnimation", typeof(CardUnionBattleAnimation)).GetComponent<CardUnionBattleAnimation>();
-            for (int i = 0; i < 4; i++)
-                control.cardUnionAnimation.labelGrid = PlayerLoop.CreateSceneObject(C + "/cardUnionAnimation/labelGrid/" + i, typeof(UILabel), typeof(TweenScale)).transform.parent.gameObject;
+            // The union banner.
+            control.cardUnionAnimation = UnionBanner(C + "/cardUnionAnimation");
             // The round banner's clip calls ResetMonster when it ends, which asks the first question.
             AnimationClip showRound = new AnimationClip { name = "ShowRound" };
             showRound.AddEvent(new AnimationEvent { functionName = "ResetMonster", time = 1f });

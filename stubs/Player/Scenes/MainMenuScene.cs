@@ -227,17 +227,18 @@ public static partial class Scenes
         // The confirm screen's team slots, named by team order and placed in that order left to right (ShowConfirmHeroScreen sorts them by position;
         // dragging one on another swaps them), and its go-on button; the guide finds them as "Hero/ConfirmHero/HeroElementList" and "Hero/ConfirmHero/btnComfirmHero".
         for (int i = 0; i < Constants.TEAM_CAPACITY; i++)
-            menu.gotoWarList = PlayerLoop.CreateSceneObject(MainMenuPath + "/Hero/ConfirmHero/HeroElementList/" + i, typeof(CardItemUI), typeof(TeamDragDropItem)).transform.parent.gameObject;
+        {
+            Transform slot = PlayerLoop.CreateSceneObject(MainMenuPath + "/Hero/ConfirmHero/HeroElementList/" + i, typeof(CardItemUI), typeof(TeamDragDropItem)).transform;
+            slot.localPosition = new Vector3(i * 100, 0, 0);
+            menu.gotoWarList = slot.parent.gameObject;
+        }
         Button(MainMenuPath + "/Hero/ConfirmHero/btnComfirmHero", root, "OnGoOn");
-        for (int i = 0; i < Constants.TEAM_CAPACITY; i++) menu.gotoWarList.transform.GetChild(i).localPosition = new Vector3(i * 100, 0, 0);
-        // The team screen: its shortcut buttons and the leadership panel (the guide finds them under "ShowStageShortcutUI"), and the union banner's four labels (each scales in).
+        // The team screen: its shortcut buttons and the leadership panel (the guide finds them under "ShowStageShortcutUI"), and the union banner.
         ShowStageShortcutUI shortcut = menu.screen[MainMenu.SCREEN_TEAM].GetComponent<ShowStageShortcutUI>();
         for (int i = 0; i < (int)EShortcutButton.Count; i++)
             shortcut.ShortcutButtons[i] = Button(MainMenuPath + "/screen0/ShowStageShortcutUI/ShortcutArea/Button" + (EShortcutButton)i, shortcut.gameObject, "On" + (EShortcutButton)i + "ButtonClicked");
         shortcut.leaderShipLabel = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/ShowStageShortcutUI/Leadership", typeof(UILabel)).GetComponent<UILabel>();
-        shortcut.unionBattleAnimation = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/unionBattleAnimation", typeof(CardUnionBattleAnimation)).GetComponent<CardUnionBattleAnimation>();
-        for (int i = 0; i < 4; i++)
-            shortcut.unionBattleAnimation.labelGrid = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/unionBattleAnimation/labelGrid/" + i, typeof(UILabel), typeof(TweenScale)).transform.parent.gameObject;
+        shortcut.unionBattleAnimation = UnionBanner(MainMenuPath + "/screen0/unionBattleAnimation");
         // A scene item is a button with its collider (the guide's click target); the card detail's union list sits in its union page, its confirm button confirms the card.
         adventure.sceneItem = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen1/sceneItem", typeof(UIButton), typeof(BoxCollider));
         menu.gameList = new GameObject("gameList", typeof(UIGrid));   // a plain grid: no collider of its own for the guide to find

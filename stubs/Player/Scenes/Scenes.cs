@@ -33,6 +33,15 @@ public static partial class Scenes
         return b.gameObject;
     }
 
+    // A union banner (CardUnionBattleAnimation) with the four labels of its grid, each scaling in.
+    static CardUnionBattleAnimation UnionBanner(string path)
+    {
+        CardUnionBattleAnimation banner = PlayerLoop.CreateSceneObject(path, typeof(CardUnionBattleAnimation)).GetComponent<CardUnionBattleAnimation>();
+        for (int i = 0; i < 4; i++)
+            banner.labelGrid = PlayerLoop.CreateSceneObject(path + "/labelGrid/" + i, typeof(UILabel), typeof(TweenScale)).transform.parent.gameObject;
+        return banner;
+    }
+
     static partial void RegisterBoot();
     static partial void RegisterSplash();
     static partial void RegisterMainMenu();
