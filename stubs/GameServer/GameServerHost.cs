@@ -277,8 +277,12 @@ namespace GameServer
             }
             if (p != null && r.Has("logintimestamp"))
             {
-                // A login on a new server day starts the meal-time stamina flags again (the client only ever sets them).
-                if (p.LoginTime.Date != Now.Date) p.ReceivePS = "0-0";
+                // A login on a new server day starts the meal-time stamina flags and the guild donation counts again (the client only ever sets them).
+                if (p.LoginTime.Date != Now.Date)
+                {
+                    p.ReceivePS = "0-0";
+                    Store.GuildMembers.FindAll(x => x.PlayerId == p.PlayerId).ForEach(x => x.AttackDonateCount = x.DefenseDonateCount = 0);
+                }
                 p.LoginTimeStamp = r.Int("logintimestamp");
                 p.LoginTime = Now;
             }
@@ -704,8 +708,9 @@ namespace GameServer
         }
 
         // The battle's rewards go onto the stored player (a new player's is the echoed PlayerStuff, which replaces the client's
-        // own) as BattleEnd.SendResultAfter gives them to the client's: a win's level bonus (GameManager.LevelupByBonus), gold and
-        // exp, and the stamina cost unless the player levelled up.
+        // own) as BattleEnd.SendResultAfter gives them to the client's: a win's level bonus (GameManager.LevelupByBonus), gold,
+        // exp and the helper's friend points, and the stamina cost unless the player levelled up. The stamina clock is the
+        // client's (TimeStamp), or a level-up's now: the server's, as ServerTime in this process stays at its first use.
         void Reward(Player p, BattleResultNetMsg m)
         {
             if (p == null) return;
@@ -716,8 +721,10 @@ namespace GameServer
                 gm.LevelupByBonus(m.LevelInfo);
                 p.Coin += m.RewardGold;
                 p.Exp += m.RewardExp;
+                if (m.FriendBattle != null) p.FriendPoint += m.FriendBattle.IsAcceptFriend() ? 20 : 5;
             }
             if (!m.IsWin || m.LevelInfo.Level == 0) p.CurrentStamina = Math.Max(p.CurrentStamina - m.StamainaConsume, 0);
+            p.LastRecoverTime = m.IsWin && m.LevelInfo.Level > 0 ? Now : m.TimeStamp;
         }
 
         // A boss fight: the client counts only this fight's damage (DamagePerBattle, from 0 on the record it was given); it adds

@@ -510,17 +510,17 @@ public class BattleTests
 
     // ---- job 12: the battle end ----
 
-    // What a battle's result changes on a player: coins, exp, level, stamina and its maximum.
-    static int[] Rewarded(Player x) { return new[] { x.Coin, x.Exp, x.Level, x.CurrentStamina, x.Stamina }; }
+    // What a battle's result changes on a player: coins, exp, level, stamina and its maximum, friend points.
+    static int[] Rewarded(Player x) { return new[] { x.Coin, x.Exp, x.Level, x.CurrentStamina, x.Stamina, x.FriendPoint }; }
 
     [Fact]
     public void Job12_WinShowsRewardsSavesAndReturns()
     {
-        Player p = SeedBattler(342, 50);
-        BattleLogic logic = EnterBattle(p, 0, 0);
+        Player helper = SeedBattler(20, 10), p = SeedBattler(342, 50, x => x.LastRecoverTime = DateTime.Now.AddHours(-1));   // stamina full for an hour
+        BattleLogic logic = EnterBattle(p, 0, 0, helper.Name);
         GameManager gm = GameManager.GetInstance();
         Player me = gm.CurrentPlayer;
-        int coin = me.Coin, exp = me.Exp, stamina = me.CurrentStamina;
+        int coin = me.Coin, exp = me.Exp, stamina = me.CurrentStamina, points = me.FriendPoint;
         BattleEnd be = WinToBattleEnd(logic);
         int gold = gm.Coin, gained = gm.Exp, cards = gm.Items.Count, before = PlayerLoop.ExceptionCount;
         ThroughBattleEnd();
@@ -529,6 +529,7 @@ public class BattleTests
         Assert.Equal(coin + gold, me.Coin);
         Assert.Equal(exp + gained, me.Exp);
         Assert.Equal(stamina - 2, me.CurrentStamina);
+        Assert.Equal(points + 5, me.FriendPoint);   // the helper is not a friend
         Assert.Equal(cards, TestServer.Store.CardsOf(p.PlayerId).Count - 1);
         QuestProgress cleared = TestServer.Store.Quests.Find(q => q.PlayerId == p.PlayerId && q.SceneId == 0 && q.QuestId == 0);
         Assert.Equal(GameStatus.Complete, cleared.Status);
@@ -552,14 +553,21 @@ public class BattleTests
         Player mine = GameManager.GetInstance().CurrentPlayer;   // the client gives the rewards to this one, then takes the server's echo
         int coin = mine.Coin;
         List<string> titles = new List<string>();
-        ThroughBattleEnd(login =>
+        DateTime serverNow = DateTime.Now.AddMinutes(10);   // the server's clock, ahead of the game's ServerTime
+        Func<DateTime> clock = TestServer.Host.Clock;
+        TestServer.Host.Clock = () => serverNow;
+        try
         {
-            login.nameInput.value = titles.Count == 0 ? taken.Name : name;
-            login.boyToggle.value = true;
-            login.ConfirmButtonClicked();
-            PlayerLoop.WaitIdle();
-            titles.Add(login.titleLabel.text);
-        });
+            ThroughBattleEnd(login =>
+            {
+                login.nameInput.value = titles.Count == 0 ? taken.Name : name;
+                login.boyToggle.value = true;
+                login.ConfirmButtonClicked();
+                PlayerLoop.WaitIdle();
+                titles.Add(login.titleLabel.text);
+            });
+        }
+        finally { TestServer.Host.Clock = clock; }
         Assert.Equal(new[] { "该名字已经存在", "" }, titles.ToArray());
         Player stored = TestServer.Store.Players.Find(x => x.Name == name);
         Assert.NotNull(stored);
@@ -571,6 +579,7 @@ public class BattleTests
         Assert.True(mine.Coin > coin && mine.Level > 1);   // the tutorial's gold and level-up
         Assert.Equal(Rewarded(mine), Rewarded(me));
         Assert.Equal(Rewarded(mine), Rewarded(stored));
+        Assert.Equal(serverNow, stored.LastRecoverTime);   // the level-up's stamina clock is the server's now
     }
 
     [Fact]

@@ -355,6 +355,18 @@ public class GuildTests
         flag.OnDefenseBossDonateButtonClicked();
         Assert.Equal(Text("REACHED_LIMIT"), TakeTip());
         Assert.Equal(errors, PlayerLoop.ExceptionCount);
+
+        Func<DateTime> clock = TestServer.Host.Clock;   // the next server day, a new start: the count starts again
+        TestServer.Host.Clock = () => DateTime.Today.AddDays(1).AddHours(12);
+        try
+        {
+            OpenGuild(me).OnFlagButtonClicked();
+            Settle();
+            Shown<GuildFlagWindow>(GuildWindow.Instance, EGuildWindow.Flag).OnDefenseBossDonateButtonClicked();
+            Settle();
+            Assert.Equal((1, 850), (mine.DefenseDonateCount, stored.Diamond));
+        }
+        finally { TestServer.Host.Clock = clock; }
     }
 
     [Fact]
