@@ -514,10 +514,13 @@ namespace UnityEngine
         // ---- placeholders ----
         static readonly Dictionary<string, int> arrayLengths = new Dictionary<string, int>();
         static readonly Dictionary<string, Type> fieldTypes = new Dictionary<string, Type>();
+        static readonly Dictionary<string, string> fieldParents = new Dictionary<string, string>();
 
         public static void SetArrayLength(Type componentType, string field, int length) { arrayLengths[componentType.FullName + "." + field] = length; }
         public static void SetFieldType(Type componentType, string field, Type concrete) { fieldTypes[componentType.FullName + "." + field] = concrete; }
         public static void SetArrayElementType(Type componentType, string field, int index, Type concrete) { fieldTypes[componentType.FullName + "." + field + "[" + index + "]"] = concrete; }
+        // The filler makes these fields' objects under the owner's child at `parent` (the screen, popup or panel holding them in the scene), not beside the owner.
+        public static void SetFieldParent(Type componentType, string parent, params string[] fields) { foreach (string f in fields) fieldParents[componentType.FullName + "." + f] = parent; }
         public static bool IsPlaceholder(GameObject g) { return g != null && g.placeholder; }
 
         static bool Lookup<T>(Dictionary<string, T> d, Type t, string key, out T v)
@@ -598,7 +601,7 @@ namespace UnityEngine
                 Component reuse = FindReusable(owner.go.tr.root, t, used);
                 if (reuse != null) return reuse;
             }
-            GameObject child = NewPlaceholderChild(owner.go, childName, true);
+            GameObject child = NewPlaceholderChild(Lookup(fieldParents, ct, field, out string parent) ? owner.go.tr.Find(parent).go : owner.go, childName, true);
             if (t == typeof(GameObject)) return child;
             if (t == typeof(Transform)) return child.tr;
             return AddComponent(child, t, true);

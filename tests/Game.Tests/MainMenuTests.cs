@@ -73,6 +73,8 @@ public class MainMenuTests
         Shows(mm, shortcuts.OnBattleButtonClicked, MainMenu.SCREEN_GAME);
         Shows(mm, shortcuts.OnHeroButtonClicked, MainMenu.SCREEN_POCKETWINDOW);
         Shows(mm, shortcuts.OnUpgrateButtonClicked, MainMenu.SCREEN_HERO_LEVEL);
+        Tab(mm, "OnMyTeam", MainMenu.SCREEN_TEAM);
+        Assert.False(TabController.Instance.reactionButton.gameObject.activeInHierarchy);   // the level-up tab bar's "返回" is hidden with its root
         Shows(mm, shortcuts.OnVocabularyButtonClicked, MainMenu.SCREEN_WORDLIBRARY);
         Shows(mm, shortcuts.OnInviteButtonClicked, MainMenu.SCREEN_NEWPLAYERGIFT);
 
@@ -82,6 +84,7 @@ public class MainMenuTests
         Assert.True(shop.heroControl[3].activeSelf);
         Shows(mm, mm.header.OnGoldIconClicked, MainMenu.SCREEN_SHOP);
         Assert.True(shop.heroControl[2].activeSelf && !shop.heroControl[3].activeSelf);
+        Assert.False(shop.GetComponent<ShopSystemUI>().diamondGrid.activeInHierarchy);   // the diamond products belong to panel 3
         mm.header.OnTodayWordsClicked();
         PlayerLoop.Frames(5);
         Assert.NotNull(TestGame.Find<SignUpDayUI>());

@@ -77,7 +77,17 @@ public static partial class Scenes
         PlayerLoop.SetArrayLength(typeof(EvolutionMenu), "attributeToValue", 4);
         PlayerLoop.SetArrayLength(typeof(WordListMenu), "pageLabel", 3);
         PlayerLoop.SetArrayLength(typeof(otherMenu), "_hitTxt_changePW", 3);
-        PlayerLoop.SetArrayLength(typeof(ShopMenu), "heroControl", 4);
+        // Widgets the filler makes for fields, under the screen, popup or panel holding them (hiding it hides them): register (16) and its OK (17),
+        // the name popup, hero detail (7), otherMenu's change-password page (9), the tab bar's root, and the shop's draw, item store and diamond panels.
+        PlayerLoop.SetFieldParent(typeof(MainMenu), "screen16", "_inputEmail", "_inputPassword", "_inputPasswordConfirm", "_regHitText");
+        PlayerLoop.SetFieldParent(typeof(MainMenu), "screen17", "_rgOKemailTxt");
+        PlayerLoop.SetFieldParent(typeof(MainMenu), "UsernamePopup", "nameLabel");
+        PlayerLoop.SetFieldParent(typeof(MainMenu), "screen7", "heroAttribute", "skillDescribe");
+        PlayerLoop.SetFieldParent(typeof(otherMenu), "screenList9", "originInput", "newInput", "confirmInput");
+        PlayerLoop.SetFieldParent(typeof(TabController), "rootObject", "TabList", "reactionButton");
+        PlayerLoop.SetFieldParent(typeof(ShopMenu), "DrawCard", "priceLabel", "friendPointLabel", "cardCountLabel");
+        PlayerLoop.SetFieldParent(typeof(ShopMenu), "heroControl2", "inventoryUI");
+        PlayerLoop.SetFieldParent(typeof(ShopSystemUI), "heroControl3", "diamondGrid", "timeCardGrid", "timeRow1Script", "timeRow2Script", "timeRow3Script");
 
         GameObject uiCamera = UIRoot();
         PlayerLoop.CreateSceneObject("AnySDKToolKit", typeof(AnySDKToolKit));
@@ -87,6 +97,7 @@ public static partial class Scenes
         header.signUpDayScript = PlayerLoop.CreateSceneObject(MainMenuPath + "/HeaderControl/signUpDayScript", typeof(SignUpDayUI)).GetComponent<SignUpDayUI>();
         header.signUpDayScript.gameObject.SetActive(false);
         TabController tabs = PlayerLoop.CreateSceneObject(MainMenuPath + "/TabController", typeof(TabController)).GetComponent<TabController>();
+        tabs.rootObject = PlayerLoop.CreateSceneObject(MainMenuPath + "/TabController/rootObject");   // HideTab hides it, with the tabs and back button
         PlayerLoop.CreateSceneObject(MainMenuPath + "/TutorialSystemUI", typeof(TutorialSystemUI));
         // The main buttons (indexed by EMainButton), each sending its MainMenu handler; the tutorial finds the shop's as "BottomLeftButtons/btnShop".
         MainWindowUI mainWindow = root.GetComponent<MainWindowUI>();
@@ -166,6 +177,9 @@ public static partial class Scenes
         // The developer console (addcard): its input's submit runs the command.
         CommandInput console = PlayerLoop.CreateSceneObject(MainMenuPath + "/CommandInput", typeof(CommandInput)).GetComponent<CommandInput>();
         root.AddComponent<SceneWiring>().wire = () => console.commandInput.onSubmit.Add(new EventDelegate(console.OnSubmit));
+        // The shop's panels, shown one at a time by selectSceen: 0 draw (DrawCard), 1 result, 2 item store, 3 diamond purchase.
+        menu.screen[MainMenu.SCREEN_SHOP].GetComponent<ShopMenu>().heroControl =
+            Array.ConvertAll(new[] { "DrawCard", "heroControl1", "heroControl2", "heroControl3" }, n => PlayerLoop.CreateSceneObject(MainMenuPath + "/ShopScreen/" + n));
         menu.screen[MainMenu.SCREEN_SHOP].AddComponent<ShopSystemUI>();   // ShopMenu finds it on its own object
         // The shop's draw buttons (under DrawCard, where the guide finds them): ShopMenu.OnDrawCard tells them apart by name (a UIButtonMessage sends the button along).
         foreach (string b in new[] { "btnDrawCard0", "btnDrawCard1", "btnDrawCard2", "btnDraw10Card0", "btnDraw10Card1", "btnDraw10Card2" })
