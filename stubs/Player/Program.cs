@@ -98,6 +98,9 @@ public static class Program
             case "type":
                 string text;
                 GameObject go = FindPrefix(rest, out text);
+                // A slider moves to the value (0..1) as a drag would (its onChange runs).
+                UISlider slider = go.GetComponents<UISlider>().FirstOrDefault();
+                if (slider != null) { slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture); break; }
                 UIInput input = go.GetComponent<UIInput>();
                 input.value = text;
                 input.Submit();

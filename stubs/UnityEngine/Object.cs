@@ -142,7 +142,7 @@ namespace UnityEngine
             copy = v;
             if (v == null) return !typeof(Delegate).IsAssignableFrom(t);
             if (v is Object o) { if (map.TryGetValue(o, out Object m)) copy = m; return true; }
-            if (v is string || t.IsValueType) return true;
+            if (v is string || v is Type || t.IsValueType) return true;
             if (v is Delegate || depth > 7) return false;
             if (v is Array a)
             {

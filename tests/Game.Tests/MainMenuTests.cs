@@ -103,6 +103,7 @@ public class MainMenuTests
         Tab(mm, "OnOther", MainMenu.SCREEN_OTHER);
         otherMenu other = mm.screen[MainMenu.SCREEN_OTHER].GetComponent<otherMenu>();
         TestGame.Click(Scenes.MainMenuPath + "/screen5/OnSetUp");
+        PlayerLoop.Frames(1);   // its toggles start
         Assert.True(other.screenList[2].activeSelf);
         return other.screenList[2].GetComponent<setUp>();
     }
@@ -115,19 +116,14 @@ public class MainMenuTests
         setUp set = OpenSettings(mm);
         Assert.True(set.music.value && set.sound.value && set.sentense.value);
 
-        // Each control as the scene wires it: a click flips the toggle, a slider moves, then its handler runs.
-        UICamera.Notify(set.music.gameObject, "OnClick", null);
-        TestGame.Call(set, "OnMusicToggleChanged");
-        set.musicV.value = 0.25f;
-        TestGame.Call(set, "OnMusicSliderChanged");
-        UICamera.Notify(set.sound.gameObject, "OnClick", null);
-        TestGame.Call(set, "OnBattleSoundToggleClicked");
-        set.soundV.value = 0.5f;
-        TestGame.Call(set, "OnBattleSoundSliderChanged");
-        set.soundWordV.value = 0.75f;
-        TestGame.Call(set, "OnWordSoundSliderChanged");
-        UICamera.Notify(set.sentense.gameObject, "OnClick", null);
-        TestGame.Call(set, "OnSentenToggoleChanged");
+        // Each control as the start drives it: a click flips a toggle, `type` moves a slider; the scene's wiring runs its handler.
+        string settings = Scenes.MainMenuPath + "/screen5/screenList2/";
+        TestGame.Click(settings + "music");
+        Program.Command("type " + settings + "musicV 0.25");
+        TestGame.Click(settings + "sound");
+        Program.Command("type " + settings + "soundV 0.5");
+        Program.Command("type " + settings + "soundWordV 0.75");
+        TestGame.Click(settings + "sentense");
         Assert.Equal(0.25f, mm.GetComponent<AudioSource>().volume);
         Assert.Equal(1, PlayerPrefs.GetInt("INIT_MUSICFLAG"));
         Assert.Equal(1, PlayerPrefs.GetInt("INIT_SOUNDFLAG"));
@@ -168,10 +164,11 @@ public class MainMenuTests
         BattleLogic battle = BattleLogic.instance;
         Assert.False(battle.musicAct.value);
         Assert.False(battle.soundAct.value);
+        PlayerLoop.Frames(20);
+        TestGame.Click(BattleTests.Battle + "OnPause");   // the toggles sit in the pause popup
+        PlayerLoop.Frames(1);
         UICamera.Notify(battle.musicAct.gameObject, "OnClick", null);
-        battle.OnMusicToggleClicked();
         UICamera.Notify(battle.soundAct.gameObject, "OnClick", null);
-        battle.OnBattleSoundToggleClicked();
         Assert.Equal(0, PlayerPrefs.GetInt("INIT_MUSICFLAG"));
         Assert.Equal(0, PlayerPrefs.GetInt("INIT_SOUNDFLAG"));
         Assert.Equal(0, PlayerLoop.ExceptionCount);

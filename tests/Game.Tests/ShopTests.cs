@@ -142,14 +142,14 @@ public class ShopTests
         anysdk.AnySDKIAP.TestAnswerPaid = true;
         try
         {
-            ui.timeRow1Script.monthItem.OnItemClicked();
+            UICamera.Notify(ui.timeRow1Script.monthItem.gameObject, "OnClick", null);
             Settle();
             Assert.Equal(TaskCategory.Month1, Gm.CurrentPlayer.MonthTaskType);
             Assert.Equal(ServerTime.GetNewTime().Now.Date, Gm.CurrentPlayer.MonthCardStartDate.Date);
             Assert.Equal(TaskCategory.Month1, TestServer.Store.FindPlayer(seeded.PlayerId).MonthTaskType);
             Assert.Equal(100, Gm.CurrentPlayer.Diamond);   // a card gives no diamonds at once
 
-            ui.timeRow1Script.monthItem.OnItemClicked();
+            UICamera.Notify(ui.timeRow1Script.monthItem.gameObject, "OnClick", null);
             Settle();
         }
         finally { anysdk.AnySDKIAP.TestAnswerPaid = false; }

@@ -123,14 +123,14 @@ public class SocialTests
     public void InviteReward_ApplyShowsCodeAndTasks_ClaimsOnce_AndListsInvitees()
     {
         FreshSingletons();
-        DateTime noon = new DateTime(2026, 5, 13, 12, 0, 0);
-        TestServer.Host.Clock = () => noon;
+        DateTime night = new DateTime(2026, 5, 13, 3, 0, 0);   // the hours daily task rewards are refused; an invitee reward is not
+        TestServer.Host.Clock = () => night;
         try
         {
             Player me = TestGame.SeedPlayer(p => p.Level = 55, 1);
             Player invitee = TestGame.SeedPlayer(p => p.Level = 7, 2);
             GameManager gm = GameManager.GetInstance();
-            TestServer.Store.InviteTasks.Add(new TaskProgress(gm.TaskContainer.Find(281)) { Id = TestServer.Store.NewId(), PlayerId = me.PlayerId, Status = TaskStatus.Complete, UpdateDate = noon });
+            TestServer.Store.InviteTasks.Add(new TaskProgress(gm.TaskContainer.Find(281)) { Id = TestServer.Store.NewId(), PlayerId = me.PlayerId, Status = TaskStatus.Complete, UpdateDate = night });
             TestServer.Store.Invitees.Add(new Friend { Id = TestServer.Store.NewId(), PlayerId = me.PlayerId, FriendId = invitee.PlayerId, RequestState = StateType.Accepted });
             MainMenu mm = TestGame.ContinueToMainMenu(me);
             int errors = PlayerLoop.ExceptionCount;

@@ -32,6 +32,11 @@ public static partial class Scenes
             // The pause popup starts hidden (the other popups are hidden by the code).
             logic.pausePopup = PlayerLoop.CreateSceneObject(L + "/pausePopup", typeof(PausePopup));
             logic.pausePopup.SetActive(false);
+            // Its music and sound toggles run BattleLogic's handlers.
+            logic.musicAct = PlayerLoop.CreateSceneObject(L + "/pausePopup/musicAct", typeof(UIToggle)).GetComponent<UIToggle>();
+            logic.soundAct = PlayerLoop.CreateSceneObject(L + "/pausePopup/soundAct", typeof(UIToggle)).GetComponent<UIToggle>();
+            logic.musicAct.onChange.Add(new EventDelegate(logic.OnMusicToggleClicked));
+            logic.soundAct.onChange.Add(new EventDelegate(logic.OnBattleSoundToggleClicked));
 
             // Parts whose children the code indexes get roots of their own: a widget placed under the UI Root would be
             // taken by every field of its type there (the filler reuses components the builder placed).

@@ -166,7 +166,14 @@ public static partial class Scenes
         // The developer console (addcard): its input's submit runs the command.
         CommandInput console = PlayerLoop.CreateSceneObject(MainMenuPath + "/CommandInput", typeof(CommandInput)).GetComponent<CommandInput>();
         root.AddComponent<SceneWiring>().wire = () => console.commandInput.onSubmit.Add(new EventDelegate(console.OnSubmit));
-        menu.screen[MainMenu.SCREEN_SHOP].AddComponent<ShopSystemUI>();   // ShopMenu finds it on its own object
+        ShopSystemUI shopSystem = menu.screen[MainMenu.SCREEN_SHOP].AddComponent<ShopSystemUI>();   // ShopMenu finds it on its own object
+        // Each time card item's button buys that card.
+        root.AddComponent<SceneWiring>().wire = () =>
+        {
+            foreach (TimeCardRowUI row in new[] { shopSystem.timeRow1Script, shopSystem.timeRow2Script, shopSystem.timeRow3Script })
+                foreach (TimeCardClickableItemUI item in new[] { row.monthItem, row.seasonItem, row.halfyearItem })
+                    item.gameObject.AddComponent<UIEventTrigger>().onClick.Add(new EventDelegate(item.OnItemClicked));
+        };
         // The shop's draw buttons (under DrawCard, where the guide finds them): ShopMenu.OnDrawCard tells them apart by name (a UIButtonMessage sends the button along).
         foreach (string b in new[] { "btnDrawCard0", "btnDrawCard1", "btnDrawCard2", "btnDraw10Card0", "btnDraw10Card1", "btnDraw10Card2" })
             Button(MainMenuPath + "/ShopScreen/DrawCard/" + b, menu.screen[MainMenu.SCREEN_SHOP], "OnDrawCard");
@@ -202,6 +209,17 @@ public static partial class Scenes
         for (int i = 0; i < other.screenList.Length; i++)
             other.screenList[i] = i == 2 ? PlayerLoop.CreateSceneObject(MainMenuPath + "/screen5/screenList2", typeof(setUp)) : PlayerLoop.CreateSceneObject(MainMenuPath + "/screen5/screenList" + i);
         other._emailTxt = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen5/screenList8/_emailTxt", typeof(UILabel)).GetComponent<UILabel>();
+        // The settings page's toggles and sliders run setUp's handlers.
+        setUp settings = other.screenList[2].GetComponent<setUp>();
+        root.AddComponent<SceneWiring>().wire = () =>
+        {
+            settings.music.onChange.Add(new EventDelegate(settings.OnMusicToggleChanged));
+            settings.sound.onChange.Add(new EventDelegate(settings.OnBattleSoundToggleClicked));
+            settings.sentense.onChange.Add(new EventDelegate(settings.OnSentenToggoleChanged));
+            settings.musicV.onChange.Add(new EventDelegate(settings.OnMusicSliderChanged));
+            settings.soundV.onChange.Add(new EventDelegate(settings.OnBattleSoundSliderChanged));
+            settings.soundWordV.onChange.Add(new EventDelegate(settings.OnWordSoundSliderChanged));
+        };
         Buttons(other, "OnAnnouncement", "OnSetUp", "OnMap", "OnAccount", "OnHelp", "OnDevelement", "OnAgreement", "OnSignOut", "changPassword", "onChangPassword");
 
         // The guild's sub-windows (each a GuildbaseUI subclass) start hidden; GuildWindow shows one at a time.
