@@ -370,7 +370,7 @@ public class MainMenuTests
     // A click as the console's `click` sends it, then the frames that follow.
     static void Click(GameObject go) { UICamera.Notify(go, "OnClick", null); PlayerLoop.WaitIdle(); PlayerLoop.Frames(30); PlayerLoop.WaitIdle(); }
     // The object the guide points at (as `show` names it).
-    static GameObject GuideTarget() { return (GameObject)typeof(TutorialTemplate).GetField("targetGO", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(TestGame.Find<TutorialTemplate>()); }
+    internal static GameObject GuideTarget() { return (GameObject)typeof(TutorialTemplate).GetField("targetGO", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(TestGame.Find<TutorialTemplate>()); }
     // A tap on the guide's mask (`call TutorialTemplate ToNextTutorial`).
     static void Tap() { TestGame.Find<TutorialTemplate>().ToNextTutorial(); PlayerLoop.WaitIdle(); PlayerLoop.Frames(30); PlayerLoop.WaitIdle(); }
 
@@ -409,7 +409,9 @@ public class MainMenuTests
         PlayerLoop.Frames(400);
         Assert.Same(mm.shopScreen.getCardTemplate.gameObject, GuideTarget());   // the drawn card; its detail follows
         Click(GuideTarget());
-        for (int i = 0; i < 4; i++) Tap();   // the team, the leader, the leadership panel (step 7)
+        Tap();
+        Assert.Same(mm.heroTeamUI.gameObject, GuideTarget());   // the team panel (step 5)
+        for (int i = 0; i < 3; i++) Tap();   // the leader, the leadership panel (step 7)
         Assert.Equal("TutorialMainMenutearmSet8", TutorialState());
 
         // Slot 2 opens the bag; a card, its confirm button, then the Battle shortcut and the games list.
