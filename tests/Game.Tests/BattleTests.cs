@@ -481,7 +481,11 @@ public class BattleTests
         {
             TutorialTemplate t = TestGame.Find<TutorialTemplate>();
             if (t != null && t.CanContinueAnywhere) t.ToNextTutorial();   // a tap on the tutorial's mask
-            else if (ShownOptions(logic) == 4 && (logic.ScreenStep == ScreenState.Question || logic.ScreenStep == ScreenState.QuickAnswer)) Answer(logic, RightOption());
+            else if (ShownOptions(logic) == 4 && (logic.ScreenStep == ScreenState.Question || logic.ScreenStep == ScreenState.QuickAnswer))
+            {
+                if (t != null) Assert.Same(Child(logic.optionList, RightOption().ToString()), MainMenuTests.GuideTarget());   // the answer and combo steps point at the right answer
+                Answer(logic, RightOption());
+            }
             else if (logic.ScreenStep == ScreenState.Helping) TestGame.Click(Battle + "OnHelp");
             PlayerLoop.Frames(5);
         }
@@ -493,6 +497,7 @@ public class BattleTests
     public void Job11_NewPlayerPlaysTheTutorialBattle()
     {
         BattleLogic logic = TutorialBattle(1);
+        Assert.False(logic.heroReplace[1].activeInHierarchy);   // the pick's cards went with its popup
         GameManager gm = GameManager.GetInstance();
         Player me = gm.CurrentPlayer;
         Assert.Equal(0, me.PlayerId);

@@ -35,12 +35,13 @@ public static partial class Scenes
 
             // Parts whose children the code indexes get roots of their own: a widget placed under the UI Root would be
             // taken by every field of its type there (the filler reuses components the builder placed).
-            // The hero cards of the tutorial pick: child 4 is the selection mark, child 6 the name label (the candidate's name).
+            // The hero cards of the tutorial pick, in its popup (hidden with it): child 4 is the selection mark, child 6 the name label (the candidate's name).
+            logic.ChooseHeroPopup = PlayerLoop.CreateSceneObject(L + "/ChooseHeroPopup");
             logic.heroReplace = new GameObject[3];
             for (int i = 0; i < 3; i++)
             {
-                logic.heroReplace[i] = BattlePart("CardItem" + i, 6);
-                PlayerLoop.CreateSceneObject("CardItem" + i + "/6", typeof(UILabel)).GetComponent<UILabel>().text = GameManager.GetInstance().CharacterContainer.GetCharacter(Constants.CANDIDATE_HERO_ID[i], 1).Name;
+                logic.heroReplace[i] = BattlePart(L + "/ChooseHeroPopup/CardItem" + i, 6);
+                PlayerLoop.CreateSceneObject(L + "/ChooseHeroPopup/CardItem" + i + "/child6", typeof(UILabel)).GetComponent<UILabel>().text = GameManager.GetInstance().CharacterContainer.GetCharacter(Constants.CANDIDATE_HERO_ID[i], 1).Name;
             }
             logic.tutorialScene = BattlePart(L + "/tutorialScene", 4);
             // The tutorial's word list sits on its word screen; a row: child 1 the word label, child 0 the other.
@@ -48,7 +49,7 @@ public static partial class Scenes
             logic.wordScreen.SetActive(false);
             logic.wordItemListTuto = PlayerLoop.CreateSceneObject(L + "/wordScreen/wordItemListTuto");
             logic.wordItemTuto = PlayerLoop.CreateSceneObject("wordItemTuto");
-            for (int i = 0; i < 2; i++) PlayerLoop.CreateSceneObject("wordItemTuto/" + i, typeof(UILabel));
+            for (int i = 0; i < 2; i++) PlayerLoop.CreateSceneObject("wordItemTuto/child" + i, typeof(UILabel));
             // An answer button: the option (named by its index) holds the button that sends OnSelect, a sprite and a label.
             logic.optionItem = PlayerLoop.CreateSceneObject("optionItem");
             PlayerLoop.CreateSceneObject("optionItem/Button", typeof(UIButtonMessage), typeof(UISprite), typeof(BoxCollider)).GetComponent<UIButtonMessage>().functionName = "OnSelect";
@@ -57,8 +58,8 @@ public static partial class Scenes
             logic.exampleItem = PlayerLoop.CreateSceneObject("exampleItem");
             for (int i = 0; i < 4; i++) PlayerLoop.CreateSceneObject("exampleItem/" + i, typeof(UILabel));
             BattlePart("exampleItem/right", 1);
-            BattlePart("exampleItem/right/1", 1);
-            PlayerLoop.CreateSceneObject("exampleItem/right/1/1", typeof(UILabel));
+            BattlePart("exampleItem/right/child1", 1);
+            PlayerLoop.CreateSceneObject("exampleItem/right/child1/child1", typeof(UILabel));
             PlayerLoop.CreateSceneObject("exampleItem/wrong");
 
             // The buttons of BattleLogic's private handlers; a hero card of the tutorial pick sends OnSelectHero with itself.
@@ -67,7 +68,7 @@ public static partial class Scenes
 
             control.heroContainer = PlayerLoop.CreateSceneObject(C + "/HeroContainer");
             control.monsterContainer = PlayerLoop.CreateSceneObject(C + "/MonsterContainer");
-            control.dropItem = PlayerLoop.CreateSceneObject("dropItem/0/0/0", typeof(MeshRenderer)).transform.parent.parent.parent.gameObject;
+            control.dropItem = PlayerLoop.CreateSceneObject("dropItem/child0/child0/child0", typeof(MeshRenderer)).transform.parent.parent.parent.gameObject;
             control.cardModel = BattleCard("cardModel");
             // The union banner.
             control.cardUnionAnimation = UnionBanner(C + "/cardUnionAnimation");
@@ -83,10 +84,10 @@ public static partial class Scenes
     {
         CardControl card = PlayerLoop.CreateSceneObject(path, typeof(CardControl)).GetComponent<CardControl>();
         card.HpContainer = PlayerLoop.CreateSceneObject(path + "/HpContainer");
-        PlayerLoop.CreateSceneObject(path + "/HpContainer/0", typeof(UISprite));
-        PlayerLoop.CreateSceneObject(path + "/HpContainer/1", typeof(UISprite));
+        PlayerLoop.CreateSceneObject(path + "/HpContainer/child0", typeof(UISprite));
+        PlayerLoop.CreateSceneObject(path + "/HpContainer/child1", typeof(UISprite));
         card.talk = BattlePart(path + "/talk", 1);
-        PlayerLoop.CreateSceneObject(path + "/talk/1", typeof(UILabel));
+        PlayerLoop.CreateSceneObject(path + "/talk/child1", typeof(UILabel));
         card.damageLabel = PlayerLoop.CreateSceneObject(path + "/damageLabel", typeof(UILabel)).GetComponent<UILabel>();
         card.wordLevelDamageLabel = PlayerLoop.CreateSceneObject(path + "/wordLevelDamageLabel", typeof(UILabel)).GetComponent<UILabel>();
         card.unionHpLabel = PlayerLoop.CreateSceneObject(path + "/unionHpLabel", typeof(UILabel)).GetComponent<UILabel>();
@@ -96,11 +97,11 @@ public static partial class Scenes
         return card.gameObject;
     }
 
-    // A placeholder object with n children named by their index.
+    // A placeholder object with n children named by their index ("child0"…; a bare digit names the answer options, which the guide finds by name).
     static GameObject BattlePart(string path, int n)
     {
         GameObject g = PlayerLoop.CreateSceneObject(path);
-        for (int i = 0; i < n; i++) PlayerLoop.CreateSceneObject(path + "/" + i);
+        for (int i = 0; i < n; i++) PlayerLoop.CreateSceneObject(path + "/child" + i);
         return g;
     }
 }
