@@ -134,13 +134,16 @@ public static class Program
         }
         // The object the guide highlights (its arrow points there), as `click` takes it.
         foreach (TutorialTemplate t in Object.FindObjectsOfType<TutorialTemplate>())
-            if (typeof(TutorialTemplate).GetField("targetGO", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(t) is GameObject g && g != null)
+            if (GuideTarget(t) is GameObject g && g != null)
                 sb.AppendLine("guide points at " + PlayerLoop.Path(g) + "#" + (1 + Enumerable.Range(0, g.transform.GetSiblingIndex()).Count(i => g.transform.parent.GetChild(i).name == g.name)));
         foreach (UIInput i in Object.FindObjectsOfType<UIInput>()) sb.AppendLine("input " + PlayerLoop.Path(i.gameObject) + " = " + i.value);
         foreach (UILabel l in Object.FindObjectsOfType<UILabel>())
             if (!string.IsNullOrEmpty(l.text)) sb.AppendLine("label " + PlayerLoop.Path(l.gameObject) + " = " + l.text);
         output.Write(sb.ToString());
     }
+
+    // The object a guide highlights (its private targetGO).
+    public static GameObject GuideTarget(TutorialTemplate t) { return (GameObject)typeof(TutorialTemplate).GetField("targetGO", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(t); }
 
     // Invokes a public method the game's own code declares (on the component or its game base classes, none of the engine's, NGUI's or the SDKs')
     // on every active instance of the game's component named by its simple type name, as the scene's wiring would (private handlers run by `click`).

@@ -370,7 +370,7 @@ public class MainMenuTests
     // A click as the console's `click` sends it, then the frames that follow.
     static void Click(GameObject go) { UICamera.Notify(go, "OnClick", null); PlayerLoop.WaitIdle(); PlayerLoop.Frames(30); PlayerLoop.WaitIdle(); }
     // The object the guide points at (as `show` names it).
-    internal static GameObject GuideTarget() { return (GameObject)typeof(TutorialTemplate).GetField("targetGO", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(TestGame.Find<TutorialTemplate>()); }
+    internal static GameObject GuideTarget() { return Program.GuideTarget(TestGame.Find<TutorialTemplate>()); }
     // A tap on the guide's mask (`call TutorialTemplate ToNextTutorial`).
     static void Tap() { TestGame.Find<TutorialTemplate>().ToNextTutorial(); PlayerLoop.WaitIdle(); PlayerLoop.Frames(30); PlayerLoop.WaitIdle(); }
 
