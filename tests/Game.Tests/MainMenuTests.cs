@@ -71,6 +71,17 @@ public class MainMenuTests
         Shows(mm, shortcuts.OnProgressButtonClicked, MainMenu.SCREEN_WORD);
         Shows(mm, shortcuts.OnRewardButtonClicked, MainMenu.SCREEN_REWARD);
         Shows(mm, shortcuts.OnBattleButtonClicked, MainMenu.SCREEN_GAME);
+        // The shop entered from there shows its own three tabs, each showing its panel, and its back button returns to the team.
+        string bar = Scenes.MainMenuPath + "/TabController/rootObject/";
+        Shows(mm, () => TestGame.Click(Scenes.MainMenuPath + "/BottomLeftButtons/btnShop"), MainMenu.SCREEN_SHOP);
+        PlayerLoop.Frames(2);
+        Assert.Equal(new[] { "招募", "商店", "钻石" }, TabController.Instance.TabList.Where(t => t.gameObject.activeSelf).Select(t => t.tabLabel.text));
+        foreach (int tab in new[] { 1, 2, 0 })
+        {
+            TestGame.Click(bar + "TabList" + tab);
+            Assert.True(mm.shopScreen.heroControl[tab == 0 ? 0 : tab + 1].activeSelf);
+        }
+        Shows(mm, () => TestGame.Click(bar + "reactionButton"), MainMenu.SCREEN_TEAM);
         Shows(mm, shortcuts.OnHeroButtonClicked, MainMenu.SCREEN_POCKETWINDOW);
         Shows(mm, shortcuts.OnUpgrateButtonClicked, MainMenu.SCREEN_HERO_LEVEL);
         Tab(mm, "OnMyTeam", MainMenu.SCREEN_TEAM);

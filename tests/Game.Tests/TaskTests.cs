@@ -209,7 +209,7 @@ public class TaskTests
         try
         {
             Player inviter = TestGame.SeedPlayer(p => p.Level = 55, 1), me = TestGame.SeedPlayer(null, 1);
-            MainMenu mm = Start(me, Noon);
+            MainMenu mm = Start(me, Noon.Date.AddHours(3));   // the daily tasks' 00:00-05:00 rule does not hold for the gift
             GameManager gm = GameManager.GetInstance();
             int errors = PlayerLoop.ExceptionCount;
             mm.OnInviteButtonClicked();
@@ -237,7 +237,7 @@ public class TaskTests
             int diamond = gm.CurrentPlayer.Diamond, cards = gm.CurrentPlayer.MyCharacter.Count;
             foreach (int id in new[] { 291, 292, 291 })
             {
-                Row(gift.taskContainer, id).OnInviteeItemClicked();
+                UICamera.Notify(Row(gift.taskContainer, id).gameObject, "OnClick", null);
                 PlayerLoop.WaitIdle();
                 PlayerLoop.Frames(3);
                 PlayerLoop.WaitIdle();

@@ -140,10 +140,10 @@ public static partial class Scenes
         root.AddComponent<SceneWiring>().wire = () => taskMenu.taskContainer.GetComponent<UIGrid>().sorting = UIGrid.Sorting.Custom;
         // Its tab group's back button returns to the team screen.
         PlayerLoop.CreateSceneObject(MainMenuPath + "/screen12/tabAgent", typeof(TabAgent)).GetComponent<TabAgent>().ReactCallback = new EventDelegate(menu.OnMyTeam);
-        // Rows made from missing prefabs answer a click with the handler the prefab wires (the invite list's rows: the invitee handler).
+        // Rows made from missing prefabs answer a click with the handler the prefab wires (the invite lists' rows: the invitee handler).
         RowClick taskRow = Resources.Load<GameObject>("UIPrefabs/TaskItemTemplate").GetComponent<RowClick>();
         taskRow.handler = "OnTaskItemClicked";
-        taskRow.list = typeof(InviteReward);
+        taskRow.lists = new[] { typeof(InviteReward), typeof(NewPlayerGift) };
         taskRow.listHandler = "OnInviteeItemClicked";
         BookShelfUI books = menu.screen[MainMenu.SCREEN_WORDLIBRARY].GetComponent<BookShelfUI>();
         root.AddComponent<SceneWiring>().wire = () => books.bookItemPrefab.GetComponent<RowClick>().handler = "OnButtonClicked";
@@ -181,6 +181,12 @@ public static partial class Scenes
         menu.screen[MainMenu.SCREEN_SHOP].GetComponent<ShopMenu>().heroControl =
             Array.ConvertAll(new[] { "DrawCard", "heroControl1", "heroControl2", "heroControl3" }, n => PlayerLoop.CreateSceneObject(MainMenuPath + "/ShopScreen/" + n));
         ShopSystemUI shopSystem = menu.screen[MainMenu.SCREEN_SHOP].AddComponent<ShopSystemUI>();   // ShopMenu finds it on its own object
+        // Its tab group: 0 draw, 1 item store, 2 diamonds (the panels selectSceen shows); the back button returns to the team screen.
+        ShopMenu shopMenu = menu.screen[MainMenu.SCREEN_SHOP].GetComponent<ShopMenu>();
+        TabAgent shopTabs = PlayerLoop.CreateSceneObject(MainMenuPath + "/ShopScreen/tabAgent", typeof(TabAgent)).GetComponent<TabAgent>();
+        shopTabs.ButtonNames = new List<string> { "招募", "商店", "钻石" };
+        shopTabs.ButtonActions = new List<EventDelegate> { new EventDelegate(shopMenu.OnDrawCardTab), new EventDelegate(shopMenu.OnIapTab), new EventDelegate(shopMenu.OnMasonry) };
+        shopTabs.ReactCallback = new EventDelegate(menu.OnMyTeam);
         // Each time card item's button buys that card.
         root.AddComponent<SceneWiring>().wire = () =>
         {
