@@ -89,8 +89,9 @@ public static class Program
             case "show": Show(); break;
             case "call": Call(words[0], words[1], words.Skip(2).ToArray()); break;
             case "click":
-                // NGUI's raycast misses an object whose collider is off (GetComponents: a placeholder would add the one asked for).
+                // NGUI's raycast misses an object the scene hides or whose collider is off (GetComponents: a placeholder would add the one asked for).
                 GameObject target = Find(Unquote(rest));
+                if (!target.activeInHierarchy) throw new ArgumentException(rest + " is hidden: no touch reaches it");
                 if (target.GetComponents<Collider>().Any(c => !c.enabled)) throw new ArgumentException("the collider of " + rest + " is disabled: no touch reaches it");
                 UICamera.Notify(target, "OnClick", null);
                 break;

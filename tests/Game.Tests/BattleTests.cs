@@ -173,7 +173,7 @@ public class BattleTests
         Fight(logic, true);
         Assert.True(logic.clearPopup.activeSelf);
         PlayerLoop.Frames(60);
-        TestGame.Click(Battle + "OnClear");   // the clear popup's button
+        TestGame.Click(Battle + "clearPopup/OnClear");   // the clear popup's button
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN && TestGame.Find<BattleEnd>() != null, 300));
         PlayerLoop.Frames(5);   // its Start opens the word screen
         return TestGame.Find<BattleEnd>();
@@ -305,6 +305,7 @@ public class BattleTests
         int before = PlayerLoop.ExceptionCount;
         Word first = WordScheduler.GetInstance().GetCurrentWord();
         Assert.True(first.Vocab == logic.wordLabel.text || first.Definition == logic.defLabel.text);
+        Assert.Throws<ArgumentException>(() => Program.Command("click " + Battle + "clearPopup/OnClear"));   // hidden until the win
         int answers = Fight(logic, true);
         Assert.True(logic.clearPopup.activeSelf);
         Assert.True(gm.IsLastBattleWin);
@@ -313,7 +314,7 @@ public class BattleTests
         Assert.True(gm.Coin > 0);
         Assert.InRange(WordScheduler.GetInstance().GetAnsweredWords().Count, 1, answers);
         PlayerLoop.Frames(60);
-        TestGame.Click(Battle + "OnClear");
+        Program.Command("click " + Battle + "clearPopup/OnClear");
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN && TestGame.Find<BattleEnd>() != null, 300));
         Assert.Equal(before, PlayerLoop.ExceptionCount);
 
@@ -349,7 +350,7 @@ public class BattleTests
         Assert.False(gm.IsLastBattleWin);
         Assert.Empty(gm.Heroes);
         int stamina = gm.CurrentPlayer.CurrentStamina, cost = gm.CurrentQuest.Stamina / 4;
-        TestGame.Click(Battle + "GotoWarEnd");   // the game-over popup's button
+        TestGame.Click(Battle + "gameOverPopup/GotoWarEnd");   // the game-over popup's button
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN && TestGame.Find<BattleEnd>() != null, 300));
         int memories = TestServer.Store.WordMemories.Count;
         ThroughBattleEnd();
@@ -508,7 +509,7 @@ public class BattleTests
         Assert.Contains(gm.Items, c => c.CharacterId == 95);   // the tutorial's card drop
         Assert.True(gm.IsLastBattleWin);
         PlayerLoop.Frames(60);
-        TestGame.Click(Battle + "OnClear");
+        TestGame.Click(Battle + "clearPopup/OnClear");
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN, 300));
         Assert.Equal(0, PlayerLoop.ExceptionCount);
     }
@@ -552,7 +553,7 @@ public class BattleTests
         Player taken = SeedBattler(1, 1);
         BattleLogic logic = TutorialBattle(0);
         PlayerLoop.Frames(60);
-        TestGame.Click(Battle + "OnClear");
+        TestGame.Click(Battle + "clearPopup/OnClear");
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN, 300));
         string name = NewName();
         Player mine = GameManager.GetInstance().CurrentPlayer;   // the client gives the rewards to this one, then takes the server's echo
@@ -701,7 +702,7 @@ public class BattleTests
         Assert.True(logic.gameOverPopup.activeSelf);
         int damage = BattleSystem.Instance.BattleRecord.DamagePerBattle;
         Assert.True(damage > 0);
-        TestGame.Click(Battle + "GotoWarEnd");
+        TestGame.Click(Battle + "gameOverPopup/GotoWarEnd");
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN, 300));
         ThroughBattleEnd();
         BattlePlayerRecord rec = TestServer.Store.BattleRecords.Find(r => r.PlayerId == p.PlayerId && r.LocateName == "ExpeditionGlobalBoss");

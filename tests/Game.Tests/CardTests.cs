@@ -77,6 +77,8 @@ public class CardTests
         Assert.Equal(new[] { "1/5", "60", "300", "4", "甘道夫" }, Array.ConvertAll(mm.heroAttribute, l => l.text));
         Assert.Equal(GM.SkillContainer.Find(SkillCategory.AnswerSkill, 2).Name, mm.skillDescribe[0].text);
         Assert.Equal(GM.SkillContainer.Find(SkillCategory.SpecialSkill, 2).Name, mm.skillDescribe[2].text);
+        foreach (string b in new[] { "mButtonConfirm", "OnHeroDeselect" })   // the bag's display mode: no team change
+            Assert.Throws<ArgumentException>(() => Program.Command("click " + Scenes.MainMenuPath + "/screen7/" + b));
 
         // Paging the detail walks the player's cards in bag order.
         CardInfoShowUI info = mm.screen[MainMenu.SCREEN_HERO_DETAIL].GetComponent<CardInfoShowUI>();
@@ -189,7 +191,7 @@ public class CardTests
         Click(mm.heroTeamUI.memberTrans[1].gameObject);
         ClickBagCard(25);
         Assert.True(mm.deselectButton.activeSelf);
-        TestGame.Click(Scenes.MainMenuPath + "/OnHeroDeselect");
+        TestGame.Click(Scenes.MainMenuPath + "/screen7/OnHeroDeselect");
         Settle();
         Assert.True(TestGame.WaitFor(() => mm.screen[MainMenu.SCREEN_TEAM].activeSelf, 200));
         Assert.Equal("41@0", ServerTeam(seeded));
@@ -197,7 +199,7 @@ public class CardTests
         PlayerLoop.Frames(40);   // the curtain opens again
         Click(mm.heroTeamUI.memberTrans[0].gameObject);
         ClickBagCard(41);
-        TestGame.Click(Scenes.MainMenuPath + "/OnHeroDeselect");
+        TestGame.Click(Scenes.MainMenuPath + "/screen7/OnHeroDeselect");
         Settle();
         Assert.Equal("Your team needs at least one card.", Popup.tipLabel.text);
         Assert.Equal("41@0", ServerTeam(seeded));

@@ -458,7 +458,7 @@ public class MainMenuTests
             PlayerLoop.Frames(5);
         }
         PlayerLoop.Frames(60);
-        TestGame.Click(BattleTests.Battle + "OnClear");
+        TestGame.Click(BattleTests.Battle + "clearPopup/OnClear");
         Assert.True(PlayerLoop.RunUntil(() => Application.loadedLevelName == Constants.RESULT_SCREEN, 300));
         BattleTests.ThroughBattleEnd();
         Assert.True(PlayerLoop.RunUntil(() => TutorialState() == "TutorialMainMenuTearmSet21", 300));

@@ -68,7 +68,10 @@ public static partial class Scenes
             PlayerLoop.CreateSceneObject("exampleItem/wrong");
 
             // The buttons of BattleLogic's private handlers; a hero card of the tutorial pick sends OnSelectHero with itself.
-            Buttons(logic, "OnHelp", "OnConfirmSelectHero", "OnClear", "OnCancel", "OnRestart", "OnQuit", "OnVoice", "OnChangeBattleMode", "StudyNewWord", "GotoWarEnd", "OnPause");
+            Buttons(logic, "OnHelp", "OnConfirmSelectHero", "OnCancel", "OnRestart", "OnQuit", "OnVoice", "OnChangeBattleMode", "StudyNewWord", "OnPause");
+            // The won battle's button in the clear popup, the lost one's in the game-over popup (InitGame hides them; Win and the loss show them).
+            logic.clearPopup = Button(L + "/clearPopup/OnClear", logic.gameObject, "OnClear").transform.parent.gameObject;
+            logic.gameOverPopup = Button(L + "/gameOverPopup/GotoWarEnd", logic.gameObject, "GotoWarEnd").transform.parent.gameObject;
             foreach (GameObject card in logic.heroReplace) card.AddComponent<UIEventTrigger>().onClick.Add(new EventDelegate(() => logic.SendMessage("OnSelectHero", card)));
 
             control.heroContainer = PlayerLoop.CreateSceneObject(C + "/HeroContainer");

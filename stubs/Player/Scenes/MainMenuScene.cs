@@ -194,7 +194,7 @@ public static partial class Scenes
         // The drawn card (the guide finds it as "ShopScreen/heroCard"): a tap shows its detail.
         menu.screen[MainMenu.SCREEN_SHOP].GetComponent<ShopMenu>().getCardTemplate = Button(MainMenuPath + "/ShopScreen/heroCard", menu.screen[MainMenu.SCREEN_SHOP], "OnHeroDetailed").GetComponent<CardModelTemplate>();
         // The buttons of private handlers (`call` reaches public ones only): click "UI Root/MainMenu/OnReg" and so on.
-        Buttons(menu, "OnHeroDeselect", "OnCloseDetail", "OnSellConfirm", "OnToPlan", "OnTutorial",
+        Buttons(menu, "OnCloseDetail", "OnSellConfirm", "OnToPlan", "OnTutorial",
             "OnAddCoin", "OnAddDiamond", "OnShowReg", "OnReg", "OnCloseReg", "OnWordBackUp", "OnCloseUsername", "OnUpdateUsername");
         Button(MainMenuPath + "/LevelupScreen/ComfirmButton", levelUp.gameObject, "OnConfirmLevelup");   // the guide finds it by this name
         // The heroes to level up and to evolve: a tap opens the bag.
@@ -271,14 +271,16 @@ public static partial class Scenes
             shortcut.ShortcutButtons[i] = Button(MainMenuPath + "/screen0/ShowStageShortcutUI/ShortcutArea/Button" + (EShortcutButton)i, shortcut.gameObject, "On" + (EShortcutButton)i + "ButtonClicked");
         shortcut.leaderShipLabel = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/ShowStageShortcutUI/Leadership", typeof(UILabel)).GetComponent<UILabel>();
         shortcut.unionBattleAnimation = UnionBanner(MainMenuPath + "/screen0/unionBattleAnimation");
-        // A scene item is a button with its collider (the guide's click target); the card detail's union list sits in its union page, its confirm button confirms the card.
+        // A scene item is a button with its collider (the guide's click target); the card detail's union list sits in its union page, its confirm and deselect
+        // buttons (shown by DisplyHeroAttribute as the bag's mode needs) put the card in the team or take it out.
         adventure.sceneItem = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen1/sceneItem", typeof(UIButton), typeof(BoxCollider));
         menu.gameList = new GameObject("gameList", typeof(UIGrid));   // a plain grid: no collider of its own for the guide to find
         menu.gameList.transform.parent = adventure.transform;   // the games screen's
         CardInfoShowUI cardInfo = menu.screen[MainMenu.SCREEN_HERO_DETAIL].GetComponent<CardInfoShowUI>();
         cardInfo.unionGrid = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen7/cardUnionArea/unionGrid", typeof(UIGrid));
         cardInfo.cardUnionArea = cardInfo.unionGrid.transform.parent.gameObject;
-        cardInfo.mButtonConfirm = Button(MainMenuPath + "/screen7/mButtonConfirm", root, "OnHeroConfirm");
+        cardInfo.mButtonConfirm = menu.confirmHeroButon = Button(MainMenuPath + "/screen7/mButtonConfirm", root, "OnHeroConfirm");
+        menu.deselectButton = Button(MainMenuPath + "/screen7/OnHeroDeselect", root, "OnHeroDeselect");
         // The survey window's questions (ids 1..3: one answer, several answers, a comment) and the menu's survey button that opens it.
         string[] questions = { "How do you like the game?", "What do you learn words for?", "Anything else to tell us?" };
         string[] options = { "Very much", "It's fine", "Not much", "Exams", "Work", "Fun" };
