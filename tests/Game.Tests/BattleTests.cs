@@ -480,7 +480,7 @@ public class BattleTests
         for (int guard = 0; guard < 300 && !logic.clearPopup.activeSelf; guard++)
         {
             TutorialTemplate t = TestGame.Find<TutorialTemplate>();
-            if (t != null && t.CanContinueAnywhere) t.ToNextTutorial();   // a tap on the tutorial's mask
+            if (t != null && t.CanContinueAnywhere) UICamera.Notify(t.maskArea, "OnClick", null);   // a tap on the tutorial's mask
             else if (ShownOptions(logic) == 4 && (logic.ScreenStep == ScreenState.Question || logic.ScreenStep == ScreenState.QuickAnswer))
             {
                 if (t != null) Assert.Same(Child(logic.optionList, RightOption().ToString()), MainMenuTests.GuideTarget());   // the answer and combo steps point at the right answer

@@ -371,8 +371,8 @@ public class MainMenuTests
     static void Click(GameObject go) { UICamera.Notify(go, "OnClick", null); PlayerLoop.WaitIdle(); PlayerLoop.Frames(30); PlayerLoop.WaitIdle(); }
     // The object the guide points at (as `show` names it).
     internal static GameObject GuideTarget() { return Program.GuideTarget(TestGame.Find<TutorialTemplate>()); }
-    // A tap on the guide's mask (`call TutorialTemplate ToNextTutorial`).
-    static void Tap() { TestGame.Find<TutorialTemplate>().ToNextTutorial(); PlayerLoop.WaitIdle(); PlayerLoop.Frames(30); PlayerLoop.WaitIdle(); }
+    // A tap on the guide's mask (its special background where a step swaps them).
+    static void Tap() { TutorialTemplate t = TestGame.Find<TutorialTemplate>(); Click(t.maskArea.activeSelf ? t.maskArea : t.specialBackground); }
 
     [Fact]
     public void BackFromTheFirstBattleTheMenuGuideWalksThroughTheSecondBattleRewardLevelUpAndEvolutionAndSavesTheStep()
@@ -411,6 +411,8 @@ public class MainMenuTests
         Click(GuideTarget());
         Tap();
         Assert.Same(mm.heroTeamUI.gameObject, GuideTarget());   // the team panel (step 5)
+        // While it explains, the slots' colliders are off: the console's click on one is refused.
+        Assert.Throws<ArgumentException>(() => Program.Command("click " + PlayerLoop.Path(mm.heroTeamUI.memberTrans[1].gameObject)));
         for (int i = 0; i < 3; i++) Tap();   // the leader, the leadership panel (step 7)
         Assert.Equal("TutorialMainMenutearmSet8", TutorialState());
 

@@ -1,4 +1,4 @@
-// Stand-in for the boot scene: GameApplication (kept across loads) and an NGUI camera for the popups it opens.
+// Stand-in for the boot scene: GameApplication (kept across loads), an NGUI camera for the popups it opens, and the guide prefab's mask wiring.
 using UnityEngine;
 
 public static partial class Scenes
@@ -11,6 +11,10 @@ public static partial class Scenes
         {
             UIRoot();
             PlayerLoop.CreateSceneObject("GameApplication", typeof(GameApplication));
+            // The guide's prefab: a tap on its mask or special background runs its template's OnOtherAreaClicked.
+            TutorialTemplate guide = Resources.Load<GameObject>("UIPrefabs/TutorialTemplate").GetComponent<TutorialTemplate>();
+            foreach (GameObject g in new[] { guide.maskArea, guide.specialBackground })
+                g.AddComponent<UIEventTrigger>().onClick.Add(new EventDelegate(() => NGUITools.FindInParents<TutorialTemplate>(UIEventTrigger.current.gameObject).OnOtherAreaClicked()));
         });
     }
 

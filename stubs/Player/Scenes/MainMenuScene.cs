@@ -162,10 +162,10 @@ public static partial class Scenes
         pocket.displayAndSellTab.gameObject.SetActive(false);
         pocket.buildTeamTab.gameObject.SetActive(false);   // PocketUI.EnableTabAgent shows the one its mode needs
         HeroTeamUI heroTeam = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/ShowStageShortcutUI/HeroTeam", typeof(HeroTeamUI)).GetComponent<HeroTeamUI>();
-        // A slot's card model sits under a parent whose name carries the slot index (OnHeroButtonClicked hands that parent to OnChangeHero).
+        // A slot's card model (with its collider, which the guide's team step switches off) sits under a parent whose name carries the slot index (OnHeroButtonClicked hands that parent to OnChangeHero).
         heroTeam.memberTrans = new Transform[6];
         for (int i = 0; i < heroTeam.memberTrans.Length; i++)
-            heroTeam.memberTrans[i] = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/ShowStageShortcutUI/HeroTeam/member" + i + "/model", typeof(CardModelTemplate)).transform;
+            heroTeam.memberTrans[i] = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/ShowStageShortcutUI/HeroTeam/member" + i + "/model", typeof(CardModelTemplate), typeof(BoxCollider)).transform;
         // Material slots: LevelUpMenu.InitHero indexes 8 children of heroList; EvolutionMenu lists the CardItemUIs under itemList.
         LevelUpMenu levelUp = menu.screen[MainMenu.SCREEN_HERO_LEVEL].GetComponent<LevelUpMenu>();
         EvolutionMenu evolution = menu.screen[MainMenu.SCREEN_HERO_EVO].GetComponent<EvolutionMenu>();
