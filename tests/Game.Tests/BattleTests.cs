@@ -223,6 +223,7 @@ public class BattleTests
         TestGame.Click(Scenes.MainMenuPath + "/Hero/ConfirmHero/btnComfirmHero");
         PlayerLoop.WaitIdle();
         Assert.True(mm.screen[MainMenu.SCREEN_WORDS].activeSelf);
+        Assert.False(mm.heroTask[0].gameObject.activeInHierarchy);   // the quest labels belong to the confirm screen
         Assert.NotEmpty(WordScheduler.GetInstance().GetCurrentWordList());
         mm.OnIsWar();
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.BATTLE_SCREEN && BattleLogic.instance != null));

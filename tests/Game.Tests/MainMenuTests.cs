@@ -224,6 +224,7 @@ public class MainMenuTests
             TestGame.Click(Scenes.MainMenuPath + "/screen5/onChangPassword");
             PlayerLoop.WaitIdle();
         };
+        Assert.Equal(-1, pwHint());
         change("wrong", "xyz", "xyz");
         Assert.Equal(2, pwHint());
         change("abc", "xyz", "xy");

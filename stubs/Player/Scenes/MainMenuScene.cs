@@ -78,16 +78,24 @@ public static partial class Scenes
         PlayerLoop.SetArrayLength(typeof(WordListMenu), "pageLabel", 3);
         PlayerLoop.SetArrayLength(typeof(otherMenu), "_hitTxt_changePW", 3);
         // Widgets the filler makes for fields, under the screen, popup or panel holding them (hiding it hides them): register (16) and its OK (17),
-        // the name popup, hero detail (7), otherMenu's change-password page (9), the tab bar's root, and the shop's draw, item store and diamond panels.
+        // the name popup, hero confirm (11) and the words before battle (15), hero detail's normal tab (7), the word policy button (2), otherMenu's
+        // change-password page (9), the tab bar's root, the shop's draw, result, item store and diamond panels, and the bag's footers (20).
         PlayerLoop.SetFieldParent(typeof(MainMenu), "screen16", "_inputEmail", "_inputPassword", "_inputPasswordConfirm", "_regHitText");
         PlayerLoop.SetFieldParent(typeof(MainMenu), "screen17", "_rgOKemailTxt");
         PlayerLoop.SetFieldParent(typeof(MainMenu), "UsernamePopup", "nameLabel");
-        PlayerLoop.SetFieldParent(typeof(MainMenu), "screen7", "heroAttribute", "skillDescribe");
-        PlayerLoop.SetFieldParent(typeof(otherMenu), "screenList9", "originInput", "newInput", "confirmInput");
+        PlayerLoop.SetFieldParent(typeof(MainMenu), "Hero/ConfirmHero", "heroTask");
+        PlayerLoop.SetFieldParent(typeof(MainMenu), "screen15", "wordItemList");
+        PlayerLoop.SetFieldParent(typeof(MainMenu), "screen7/normalInfoArea", "heroAttribute", "skillDescribe");
+        PlayerLoop.SetFieldParent(typeof(WordProgressMenu), "selectPolicyButton", "selectPolicyButtonLabel");
+        PlayerLoop.SetFieldParent(typeof(otherMenu), "screenList9", "originInput", "newInput", "confirmInput", "_hitTxt_changePW");
         PlayerLoop.SetFieldParent(typeof(TabController), "rootObject", "TabList", "reactionButton");
         PlayerLoop.SetFieldParent(typeof(ShopMenu), "DrawCard", "priceLabel", "friendPointLabel", "cardCountLabel");
+        PlayerLoop.SetFieldParent(typeof(ShopMenu), "heroControl1", "heroNameLabel", "chestSpawn");
         PlayerLoop.SetFieldParent(typeof(ShopMenu), "heroControl2", "inventoryUI");
         PlayerLoop.SetFieldParent(typeof(ShopSystemUI), "heroControl3", "diamondGrid", "timeCardGrid", "timeRow1Script", "timeRow2Script", "timeRow3Script");
+        PlayerLoop.SetFieldParent(typeof(PocketUI), "cardCountFooter", "cardCountLabel");
+        PlayerLoop.SetFieldParent(typeof(PocketUI), "sellFooter", "sellCountLabel", "sellValueLabel");
+        PlayerLoop.SetFieldParent(typeof(PocketUI), "materialFooter", "materialCountLabel", "materialCostLabel", "materialExpLabel");
 
         GameObject uiCamera = UIRoot();
         PlayerLoop.CreateSceneObject("AnySDKToolKit", typeof(AnySDKToolKit));
@@ -233,6 +241,7 @@ public static partial class Scenes
             settings.musicV.onChange.Add(new EventDelegate(settings.OnMusicSliderChanged));
             settings.soundV.onChange.Add(new EventDelegate(settings.OnBattleSoundSliderChanged));
             settings.soundWordV.onChange.Add(new EventDelegate(settings.OnWordSoundSliderChanged));
+            foreach (GameObject hint in other._hitTxt_changePW) hint.SetActive(false);   // the change-password hints: an attempt shows one
         };
         Buttons(other, "OnAnnouncement", "OnSetUp", "OnMap", "OnAccount", "OnHelp", "OnDevelement", "OnAgreement", "OnSignOut", "changPassword", "onChangPassword");
 
@@ -278,6 +287,7 @@ public static partial class Scenes
         CardInfoShowUI cardInfo = menu.screen[MainMenu.SCREEN_HERO_DETAIL].GetComponent<CardInfoShowUI>();
         cardInfo.unionGrid = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen7/cardUnionArea/unionGrid", typeof(UIGrid));
         cardInfo.cardUnionArea = cardInfo.unionGrid.transform.parent.gameObject;
+        cardInfo.normalInfoArea = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen7/normalInfoArea");   // MainMenu's attributes and skills sit in it
         cardInfo.mButtonConfirm = Button(MainMenuPath + "/screen7/mButtonConfirm", root, "OnHeroConfirm");
         // The survey window's questions (ids 1..3: one answer, several answers, a comment) and the menu's survey button that opens it.
         string[] questions = { "How do you like the game?", "What do you learn words for?", "Anything else to tell us?" };
