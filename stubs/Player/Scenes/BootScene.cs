@@ -11,8 +11,9 @@ public static partial class Scenes
         {
             UIRoot();
             PlayerLoop.CreateSceneObject("GameApplication", typeof(GameApplication));
-            // The guide's prefab: a tap on its mask or special background runs its template's OnOtherAreaClicked.
+            // The guide's prefab: a tap on its mask or special background (hidden until a step shows it) runs its template's OnOtherAreaClicked.
             TutorialTemplate guide = Resources.Load<GameObject>("UIPrefabs/TutorialTemplate").GetComponent<TutorialTemplate>();
+            guide.specialBackground.SetActive(false);
             foreach (GameObject g in new[] { guide.maskArea, guide.specialBackground })
                 g.AddComponent<UIEventTrigger>().onClick.Add(new EventDelegate(() => NGUITools.FindInParents<TutorialTemplate>(UIEventTrigger.current.gameObject).OnOtherAreaClicked()));
         });
