@@ -474,7 +474,7 @@ public class GuildTests
         Assert.Equal(99, dragon.CharacterId);
         Assert.Equal(5500, dragon.HP);                                // 5000 + 5% for each level above 1
         LoseBattle(BattleLogic.instance);
-        BattleLogic.instance.gameObject.SendMessage("GotoWarEnd");
+        TestGame.Click(BattleTests.Battle + "gameOverPopup/GotoWarEnd");   // the game-over popup's button
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN && TestGame.Find<BattleEnd>() != null, 600));
         PlayerLoop.Frames(100);
         Assert.Equal(errors, PlayerLoop.ExceptionCount);
