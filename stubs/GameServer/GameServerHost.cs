@@ -709,11 +709,14 @@ namespace GameServer
 
         // The battle's rewards go onto the stored player (a new player's is the echoed PlayerStuff, which replaces the client's
         // own) as BattleEnd.SendResultAfter gives them to the client's: a win's level bonus (GameManager.LevelupByBonus), gold,
-        // exp and the helper's friend points, and the stamina cost unless the player levelled up. The stamina clock is the
-        // client's (TimeStamp), or a level-up's now: the server's, as ServerTime in this process stays at its first use.
+        // exp and the helper's friend points, and the stamina cost unless the player levelled up. The cost comes off the stamina
+        // that came back from the stored clock up to the client's (TimeStamp: the client moves it to now as it adds points), as
+        // Player.CalcStaminaByTime counts them. The clock kept is the client's, or a level-up's now: the server's, as ServerTime
+        // in this process stays at its first use.
         void Reward(Player p, BattleResultNetMsg m)
         {
             if (p == null) return;
+            p.CalcStaminaByTime(m.TimeStamp);
             if (m.IsWin)
             {
                 GameManager gm = (GameManager)Activator.CreateInstance(typeof(GameManager), true);

@@ -521,7 +521,7 @@ public class BattleTests
     [Fact]
     public void Job12_WinShowsRewardsSavesAndReturns()
     {
-        Player helper = SeedBattler(20, 10), p = SeedBattler(342, 50, x => x.LastRecoverTime = DateTime.Now.AddHours(-1));   // stamina full for an hour
+        Player helper = SeedBattler(20, 10), p = SeedBattler(342, 50, x => { x.CurrentStamina = 9; x.LastRecoverTime = DateTime.Now.AddMinutes(-13.5); });   // 2 points came back
         BattleLogic logic = EnterBattle(p, 0, 0, helper.Name);
         GameManager gm = GameManager.GetInstance();
         Player me = gm.CurrentPlayer;
