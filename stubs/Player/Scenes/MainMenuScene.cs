@@ -186,11 +186,11 @@ public static partial class Scenes
         CommandInput console = PlayerLoop.CreateSceneObject(MainMenuPath + "/CommandInput", typeof(CommandInput)).GetComponent<CommandInput>();
         root.AddComponent<SceneWiring>().wire = () => console.commandInput.onSubmit.Add(new EventDelegate(console.OnSubmit));
         // The shop's panels, shown one at a time by selectSceen: 0 draw (DrawCard), 1 result, 2 item store, 3 diamond purchase.
-        menu.screen[MainMenu.SCREEN_SHOP].GetComponent<ShopMenu>().heroControl =
+        ShopMenu shopMenu = menu.screen[MainMenu.SCREEN_SHOP].GetComponent<ShopMenu>();
+        shopMenu.heroControl =
             Array.ConvertAll(new[] { "DrawCard", "heroControl1", "heroControl2", "heroControl3" }, n => PlayerLoop.CreateSceneObject(MainMenuPath + "/ShopScreen/" + n));
         ShopSystemUI shopSystem = menu.screen[MainMenu.SCREEN_SHOP].AddComponent<ShopSystemUI>();   // ShopMenu finds it on its own object
         // Its tab group: 0 draw, 1 item store, 2 diamonds (the panels selectSceen shows); the back button returns to the team screen.
-        ShopMenu shopMenu = menu.screen[MainMenu.SCREEN_SHOP].GetComponent<ShopMenu>();
         TabAgent shopTabs = PlayerLoop.CreateSceneObject(MainMenuPath + "/ShopScreen/tabAgent", typeof(TabAgent)).GetComponent<TabAgent>();
         shopTabs.ButtonNames = new List<string> { "招募", "商店", "钻石" };
         shopTabs.ButtonActions = new List<EventDelegate> { new EventDelegate(shopMenu.OnDrawCardTab), new EventDelegate(shopMenu.OnIapTab), new EventDelegate(shopMenu.OnMasonry) };
@@ -206,7 +206,7 @@ public static partial class Scenes
         foreach (string b in new[] { "btnDrawCard0", "btnDrawCard1", "btnDrawCard2", "btnDraw10Card0", "btnDraw10Card1", "btnDraw10Card2" })
             Button(MainMenuPath + "/ShopScreen/DrawCard/" + b, menu.screen[MainMenu.SCREEN_SHOP], "OnDrawCard");
         // The drawn card (the guide finds it as "ShopScreen/heroCard"): a tap shows its detail.
-        menu.screen[MainMenu.SCREEN_SHOP].GetComponent<ShopMenu>().getCardTemplate = Button(MainMenuPath + "/ShopScreen/heroCard", menu.screen[MainMenu.SCREEN_SHOP], "OnHeroDetailed").GetComponent<CardModelTemplate>();
+        shopMenu.getCardTemplate = Button(MainMenuPath + "/ShopScreen/heroCard", menu.screen[MainMenu.SCREEN_SHOP], "OnHeroDetailed").GetComponent<CardModelTemplate>();
         // The buttons of private handlers (`call` reaches public ones only): click "UI Root/MainMenu/OnReg" and so on.
         Buttons(menu, "OnCloseDetail", "OnSellConfirm", "OnToPlan", "OnTutorial",
             "OnAddCoin", "OnAddDiamond", "OnShowReg", "OnReg", "OnCloseReg", "OnWordBackUp", "OnCloseUsername", "OnUpdateUsername");
