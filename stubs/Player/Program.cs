@@ -88,13 +88,7 @@ public static class Program
         {
             case "show": Show(); break;
             case "call": Call(words[0], words[1], words.Skip(2).ToArray()); break;
-            case "click":
-                // NGUI's raycast misses an object the scene hides or whose collider is off (GetComponents: a placeholder would add the one asked for).
-                GameObject target = Find(Unquote(rest));
-                if (!target.activeInHierarchy) throw new ArgumentException(rest + " is hidden: no touch reaches it");
-                if (target.GetComponents<Collider>().Any(c => !c.enabled)) throw new ArgumentException("the collider of " + rest + " is disabled: no touch reaches it");
-                UICamera.Notify(target, "OnClick", null);
-                break;
+            case "click": Click(Find(Unquote(rest))); break;
             case "drag": Drag(Find(words[0]), Find(words[1])); break;
             case "type":
                 string text;
@@ -141,6 +135,14 @@ public static class Program
         foreach (UILabel l in Object.FindObjectsOfType<UILabel>())
             if (!string.IsNullOrEmpty(l.text)) sb.AppendLine("label " + PlayerLoop.Path(l.gameObject) + " = " + l.text);
         output.Write(sb.ToString());
+    }
+
+    // A tap: NGUI's raycast misses an object the scene hides or whose collider is off (GetComponents: a placeholder would add the one asked for).
+    public static void Click(GameObject target)
+    {
+        if (!target.activeInHierarchy) throw new ArgumentException(PlayerLoop.Path(target) + " is hidden: no touch reaches it");
+        if (target.GetComponents<Collider>().Any(c => !c.enabled)) throw new ArgumentException("the collider of " + PlayerLoop.Path(target) + " is disabled: no touch reaches it");
+        UICamera.Notify(target, "OnClick", null);
     }
 
     // The object a guide highlights (its private targetGO).

@@ -43,7 +43,7 @@ public class CardTests
         return string.Join(",", team.ConvertAll(c => c.CharacterId + "@" + c.TeamIndex));
     }
 
-    static void Click(GameObject go) { UICamera.Notify(go, "OnClick", null); PlayerLoop.Frames(2); }
+    static void Click(GameObject go) { Program.Click(go); PlayerLoop.Frames(2); }
     static void ClickBagCard(int characterId) { Click(PocketUI.Instance.GetCardByCharacterId(c => c.GetCard().CharacterId == characterId).gameObject); }
     static void Settle() { PlayerLoop.WaitIdle(); PlayerLoop.Frames(2); }
     static void Clean(int errors) { Assert.True(errors == PlayerLoop.ExceptionCount, "game exception: " + PlayerLoop.LastException); }

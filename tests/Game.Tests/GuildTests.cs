@@ -50,7 +50,7 @@ public class GuildTests
     static void Settle() { PlayerLoop.Frames(2); PlayerLoop.WaitIdle(); }
 
     // Clicks a row (UIEventTrigger) and lets the answer come in.
-    static void Click(Component c) { UICamera.Notify(c.gameObject, "OnClick", null); Settle(); }
+    static void Click(Component c) { Program.Click(c.gameObject); Settle(); }
 
     // The rows a list window made under its grid.
     static List<T> Rows<T>(GameObject grid) where T : Component { return grid.GetComponentsInChildren<T>().ToList(); }

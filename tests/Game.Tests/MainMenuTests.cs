@@ -380,7 +380,7 @@ public class MainMenuTests
     }
 
     // A click as the console's `click` sends it, then the frames that follow.
-    static void Click(GameObject go) { UICamera.Notify(go, "OnClick", null); PlayerLoop.WaitIdle(); PlayerLoop.Frames(30); PlayerLoop.WaitIdle(); }
+    static void Click(GameObject go) { Program.Click(go); PlayerLoop.WaitIdle(); PlayerLoop.Frames(30); PlayerLoop.WaitIdle(); }
     // The object the guide points at (as `show` names it).
     internal static GameObject GuideTarget() { return Program.GuideTarget(TestGame.Find<TutorialTemplate>()); }
     // A tap on the guide's mask (its special background where a step swaps them).

@@ -25,7 +25,7 @@ public class ShopTests
     // The scene's draw button of that name, clicked.
     static void Click(string button)
     {
-        UICamera.Notify(PlayerLoop.FindByPath(Scenes.MainMenuPath + "/ShopScreen/DrawCard/" + button), "OnClick", null);
+        TestGame.Click(Scenes.MainMenuPath + "/ShopScreen/DrawCard/" + button);
         PlayerLoop.Frames(5);
         PlayerLoop.WaitIdle();
     }

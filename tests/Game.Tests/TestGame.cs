@@ -70,7 +70,7 @@ public static class TestGame
     }
 
     // Clicks the scene object at a path ("path#n": the n-th of that name), as the console's `click` does.
-    public static void Click(string path) { UICamera.Notify(PlayerLoop.FindByPath(path), "OnClick", null); }
+    public static void Click(string path) { Program.Click(PlayerLoop.FindByPath(path)); }
 
     // Calls a handler by name on a component (public or not, by argument count), as the scene's button wiring would (the console's `call` reaches public ones only).
     public static object Call(object target, string method, params object[] args)
