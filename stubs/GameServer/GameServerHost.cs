@@ -711,12 +711,13 @@ namespace GameServer
         // own) as BattleEnd.SendResultAfter gives them to the client's: a win's level bonus (GameManager.LevelupByBonus), gold,
         // exp and the helper's friend points, and the stamina cost unless the player levelled up. The cost comes off the stamina
         // that came back from the stored clock up to the client's (TimeStamp: the client moves it to now as it adds points), as
-        // Player.CalcStaminaByTime counts them. The clock kept is the client's, or a level-up's now: the server's, as ServerTime
-        // in this process stays at its first use.
+        // Player.CalcStaminaByTime counts them, over the time between the two clocks to the nearest second (the client's frame
+        // timer lands a fraction of a millisecond short of the whole periods it counted). The clock kept is the client's, or a
+        // level-up's now: the server's, as ServerTime in this process stays at its first use.
         void Reward(Player p, BattleResultNetMsg m)
         {
             if (p == null) return;
-            p.CalcStaminaByTime(m.TimeStamp);
+            p.CalcStaminaByTime(p.LastRecoverTime.AddSeconds(Math.Round((m.TimeStamp - p.LastRecoverTime).TotalSeconds)));
             if (m.IsWin)
             {
                 GameManager gm = (GameManager)Activator.CreateInstance(typeof(GameManager), true);

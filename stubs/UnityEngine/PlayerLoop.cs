@@ -672,15 +672,17 @@ namespace UnityEngine
             return p;
         }
 
-        // The scene object at a full path "Root/child/grandchild" (inactive ones too), or null; "path#n" is the n-th object at that path (rows of a list share a name).
+        // The scene object at a full path "Root/child/grandchild" (inactive ones too), or null; "path#n" is the n-th shown object at that path (rows of a list share a name).
         public static GameObject FindByPath(string path)
         {
-            int hash = path.LastIndexOf('#'), n;
-            if (hash < 0 || !int.TryParse(path.Substring(hash + 1), out n)) n = 1; else path = path.Substring(0, hash);
+            int hash = path.LastIndexOf('#'), n = 1;
+            bool counted = hash >= 0 && int.TryParse(path.Substring(hash + 1), out n);
+            if (!counted) n = 1; else path = path.Substring(0, hash);
             string[] parts = path.Trim('/').Split('/');
             List<Transform> found = new List<Transform>();
             foreach (GameObject root in AllRoots) if (root.name == parts[0]) found.Add(root.tr);
             for (int i = 1; i < parts.Length; i++) found = found.SelectMany(t => t.children).Where(c => c.go.name == parts[i] && !c.go.destroyed).ToList();
+            if (counted) found = found.Where(t => t.go.activeInHierarchy).ToList();
             return n >= 1 && n <= found.Count ? found[n - 1].go : null;
         }
 

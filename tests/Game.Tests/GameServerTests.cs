@@ -53,4 +53,18 @@ public class GameServerTests
         Assert.Equal(0, gm.errorCount);
         Assert.Null(gm.TempPlayer);
     }
+
+    [Fact]
+    public void BattleResultKeepsTheStaminaPointsTheClientsTimerCountedAFractionShort()
+    {
+        DateTime clock = DateTime.Now.AddMinutes(-30);
+        Player p = TestGame.SeedPlayer(x => { x.CurrentStamina = 10; x.LastRecoverTime = clock; });
+        GameManager gm = GameManager.GetInstance();
+        gm.CurrentPlayer = p;
+        Message msg = new Message();
+        // The client's clock after its timer added four points: 0.2 ms short of 4 * 300 s from the stored one.
+        msg.SetData(new BattleResultNetMsg { PlayerId = p.PlayerId, StamainaConsume = 2, TimeStamp = clock.AddSeconds(1200 - 0.0002), LevelInfo = new PlayerLevel() });
+        Assert.True(TestServer.Run(gm.PostMessage_SendBattleResultMsg(msg)));
+        Assert.Equal(12, TestServer.Store.FindPlayer(p.PlayerId).CurrentStamina);
+    }
 }

@@ -190,6 +190,10 @@ public class ShopTests
         Assert.Equal("80", mm.header.diamondLabel.text);
         Assert.Equal(80, stored.Diamond);
         Assert.False(book.gameObject.activeSelf);   // a bought book leaves the shop
+        // `click row#n` counts the rows still shown.
+        Transform grid = book.transform.parent;
+        GameObject[] shown = Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).gameObject).Where(g => g.name == book.name && g.activeInHierarchy).ToArray();
+        Assert.Equal(shown, shown.Select((g, i) => PlayerLoop.FindByPath(PlayerLoop.Path(book.gameObject) + "#" + (i + 1))));
         Assert.Equal(exceptions, PlayerLoop.ExceptionCount);
     }
 
