@@ -197,13 +197,19 @@ public class MainMenuTests
         Player seeded = TestGame.SeedPlayer(null, 41);
         MainMenu mm = TestGame.ContinueToMainMenu(seeded);
         Tab(mm, "OnOther", MainMenu.SCREEN_OTHER);
-        TestGame.Click(Scenes.MainMenuPath + "/OnShowReg");
+        string account = Scenes.MainMenuPath + "/screen5/";
+        Assert.Throws<ArgumentException>(() => TestGame.Click(account + "screenList4/OnShowReg"));   // on the account page only
+        Action showReg = () => { TestGame.Click(account + "OnAccount"); TestGame.Click(account + "screenList4/OnShowReg"); };
+        showReg();
+        TestGame.Click(Scenes.MainMenuPath + "/screen16/OnCloseReg");
+        Assert.True(mm.screen[MainMenu.SCREEN_OTHER].activeSelf);
+        showReg();
         Assert.True(mm.screen[16].activeSelf);
         Func<int> hint = () => Array.FindIndex(mm._regHitText, g => g.activeSelf);
         Action<string, string, string> reg = (e, pw, confirm) =>
         {
             mm._inputEmail.value = e; mm._inputPassword.value = pw; mm._inputPasswordConfirm.value = confirm;
-            TestGame.Click(Scenes.MainMenuPath + "/OnReg");
+            Program.Click(mm._btnOnReg);
             PlayerLoop.WaitIdle();
         };
         Assert.Equal(-1, hint());
@@ -226,13 +232,14 @@ public class MainMenuTests
         // Change the password: the old one's MD5 must match, the new one typed twice.
         Tab(mm, "OnOther", MainMenu.SCREEN_OTHER);
         otherMenu other = mm.screen[MainMenu.SCREEN_OTHER].GetComponent<otherMenu>();
-        TestGame.Click(Scenes.MainMenuPath + "/screen5/changPassword");
+        TestGame.Click(account + "OnAccount");
+        TestGame.Click(account + "screenList8/changPassword");
         Assert.True(other.screenList[9].activeSelf);
         Func<int> pwHint = () => Array.FindIndex(other._hitTxt_changePW, g => g.activeSelf);
         Action<string, string, string> change = (old, pw, confirm) =>
         {
             other.originInput.value = old; other.newInput.value = pw; other.confirmInput.value = confirm;
-            TestGame.Click(Scenes.MainMenuPath + "/screen5/onChangPassword");
+            TestGame.Click(account + "screenList9/onChangPassword");
             PlayerLoop.WaitIdle();
         };
         Assert.Equal(-1, pwHint());
@@ -243,10 +250,12 @@ public class MainMenuTests
         change("abc", "xyz", "xyz");
         Assert.Equal(0, pwHint());
         Assert.True(other.screenList[0].activeSelf);
+        foreach (string b in new[] { "screenList8/changPassword", "screenList9/onChangPassword" })
+            Assert.Throws<ArgumentException>(() => TestGame.Click(account + b));   // page 0 shows neither
         Assert.Equal(Utils.GetMd5Hash("xyz"), TestServer.Store.FindPlayer(seeded.PlayerId).Password);
 
         // The account page now shows the bound e-mail, which another page hides.
-        TestGame.Click(Scenes.MainMenuPath + "/screen5/OnAccount");
+        TestGame.Click(account + "OnAccount");
         Assert.True(other.screenList[8].activeSelf);
         Assert.Equal(email, other._emailTxt.text);
         TestGame.Click(Scenes.MainMenuPath + "/screen5/OnSetUp");
@@ -260,13 +269,16 @@ public class MainMenuTests
         Player other = TestGame.SeedPlayer();
         Player seeded = TestGame.SeedPlayer(p => p.Diamond = 30, 41);
         MainMenu mm = TestGame.ContinueToMainMenu(seeded);
+        string popup = Scenes.MainMenuPath + "/UsernamePopup/";
+        foreach (string b in new[] { "OnUpdateUsername", "OnCloseUsername", "changeNameFemale" })
+            Assert.Throws<ArgumentException>(() => TestGame.Click(popup + b));   // the popup is closed
         mm.OnClickUsername();
         Assert.True(mm.UsernamePopup.activeSelf);
         Assert.Equal(seeded.Name, mm.nameLabel.value);
         Action<string, string> refused = (name, tip) =>
         {
             mm.nameLabel.value = name;
-            TestGame.Click(Scenes.MainMenuPath + "/OnUpdateUsername");
+            TestGame.Click(popup + "OnUpdateUsername");
             Assert.Equal(tip, TestGame.TipText());
             TestGame.Tip().OnTipConfirm();
         };
@@ -275,7 +287,7 @@ public class MainMenuTests
 
         // A name another player has: confirmed, sent, refused by the server.
         mm.nameLabel.value = other.Name;
-        TestGame.Click(Scenes.MainMenuPath + "/OnUpdateUsername");
+        TestGame.Click(popup + "OnUpdateUsername");
         Assert.Equal(string.Format(Loc("NEED_SOME_DIAMOND_CONFIRM"), 20), TestGame.TipText());
         TestGame.Tip().OnTipConfirm();
         PlayerLoop.WaitIdle();
@@ -285,10 +297,10 @@ public class MainMenuTests
 
         // A free name and the other gender.
         string name = seeded.Name + "New";
-        TestGame.Click(Scenes.MainMenuPath + "/changeNameFemale");   // one radio pair: male goes off
+        TestGame.Click(popup + "changeNameFemale");   // one radio pair: male goes off
         Assert.False(mm.changeNameMale.value);
         mm.nameLabel.value = name;
-        TestGame.Click(Scenes.MainMenuPath + "/OnUpdateUsername");
+        TestGame.Click(popup + "OnUpdateUsername");
         TestGame.Tip().OnTipConfirm();
         PlayerLoop.WaitIdle();
         Assert.False(mm.UsernamePopup.activeSelf);
@@ -303,6 +315,8 @@ public class MainMenuTests
         // With fewer than 20 diamonds the rename is refused with the way to the shop.
         mm.OnClickUsername();
         refused(name + "Again", string.Format(Loc("NEED_SOME_DIAMOND"), 20));
+        TestGame.Click(popup + "OnCloseUsername");
+        Assert.False(mm.UsernamePopup.activeSelf);
         Assert.Equal(0, PlayerLoop.ExceptionCount);
     }
 

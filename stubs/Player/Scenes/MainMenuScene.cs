@@ -82,7 +82,7 @@ public static partial class Scenes
         // change-password page (9), the tab bar's root, the shop's draw, result, item store and diamond panels, and the bag's footers (20).
         PlayerLoop.SetFieldParent(typeof(MainMenu), "screen16", "_inputEmail", "_inputPassword", "_inputPasswordConfirm", "_regHitText");
         PlayerLoop.SetFieldParent(typeof(MainMenu), "screen17", "_rgOKemailTxt");
-        PlayerLoop.SetFieldParent(typeof(MainMenu), "UsernamePopup", "nameLabel");
+        PlayerLoop.SetFieldParent(typeof(MainMenu), "UsernamePopup", "nameLabel", "changeNameMale", "changeNameFemale");
         PlayerLoop.SetFieldParent(typeof(MainMenu), "Hero/ConfirmHero", "heroTask");
         PlayerLoop.SetFieldParent(typeof(MainMenu), "screen15", "wordItemList");
         PlayerLoop.SetFieldParent(typeof(MainMenu), "screen7/normalInfoArea", "heroAttribute", "skillDescribe");
@@ -132,6 +132,8 @@ public static partial class Scenes
         menu.UsernamePopup = PlayerLoop.CreateSceneObject(MainMenuPath + "/UsernamePopup");
         menu.UsernamePopup.SetActive(false);
         root.AddComponent<SceneWiring>().wire = () => menu.changeNameMale.group = menu.changeNameFemale.group = 1;   // the popup's gender radio pair
+        Button(MainMenuPath + "/UsernamePopup/OnUpdateUsername", root, "OnUpdateUsername");
+        Button(MainMenuPath + "/UsernamePopup/OnCloseUsername", root, "OnCloseUsername");
         menu.planPopup = PlayerLoop.CreateSceneObject(MainMenuPath + "/planPopup");
         menu.planPopup.SetActive(false);
         // The invite screen's "level too low" notice and code bar start hidden; InviteReward shows them.
@@ -207,9 +209,12 @@ public static partial class Scenes
             Button(MainMenuPath + "/ShopScreen/DrawCard/" + b, menu.screen[MainMenu.SCREEN_SHOP], "OnDrawCard");
         // The drawn card (the guide finds it as "ShopScreen/heroCard"): a tap shows its detail.
         shopMenu.getCardTemplate = Button(MainMenuPath + "/ShopScreen/heroCard", menu.screen[MainMenu.SCREEN_SHOP], "OnHeroDetailed").GetComponent<CardModelTemplate>();
-        // The buttons of private handlers (`call` reaches public ones only): click "UI Root/MainMenu/OnReg" and so on.
+        // The buttons of private handlers (`call` reaches public ones only): click "UI Root/MainMenu/OnWordBackUp" and so on.
         Buttons(menu, "OnCloseDetail", "OnSellConfirm", "OnToPlan", "OnTutorial",
-            "OnAddCoin", "OnAddDiamond", "OnShowReg", "OnReg", "OnCloseReg", "OnWordBackUp", "OnCloseUsername", "OnUpdateUsername");
+            "OnAddCoin", "OnAddDiamond", "OnWordBackUp");
+        // The register page (16): its register button (which OnShowReg enables) and close button.
+        menu._btnOnReg = Button(MainMenuPath + "/screen16/OnReg", root, "OnReg");
+        Button(MainMenuPath + "/screen16/OnCloseReg", root, "OnCloseReg");
         Button(MainMenuPath + "/LevelupScreen/ComfirmButton", levelUp.gameObject, "OnConfirmLevelup");   // the guide finds it by this name
         // The heroes to level up and to evolve: a tap opens the bag.
         levelUp.targetHero = Button(MainMenuPath + "/LevelupScreen/targetHero", root, "OnSelectLevelupTarget");
@@ -249,7 +254,11 @@ public static partial class Scenes
             settings.soundWordV.onChange.Add(new EventDelegate(settings.OnWordSoundSliderChanged));
             foreach (GameObject hint in other._hitTxt_changePW) hint.SetActive(false);   // the change-password hints: an attempt shows one
         };
-        Buttons(other, "OnAnnouncement", "OnSetUp", "OnMap", "OnAccount", "OnHelp", "OnDevelement", "OnAgreement", "OnSignOut", "changPassword", "onChangPassword");
+        Buttons(other, "OnAnnouncement", "OnSetUp", "OnMap", "OnAccount", "OnHelp", "OnDevelement", "OnAgreement", "OnSignOut");
+        // The account page: with no e-mail (4) it opens the register page; with one (8) the change-password page (9), whose button changes it.
+        Button(MainMenuPath + "/screen5/screenList4/OnShowReg", root, "OnShowReg");
+        Button(MainMenuPath + "/screen5/screenList8/changPassword", other.gameObject, "changPassword");
+        Button(MainMenuPath + "/screen5/screenList9/onChangPassword", other.gameObject, "onChangPassword");
 
         // The guild's sub-windows (each a GuildbaseUI subclass) start hidden; GuildWindow shows one at a time.
         string guildPath = MainMenuPath + "/screen19/";
