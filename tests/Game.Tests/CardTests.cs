@@ -215,7 +215,8 @@ public class CardTests
         int errors = PlayerLoop.ExceptionCount;
         PocketUI bag = PocketUI.Instance;
 
-        mm.OnSellTab(); PlayerLoop.Frames(2);
+        Shortcuts(mm).OnHeroButtonClicked(); PlayerLoop.Frames(2);   // the bag, then its sell tab
+        TestGame.Click(Scenes.MainMenuPath + "/TabController/rootObject/TabList1");
         Assert.True(bag.sellFooter.activeSelf);
         ClickBagCard(1);
         ClickBagCard(3);

@@ -51,9 +51,12 @@ public class MainMenuTests
         Tab(mm, "OnGamesList", MainMenu.SCREEN_GAME);
         Assert.Contains(TestServer.Store.Quests, q => q.PlayerId == seeded.PlayerId && q.SceneId == 0 && q.QuestId == 0 && q.Status == GameStatus.Unlocked);
         Assert.NotEqual(0, mm.gameList.transform.childCount);
+        string bar = Scenes.MainMenuPath + "/TabController/rootObject/";
+        Shows(mm, () => TestGame.Click(bar + "reactionButton"), MainMenu.SCREEN_TEAM);   // the tab bar's back button
 
         Tab(mm, "OnWord", MainMenu.SCREEN_WORD);
         Assert.False(mm.gameList.activeInHierarchy);   // the quest rows belong to the games screen
+        Assert.False(mm.cardDrop[0].activeInHierarchy);   // the drop previews to the hero confirm screen
         Tab(mm, "OnShop", MainMenu.SCREEN_SHOP);
         Tab(mm, "OnOther", MainMenu.SCREEN_OTHER);
         Tab(mm, "OnFriends", MainMenu.SCREEN_FRIEND);
@@ -71,8 +74,7 @@ public class MainMenuTests
         Shows(mm, shortcuts.OnProgressButtonClicked, MainMenu.SCREEN_WORD);
         Shows(mm, shortcuts.OnRewardButtonClicked, MainMenu.SCREEN_REWARD);
         Shows(mm, shortcuts.OnBattleButtonClicked, MainMenu.SCREEN_GAME);
-        // The shop entered from there shows its own three tabs, each showing its panel, and its back button returns to the team.
-        string bar = Scenes.MainMenuPath + "/TabController/rootObject/";
+        // The shop entered from there shows its own three tabs, each showing its panel, and its back button returns to the team, as the bag's and level-up's do.
         Shows(mm, () => TestGame.Click(Scenes.MainMenuPath + "/BottomLeftButtons/btnShop"), MainMenu.SCREEN_SHOP);
         PlayerLoop.Frames(2);
         Assert.Equal(new[] { "招募", "商店", "钻石" }, TabController.Instance.TabList.Where(t => t.gameObject.activeSelf).Select(t => t.tabLabel.text));
@@ -83,8 +85,9 @@ public class MainMenuTests
         }
         Shows(mm, () => TestGame.Click(bar + "reactionButton"), MainMenu.SCREEN_TEAM);
         Shows(mm, shortcuts.OnHeroButtonClicked, MainMenu.SCREEN_POCKETWINDOW);
+        Shows(mm, () => TestGame.Click(bar + "reactionButton"), MainMenu.SCREEN_TEAM);
         Shows(mm, shortcuts.OnUpgrateButtonClicked, MainMenu.SCREEN_HERO_LEVEL);
-        Tab(mm, "OnMyTeam", MainMenu.SCREEN_TEAM);
+        Shows(mm, () => TestGame.Click(bar + "reactionButton"), MainMenu.SCREEN_TEAM);
         Assert.False(TabController.Instance.reactionButton.gameObject.activeInHierarchy);   // the level-up tab bar's "返回" is hidden with its root
         Shows(mm, shortcuts.OnVocabularyButtonClicked, MainMenu.SCREEN_WORDLIBRARY);
         Shows(mm, shortcuts.OnInviteButtonClicked, MainMenu.SCREEN_NEWPLAYERGIFT);
@@ -168,7 +171,11 @@ public class MainMenuTests
         // The same toggles in battle (first scene, first quest, no helper): they show the saved flags and save a change.
         mm.OnGamesList();
         Assert.True(PlayerLoop.RunUntil(() => Child(mm.gameList, "0") != null, 200));
-        UICamera.Notify(Child(mm.gameList, "0"), "OnClick", null);   // the first scene, then its first quest
+        UICamera.Notify(Child(mm.gameList, "0"), "OnClick", null);   // the first scene, back to the scene list, the scene again, then its first quest
+        PlayerLoop.Frames(2);
+        TestGame.Click(Scenes.MainMenuPath + "/TabController/rootObject/reactionButton");
+        Assert.True(mm.screen[MainMenu.SCREEN_GAME].GetComponent<AdventureUI>().tabAgent_Scene.gameObject.activeSelf);
+        UICamera.Notify(Child(mm.gameList, "0"), "OnClick", null);
         PlayerLoop.Frames(2);
         UICamera.Notify(Child(mm.gameList, "0"), "OnClick", null);
         PlayerLoop.WaitIdle();

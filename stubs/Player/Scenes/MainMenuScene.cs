@@ -78,12 +78,12 @@ public static partial class Scenes
         PlayerLoop.SetArrayLength(typeof(WordListMenu), "pageLabel", 3);
         PlayerLoop.SetArrayLength(typeof(otherMenu), "_hitTxt_changePW", 3);
         // Widgets the filler makes for fields, under the screen, popup or panel holding them (hiding it hides them): register (16) and its OK (17),
-        // the name popup, hero confirm (11) and the words before battle (15), hero detail's normal tab (7), the word policy button (2), otherMenu's
+        // the name popup, hero confirm (11: the quest, its drop previews) and the words before battle (15), hero detail's normal tab (7), the word policy button (2), otherMenu's
         // change-password page (9), the tab bar's root, the shop's draw, result, item store and diamond panels, and the bag's footers (20).
         PlayerLoop.SetFieldParent(typeof(MainMenu), "screen16", "_inputEmail", "_inputPassword", "_inputPasswordConfirm", "_regHitText");
         PlayerLoop.SetFieldParent(typeof(MainMenu), "screen17", "_rgOKemailTxt");
         PlayerLoop.SetFieldParent(typeof(MainMenu), "UsernamePopup", "nameLabel");
-        PlayerLoop.SetFieldParent(typeof(MainMenu), "Hero/ConfirmHero", "heroTask");
+        PlayerLoop.SetFieldParent(typeof(MainMenu), "Hero/ConfirmHero", "heroTask", "cardDrop");
         PlayerLoop.SetFieldParent(typeof(MainMenu), "screen15", "wordItemList");
         PlayerLoop.SetFieldParent(typeof(MainMenu), "screen7/normalInfoArea", "heroAttribute", "skillDescribe");
         PlayerLoop.SetFieldParent(typeof(WordProgressMenu), "selectPolicyButton", "selectPolicyButtonLabel");
@@ -159,14 +159,21 @@ public static partial class Scenes
         menu.surveyWindowTemplate = PlayerLoop.CreateSceneObject(MainMenuPath + "/surveyWindowTemplate", typeof(SurveySystemUI));
         menu.surveyWindowTemplate.SetActive(false);
 
-        // Each tab group is its own TabAgent; of a pair only one is shown at a time (the other starts hidden).
+        // Each tab group is its own TabAgent; of a pair only one is shown at a time (the other starts hidden). Back on the scene list returns to the team
+        // screen, on a scene's quest list to the scene list; the bag's back is PocketUI's (the team screen, or the level-up or evolution its pick is for).
         AdventureUI adventure = menu.screen[MainMenu.SCREEN_GAME].GetComponent<AdventureUI>();
         adventure.tabAgent_Scene = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen1/tabAgent_Scene", typeof(TabAgent)).GetComponent<TabAgent>();
+        adventure.tabAgent_Scene.ReactCallback = new EventDelegate(menu.OnMyTeam);
         adventure.tabAgent_Quest = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen1/tabAgent_Quest", typeof(TabAgent)).GetComponent<TabAgent>();
+        adventure.tabAgent_Quest.ReactCallback = new EventDelegate(menu.OnBack);
         adventure.tabAgent_Quest.gameObject.SetActive(false);
         PocketUI pocket = menu.screen[MainMenu.SCREEN_POCKETWINDOW].GetComponent<PocketUI>();
         pocket.buildTeamTab = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen20/buildTeamTab", typeof(TabAgent)).GetComponent<TabAgent>();
         pocket.displayAndSellTab = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen20/displayAndSellTab", typeof(TabAgent)).GetComponent<TabAgent>();
+        // Its tabs: 0 the bag, 1 sell (the captions are the builder's).
+        pocket.displayAndSellTab.ButtonNames = new List<string> { "背包", "出售" };
+        pocket.displayAndSellTab.ButtonActions = new List<EventDelegate> { new EventDelegate(pocket.ShowBagDisplay), new EventDelegate(menu.OnSellTab) };
+        pocket.buildTeamTab.ReactCallback = pocket.displayAndSellTab.ReactCallback = new EventDelegate(pocket.ReactionButtonClicked);
         pocket.displayAndSellTab.gameObject.SetActive(false);
         pocket.buildTeamTab.gameObject.SetActive(false);   // PocketUI.EnableTabAgent shows the one its mode needs
         HeroTeamUI heroTeam = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen0/ShowStageShortcutUI/HeroTeam", typeof(HeroTeamUI)).GetComponent<HeroTeamUI>();
@@ -214,13 +221,14 @@ public static partial class Scenes
         // The heroes to level up and to evolve: a tap opens the bag.
         levelUp.targetHero = Button(MainMenuPath + "/LevelupScreen/targetHero", root, "OnSelectLevelupTarget");
         evolution.sourceCardTemplate = Button(MainMenuPath + "/screen9/sourceCardTemplate", root, "OnSelectEvolutionTarget").GetComponent<CardModelTemplate>();
-        // The level-up and evolution screens share a tab group (level up, evolve); the tabs tell their index by name.
+        // The level-up and evolution screens share a tab group (level up, evolve); the tabs tell their index by name. Back returns to the team screen.
         foreach (GameObject screen in new[] { levelUp.gameObject, evolution.gameObject })
         {
             TabAgent agent = PlayerLoop.CreateSceneObject(PlayerLoop.Path(screen) + "/tabAgent", typeof(TabAgent)).GetComponent<TabAgent>();
             agent.ButtonNames = new List<string> { "升级", "进化" };
             agent.ButtonActions = new List<EventDelegate> { new EventDelegate(menu.OnLevelUp), new EventDelegate(menu.OnEvoTab) };
             agent.StartTabIndex = screen == evolution.gameObject ? 1 : 0;
+            agent.ReactCallback = new EventDelegate(menu.OnMyTeam);
         }
         // The tab bar's tabs and back button, the bag's material confirm, the evolve button.
         root.AddComponent<SceneWiring>().wire = () =>
