@@ -9,6 +9,7 @@ public class BattleTests
     // ---- helpers ----
 
     internal const string Battle = "UI Root/Camera/BattleLogic/";   // BattleLogic's buttons, named after their handlers
+    internal const string End = "UI Root/Camera/BattleEnd/";        // BattleEnd's
 
     // A player past the tutorial whose team is one card of the character table (id, level), stored on the server stand-in.
     static Player SeedBattler(int heroId, int heroLevel, Action<Player> change = null)
@@ -62,9 +63,9 @@ public class BattleTests
     }
 
     // From the start through MainMenu: quest, helper (by name, or skip), the war button; runs until the first question.
-    static BattleLogic EnterBattle(Player p, int sceneId, int questId, string helper = null)
+    static BattleLogic EnterBattle(Player p, int sceneId, int questId, string helper = null, MainMenu started = null)
     {
-        MainMenu mm = ChooseQuest(Continue(p), sceneId, questId);
+        MainMenu mm = ChooseQuest(started ?? Continue(p), sceneId, questId);
         if (helper != null) UICamera.Notify(Assert.IsType<GameObject>(HelperItem(helper)), "OnClick", null);
         else TestGame.Find<SelectFriendMenu>().OnSkipSelectFriend();
         PlayerLoop.Frames(2);
@@ -150,7 +151,7 @@ public class BattleTests
     }
 
     // Presses the result screen's continue button until it leaves for MainMenu or Battle; the name prompt and the
-    // add-friend offer go to the given handlers (without one the offer is passed with continue).
+    // add-friend offer go to the given handlers (without one the offer is declined with its no button).
     internal static void ThroughBattleEnd(Action<LoginConfigUI> name = null, Action<BattleEnd> friend = null)
     {
         for (int guard = 0; guard < 20 && Application.loadedLevelName == Constants.RESULT_SCREEN; guard++)
@@ -162,7 +163,7 @@ public class BattleTests
             LoginConfigUI login = TestGame.Find<LoginConfigUI>();
             if (login != null && name != null) { name(login); continue; }
             if (!be.continueButton.activeSelf && friend != null) { friend(be); friend = null; continue; }
-            be.OnContinue();
+            TestGame.Click(End + (be.continueButton.activeSelf ? "OnContinue" : "friendSceen/GoToMain"));
         }
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName != Constants.RESULT_SCREEN, 300));
         PlayerLoop.WaitIdle();
@@ -323,9 +324,13 @@ public class BattleTests
         string learnt = Utils.ObjectToString(BookShelf.Instance.ActiveBookProcess.WordRecord);
         Assert.DoesNotContain(TestServer.Store.WordTables, h => h.PlayerId == p.PlayerId);
         typeof(BookShelf).GetField("mInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        TestGame.ContinueToMainMenu(p, keepPrefs: true);
+        MainMenu mm = TestGame.ContinueToMainMenu(p, keepPrefs: true);
         Assert.NotEqual("[]", learnt);
         Assert.Equal(learnt, Utils.ObjectToString(BookShelf.Instance.ActiveBookProcess.WordRecord));
+        // The next battle asks a word already seen: no study is offered on it.
+        EnterBattle(p, 0, 0, started: mm);
+        Assert.NotNull(BookShelf.Instance.GetWordProgress(WordScheduler.GetInstance().GetCurrentWord().Id, -1));
+        Assert.Throws<ArgumentException>(() => TestGame.Click(Battle + "StudyNewWord"));
     }
 
     // A line-up forming a card union (森林之友: team card 1, helper leader 3) shows the union's banner and fights on to the end.
@@ -348,6 +353,7 @@ public class BattleTests
         int before = PlayerLoop.ExceptionCount;
         Fight(logic, false);
         Assert.True(logic.gameOverPopup.activeSelf);
+        Assert.Throws<ArgumentException>(() => TestGame.Click(Battle + "retryPopup/OnCancel"));   // the retry popup stays hidden
         Assert.False(gm.IsLastBattleWin);
         Assert.Empty(gm.Heroes);
         int stamina = gm.CurrentPlayer.CurrentStamina, cost = gm.CurrentQuest.Stamina / 4;
@@ -392,6 +398,7 @@ public class BattleTests
         Assert.Equal(ScreenState.Helping, logic.ScreenStep);
         Assert.Equal(SelectResult.AskHelp, WordScheduler.GetInstance().GetAnsweredWords()[0].LastResult);
         Assert.True(HelpToNextQuestion(logic));
+        Assert.Throws<ArgumentException>(() => TestGame.Click(Battle + "OnVoice"));   // a new word after the first offers study instead
 
         // A question left past its 7 seconds times out and waits in the explanation.
         PlayerLoop.Frames(20);
@@ -427,10 +434,14 @@ public class BattleTests
     {
         BattleLogic logic = EnterBattle(SeedBattler(1, 1), 1000, 0);
         int before = PlayerLoop.ExceptionCount;
-        // Study shows the explanation and records the word as not known.
+        // Study is offered on a new word once a word question was shown; it shows the explanation and records the word as not known.
+        Assert.Throws<ArgumentException>(() => TestGame.Click(Battle + "StudyNewWord"));
+        Answer(logic, RightOption());
+        Assert.True(TestGame.WaitFor(() => QuestionUp(logic), 600));
         TestGame.Click(Battle + "StudyNewWord");
         Assert.Equal(ScreenState.Fighting, logic.ScreenStep);
-        Assert.Equal(SelectResult.Wrong, WordScheduler.GetInstance().GetAnsweredWords()[0].LastResult);
+        Assert.Equal(SelectResult.Wrong, WordScheduler.GetInstance().GetAnsweredWords()[1].LastResult);
+        Assert.Throws<ArgumentException>(() => TestGame.Click(Battle + "StudyNewWord"));   // hidden once tapped
         // Restart begins the quest again from its first battle.
         Assert.True(TestGame.WaitFor(() => QuestionUp(logic) || logic.ScreenStep == ScreenState.Helping, 600));
         TestGame.Click(Battle + "OnRestart");
@@ -467,6 +478,8 @@ public class BattleTests
         TestGame.Find<GameMessageBox>().OnConfirmButtonClicked();
         PlayerLoop.Frames(10);
         Assert.Equal(TutorialStep.StoryIntro1, GameManager.GetInstance().CurrentPlayer.TutorialStep);   // the book pick starts the story
+        Assert.Throws<ArgumentException>(() => TestGame.Click(Battle + "ChooseHeroPopup/OnConfirmSelectHero"));   // the pick's popup is not up yet
+        Assert.Throws<ArgumentException>(() => TestGame.Click(Battle + "StudyNewWord"));   // nor a question
         for (int i = 0; i < 3; i++)   // the story screens (tap to go on)
         {
             logic.OnNextTutorial();
@@ -474,7 +487,7 @@ public class BattleTests
         }
         Assert.True(TestGame.WaitFor(() => logic.ChooseHeroPopup.activeSelf, 300));
         logic.gameObject.SendMessage("OnSelectHero", logic.heroReplace[heroCard]);
-        logic.gameObject.SendMessage("OnConfirmSelectHero");
+        TestGame.Click(Battle + "ChooseHeroPopup/OnConfirmSelectHero");
         PlayerLoop.Frames(5);
         logic.TutoBattleNext();
         // A normal drop roll (real clock) on monster 62 would spend the one cardCount before 95: no rolls here.
@@ -605,7 +618,7 @@ public class BattleTests
         Assert.Equal(LocalizationX.instance.Get("BAG_FULL"), Tip());
         me.MaxCharacterCount = max;
         GameLoadingPopupManager.Instance.GetLoadingPopup().OnTipConfirm();
-        be.OnContinue();   // the word screen, then the results
+        TestGame.Click(End + "OnContinue");   // the word screen, then the results
         PlayerLoop.Frames(120);
         PlayerLoop.WaitIdle();
         PlayerLoop.Frames(300);
@@ -625,14 +638,15 @@ public class BattleTests
         TestServer.Store.Friends.Add(new Friend { Id = TestServer.Store.NewId(), PlayerId = p.PlayerId, FriendId = pal.PlayerId, RequestState = StateType.Accepted });
         BattleLogic logic = EnterBattle(p, 0, 0, helper.Name);
         WinToBattleEnd(logic);
+        Assert.Throws<ArgumentException>(() => TestGame.Click(End + "friendSceen/GoToMain"));   // the offer is not up before the battle is saved
         string limitTip = null;
         ThroughBattleEnd(friend: be =>
         {
-            be.gameObject.SendMessage("OnAddFriend");   // the offer's yes button: the one friend fills the list
+            TestGame.Click(End + "friendSceen/OnAddFriend");   // the offer's yes button: the one friend fills the list
             limitTip = Tip();
             GameManager.GetInstance().CurrentPlayer.MaxFriendCount = 2;
             GameLoadingPopupManager.Instance.GetLoadingPopup().OnTipConfirm();
-            be.gameObject.SendMessage("OnAddFriend");
+            TestGame.Click(End + "friendSceen/OnAddFriend");
         });
         Assert.Equal(LocalizationX.instance.Get("FRIEND_NUM_LIMIT"), limitTip);
         Friend saved = TestServer.Store.Friends.Find(f => f.PlayerId == p.PlayerId && f.FriendId == helper.PlayerId);

@@ -478,7 +478,7 @@ public class GuildTests
         Assert.True(TestGame.WaitFor(() => Application.loadedLevelName == Constants.RESULT_SCREEN && TestGame.Find<BattleEnd>() != null, 600));
         PlayerLoop.Frames(100);
         Assert.Equal(errors, PlayerLoop.ExceptionCount);
-        TestGame.Find<BattleEnd>().OnContinue();                      // sends the result (with the guild's boss levels)
+        TestGame.Click(BattleTests.End + "OnContinue");               // sends the result (with the guild's boss levels)
         Assert.True(TestGame.WaitFor(() => rec.FightCount == 1, 600));
         Assert.True(rec.Damage > 0);                                  // the fight's damage, off the guild's boss
         Assert.Equal(20000 - rec.Damage, TestServer.Store.GuildBosses.Find(b => b.GuildModelId == g.Id && b.SceneId == 1901).CurrentHp);

@@ -68,10 +68,21 @@ public static partial class Scenes
             PlayerLoop.CreateSceneObject("exampleItem/wrong");
 
             // The buttons of BattleLogic's private handlers; a hero card of the tutorial pick sends OnSelectHero with itself.
-            Buttons(logic, "OnHelp", "OnConfirmSelectHero", "OnCancel", "OnRestart", "OnQuit", "OnVoice", "OnChangeBattleMode", "StudyNewWord", "OnPause");
-            // The won battle's button in the clear popup, the lost one's in the game-over popup (InitGame hides them; Win and the loss show them).
+            Buttons(logic, "OnHelp", "OnRestart", "OnQuit", "OnChangeBattleMode", "OnPause");
+            // The voice and study buttons are the fields the code shows and hides per question (hidden until the first).
+            logic.voiceButton = Button(L + "/OnVoice", logic.gameObject, "OnVoice");
+            logic.StudyNewWordButton = Button(L + "/StudyNewWord", logic.gameObject, "StudyNewWord");
+            logic.voiceButton.SetActive(false);
+            logic.StudyNewWordButton.SetActive(false);
+            // The won battle's button in the clear popup, the lost one's in the game-over popup, the cancel in the retry popup,
+            // the pick's confirm in its popup (InitGame hides them; Win, the loss and the story's end show them).
             logic.clearPopup = Button(L + "/clearPopup/OnClear", logic.gameObject, "OnClear").transform.parent.gameObject;
             logic.gameOverPopup = Button(L + "/gameOverPopup/GotoWarEnd", logic.gameObject, "GotoWarEnd").transform.parent.gameObject;
+            logic.retryPopup = Button(L + "/retryPopup/OnCancel", logic.gameObject, "OnCancel").transform.parent.gameObject;
+            Button(L + "/ChooseHeroPopup/OnConfirmSelectHero", logic.gameObject, "OnConfirmSelectHero");
+            // These two start hidden, as InitGame leaves them, so no tap reaches them before BattleLogic starts.
+            logic.retryPopup.SetActive(false);
+            logic.ChooseHeroPopup.SetActive(false);
             foreach (GameObject card in logic.heroReplace) card.AddComponent<UIEventTrigger>().onClick.Add(new EventDelegate(() => logic.SendMessage("OnSelectHero", card)));
 
             control.heroContainer = PlayerLoop.CreateSceneObject(C + "/HeroContainer");
