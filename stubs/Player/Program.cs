@@ -130,7 +130,7 @@ public static class Program
         // The object the guide highlights (its arrow points there), as `click` takes it.
         foreach (TutorialTemplate t in Object.FindObjectsOfType<TutorialTemplate>())
             if (GuideTarget(t) is GameObject g && g != null)
-                sb.AppendLine("guide points at " + PlayerLoop.Path(g) + "#" + (1 + Enumerable.Range(0, g.transform.GetSiblingIndex()).Count(i => g.transform.parent.GetChild(i).name == g.name && g.transform.parent.GetChild(i).gameObject.activeInHierarchy)));
+                sb.AppendLine("guide points at " + PlayerLoop.Path(g) + "#" + (1 + Enumerable.Range(0, g.transform.GetSiblingIndex()).Select(i => g.transform.parent.GetChild(i).gameObject).Count(s => s.name == g.name && s.activeInHierarchy)));
         foreach (UIInput i in Object.FindObjectsOfType<UIInput>()) sb.AppendLine("input " + PlayerLoop.Path(i.gameObject) + " = " + i.value);
         foreach (UILabel l in Object.FindObjectsOfType<UILabel>())
             if (!string.IsNullOrEmpty(l.text)) sb.AppendLine("label " + PlayerLoop.Path(l.gameObject) + " = " + l.text);

@@ -675,9 +675,9 @@ namespace UnityEngine
         // The scene object at a full path "Root/child/grandchild" (inactive ones too), or null; "path#n" is the n-th shown object at that path (rows of a list share a name).
         public static GameObject FindByPath(string path)
         {
-            int hash = path.LastIndexOf('#'), n = 1;
+            int hash = path.LastIndexOf('#'), n = 0;
             bool counted = hash >= 0 && int.TryParse(path.Substring(hash + 1), out n);
-            if (!counted) n = 1; else path = path.Substring(0, hash);
+            if (counted) path = path.Substring(0, hash); else n = 1;
             string[] parts = path.Trim('/').Split('/');
             List<Transform> found = new List<Transform>();
             foreach (GameObject root in AllRoots) if (root.name == parts[0]) found.Add(root.tr);
