@@ -141,6 +141,8 @@ public static class Program
     public static void Click(GameObject target)
     {
         if (!target.activeInHierarchy) throw new ArgumentException(PlayerLoop.Path(target) + " is hidden: no touch reaches it");
+        // An object without a collider of its own is hit through the first shown one under it (a child widget covering it, e.g. an answer option's button).
+        if (target.GetComponents<Collider>().Length == 0) target = target.GetComponentsInChildren<Collider>().Select(c => c.gameObject).FirstOrDefault() ?? target;
         if (target.GetComponents<Collider>().Any(c => !c.enabled)) throw new ArgumentException("the collider of " + PlayerLoop.Path(target) + " is disabled: no touch reaches it");
         UICamera.Notify(target, "OnClick", null);
     }

@@ -14,6 +14,7 @@ namespace UnityEngine
         internal bool inScene;          // false for Resources templates (prefab assets)
         internal bool placeholder;      // stands in for a scene/prefab object: answers GetComponent/Find by adding
         internal bool fillMade;         // made by the placeholder filler for a field
+        internal bool built;            // made by a scene builder, which gives it its collider if it has one
         internal int fillDepth;
         internal bool dontDestroy;
 
@@ -70,10 +71,11 @@ namespace UnityEngine
             foreach (Component c in components) if (!c.destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
             return null;
         }
-        // A placeholder adds the component it lacks (InChildren: on a new child named after the type, as the prefab would have it).
+        // A placeholder adds the component it lacks (InChildren: on a new child named after the type, as the prefab would have it),
+        // but a collider: that is what the scene gives an object, so one without it has none.
         internal Component PlaceholderAdd(Type type, bool onChild = false)
         {
-            if (!placeholder || destroyed || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || type.ContainsGenericParameters) return null;
+            if (!placeholder || destroyed || !typeof(Component).IsAssignableFrom(type) || built && typeof(Collider).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || type.ContainsGenericParameters) return null;
             GameObject g = onChild ? PlayerLoop.NewPlaceholderChild(this, type.Name, false) : this;
             g.fillDepth = fillDepth;   // filled as deep as the object itself
             return g.AddComponent(type);

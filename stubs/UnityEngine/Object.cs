@@ -104,6 +104,7 @@ namespace UnityEngine
             g.tag = src.tag;
             g.placeholder = src.placeholder;
             g.fillMade = src.fillMade;
+            g.built = src.built;
             map[src] = g;
             Transform st = src.transform, dt = g.transform;
             map[st] = dt;

@@ -63,6 +63,7 @@ namespace UnityEngine
                 parent = t;
             }
             GameObject g = parent == null ? NewRootPlaceholder(parts[parts.Length - 1]) : NewPlaceholderChild(parent.go, parts[parts.Length - 1], false);
+            g.built = true;
             g.fillDepth = 0;   // the scene wires its objects however deep they sit (the depth bounds the filler's own nesting)
             foreach (Type t in components)
                 if (g.components.Find(x => x.GetType() == t) == null) AddComponent(g, t, false);

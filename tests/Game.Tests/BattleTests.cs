@@ -45,7 +45,7 @@ public class BattleTests
         if (sceneId >= 1000)
         {
             PlayerLoop.Frames(80);
-            mm.CreateEventSceneList();
+            TestGame.Click(Scenes.MainMenuPath + "/TabController/rootObject/TabList1");   // the scene group's event tab
         }
         Assert.True(TestGame.WaitFor(() => Child(mm.gameList, sceneId.ToString()) != null, 200));
         UICamera.Notify(Child(mm.gameList, sceneId.ToString()), "OnClick", null);
@@ -201,6 +201,11 @@ public class BattleTests
         Assert.True(TestGame.WaitFor(() => Child(mm.gameList, "0") != null, 200));
         foreach (Scene s in gm.SceneContainer.scenes)
             if (s.Category == Category.NormalScene) Assert.StartsWith(s.Name, Child(mm.gameList, s.SceneId.ToString()).GetComponent<UILabel>().text);
+        // The scene group's tabs: 1 lists the event scenes, 0 the normal ones again.
+        TestGame.Click(Scenes.MainMenuPath + "/TabController/rootObject/TabList1");
+        Assert.True(TestGame.WaitFor(() => Child(mm.gameList, "1000") != null && Child(mm.gameList, "0") == null, 200));
+        TestGame.Click(Scenes.MainMenuPath + "/TabController/rootObject/TabList0");
+        Assert.True(TestGame.WaitFor(() => Child(mm.gameList, "0") != null && Child(mm.gameList, "1000") == null, 200));
         UICamera.Notify(Child(mm.gameList, "0"), "OnClick", null);
         PlayerLoop.Frames(2);
         Quest quest = gm.SceneContainer.GetQuest(0, 0);
@@ -480,6 +485,7 @@ public class BattleTests
         Assert.Equal(TutorialStep.StoryIntro1, GameManager.GetInstance().CurrentPlayer.TutorialStep);   // the book pick starts the story
         Assert.Throws<ArgumentException>(() => TestGame.Click(Battle + "ChooseHeroPopup/OnConfirmSelectHero"));   // the pick's popup is not up yet
         Assert.Throws<ArgumentException>(() => TestGame.Click(Battle + "StudyNewWord"));   // nor a question
+        Assert.Throws<ArgumentException>(() => TestGame.Click(Battle + "OnQuit"));   // no quitting in the story
         for (int i = 0; i < 3; i++)   // the story screens (tap to go on)
         {
             logic.OnNextTutorial();
@@ -498,8 +504,14 @@ public class BattleTests
             if (t != null && t.CanContinueAnywhere) UICamera.Notify(t.maskArea, "OnClick", null);   // a tap on the tutorial's mask
             else if (ShownOptions(logic) == 4 && (logic.ScreenStep == ScreenState.Question || logic.ScreenStep == ScreenState.QuickAnswer))
             {
-                if (t != null) Assert.Same(Child(logic.optionList, RightOption().ToString()), MainMenuTests.GuideTarget());   // the answer and combo steps point at the right answer
-                Answer(logic, RightOption());
+                if (t == null) Answer(logic, RightOption());
+                else
+                {
+                    // The answer and combo steps point at the right answer: a tap there answers it and carries the guide on.
+                    Assert.Same(Child(logic.optionList, RightOption().ToString()), MainMenuTests.GuideTarget());
+                    Program.Click(MainMenuTests.GuideTarget());
+                    Assert.NotEqual(ScreenState.Question, logic.ScreenStep);
+                }
             }
             else if (logic.ScreenStep == ScreenState.Helping) TestGame.Click(Battle + "OnHelp");
             PlayerLoop.Frames(5);

@@ -68,7 +68,9 @@ public static partial class Scenes
             PlayerLoop.CreateSceneObject("exampleItem/wrong");
 
             // The buttons of BattleLogic's private handlers; a hero card of the tutorial pick sends OnSelectHero with itself.
-            Buttons(logic, "OnHelp", "OnRestart", "OnQuit", "OnChangeBattleMode", "OnPause");
+            Buttons(logic, "OnHelp", "OnRestart", "OnChangeBattleMode", "OnPause");
+            // The quit button is the field the tutorial hides in its story and shows after its first win.
+            logic.quitButton = Button(L + "/OnQuit", logic.gameObject, "OnQuit");
             // The voice and study buttons are the fields the code shows and hides per question (hidden until the first).
             logic.voiceButton = Button(L + "/OnVoice", logic.gameObject, "OnVoice");
             logic.StudyNewWordButton = Button(L + "/StudyNewWord", logic.gameObject, "StudyNewWord");

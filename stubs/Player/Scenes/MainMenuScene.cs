@@ -166,6 +166,9 @@ public static partial class Scenes
         AdventureUI adventure = menu.screen[MainMenu.SCREEN_GAME].GetComponent<AdventureUI>();
         adventure.tabAgent_Scene = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen1/tabAgent_Scene", typeof(TabAgent)).GetComponent<TabAgent>();
         adventure.tabAgent_Scene.ReactCallback = new EventDelegate(menu.OnMyTeam);
+        // Its tabs: 0 the normal scenes, 1 the event scenes (CreateSceneList selects the one it lists; the captions are the builder's).
+        adventure.tabAgent_Scene.ButtonNames = new List<string> { "冒险", "活动" };
+        adventure.tabAgent_Scene.ButtonActions = new List<EventDelegate> { new EventDelegate(menu.CreateNormalSceneList), new EventDelegate(menu.CreateEventSceneList) };
         adventure.tabAgent_Quest = PlayerLoop.CreateSceneObject(MainMenuPath + "/screen1/tabAgent_Quest", typeof(TabAgent)).GetComponent<TabAgent>();
         adventure.tabAgent_Quest.ReactCallback = new EventDelegate(menu.OnBack);
         adventure.tabAgent_Quest.gameObject.SetActive(false);
