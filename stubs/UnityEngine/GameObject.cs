@@ -72,7 +72,7 @@ namespace UnityEngine
             return null;
         }
         // A placeholder adds the component it lacks (InChildren: on a new child named after the type, as the prefab would have it),
-        // but a collider: that is what the scene gives an object, so one without it has none.
+        // but no collider to an object a scene builder made: the scene gives its objects their colliders, so one built without has none.
         internal Component PlaceholderAdd(Type type, bool onChild = false)
         {
             if (!placeholder || destroyed || !typeof(Component).IsAssignableFrom(type) || built && typeof(Collider).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || type.ContainsGenericParameters) return null;
