@@ -484,7 +484,9 @@ namespace GameServer
             CloseTask(guildTask ? Store.GuildTasks : Store.Tasks, m.TargetTask, m.PlayerId);
             if (m.TargetTask != null) Store.ClaimedRewards.Add(new CheckTaskMsg { PlayerId = m.PlayerId, RewardId = m.TargetTask.RewardUUID, TimeStamp = Now });
             Player p = Store.FindPlayer(m.PlayerId);
-            // The sign-up day's claim is kept in the player's sign-up record, as TaskItemUI.SendTaskRewardAfter keeps it on the client.
+            // As TaskItemUI.SendTaskRewardAfter does on the client: the time card's claim (a first card counted, an ended card
+            // cleared) is kept on the player, the sign-up day's in his sign-up record.
+            if (p != null && m.TargetTask != null) p.CheckAndSaveTimeCard(m.TargetTask.Category);
             if (p != null && m.TargetTask != null && m.TargetTask.Category == TaskCategory.SignUpDay) p.SaveDailyTaskFlag(Now);
             Grant(p, m.RewardList);
             return Enc(m);

@@ -495,7 +495,7 @@ public class BattleTests
         logic.gameObject.SendMessage("OnSelectHero", logic.heroReplace[heroCard]);
         TestGame.Click(Battle + "ChooseHeroPopup/OnConfirmSelectHero");
         PlayerLoop.Frames(5);
-        logic.TutoBattleNext();
+        TestGame.Click(Battle + "wordScreen/goBattleBegin");   // the word screen's go-on button
         // A normal drop roll (real clock) on monster 62 would spend the one cardCount before 95: no rolls here.
         GameManager.GetInstance().Monsters.ForEach(m => m.DropRate = 0);
         for (int guard = 0; guard < 300 && !logic.clearPopup.activeSelf; guard++)

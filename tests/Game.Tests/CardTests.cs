@@ -268,8 +268,10 @@ public class CardTests
         LevelUpMenu menu = mm.screen[MainMenu.SCREEN_HERO_LEVEL].GetComponent<LevelUpMenu>();
 
         Shortcuts(mm).OnUpgrateButtonClicked(); PlayerLoop.Frames(2);   // the team screen's level-up button
+        Assert.Throws<ArgumentException>(() => TestGame.Click(Scenes.MainMenuPath + "/LevelupScreen/ComfirmButton"));   // no target yet
         mm.OnSelectLevelupTarget(); PlayerLoop.Frames(2);
         ClickBagCard(41);
+        Assert.Throws<ArgumentException>(() => TestGame.Click(Scenes.MainMenuPath + "/LevelupScreen/ComfirmButton"));   // no material yet
         Assert.True(mm.screen[MainMenu.SCREEN_HERO_LEVEL].activeSelf);
         Assert.Equal("1", menu.levelLabel.text);
         menu.OnElementButtonClicked(); PlayerLoop.Frames(2);

@@ -1,4 +1,5 @@
 // Job 49: the developer test scenes load by name from the start and do what their keys and clicks do.
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -55,6 +56,7 @@ public class DevSceneTests
 
         Load("tutorialTestButton");
         Assert.Equal("Test Button!", TestGame.Find<TutorialTemplate>().dialogLabel.text);
+        Assert.Throws<ArgumentException>(() => TestGame.Click("UI Root/tutorialTestButton"));   // any tap goes on; the button is off
 
         Load("LoadPrefab");
         UICamera.Notify(At("LoadPrefab/Button"), "OnClick", null);

@@ -140,6 +140,21 @@ public class TaskTests
         finally { TestServer.Host.Clock = () => DateTime.Now; }
     }
 
+    // The first-season gift's claim is kept on the stored player: a new start does not offer it again.
+    [Fact]
+    public void FirstSeasonGift_IsNotOfferedAfterItsClaim()
+    {
+        try
+        {
+            Player me = TestGame.SeedPlayer(p => { p.MonthTaskType = TaskCategory.Season1; p.MonthCardStartDate = Noon.AddDays(-2); p.FirstSeasonCard = 1; }, 1);
+            TaskMenu menu = OpenRewards(Start(me, Noon));
+            Claim(menu.taskContainer, Rows(menu.taskContainer).Find(r => r.GetTask().Category == TaskCategory.Fseason).GetTask().TaskId);
+            menu = OpenRewards(Start(me, Noon.AddHours(1)));
+            Assert.DoesNotContain(Rows(menu.taskContainer), r => r.GetTask().Category == TaskCategory.Fseason);
+        }
+        finally { TestServer.Host.Clock = () => DateTime.Now; }
+    }
+
     [Fact]
     public void DailyLogin_IsClaimedOncePerServerDay()
     {

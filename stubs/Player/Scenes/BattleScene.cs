@@ -53,6 +53,8 @@ public static partial class Scenes
             logic.wordScreen = PlayerLoop.CreateSceneObject(L + "/wordScreen");
             logic.wordScreen.SetActive(false);
             logic.wordItemListTuto = PlayerLoop.CreateSceneObject(L + "/wordScreen/wordItemListTuto");
+            // Its go-on button (shown when the list is filled) starts the tutorial battle.
+            logic.goBattleBegin = Button(L + "/wordScreen/goBattleBegin", logic.gameObject, "TutoBattleNext");
             logic.wordItemTuto = PlayerLoop.CreateSceneObject("wordItemTuto");
             for (int i = 0; i < 2; i++) PlayerLoop.CreateSceneObject("wordItemTuto/child" + i, typeof(UILabel));
             // An answer button: the option (named by its index) holds the button that sends OnSelect, a sprite and a label.

@@ -25,7 +25,7 @@ public static partial class Scenes
         PlayerLoop.RegisterScene("tutorialTestButton", () =>
         {
             UIRoot();
-            PlayerLoop.CreateSceneObject("UI Root/tutorialTestButton", typeof(UIButton), typeof(tutorialTestButton));
+            PlayerLoop.CreateSceneObject("UI Root/tutorialTestButton", typeof(UIButton), typeof(BoxCollider), typeof(tutorialTestButton));
         });
         // A click on Button clones the container prefab beside it.
         PlayerLoop.RegisterScene("LoadPrefab", () =>

@@ -225,7 +225,7 @@ public static partial class Scenes
         // The register page (16): its register button (which OnShowReg enables) and close button.
         menu._btnOnReg = Button(MainMenuPath + "/screen16/OnReg", root, "OnReg");
         Button(MainMenuPath + "/screen16/OnCloseReg", root, "OnCloseReg");
-        Button(MainMenuPath + "/LevelupScreen/ComfirmButton", levelUp.gameObject, "OnConfirmLevelup");   // the guide finds it by this name
+        levelUp.confirmButon = Button(MainMenuPath + "/LevelupScreen/ComfirmButton", levelUp.gameObject, "OnConfirmLevelup");   // the guide finds it by this name
         // The heroes to level up and to evolve: a tap opens the bag.
         levelUp.targetHero = Button(MainMenuPath + "/LevelupScreen/targetHero", root, "OnSelectLevelupTarget");
         evolution.sourceCardTemplate = Button(MainMenuPath + "/screen9/sourceCardTemplate", root, "OnSelectEvolutionTarget").GetComponent<CardModelTemplate>();
