@@ -486,8 +486,11 @@ namespace GameServer
             Player p = Store.FindPlayer(m.PlayerId);
             // As TaskItemUI.SendTaskRewardAfter does on the client: the time card's claim (a first card counted, an ended card
             // cleared) is kept on the player, the sign-up day's in his sign-up record.
-            if (p != null && m.TargetTask != null) p.CheckAndSaveTimeCard(m.TargetTask.Category);
-            if (p != null && m.TargetTask != null && m.TargetTask.Category == TaskCategory.SignUpDay) p.SaveDailyTaskFlag(Now);
+            if (p != null && m.TargetTask != null)
+            {
+                p.CheckAndSaveTimeCard(m.TargetTask.Category);
+                if (m.TargetTask.Category == TaskCategory.SignUpDay) p.SaveDailyTaskFlag(Now);
+            }
             Grant(p, m.RewardList);
             return Enc(m);
         }
