@@ -69,13 +69,11 @@ namespace Android
             }
             if (list.Count == 1)
             {
-                AnySDKIAP.getInstance().payForProduct(productInfo, "");
                 AnySDKIAP.getInstance().payForProduct(productInfo, list[0]);
             }
             else
             {
                 AnySDKIAP.getInstance().payForProduct(productInfo, "");
-                AnySDKIAP.getInstance().payForProduct(productInfo, list[0]);
             }
         }
 
