@@ -140,7 +140,7 @@ public class AttackAnimation : MonoBehaviour
 		{
 			this.gameObject.SetActive(false);
 			sprite.spriteName = string.Format("{0}{1:D2}", namePrefix, currentFrame);
-			Destroy(this);
+			Destroy(this.gameObject);
 		}
 	}
 	
