@@ -1020,7 +1020,7 @@ public class BattleControl : MonoBehaviour {
 				
 			bool isFinish = true;
 
-				// Each crazy hit sets _crazyAttckEnd to 1 on its target, and each finished hit
+				// Each crazy hit adds 1 to _crazyAttckEnd on its target, and each finished hit
 				// takes 1 away. The combo counts as finished only when no monster has a positive
 				// count left; negative counts are clamped back to 0.
 				target._crazyAttckEnd -= 1;
@@ -1051,6 +1051,7 @@ public class BattleControl : MonoBehaviour {
 				StartAttack ( SkillCategory.HeavyAttack, SelectResult.Right);
 				
 			} else if(target.character.CurrentHP <= 0) {
+				target.gameObject.SetActive(false);
 	
 				gameManager.UpdateMonsterTurn();
 				StartAttack ( SkillCategory.HeavyAttack, SelectResult.Right);
@@ -1300,7 +1301,7 @@ public class BattleControl : MonoBehaviour {
 			SkillCategory.LightAttack,
 			_bullet);
 		defenders[rdmID].OnUnderAttackEnd = new Utils.GeneralDelegateParam(AttackMonsterEnd);
-		defenders[rdmID]._crazyAttckEnd=1;
+		defenders[rdmID]._crazyAttckEnd+=1;
 	   
 	}
 	
