@@ -370,10 +370,6 @@ public class BattleEnd : BaseGUI
 			DateTime dt = Utils.GetTime(DateTime.Now);
 			int days = (dt.Date - battleResult.BookProgress_.WordRecord[m].LastUpdate.Date).Days;
 			
-			//安全判断
-			if (days == 0) 
-				days =  UnityEngine.Random.RandomRange(5, 15);
-			
 			if (days > 0) 
 			{ 
 				int newRightLen = 0;
