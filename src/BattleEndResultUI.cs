@@ -186,7 +186,7 @@ public class BattleEndResultUI : MonoBehaviour
             // The target is padded by 0.5 so the value passes targetCoin and the loop can end. The
             // lerp factor grows from 1 to 6 per second as progress nears the target, so counting
             // speeds up toward the end.
-            curCoin = Mathf.Lerp(curCoin, targetCoin + 0.5f, (curCoin / targetCoin * 5 + 1) * Time.deltaTime);
+            curCoin = Mathf.Lerp(curCoin, targetCoin + 0.5f, ((targetCoin > 0 ? curCoin / targetCoin : 1) * 5 + 1) * Time.deltaTime);
             goldLabel.text = Mathf.RoundToInt(curCoin).ToString();
             yield return null;
         }
@@ -273,11 +273,11 @@ public class BattleEndResultUI : MonoBehaviour
     // levelup animation.
     public void LevelupTweenAnim()
     {
-        StartCoroutine(LevelupTweenAnimYield());
+        StartCoroutine("LevelupTweenAnimYield");
     }
     public void ArrowUpAnim()
     {
-        StartCoroutine(ArrowUpAnimYield());
+        StartCoroutine("ArrowUpAnimYield");
     }
     private IEnumerator ArrowUpAnimYield()
     {
@@ -293,12 +293,12 @@ public class BattleEndResultUI : MonoBehaviour
         // 0.4 s and 0.6 s after the stamina arrow.
         while (friendArrow.width < finalLen - 1)
         {
-            staminaArrow.width = Mathf.RoundToInt(Mathf.Lerp(staminaArrow.width, finalLen, (staminaArrow.width / speedfactor + 1) * Time.deltaTime));
+            staminaArrow.width = Mathf.CeilToInt(Mathf.Lerp(staminaArrow.width, finalLen, (staminaArrow.width / speedfactor + 1) * Time.deltaTime));
 
             if (ticker > 0.4f)
-                leadershipArrow.width = Mathf.RoundToInt(Mathf.Lerp(leadershipArrow.width, finalLen, (leadershipArrow.width / speedfactor + 1) * Time.deltaTime));
+                leadershipArrow.width = Mathf.CeilToInt(Mathf.Lerp(leadershipArrow.width, finalLen, (leadershipArrow.width / speedfactor + 1) * Time.deltaTime));
             if (ticker > 0.6f)
-                friendArrow.width = Mathf.RoundToInt(Mathf.Lerp(friendArrow.width, finalLen, (friendArrow.width / speedfactor + 1) * Time.deltaTime));
+                friendArrow.width = Mathf.CeilToInt(Mathf.Lerp(friendArrow.width, finalLen, (friendArrow.width / speedfactor + 1) * Time.deltaTime));
 
             ticker += Time.deltaTime;
 
@@ -335,7 +335,7 @@ public class BattleEndResultUI : MonoBehaviour
 
     public void DisplayItems()
     {
-        StartCoroutine(DisplayItemsYield());
+        StartCoroutine("DisplayItemsYield");
     }
     private IEnumerator DisplayItemsYield()
     {
@@ -433,7 +433,7 @@ public class BattleEndResultUI : MonoBehaviour
             CardItemUI templateCardItUI = go.GetComponent<CardItemUI>();
             Character ch = templateCardItUI.GetCard();
 
-            if (cardshaveshow.Contains(ch.CharacterId))
+            if (cardshaveshow.Contains(ch.CharacterId) || !dropItems.Exists(d => d.CharacterId == ch.CharacterId))
                 continue;
 
             cardshaveshow.Add(ch.CharacterId);
