@@ -1198,17 +1198,22 @@ public class BattleLogic: BaseGUI
 			StartCoroutine(battleController.PlayUnionEffect());
 			if (battleController.HasUnionParty)
 			{
-				// Blocks until the union animation reports that it has finished.
-				do
-				{
-					//等到union动画播放完成
-				}
-				while (!battleController.IsUnionAnimationOver);
+				// Waits, frame by frame, until the union animation reports that it has finished.
+				StartCoroutine(WaitUnionAnimation());
 			}
 		}
 
 	}
 	
+	private IEnumerator WaitUnionAnimation()
+	{
+		//等到union动画播放完成
+		while (!battleController.IsUnionAnimationOver)
+		{
+			yield return null;
+		}
+	}
+
 	void LoadGuildInfo()
 	{
 		GameManager gameManager = GameManager.GetInstance();
