@@ -35,6 +35,10 @@ public class CardBagUI : MonoBehaviour {
         MainMenu.instance.CurentUIMenuState = MainMenu.UIMenuState.None;
     }
 
+    private void OnDisable() {
+        OnDisble();
+    }
+
     public GameObject GetCardGrid() {
         return mCardGrid;
     }
