@@ -88,6 +88,7 @@ public class CardItemUI : MonoBehaviour {
         SetLevel(mCard.Level, mCard.Level == mCard.MaxLevel);
         SetRankIcon(mCard.GetRankString());
         backSprite.spriteName = "thumbnail_bk";
+        backSprite.gameObject.SetActive(true);
         
         iconSprite.gameObject.SetActive(true);
         iconSprite.spriteName = mCard.Thumbnail;
@@ -110,6 +111,7 @@ public class CardItemUI : MonoBehaviour {
             SetSpecialIcon("empDat");
             return;
         }
+        SetUnused(false);
 
         // With extracallback, a mode that has no branch below still gets a click action. Without
         // it the click list is cleared.
@@ -410,7 +412,7 @@ public class CardItemUI : MonoBehaviour {
         iconSprite.spriteName = spritename;
         // If no UIAtlas is found under atlasname, the cast gives null and the sprite loses its
         // atlas.
-        iconSprite.atlas = Resources.Load(atlasname) as UIAtlas;
+        iconSprite.atlas = Resources.Load(atlasname, typeof(UIAtlas)) as UIAtlas;
     }
     
     public void EnableMask(bool enable_)
