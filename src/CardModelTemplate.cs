@@ -246,7 +246,7 @@ public class CardModelTemplate : MonoBehaviour {
     public void EnableModelShadow(bool enable_)
     {
         
-        MeshRenderer[] meshs = modelArea.GetComponentsInChildren<MeshRenderer>();
+        MeshRenderer[] meshs = modelArea.GetComponentsInChildren<MeshRenderer>(true);
         for (int i = 0; i < meshs.Length; i++)
         {
             // Only meshes on objects named exactly "shadow" are toggled.
