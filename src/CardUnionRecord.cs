@@ -36,7 +36,7 @@ public class CardUnionRecord
     {
         for (int i = 0; i < cards.Count; i++)
         {
-            if(Partners.Contains(cards[i].CharacterId))
+            if(cards[i] != null && Partners.Contains(cards[i].CharacterId))
             {
                 // The multiplier is 1 plus the fraction, so an AtkPercent of 0.1 gives 1.1.
                 cards[i].CalcAttack(1f + AtkPercent);
