@@ -114,6 +114,8 @@ public class CardUnionTable
         {
             // The percentage is taken of the current value, so it compounds with bonuses already
             // applied.
+            if (cards[i] == null)
+                continue;
             cards[i].Attack += cards[i].Attack * attack / 100;
             cards[i].HP += cards[i].HP * hp / 100;
         }
