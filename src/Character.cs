@@ -575,6 +575,10 @@ public class Character
         {
             next_exp = GetLevelExp(lvl + 1);
         }
+        if (next_exp == lvl_exp)
+        {
+            return 1.0f;
+        }
         // Gives the fraction of the way from the current level's threshold to the next one.
         float result = (exp - lvl_exp)*1.0f / (next_exp - lvl_exp)*1.0f;
         return result;
