@@ -110,14 +110,14 @@ public class DrawLine : MonoBehaviour {
 		    float du = 1.0f / (uvs.Length / 2 - 1); 
 			if (m == 0)
 			{
-                // Because the vertex index i is used, not the point index, u reaches about 2 at
-                // the last vertex; with a repeat wrap the texture tiles twice.
-                uvs[i].x = i * du;
+                // The point index i / 2 is used, so u runs from 0 at the first point to 1 at
+                // the last, the same for both vertices of a point.
+                uvs[i].x = (i / 2) * du;
 				uvs[i].y =0.0f;
 			}
 			if (m == 1)
 			{
-                uvs[i].x = i * du;
+                uvs[i].x = (i / 2) * du;
 				uvs[i].y = 1;
 			}
 		}
