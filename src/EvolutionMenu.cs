@@ -243,6 +243,7 @@ public class EvolutionMenu : MonoBehaviour {
 		int[] materials = gameManager.CharacterContainer.GetCharacter(sourceCard.CharacterId, 1).EvolutionItem;
 		List<TeamCharacter> herolist = new List<TeamCharacter>();
 		herolist.AddRange(gameManager.CurrentPlayer.MyCharacter);
+		herolist.RemoveAll(c => c.Id == sourceCard.Id);
 		// Each material slot uses up one owned card, so two slots of the same id need two copies.
 		for (int i = 0; i < items.Length; i ++) {
 			CardItemUI item = items[i];
@@ -323,9 +324,11 @@ public class EvolutionMenu : MonoBehaviour {
 	/// slots and are skipped.
 	/// </summary>
 	private bool CheckAndSaveMateial(bool needsave = true) {
-		// Cleared even when needsave is false, so a CouldEvolute call drops the materials
+		// Cleared only when needsave is true, so a CouldEvolute call keeps the materials
 		// collected earlier.
-		elementHero.Clear();
+		if (needsave) {
+			elementHero.Clear();
+		}
 		if (sourceCard == null) {
 			return false;
 		}
@@ -333,6 +336,7 @@ public class EvolutionMenu : MonoBehaviour {
 		int[] conditionmaterial = gameManager.CharacterContainer.GetCharacter(sourceCard.CharacterId, 1).EvolutionItem;
 		List<TeamCharacter> herolist = new List<TeamCharacter>();
 		herolist.AddRange(gameManager.CurrentPlayer.MyCharacter);
+		herolist.RemoveAll(c => c.Id == sourceCard.Id);
 		for (int i = 0; i < conditionmaterial.Length; i ++) {
 			if (conditionmaterial[i] == 0) {
 				continue;
@@ -352,7 +356,13 @@ public class EvolutionMenu : MonoBehaviour {
 	}
 	
 	public bool CouldEvolute(TeamCharacter sourcecard) {
-		return IsLevelEnough(sourcecard) && IsCoinEnough(sourcecard) && CheckAndSaveMateial(false);
+		TeamCharacter selected = sourceCard;
+		sourceCard = sourcecard;
+		try {
+			return IsLevelEnough(sourcecard) && IsCoinEnough(sourcecard) && CheckAndSaveMateial(false);
+		} finally {
+			sourceCard = selected;
+		}
 	}
 	
 	public bool IsLevelEnough(TeamCharacter sourcecard) {
