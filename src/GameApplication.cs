@@ -21,6 +21,8 @@ public class GameApplication : MonoBehaviour {
 	/// Overwritten with the server clock's current time each time the app is paused.
 	/// </summary>
 	private System.DateTime pauseTimeRecorder = ServerTime.GetNewTime().Now;
+
+	private float escapeOldTimeScale = 1.0f;
 	
 	public StateChart.IStateMachine<GameStateMachine> IGameFsm
     {
@@ -84,7 +86,9 @@ public class GameApplication : MonoBehaviour {
             {
                 DestroyImmediate(gameLoadingPopupObj_Escape);
                 gameLoadingPopupObj_Escape = null;
+                oldtimescale = escapeOldTimeScale;
             }
+            escapeOldTimeScale = oldtimescale;
             // Assumes an NGUI UICamera exists in the scene; the popup is parented under its
             // GameObject.
             UICamera uicameara = FindObjectOfType(typeof(UICamera)) as UICamera;
