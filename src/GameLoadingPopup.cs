@@ -130,11 +130,11 @@ public class GameLoadingPopup :MonoBehaviour{
 
 	public void SetPanelStyle( PanelStyle panelStyle )
 	{
-		// ImageTip has no branch here, so showing an image tip hides every other panel while
-		// imageTipPanel keeps whatever state it had.
+		// Each style shows only its own panel and hides every other panel.
 		connectPanel.SetActive(panelStyle == PanelStyle.LOADING);
 		errorPanel.SetActive( panelStyle == PanelStyle.ERROR );
 		tipPanel.SetActive( panelStyle == PanelStyle.Tip );
+		imageTipPanel.SetActive( panelStyle == PanelStyle.ImageTip );
 	}
 	
 	public void ShowTip( string stext, Utils.GeneralDelegate okcallback = null, Utils.GeneralDelegate cancelcallback  = null,  ButtonStyle  btnstyle= ButtonStyle.OK)
