@@ -50,7 +50,7 @@ public partial class GameManager
         this.errorCount = 0;
         NetSystem.Message netmsg = new NetSystem.Message();
 
-        string url = string.Format("{0}/PlayerAssemble?playerid={1}", SERVER_URL, 1007);
+        string url = string.Format("{0}/PlayerAssemble?playerid={1}", SERVER_URL, Constants.PLAYER_ID);
         WWW www = this.CreatePostRequest(url, null);
 
         yield return www;
@@ -196,6 +196,7 @@ public partial class GameManager
 
         prog.Status = quest.Status;
         prog.UpdateDate = this.serverTime.Now;
+        prog.UpdateChecksum();
 
         WWW www = this.CreatePostRequest(url, prog);
 
@@ -460,7 +461,7 @@ public partial class GameManager
 
         NetSystem.Message netmsg = new NetSystem.Message();
 
-        string url = string.Format("{0}/BookConsume??guid={1}", SERVER_URL, guidstr);
+        string url = string.Format("{0}/BookConsume?guid={1}", SERVER_URL, guidstr);
 
         record.UpdateChecksum();
 
