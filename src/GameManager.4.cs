@@ -266,10 +266,10 @@ public partial class GameManager
 				TeamCharacter pchr = Utils.FastDecryptJsonObject<TeamCharacter>(decodedBytes);
 				// Looks up the character config by CharacterId and Level so that EvolutionItem
 				// comes from the local config, not from the server reply.
-				Character cha = CharacterContainer.GetCharacter(pchr.CharacterId, pchr.Level);
+				Character cha = pchr == null ? null : CharacterContainer.GetCharacter(pchr.CharacterId, pchr.Level);
 				if (cha!=null) {
 					pchr.EvolutionItem = cha.EvolutionItem;
-				}else{
+				}else if (pchr != null){
 					GameApplication.Instance.LogError("chracter config lose: "+pchr.CharacterId + " " + pchr.Level);
 				}
 
