@@ -85,8 +85,10 @@ public partial class GameManager
 				t.UpdateDate = TempTaskProgress.UpdateDate;
 
 				TaskProgress t2 = TodayTask.Find (p => p.TaskId == TempTaskProgress.TaskId);
-				t2.Status = TaskStatus.Close;
-				t2.UpdateDate = TempTaskProgress.UpdateDate;
+				if (t2 != null) {
+					t2.Status = TaskStatus.Close;
+					t2.UpdateDate = TempTaskProgress.UpdateDate;
+				}
 				// The caller receives the server's version of the task, not the one it passed in.
 				netmsg.SetData<TaskProgress>(TempTaskProgress);
 			} else {
