@@ -1008,9 +1008,9 @@ public partial class GameManager
         PlayerLevel nextLevel = PlayerLevelContainer.NextLevel(currentLevel);
         PlayerLevel lastLevel = PlayerLevelContainer.GetPlayerLevel(currentLevel);
 
-        // Each pass takes one more level, then moves nextLevel to the following threshold and
-        // subtracts its requirement from the remaining exp. The loop ends when exp runs out or the
-        // next threshold is out of reach.
+        // Each pass takes one more level, subtracts what that threshold still needed from the
+        // remaining exp, then moves nextLevel to the following threshold. The loop ends when exp
+        // runs out or the next threshold is out of reach.
         while (currentExp + exp >= nextLevel.Exp)
         {
             levelBonus.Level++;
@@ -1018,16 +1018,16 @@ public partial class GameManager
             levelBonus.MaxfriendBonus += nextLevel.MaxfriendBonus;
             levelBonus.LeadershipBonus += nextLevel.LeadershipBonus;
 
-            nextLevel = PlayerLevelContainer.NextLevel(currentLevel + levelBonus.Level);
-
             //exp出去当前等级的经验
             int needExp = nextLevel.Exp - currentExp;
             exp -= needExp;
 
+            nextLevel = PlayerLevelContainer.NextLevel(currentLevel + levelBonus.Level);
+
             if (exp <= 0)
                 break;
 
-            currentExp += exp;
+            currentExp += needExp;
         }
 
         return levelBonus;
@@ -1219,7 +1219,7 @@ public partial class GameManager
     }
     public int GetHeroOrder(int id)
     {
-        for (int i = 0; i < CurrentPlayer.Team.Length - 1; i++)
+        for (int i = 0; i < CurrentPlayer.Team.Length; i++)
         {
             if (id == CurrentPlayer.Team[i])
             {
@@ -1231,7 +1231,7 @@ public partial class GameManager
 
     public bool IsInTeam(int heroid)
     {
-        for (int i = 0; i < CurrentPlayer.Team.Length - 1; i++)
+        for (int i = 0; i < CurrentPlayer.Team.Length; i++)
         {
             if (heroid == CurrentPlayer.Team[i])
             {
