@@ -135,9 +135,9 @@ public class GuildBossWindow : GuildbaseUI
 		}
 		
 		int requestLiveness = 20000 + level*2000;
-        // Only elders and the master may open a boss. The title is read without a null check on
-        // the member.
-        if (self.Title != EGuildTitle.Elder && self.Title != EGuildTitle.Master)
+        // Only elders and the master may open a boss. A player missing from the member list is
+        // refused as well.
+        if (self == null || (self.Title != EGuildTitle.Elder && self.Title != EGuildTitle.Master))
         {
 			string lblText = LocalizationX.instance.Get("NO_OPEN_PERMISSIONS");
 			GameLoadingPopupManager.Instance.ShowTip (lblText, null, null, GameLoadingPopup.ButtonStyle.OK);
@@ -557,7 +557,7 @@ public class GuildBossWindow : GuildbaseUI
 		}
 		
 		int requestLiveness = 20000 + level*2000;
-        if (self.Title != EGuildTitle.Elder && self.Title != EGuildTitle.Master)
+        if (self == null || (self.Title != EGuildTitle.Elder && self.Title != EGuildTitle.Master))
         {
 			string lblText = LocalizationX.instance.Get("NO_OPEN_PERMISSIONS");
 			GameLoadingPopupManager.Instance.ShowTip (lblText, null, null, GameLoadingPopup.ButtonStyle.OK);
