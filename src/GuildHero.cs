@@ -8,6 +8,7 @@ public class GuildHero : GuildbaseUI {
     public CardModelTemplate cardModelTemplate1;
     public CardModelTemplate cardModelTemplate2;
     private int characterid = 0;
+    private int characterid2 = 0;
 
     private static Dictionary<string, int> nb;
 	// Use this for initialization
@@ -57,8 +58,8 @@ public class GuildHero : GuildbaseUI {
         SetCard(newcard);
 
         int cid;
-        // The second card alternates with even and odd days of the month, but BuyHero2 always buys
-        // and rewards 381 whatever card is shown.
+        // The second card alternates with even and odd days of the month, and BuyHero2 buys
+        // and rewards the card that is shown.
         if (System.DateTime.Now.Day % 2 == 0)
         {
             cid = 409;
@@ -68,6 +69,7 @@ public class GuildHero : GuildbaseUI {
             cid = 381;
         }
         
+        characterid2 = cid;
         Character character1 = GameManager.GetInstance().CharacterContainer.GetCharacter(cid, 1);
         TeamCharacter newcard1 = new TeamCharacter(character1);
         SetCard1(newcard1);
@@ -124,7 +126,7 @@ public class GuildHero : GuildbaseUI {
             {
                 RewardDisplayUI rewardDisplayUIScript = MainMenu.instance.rewardDisplayUIScript;
 
-                rewardDisplayUIScript.AddGuildReward(381, ref Curplayer);
+                rewardDisplayUIScript.AddGuildReward(characterid2, ref Curplayer);
                 GuildInfoPanel.Instance.Refresh();
             }
         }
@@ -167,7 +169,7 @@ public class GuildHero : GuildbaseUI {
         {
             if (GameManager.GetInstance().CurrentPlayer.GuildCoin >= 500)
             {
-                StartCoroutine(GameManager.GetInstance().BuyGuildHero(381, 2, BuyHero2After));
+                StartCoroutine(GameManager.GetInstance().BuyGuildHero(characterid2, 2, BuyHero2After));
             }
             else
             {

@@ -622,8 +622,9 @@ public class GuildTests
         Settle();
         Assert.Equal(100, cur.GuildCoin);
         Assert.Equal(100, TestServer.Store.FindPlayer(me.PlayerId).GuildCoin);
-        Assert.Contains(cur.MyCharacter, c => c.CharacterId == 381);
-        Assert.Contains(TestServer.Store.CardsOf(me.PlayerId), c => c.CharacterId == 381);   // kept for the next start
+        int shown = shop.cardModelTemplate2.GetCard().CharacterId;   // 409 on even days of the month, 381 on odd ones
+        Assert.Contains(cur.MyCharacter, c => c.CharacterId == shown);
+        Assert.Contains(TestServer.Store.CardsOf(me.PlayerId), c => c.CharacterId == shown);   // kept for the next start
         Assert.Equal("100", w.guildInfoPanel.myGuilcoin.text);
         Assert.True(MainMenu.instance.rewardDisplayUIScript.itemGrid.transform.childCount > 0);
 
