@@ -218,7 +218,7 @@ public class GuildMainWindow : GuildbaseUI
 		GuildMember member = GuildSystem.Instance.GetMember(currentPlayer.PlayerId);
 		List<TaskProgress> guildBossTaskList = GameManager.GetInstance().GuildBossTaskList;
 		GuildModel myGuild = GuildSystem.Instance.GetMyGuild();
-		if (!myGuild.CouldReceiveRankRewardNew() || (guildBossTaskList == null && guildBossTaskList.Count <= 0))
+		if (!myGuild.CouldReceiveRankRewardNew() || guildBossTaskList == null)
 		{
 			GameLoadingPopupManager.Instance.ShowTip(LocalizationX.instance.Get("GUILD_REWARD_NOT_ARE_YOU"), null, null, GameLoadingPopup.ButtonStyle.OK);
 		}
