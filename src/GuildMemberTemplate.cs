@@ -58,6 +58,7 @@ public class GuildMemberTemplate : MonoBehaviour
 		this.rankLabel.text = rank.ToString();
 		if (Player.IsTimeCard(defenseRank.MonthTaskType))
 		{
+			this.timeCardIcon.gameObject.SetActive(true);
 			// Builds the time-card icon name "mark" plus a suffix of 2, 3 or 4. If none of the
 			// three checks matches, the name stays "mark".
 			string text = "mark";
@@ -77,8 +78,8 @@ public class GuildMemberTemplate : MonoBehaviour
 		}
 		else
 		{
-			// Here the non-time-card path only hides the icon and never shows it again, so a
-			// reused row stays hidden. SetMember re-enables it explicitly.
+			// Here the non-time-card path hides the icon; the time-card path shows it again,
+			// as SetMember does.
 			this.timeCardIcon.gameObject.SetActive(false);
 		}
 		// Ranks 1 to 3 show the medal icon, but it is never hidden for other ranks in this method;
@@ -113,6 +114,7 @@ public class GuildMemberTemplate : MonoBehaviour
 		this.rankLabel.text = rank.ToString();
 		if (Player.IsTimeCard(defenseRank.MonthTaskType))
 		{
+			this.timeCardIcon.gameObject.SetActive(true);
 			string text = "mark";
 			if (Player.IsTimeCard1(defenseRank.MonthTaskType))
 			{
@@ -163,6 +165,7 @@ public class GuildMemberTemplate : MonoBehaviour
 		this.rankLabel.text = rank.ToString();
 		if (Player.IsTimeCard(defenseRank.MonthTaskType))
 		{
+			this.timeCardIcon.gameObject.SetActive(true);
 			string text = "mark";
 			if (Player.IsTimeCard1(defenseRank.MonthTaskType))
 			{
