@@ -169,7 +169,7 @@ public class HeroTeamUI : MonoBehaviour
 	{
 		for (int i = 0; i < memberTrans.Length; i++)
 		{			
-			CardModelTemplate card = memberTrans[i].gameObject.GetComponent<CardModelTemplate>();
+			CardModelTemplate card = memberTrans[i].gameObject.GetComponentInChildren<CardModelTemplate>();
 			if( card.GetCard().CharacterId == characterid)
 			{
 				return card;
