@@ -218,10 +218,10 @@ public class LearnProgressUI : WordDiagramUI
             progressData.Percent = progressData.GetKnwonPercent();
             bar.SetProgressBar(progressData, style);
 			bar.AnimTime = this.BarAnimTime;
-            if (largestData != null)
+            if (largestData != null && largestData.BaseNumber > 0)
             {
                 // Scales bars relative to the largest day; example: base 30 against largest 60
-                // gives half width. A largest BaseNumber of 0 divides by zero.
+                // gives half width. A largest BaseNumber of 0 leaves the default width.
                 bar.SetWidthScale((float)progressData.BaseNumber / (float)largestData.BaseNumber);
             }
         }
