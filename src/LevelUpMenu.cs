@@ -79,9 +79,9 @@ public class LevelUpMenu : MonoBehaviour {
         Debug.Log("LevelupMenu Ondisable");
         if (!this.GoingToElementMenu) {
             gameManager.targetHero = null;
-            this.GoingToElementMenu = false;
             gameManager.ElementHeroes.Clear();
         }
+        this.GoingToElementMenu = false;
         levelIndex = 0;
         MainMenu.instance.CurentUIMenuState = MainMenu.UIMenuState.None;
         this.levelupParticle.gameObject.SetActive(false);
@@ -245,26 +245,30 @@ public class LevelUpMenu : MonoBehaviour {
 
     /// <summary>
     /// Checks each material before sending: a high-value card asks for confirmation and goes on to
-    /// SaveDataImpl only on OK; a card in the team blocks the send. The first card that matches
-    /// ends the check.
+    /// SaveDataImpl only on OK; a card in the team blocks the send. Every card is checked for the
+    /// team before any prompt is shown.
     /// </summary>
     public void SaveDataNew() {
+        var valuable = false;
         for (var i = 0; i < gameManager.ElementHeroes.Count; i++) {
             var hero = gameManager.CurrentPlayer.MyCharacter.Find(p => p.Id == gameManager.ElementHeroes[i]);
             // Rank plus remaining evolution steps of 6 or more, or a CharacterId from 211 to 215,
             // marks the card as valuable.
             if (hero.Rank + (hero.EvolutionPotential - hero.EvolutionStage) >= 6 
                 || (hero.CharacterId >= 211 && hero.CharacterId <= 215)) {
-                GameLoadingPopupManager.Instance.ShowTip(LocalizationX.instance.Get("SELECTED_CARD_VALUABLE_TIP"),
-                            new Utils.GeneralDelegate(this.SaveDataImpl),
-                            null,
-                            GameLoadingPopup.ButtonStyle.OKCANCEL);
-                return;
+                valuable = true;
             }
             if (hero.IsInTeam()) {
                 GameLoadingPopupManager.Instance.ShowTip(LocalizationX.instance.Get("SELECTED_CARD_IN_TEAM_TIP"), null, null, GameLoadingPopup.ButtonStyle.OK);
                 return;
             }
+        }
+        if (valuable) {
+            GameLoadingPopupManager.Instance.ShowTip(LocalizationX.instance.Get("SELECTED_CARD_VALUABLE_TIP"),
+                        new Utils.GeneralDelegate(this.SaveDataImpl),
+                        null,
+                        GameLoadingPopup.ButtonStyle.OKCANCEL);
+            return;
         }
         SaveDataImpl();
     }
