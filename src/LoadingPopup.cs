@@ -43,6 +43,7 @@ public class LoadingPopup : MonoBehaviour {
 	}
 
     public void ShowLoading() {
+        StopAllCoroutines();
         gameObject.SetActive(true);
         loading.SetActive(true);
         warning.SetActive(false);
