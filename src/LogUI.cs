@@ -36,7 +36,7 @@ public class LogUI : MonoBehaviour {
 
     public GameObject GetObject() {
         GameObject targetObject = null;
-        string name = string.Format("logobject{0}", curIndex);
+        string name = string.Format("logobject{0:D10}", curIndex);
         // Until curIndex reaches MaxNumber a new row is loaded; after that the oldest queued row
         // is renamed and reused, so the queue holds at most 500 rows.
         if (curIndex < MaxNumber || objectstack.Count == 0) {
