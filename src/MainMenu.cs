@@ -527,9 +527,9 @@ public class MainMenu : BaseGUI {
     //选择英雄添加英雄进队伍
     public void OnChangeHero(GameObject go)
     {
-        Debug.Log("OnChangeHero: " + go.name);
+        Debug.Log("OnChangeHero: " + (go != null ? go.name : string.Empty));
         Regex regex = new Regex(@"(\d+)");
-        Match mc = regex.Match(go.name);
+        Match mc = regex.Match(go != null ? go.name : this.selectMemberIndex.ToString());
         
             if (mc.Success)
             {
@@ -1924,6 +1924,13 @@ public class MainMenu : BaseGUI {
             return;
         }
 
+        if (sellHeroes.Exists(c => c.IsInTeam()))
+        {
+            string inTeamTip = LocalizationX.instance.Get("SELECTED_CARD_IN_TEAM_TIP");
+            GameLoadingPopupManager.Instance.ShowTip(inTeamTip, null, null, GameLoadingPopup.ButtonStyle.OK);
+            return;
+        }
+
         for (int it = 0; it < sellHeroes.Count; ++it )
         {
             TeamCharacter card = sellHeroes[it];
@@ -2122,17 +2129,6 @@ public class MainMenu : BaseGUI {
             {
 			    Debug.Log("errorCount"+gameManager.errorCount);
             }
-		}
-		
-		if(gameManager.emailCheckPlayer == null)
-        {
-			Debug.Log("email isn't taken, you can reg");
-			StartCoroutine(gameManager.SavePlayer(gameManager.CurrentPlayer,false,afterReg));
-		}
-		else
-		{
-			Debug.Log("email is taken, you can't reg");
-			showRegHit(3);
 		}
 	}
 
