@@ -45,7 +45,7 @@ public class PieChart : MonoBehaviour {
 		float begin_value = 0.0f;
 		for(int i = 0; i < index; i++)
 		{
-			begin_value += sprites[i].fillAmount;
+			begin_value = sprites[i].fillAmount;
 		}
 		sprites[index].invert = true;
 		sprites[index].fillAmount = value_ + begin_value;
