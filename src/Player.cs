@@ -183,6 +183,8 @@ public partial class Player
 
     public void Clone(Player player)
     {
+        PlayerId = player.PlayerId;
+        Level = player.Level;
         Diamond = player.Diamond;
         LoginId = player.LoginId;
         Password = player.Password;
@@ -310,7 +312,10 @@ public partial class Player
             cards[i].TeamIndex = i;
         }
 
-        Leader = (cards[0]).Id;
+        if (cards.Count > 0)
+        {
+            Leader = (cards[0]).Id;
+        }
     }
 
     public System.Collections.Generic.List<TeamCharacter> TakeCards(int startindex, int count)
