@@ -4,8 +4,8 @@ using System.Collections.Generic;
 public class PocketUITable : UITable {
 
 	/// <summary>
-	/// The comparer always returns -1, so the resulting order depends on List.Sort internals rather
-	/// than on the items.
+	/// The comparer orders the items by their sibling index, so the resulting order follows the
+	/// hierarchy.
 	/// </summary>
 	protected override void Sort (List<Transform> list)
 	{
@@ -14,7 +14,7 @@ public class PocketUITable : UITable {
 	
 	static int OnCustomSort (Transform a, Transform b)
 	{
-		return -1;
+		return a.GetSiblingIndex().CompareTo(b.GetSiblingIndex());
 	}
 
 	[ContextMenu("Execute")]
