@@ -4,6 +4,9 @@ public class PointerArrow : MonoBehaviour {
 
 	public UISprite arrowSprite;
 
+	private Quaternion baseRotation;
+	private bool baseRotationSet;
+
 	public enum AboveBellow{
 		above,
 		below,
@@ -33,11 +36,16 @@ public class PointerArrow : MonoBehaviour {
 		float Y = gameObject.transform.localPosition.y;
 		float X = gameObject.transform.localPosition.x;
 		float Z = gameObject.transform.localPosition.z;
+		if (!baseRotationSet) {
+			baseRotation = transform.localRotation;
+			baseRotationSet = true;
+		}
+		transform.localRotation = baseRotation;
 		if (above == AboveBellow.above) {
 						gameObject.transform.localPosition = new Vector3 (X, Y + (42+ offset), Z); 
 				} else {
-			// The below case rotates the arrow by 180° on each call, so calling it twice in a row
-			// flips the arrow back.
+			// The below case rotates the arrow by 180° from its original rotation on each call,
+			// so repeated calls keep the same orientation.
 			transform.Rotate(0f,0f,180f);
 						gameObject.transform.localPosition = new Vector3 (X, Y - (42+ offset), Z); 
 				}
