@@ -245,6 +245,29 @@ public class ShopInventoryUI : MonoBehaviour
         }
         else
         {
+            Player curPlayer = GameManager.GetInstance().CurrentPlayer;
+            switch (mCurItem.GetProductItem().internal_id)
+            {
+                case 100001:
+                    curPlayer.CurrentStamina -= 20;
+                    break;
+                case 100013:
+                    curPlayer.CurrentStamina -= 10;
+                    break;
+                case 100003:
+                    curPlayer.MaxCharacterCount -= 5;
+                    break;
+                case 100002:
+                    curPlayer.Coin -= 2000;
+                    break;
+                case 100011:
+                    curPlayer.Coin -= 20000;
+                    break;
+                case 100012:
+                    curPlayer.Coin -= 100000;
+                    break;
+            }
+            curPlayer.Diamond += mCurItem.GetProductItem().diamond_value;
             GameLoadingPopupManager.Instance.ShowTip(LocalizationX.instance.Get("NET_ERROR_TIP"), BuyItemCallback, null, GameLoadingPopup.ButtonStyle.OK);
         }
     }
