@@ -580,6 +580,11 @@ public class ShopMenu : BaseGUI
 		//	去除重复的
 		for(var i = gameManager.DrawTenCharacter.Count; i > 0; i --) {
 			
+			if(gameManager.DrawTenCharacter[i - 1] == null) {
+				gameManager.DrawTenCharacter.RemoveAt(i - 1);
+				continue;
+			}
+			
 			//	如果玩家没有任何一张卡的时候，显示一次
 			if(gameManager.CurrentPlayer == null || gameManager.CurrentPlayer.MyCharacter.Count == 0) {
 				continue;
