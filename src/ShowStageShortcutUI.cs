@@ -11,6 +11,8 @@ public class ShowStageShortcutUI : MonoBehaviour
 
     public GameObject[] ShortcutButtons = new GameObject[6];
 
+    private Action restoreClaim;
+
     // Use this for initialization
     void Start()
     {
@@ -96,6 +98,9 @@ public class ShowStageShortcutUI : MonoBehaviour
 	public void LoadPlayerAfter1()
 	{
 		Player curPlayer = GameManager.GetInstance().CurrentPlayer;
+		var oldStamina = curPlayer.CurrentStamina;
+		var oldReceivePS = curPlayer.ReceivePS;
+		restoreClaim = () => { curPlayer.CurrentStamina = oldStamina; curPlayer.ReceivePS = oldReceivePS; };
 		if(string.IsNullOrEmpty(curPlayer.ReceivePS)){
 			if(curPlayer.CurrentStamina >= curPlayer.Stamina){
 				//体力已满
@@ -143,6 +148,9 @@ public class ShowStageShortcutUI : MonoBehaviour
 	public void LoadPlayerAfter()
 	{
 		Player curPlayer = GameManager.GetInstance().CurrentPlayer;
+		var oldStamina = curPlayer.CurrentStamina;
+		var oldReceivePS = curPlayer.ReceivePS;
+		restoreClaim = () => { curPlayer.CurrentStamina = oldStamina; curPlayer.ReceivePS = oldReceivePS; };
 		if(string.IsNullOrEmpty(curPlayer.ReceivePS))
 		{
 			if(curPlayer.CurrentStamina >= curPlayer.Stamina){
@@ -194,6 +202,12 @@ public class ShowStageShortcutUI : MonoBehaviour
 
 	public void BuyNormalItemAfter(NetSystem.Message netmsg)
 	{
+		if(netmsg.State != NetSystem.Message.EState.NetOK){
+			if(restoreClaim != null)
+				restoreClaim();
+			GameLoadingPopupManager.Instance.ShowTip(LocalizationX.instance.Get("NET_ERROR_TIP"), null, null, GameLoadingPopup.ButtonStyle.OK);
+			return;
+		}
 		GameLoadingPopupManager.Instance.ShowTip("你已经成功领取40点体力!", null, null, GameLoadingPopup.ButtonStyle.OK);
 	}
 	
