@@ -442,6 +442,10 @@ public class Splash : BaseGUI
         {
             LoadHero();
         }
+        else
+        {
+            _loginMenu.SetActive(true);
+        }
 
 
     }
