@@ -350,7 +350,6 @@ public class TutorialMainMenutearmSet11 : StateChart.IState<TutorialStateMachine
     {
         GameManager.GetInstance().CurrentPlayer.TutorialStep = TutorialStep.tearmSet_12;
 
-        GameManager.GetInstance().CurrentPlayer.TutorialStep = TutorialStep.tearmSet_10;
         // Screen 7 must carry a CardInfoShowUI. The confirm button is the only allowed target, so
         // confirming the card is what moves on.
         var card = MainMenu.instance.screen[7].GetComponent<CardInfoShowUI>().GetButtonConfirm();
