@@ -11,8 +11,8 @@ public class TutorialSystem : MonoBehaviour
 	public static bool        tutorialActive = false;
     public static bool wordLevelUpTut = false;
 	/// <summary>
-	/// Holds whichever prefab was created last, the template or the level-up button. Creating one
-	/// replaces the reference to the other.
+	/// Holds the tutorial template instance that was created last. The level-up button is kept
+	/// separately in btnHeroLvlUpConfirm.
 	/// </summary>
 	public static GameObject UIPrefabInstance = null;
 	private static StateChart.IStateMachine<TutorialStateMachine> mInstance;
@@ -58,8 +58,7 @@ public class TutorialSystem : MonoBehaviour
 	public static GameObject createLevelUpBtn()
 	{
 		UICamera ui_camera = FindObjectOfType(typeof(UICamera)) as UICamera;
-		UIPrefabInstance = UISystem.Instance.LoadUIPrefab("btnComfirmLevelup", ui_camera.gameObject, "UIPrefabs/btnComfirmLevelup");
-		btnHeroLvlUpConfirm = UIPrefabInstance.gameObject;
+		btnHeroLvlUpConfirm = UISystem.Instance.LoadUIPrefab("btnComfirmLevelup", ui_camera.gameObject, "UIPrefabs/btnComfirmLevelup");
 		return btnHeroLvlUpConfirm;
 	}
 
