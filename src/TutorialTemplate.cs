@@ -216,10 +216,9 @@ public class TutorialTemplate : MonoBehaviour
     /// </summary>
     public void ToggleTargetOn(GameObject targetGO_, bool haschildren = false)
     {
-        targetGO = targetGO_;
-        // ToggleTargetOff also nulls targetGO, and the assignment just above then only sets what
-        // gets looked up below.
         ToggleTargetOff();
+        // ToggleTargetOff also nulls targetGO, so the new target is assigned after it.
+        targetGO = targetGO_;
         hasChildren = haschildren;
         if (!TutToggleOn && targetGO != null)
         {
@@ -238,6 +237,7 @@ public class TutorialTemplate : MonoBehaviour
                     TutBoxCol = targetGO.GetComponentInChildren<BoxCollider>();
                 }
             }
+            hasChildren = TutBoxCols != null;
 
             // Tracks whether the panel was added here, so that ToggleTargetOff destroys it instead
             // of restoring the saved depth and sort order.
@@ -258,10 +258,10 @@ public class TutorialTemplate : MonoBehaviour
             // When any tap advances, the target's colliders are disabled so its own button does
             // nothing during the step. The disabled colour is set to the default so it still looks
             // active.
-            if ((CanContinueAnywhere && TutBoxCol != null) || TutBoxCols != null)
+            if (CanContinueAnywhere && (TutBoxCol != null || TutBoxCols != null))
             {
                 Debug.LogWarning("TutPanel(on): Has box collider, shouldn't react");
-                if (haschildren)
+                if (hasChildren)
                 {
                     for (int i = 0; i < TutBoxCols.Length; ++i)
                     {
@@ -296,7 +296,7 @@ public class TutorialTemplate : MonoBehaviour
             }
             else if (TutBoxCol != null || (TutBoxCols != null && !CanContinueAnywhere))
             {
-                if (haschildren)
+                if (hasChildren)
                 {
                     for (int i = 0; i < TutBoxCols.Length; ++i)
                     {
@@ -305,9 +305,8 @@ public class TutorialTemplate : MonoBehaviour
                             UIEventTrigger trigger = TutBoxCols[i].gameObject.GetComponent<UIEventTrigger>();
                             if (trigger == null)
                             {
-                                // This adds the trigger to TutBoxCol's object, not the child being
-                                // looped over.
-                                trigger = NGUITools.AddMissingComponent<UIEventTrigger>(TutBoxCol.gameObject);
+                                // This adds the trigger to the child being looped over.
+                                trigger = NGUITools.AddMissingComponent<UIEventTrigger>(TutBoxCols[i].gameObject);
                                 newTriggerComponent = true;
                             }
                             EventDelegate.Add(trigger.onClick, OnTargetClicked);
@@ -365,7 +364,7 @@ public class TutorialTemplate : MonoBehaviour
 
             // Collider restore and trigger removal are exclusive branches, matching which of the
             // two changes ToggleTargetOn made.
-            if ((TutBoxChange && TutBoxCol != null) || TutBoxCols != null)
+            if (TutBoxChange && (TutBoxCol != null || TutBoxCols != null))
             {
                 if (!hasChildren)
                 {
@@ -425,6 +424,7 @@ public class TutorialTemplate : MonoBehaviour
             newTriggerComponent = false;
             TutPanel = null;
             TutBoxCol = null;
+            TutBoxCols = null;
             TutBoxChange = false;
             targetGO = null;
         }
