@@ -63,9 +63,10 @@ public class UISystem : MonoBehaviour {
     public GameObject LoadUIWindow(string sname, string path)
     {
         GameObject uiprefab = null;
-        // If the load fails, Instantiate throws on null before the null check runs.
+        // Instantiate only runs when the load succeeds.
         Object prefabobj = Resources.Load(path) as GameObject;
-        uiprefab = Object.Instantiate(prefabobj) as GameObject;
+        if (prefabobj != null)
+            uiprefab = Object.Instantiate(prefabobj) as GameObject;
         if (uiprefab == null)
         {
             Debug.LogError("error when resource.load prefab at path: " + path);
@@ -82,6 +83,7 @@ public class UISystem : MonoBehaviour {
             if (mWindows.ContainsKey(sname))
             {
                 Debug.LogError("The UISystem alreay contain a key name: " + sname);
+                Destroy(uiprefab);
                 return null;
             }
             Debug.Log("Add new uiwindow name: " + sname);
@@ -118,6 +120,7 @@ public class UISystem : MonoBehaviour {
             if (mWindows.ContainsKey(sname))
             {
                 Debug.LogError("The UISystem alreay contain a key name: " + sname);
+                Destroy(uiobj);
                 return null;
             }
             Debug.Log("Add new uiwindow name: " + sname);
@@ -132,7 +135,8 @@ public class UISystem : MonoBehaviour {
     {
         GameObject uiprefab = null;
         Object prefabobj = Resources.Load(path) as GameObject;
-        uiprefab = Object.Instantiate(prefabobj) as GameObject;
+        if (prefabobj != null)
+            uiprefab = Object.Instantiate(prefabobj) as GameObject;
         if (uiprefab == null)
         {
             Debug.LogError("error when resource.load prefab at path: " + path);
@@ -147,8 +151,13 @@ public class UISystem : MonoBehaviour {
     {
         GameObject uiprefab = null;
         Object prefabobj = Resources.Load(path) as GameObject;
+        if (prefabobj == null)
+        {
+            Debug.LogError("error when resource.load prefab at path: " + path);
+            return null;
+        }
         uiprefab = Object.Instantiate(prefabobj) as GameObject;
-        // Renames before the null check, so a failed instantiate throws here.
+        // Renames before the parent check.
         uiprefab.name = sname;
         if(uiprefab != null && uiParent != null)
         {
