@@ -26,8 +26,10 @@ public class UITools
 
         if (useCollider && (col != null))
         {
-            bounds.center = col.center;
-            bounds.size = col.size;
+            Transform ct = col.transform;
+            bounds.center = go.transform.InverseTransformPoint(ct.TransformPoint(col.center));
+            Vector3 s = go.transform.InverseTransformVector(ct.TransformVector(col.size));
+            bounds.size = new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
         }
         else
         {
