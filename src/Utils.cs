@@ -102,7 +102,7 @@ public class Utils
 
     public static bool RandomRate(float probability)
     {
-        System.Random rd = new System.Random(DateTime.Now.Millisecond);
+        System.Random rd = globalRandom;
         return (rd.Next(0, 1000) < (probability * 1000));
     }
 
