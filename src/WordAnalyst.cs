@@ -108,9 +108,14 @@ public class WordAnalyst
                     singleFightRightCount++;
                     break;
                 }
+            case SelectResult.Wrong:
+                {
+                    wrongAnswerCount++;
+                    singleFightWrongCount++;
+                    break;
+                }
             // Asking for help and timing out count as wrong answers in the daily total but never
             // touch the single-fight wrong count.
-            case SelectResult.Wrong:
             case SelectResult.AskHelp:
             case SelectResult.Timeout:
                 {
