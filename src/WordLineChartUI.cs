@@ -287,8 +287,9 @@ public class WordLineChartUI : WordDiagramUI {
         }
 
 
-        // Reuses localpos from the minimum label, so the average label follows that point, not the
-        // average height.
+        // Placed at the average point on the chart line, lifted into this panel's space like the
+        // other labels.
+        localpos = new Vector3(averagePoint.x, averagePoint.y, 0);
         worldpos = LineChartScript.GetDrawLine(0).TransformPoint(localpos);
         localpos = this.transform.InverseTransformPoint(worldpos);
         averageLabel.transform.localPosition = localpos;
