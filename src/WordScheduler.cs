@@ -192,7 +192,7 @@ public class WordScheduler
         //for now, I have such a assumption: TodayPlanWord changed once per day. If changed, 
         //that means the user wants more progress today, or he couldn't keep up with the schedule
         //gen a random seed by days difference in case of TodayPlanWord change
-        int needCount = bookprogress.TodayPlanWord - reviewCount;
+        int needCount = bookprogress.TodayPlanWord - reviewList.Count;
 
         List<Word> newList = new List<Word>();
         if (selectpolicy == EWordSelectPolicy.Alphabetic)
