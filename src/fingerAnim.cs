@@ -18,7 +18,7 @@ public class fingerAnim : MonoBehaviour {
 	}
     /// <summary>
     /// Moves the animation to the other hand at the same position and restarts its tween. A new
-    /// swap coroutine is scheduled only when hand1 hands over to hand2.
+    /// swap coroutine is scheduled after every hand-over.
     /// </summary>
     public void handSwap()
     {
@@ -42,6 +42,7 @@ public class fingerAnim : MonoBehaviour {
         else
         {
             currHand = hand1;
+            StartCoroutine("swap");
         }
         currHand.transform.localPosition = pos;
         //enable new hand and play anim
