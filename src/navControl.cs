@@ -49,6 +49,9 @@ public class navControl : MonoBehaviour {
 	}
 	
 	public void ActiveButtons(int noOfButtons, string[] names, int activeButton = 0){
+		if (buttons == null){
+			Start();
+		}
 		if (noOfButtons>childCount){
 			noOfButtons = childCount;
 		}else if (noOfButtons<0){
