@@ -210,9 +210,9 @@ public class WordScheduler
             List<Word> randomlist = new List<Word>();
             for (int i = 0; i < takeCount; i++)
             {
-                // Next's upper bound is exclusive, so the last remaining word is never picked.
+                // Next's upper bound is exclusive, so every remaining word can be picked.
                 // Picked words are removed so no word is taken twice.
-                int ix = rd.Next(0, newWordList.Count - 1);
+                int ix = rd.Next(0, newWordList.Count);
                 Word word = newWordList[ix];
                 randomlist.Add(word);
                 newWordList.Remove(word);
