@@ -356,6 +356,7 @@ public class BattleTests
         BattleLogic logic = EnterBattle(p, 1000, 0);
         GameManager gm = GameManager.GetInstance();
         int before = PlayerLoop.ExceptionCount;
+        string record = gm.wmtInfo == null ? null : gm.wmtInfo.AllRecord;
         Fight(logic, false);
         Assert.True(logic.gameOverPopup.activeSelf);
         Assert.Throws<ArgumentException>(() => TestGame.Click(Battle + "retryPopup/OnCancel"));   // the retry popup stays hidden
@@ -370,6 +371,7 @@ public class BattleTests
         Assert.Equal(stamina - cost, gm.CurrentPlayer.CurrentStamina);
         Assert.Equal(memories + 1, TestServer.Store.WordMemories.Count);
         Assert.Equal(p.PlayerId, TestServer.Store.WordMemories[TestServer.Store.WordMemories.Count - 1].PlayerId);
+        Assert.Equal(record, TestServer.Store.WordMemories[TestServer.Store.WordMemories.Count - 1].AllRecord);   // every word was answered today: no day count is made up
         Assert.Null(gm.CurrentQuest);
     }
 
