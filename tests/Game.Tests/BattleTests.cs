@@ -375,6 +375,19 @@ public class BattleTests
         Assert.Null(gm.CurrentQuest);
     }
 
+    // With no review due today the battle's words fill the daily plan with new words.
+    [Fact]
+    public void Job10_WithNoReviewDueTheWordsFillTheDailyPlan()
+    {
+        Player p = SeedBattler(342, 50);
+        DateTime now = TestServer.Host.Clock();
+        BookProgress bp = new BookProgress { PlayerId = p.PlayerId, BookId = 0, TodayPlanWord = 20, TodayWord = 20, LastUpdate = now };
+        for (int i = 1; i <= 20; i++) bp.WordRecord.Add(new WordProgress { WordId = i, PlayerId = p.PlayerId, NextReviewDate = now.AddDays(3) });
+        TestServer.Store.WordTables.Add(new WordHistory { PlayerId = p.PlayerId, BookId = 0, WordJson = ZipHelper.CompressString(Utils.ObjectToString(bp)) });
+        EnterBattle(p, 0, 0);
+        Assert.Equal(20, WordScheduler.GetInstance().GetCurrentWordList().Count);
+    }
+
     [Fact]
     public void Job10_ButtonsTimeoutAndCrazyMode()
     {
