@@ -602,6 +602,24 @@ public class GuildTests
     }
 
     [Fact]
+    public void RankRewardsWithoutBossTasksStillOpenTheRewardList()
+    {
+        Player master = SeedPlayer(), me = SeedPlayer();
+        GuildModel g = SeedGuild(master, (me, EGuildTitle.Newbie));
+        g.RankOld = 1;
+        GuildMember mine = TestServer.Store.FindMember(g.Id, me.PlayerId);
+        mine.HaveGuildRankReward = 1; mine.HaveGuildRankMemberReward = 1; mine.OldRank = 1;
+        GuildWindow w = OpenGuild(me);
+        int errors = PlayerLoop.ExceptionCount;
+        Shown<GuildMainWindow>(w, EGuildWindow.Main).OnRewardButtonClicked();
+        Settle();
+        Assert.Empty(GameManager.GetInstance().GuildBossTaskList);
+        GuildRewardWindow reward = Shown<GuildRewardWindow>(w, EGuildWindow.Reward);
+        Assert.Equal(new[] { 401, 411 }, Rows<TaskItemUI>(reward.itemGrid).Select(t => t.GetTask().TaskId).OrderBy(x => x));
+        Assert.Equal(errors, PlayerLoop.ExceptionCount);
+    }
+
+    [Fact]
     public void GuildHeroShopSellsHeroesForGuildCoinsWhenTheBagHasRoom()
     {
         Player master = SeedPlayer(), me = SeedPlayer(p => p.GuildCoin = 600);
