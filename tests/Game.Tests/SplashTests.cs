@@ -211,6 +211,15 @@ public class SplashTests
         Assert.Equal(1f, Time.timeScale);
         Assert.False(PlayerLoop.QuitRequested);
 
+        // A second press while the dialog is open replaces it; Cancel still restores the speed.
+        PlayerLoop.PressKey(KeyCode.Escape);
+        PlayerLoop.Frames(2);
+        PlayerLoop.PressKey(KeyCode.Escape);
+        PlayerLoop.Frames(2);
+        OpenPopup().OnTipClose();
+        PlayerLoop.Frames(2);
+        Assert.Equal(1f, Time.timeScale);
+
         PlayerLoop.PressKey(KeyCode.Escape);
         PlayerLoop.Frames(2);
         OpenPopup().OnTipConfirm();
