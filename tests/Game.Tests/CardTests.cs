@@ -319,6 +319,12 @@ public class CardTests
         Assert.Equal("You don't have enough coins to level up. Buy more?", mm.messageBox.textLabel.text);
         Assert.Equal(2, ServerCards(seeded).Count);
         Assert.Equal(50, GM.CurrentPlayer.Coin);
+
+        // Leaving the screen drops the target, also after a trip to the material bag: reopened, the material slot opens no bag.
+        Shortcuts(mm).OnHeroButtonClicked(); PlayerLoop.Frames(2);   // the card bag
+        Shortcuts(mm).OnUpgrateButtonClicked(); PlayerLoop.Frames(2);
+        menu.OnElementButtonClicked(); PlayerLoop.Frames(2);
+        Assert.True(mm.screen[MainMenu.SCREEN_HERO_LEVEL].activeSelf);
         Clean(errors);
     }
 
