@@ -1,7 +1,7 @@
 // Namespaces that files import with `using` but take nothing from; a namespace exists only with a type in it.
 namespace Global
 {
-    // Imported by AttackDonateRankWindow, AttackKillRecord, AttackTotalDonateRank and GameManager.8.
+    // Imported by AttackDonateRankWindow, AttackKillRecord, AttackTotalDonateRank and GameManager.DrawVersionAndBookProgress.
     internal static class GlobalNamespace { }
 }
 
@@ -19,7 +19,7 @@ namespace MNE
 
 namespace GameTable
 {
-    // Imported by GameManagers.
+    // Imported by GameManager.GuildRequests.
     internal static class GameTableNamespace { }
 }
 
@@ -37,7 +37,7 @@ namespace StateMachineDef
 
 namespace SimpleFraction
 {
-    // Imported by GameManager.5.
+    // Imported by GameManager.PostMessages.
     internal static class SimpleFractionNamespace { }
 }
 

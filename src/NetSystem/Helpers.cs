@@ -1,6 +1,6 @@
 namespace NetSystem.Helpers
 {
-    // GameManager.5 imports this namespace; a namespace exists only with a type in it.
+    // GameManager.PostMessages imports this namespace; a namespace exists only with a type in it.
     internal static class NetHelpers
     {
     }
