@@ -326,8 +326,7 @@ public class BattleEnd : BaseGUI
             Quest nextQuest = gameManager.NextQuestProgress(gameManager.CurrentQuest);
             if (nextQuest != null)
             {
-                QuestProgress NNN = gameManager.GetOrCreateQuestProgress(nextQuest);
-                battleResult.NextQuest = NNN;
+                battleResult.NextQuest = gameManager.GetOrCreateQuestProgress(nextQuest);
             }
 
             GameApplication.Instance.LogObject(GameManager.GetInstance().CurrentQuest);

@@ -69,7 +69,6 @@ public class Splash : BaseGUI
 
         GameApplication.Instance.LogLabel("Splash Level Start");
 
-        var xx = System.DateTime.Now.AddDays(-1);
 
         Utils.SetUseMouse(cameraUI);
 
@@ -154,21 +153,21 @@ public class Splash : BaseGUI
 
     }
 
-    bool tttttttt = false;
+    bool errorLogged = false;
 
     void Update()
     {
         CheckTimeout();
 
         // Logs the first error only once. The flag is never cleared.
-        if (!tttttttt)
+        if (!errorLogged)
         {
 
             if (GameManager.GetInstance().errorCount > 0)
             {
 
                 Debug.Log("errorcout > 0 ************************");
-                tttttttt = true;
+                errorLogged = true;
             }
         }
 
