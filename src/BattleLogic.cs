@@ -208,13 +208,13 @@ public class BattleLogic: BaseGUI
             if (isSentense == 1 && PlayerPrefs.GetInt("SHOW_SENTENSE",0) ==1)
             {
                 // Fill-in-the-sentence questions get 17 s instead of the normal 7 s.
-                leftTime = 17 - passed.Seconds - passedTime.Seconds;
-                mTimerAnswer.value = (float)((17000 - passed.TotalMilliseconds - passedTime.TotalMilliseconds) / (17000));
+                leftTime = Constants.SENTENSE_TIME_SECOND - passed.Seconds - passedTime.Seconds;
+                mTimerAnswer.value = (float)((Constants.SENTENSE_TIME - passed.TotalMilliseconds - passedTime.TotalMilliseconds) / (Constants.SENTENSE_TIME));
             }
             else
             {
-                leftTime = 7 - passed.Seconds - passedTime.Seconds;
-                mTimerAnswer.value = (float)((7000 - passed.TotalMilliseconds - passedTime.TotalMilliseconds) / (7000));
+                leftTime = Constants.ROUND_TIME_SECOND - passed.Seconds - passedTime.Seconds;
+                mTimerAnswer.value = (float)((Constants.ROUND_TIME - passed.TotalMilliseconds - passedTime.TotalMilliseconds) / (Constants.ROUND_TIME));
             }
 		}
 		

@@ -211,7 +211,7 @@ public class BookProgress : NetSystem.NetRecord
 		foreach( WordProgress p in wordRecord )
 		{
 			// A word counts as mastered once its EFactor reaches 3.1.
-			if( p.EFactor >= 3.1f )
+			if( p.EFactor >= Constants.EFACTOR_MASTER_THRESHOLD )
 			{
 				++ret;
 			}

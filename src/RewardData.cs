@@ -27,7 +27,7 @@ public class RewardData
 		{
 			Id = 1000000;
 			rewardtype = RewardType.Gold;
-			ItemCountRecord item = new ItemCountRecord(900001,iparam);
+			ItemCountRecord item = new ItemCountRecord(Constants.ITEMID_GOLD,iparam);
 			this.items.Add(item);
 		
 		}
@@ -35,7 +35,7 @@ public class RewardData
 		{
 			Id = 1100000;
 			rewardtype = RewardType.Diamond;
-			ItemCountRecord item = new ItemCountRecord(900002,iparam);
+			ItemCountRecord item = new ItemCountRecord(Constants.ITEMID_DIAMOND,iparam);
 			this.items.Add(item);
 		}
 		else if(oldrewardtype == TaskReward.Card)
@@ -49,7 +49,7 @@ public class RewardData
 		{
 			Id = 1200000;
 			rewardtype = RewardType.GuildCoin;
-			ItemCountRecord item = new ItemCountRecord(900003,iparam);
+			ItemCountRecord item = new ItemCountRecord(Constants.ITEMID_GUILDCOIN,iparam);
 			this.items.Add(item);
 		}
 	}

@@ -87,13 +87,13 @@ public class RewardDisplayUI : MonoBehaviour {
 				switch(r.RewardType)
 				{
 				case RewardType.Gold:
-					int icoin = r.GetCountByItemId(900001);
+					int icoin = r.GetCountByItemId(Constants.ITEMID_GOLD);
 					player.Coin+=icoin;
 					string txtcoin = string.Format(LocalizationX.instance.Get("CHILL_COIN"),icoin);
 					ui.AddReward(EItemType.Gold,icoin);
 					break;
 				case RewardType.Diamond:
-					int idiamond = r.GetCountByItemId(900002);
+					int idiamond = r.GetCountByItemId(Constants.ITEMID_DIAMOND);
 					player.Diamond+=idiamond;
 					string txtdiamond = string.Format(LocalizationX.instance.Get("CHILL_DIAMOND"),idiamond);
 					ui.AddReward(EItemType.Diamond,idiamond);
@@ -169,7 +169,7 @@ public class RewardDisplayUI : MonoBehaviour {
                     }
                     break;
                 case RewardType.GuildCoin:
-                    int icoin3 = r.GetCountByItemId(900003);
+                    int icoin3 = r.GetCountByItemId(Constants.ITEMID_GUILDCOIN);
                     player.GuildCoin+=icoin3;
                     ui.AddReward(EItemType.GuildCoin,icoin3);
                     break;

@@ -106,7 +106,7 @@ public class WordProgress {
 	}
 	
 	// SM-2 parameter
-	private float eFactor = 2.5f;
+	private float eFactor = Constants.EFACTOR_DEFAULT;
 	public float EFactor {
 		get {
 			return eFactor;
@@ -372,7 +372,7 @@ public class WordProgress {
 			// changes by 0.1 - 2*(0.08+0.04) = -0.14.
 			float newFactor = EFactor + (0.1f - (5 - quality) * (0.08f + Math.Abs((5 - quality) * 0.02f)));
 			// 1.3 is the SM-2 floor, which keeps intervals from shrinking without bound.
-			EFactor = Math.Max(1.3f, newFactor);
+			EFactor = Math.Max(Constants.EFACTOR_MIN_THRESHOLD, newFactor);
 		}
 		
 		lastResult = selection;

@@ -86,7 +86,7 @@ public class WordScheduler
     {
         List<WordProgress> endlessWordRecords =
                     BookShelf.Instance.ActiveBookProcess.WordRecord.FindAll(
-                    p => Mathf.Abs(p.EFactor - 2.5f) > 0.001f);
+                    p => Mathf.Abs(p.EFactor - Constants.EFACTOR_DEFAULT) > 0.001f);
 
         if(endlessWordRecords == null)
         {
@@ -169,7 +169,7 @@ public class WordScheduler
 
         //find words to review
         int reviewCount = Mathf.Min(
-            (int)(bookprogress.TodayPlanWord * 0.86f),
+            (int)(bookprogress.TodayPlanWord * Constants.REVIEW_RATIO),
             bookprogress.WordRecord.Count);
         
         List<WordProgress> reviewList = bookprogress.TakeReviewList(ServerTime.GetNewTime().Now, reviewCount);
