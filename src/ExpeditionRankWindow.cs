@@ -54,7 +54,7 @@ public class ExpeditionRankWindow : MonoBehaviour {
         ExpeditionRankItemTemplate rItem = r.gameObject.GetComponent<ExpeditionRankItemTemplate>();
 
         // Ascending by rank; the subtraction assumes ranks are far too small to overflow an int.
-        return (lItem.GetItem() as BattlePlayerRecordRankItem).rank - (rItem.GetItem() as BattlePlayerRecordRankItem).rank;
+        return lItem.GetItem().rank - rItem.GetItem().rank;
     }
 
     public void CreateExepeditionRewardList()

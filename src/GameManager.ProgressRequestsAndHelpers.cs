@@ -844,7 +844,7 @@ public partial class GameManager
         List<TeamCharacter> team = CurrentPlayer.GetCardsInTeam();
         for (int i = 0; i < team.Count; i ++ )
         {
-            TeamCharacter tc = team[i] as TeamCharacter;
+            TeamCharacter tc = team[i];
             ret += tc.Cost;
         }
 

@@ -106,7 +106,7 @@ public class TaskItemUI : MonoBehaviour {
             int[] rewardids = mRecord.GetRewardIds();
             for (int i = 0; i < rewardids.Length; i++)
             {
-                rewarddata = RewardConfigTable.Instance.GetRewardById((int)rewardids[i]);
+                rewarddata = RewardConfigTable.Instance.GetRewardById(rewardids[i]);
                 GameApplication.Instance.LogObject(rewarddata);
                 rewardlist.Add(rewarddata);
             }

@@ -18,7 +18,7 @@ using UnityEngine;
          byte[] rawData = System.Text.Encoding.UTF8.GetBytes(rawString);
 
          byte[] zippedData = Compress(rawData);
-         return (string)(Convert.ToBase64String(zippedData));
+         return Convert.ToBase64String(zippedData);
      }
 
      /// <summary>
