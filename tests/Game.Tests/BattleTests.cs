@@ -1,4 +1,4 @@
-// Battle jobs (9-14): choosing a quest and helper, the word battle, the tutorial battle, the battle end, adding the helper, the expedition.
+// Battles: choosing a quest and helper, the word battle, the tutorial battle, the battle end, adding the helper, the expedition.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -187,10 +187,10 @@ public class BattleTests
         return "Bt" + new string(c);
     }
 
-    // ---- job 9: scene, quest, helper, start ----
+    // ---- scene, quest, helper, start ----
 
     [Fact]
-    public void Job9_SceneQuestAndHelperStartTheBattle()
+    public void SceneQuestAndHelperStartTheBattle()
     {
         Player helper = SeedBattler(20, 10), pal = SeedBattler(20, 10);
         Player p = SeedBattler(342, 50);
@@ -241,7 +241,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job9_NoStaminaOrFullBagRefusesTheQuest()
+    public void NoStaminaOrFullBagRefusesTheQuest()
     {
         MainMenu mm = Continue(SeedBattler(342, 50));
         Player me = GameManager.GetInstance().CurrentPlayer;
@@ -257,7 +257,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job9_HelperReloadCostsCoinsAndALoggedOutSessionQuits()
+    public void HelperReloadCostsCoinsAndALoggedOutSessionQuits()
     {
         Player helper = SeedBattler(20, 10);
         Player p = SeedBattler(342, 50);
@@ -282,7 +282,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job9_EveryAcceptedFriendIsOfferedAsAHelper()
+    public void EveryAcceptedFriendIsOfferedAsAHelper()
     {
         List<Player> all = new List<Player>(TestServer.Store.Players);
         try
@@ -301,10 +301,10 @@ public class BattleTests
         finally { TestServer.Store.Players.Clear(); TestServer.Store.Players.AddRange(all); }
     }
 
-    // ---- job 10: the word battle ----
+    // ---- the word battle ----
 
     [Fact]
-    public void Job10_RightAnswersWinTheQuest()
+    public void RightAnswersWinTheQuest()
     {
         Player p = SeedBattler(342, 50);
         BattleLogic logic = EnterBattle(p, 0, 0);
@@ -340,7 +340,7 @@ public class BattleTests
 
     // A line-up forming a card union (森林之友: team card 1, helper leader 3) shows the union's banner and fights on to the end.
     [Fact]
-    public void Job10_UnionLineUpShowsItsBannerAndWins()
+    public void UnionLineUpShowsItsBannerAndWins()
     {
         Player helper = SeedBattler(3, 1);
         BattleLogic logic = EnterBattle(SeedBattler(1, 1), 0, 0, helper.Name);
@@ -350,7 +350,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job10_WrongAnswersLoseAndTheFailBranchReturnsToMainMenu()
+    public void WrongAnswersLoseAndTheFailBranchReturnsToMainMenu()
     {
         Player p = SeedBattler(216, 1);   // 100 HP against scene 1000's monsters
         BattleLogic logic = EnterBattle(p, 1000, 0);
@@ -377,7 +377,7 @@ public class BattleTests
 
     // With no review due today the battle's words fill the daily plan with new words.
     [Fact]
-    public void Job10_WithNoReviewDueTheWordsFillTheDailyPlan()
+    public void WithNoReviewDueTheWordsFillTheDailyPlan()
     {
         Player p = SeedBattler(342, 50);
         DateTime now = TestServer.Host.Clock();
@@ -389,7 +389,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job10_ButtonsTimeoutAndCrazyMode()
+    public void ButtonsTimeoutAndCrazyMode()
     {
         BattleLogic logic = EnterBattle(SeedBattler(1, 1), 1000, 0);   // a weak hero: monsters outlast five answers
         GameManager gm = GameManager.GetInstance();
@@ -450,7 +450,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job10_StudyRestartAndSentenceAnswers()
+    public void StudyRestartAndSentenceAnswers()
     {
         BattleLogic logic = EnterBattle(SeedBattler(1, 1), 1000, 0);
         int before = PlayerLoop.ExceptionCount;
@@ -483,7 +483,7 @@ public class BattleTests
         Assert.Equal(before, PlayerLoop.ExceptionCount);
     }
 
-    // ---- job 11: the tutorial's first battle ----
+    // ---- the tutorial's first battle ----
 
     // A new player from Splash's Play: the book pick, the story, the hero pick, the tutorial battle to its clear.
     static BattleLogic TutorialBattle(int heroCard)
@@ -536,7 +536,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job11_NewPlayerPlaysTheTutorialBattle()
+    public void NewPlayerPlaysTheTutorialBattle()
     {
         BattleLogic logic = TutorialBattle(1);
         Assert.False(logic.heroReplace[1].activeInHierarchy);   // the pick's cards went with its popup
@@ -555,13 +555,13 @@ public class BattleTests
         Assert.Equal(0, PlayerLoop.ExceptionCount);
     }
 
-    // ---- job 12: the battle end ----
+    // ---- the battle end ----
 
     // What a battle's result changes on a player: coins, exp, level, stamina and its maximum, friend points.
     static int[] Rewarded(Player x) { return new[] { x.Coin, x.Exp, x.Level, x.CurrentStamina, x.Stamina, x.FriendPoint }; }
 
     [Fact]
-    public void Job12_WinShowsRewardsSavesAndReturns()
+    public void WinShowsRewardsSavesAndReturns()
     {
         Player helper = SeedBattler(20, 10), p = SeedBattler(342, 50, x => { x.CurrentStamina = 9; x.LastRecoverTime = DateTime.Now.AddMinutes(-13.5); });   // 2 points came back
         BattleLogic logic = EnterBattle(p, 0, 0, helper.Name);
@@ -571,7 +571,7 @@ public class BattleTests
         BattleEnd be = WinToBattleEnd(logic);
         int gold = gm.Coin, gained = gm.Exp, cards = gm.Items.Count, before = PlayerLoop.ExceptionCount;
         ThroughBattleEnd();
-        Assert.Equal(before, PlayerLoop.ExceptionCount);   // MainMenu's own start is not this job's
+        Assert.Equal(before, PlayerLoop.ExceptionCount);   // MainMenu's own start is not this test's
         Assert.Equal(Constants.MAINMENU_SCREEN, Application.loadedLevelName);
         Assert.Equal(coin + gold, me.Coin);
         Assert.Equal(exp + gained, me.Exp);
@@ -589,7 +589,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job12_NewPlayerNamesThemselvesAndADuplicateNameAsksAgain()
+    public void NewPlayerNamesThemselvesAndADuplicateNameAsksAgain()
     {
         Player taken = SeedBattler(1, 1);
         BattleLogic logic = TutorialBattle(0);
@@ -630,7 +630,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job12_FightAgainNeedsStaminaAndBagRoom()
+    public void FightAgainNeedsStaminaAndBagRoom()
     {
         BattleLogic logic = EnterBattle(SeedBattler(342, 50), 0, 0);
         BattleEnd be = WinToBattleEnd(logic);
@@ -655,10 +655,10 @@ public class BattleTests
         Assert.Equal(0, GameManager.GetInstance().CurrentQuest.QuestId);
     }
 
-    // ---- job 13: adding the helper as a friend ----
+    // ---- adding the helper as a friend ----
 
     [Fact]
-    public void Job13_TheHelperBecomesAFriendUnlessTheListIsFull()
+    public void TheHelperBecomesAFriendUnlessTheListIsFull()
     {
         Player helper = SeedBattler(20, 10), pal = SeedBattler(20, 10);
         Player p = SeedBattler(342, 50, x => x.MaxFriendCount = 1);
@@ -682,7 +682,7 @@ public class BattleTests
         Assert.Equal(Constants.MAINMENU_SCREEN, Application.loadedLevelName);
     }
 
-    // ---- job 14: the expedition ----
+    // ---- the expedition ----
 
     static ShowStageShortcutUI Expedition(Player p, DateTime serverTime)
     {
@@ -700,7 +700,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job14_ExpeditionGatesAndDailyLimit()
+    public void ExpeditionGatesAndDailyLimit()
     {
         DateTime noon = DateTime.Today.AddHours(12);
         Expedition(SeedBattler(342, 50, x => x.Level = 14), noon);
@@ -728,7 +728,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job14_ExpeditionFightsTheServersBossAndCountsTheFight()
+    public void ExpeditionFightsTheServersBossAndCountsTheFight()
     {
         Player p = SeedBattler(216, 1, x => x.Level = 15);   // a weak hero: the boss ends the fight
         Character monster = ExpeditionBoss(p);

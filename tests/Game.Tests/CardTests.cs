@@ -1,4 +1,4 @@
-// Card jobs (15-19, 48): bag and detail, team setup, sell, level-up, evolution and the addcard console, from the start against the server stand-in.
+// Cards: bag and detail, team setup, sell, level-up, evolution and the addcard console, from the start against the server stand-in.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -50,7 +50,7 @@ public class CardTests
     static ShowStageShortcutUI Shortcuts(MainMenu mm) { return mm.screen[MainMenu.SCREEN_TEAM].GetComponent<ShowStageShortcutUI>(); }
     static GameLoadingPopup Popup { get { return GameLoadingPopupManager.Instance.GetLoadingPopup(); } }
 
-    // Job 15: the bag shows a page of 20 (cards, then empty slots up to the capacity), sorts and pages; a card opens its detail.
+    // The bag shows a page of 20 (cards, then empty slots up to the capacity), sorts and pages; a card opens its detail.
     [Fact]
     public void CardBag_ShowsPagesSortsAndOpensDetail()
     {
@@ -91,7 +91,7 @@ public class CardTests
         Clean(errors);
     }
 
-    // Job 15: the union panel lists the unions a card belongs to (paging hides them); an evolution material opens the traits popup with the quests that drop it.
+    // The union panel lists the unions a card belongs to (paging hides them); an evolution material opens the traits popup with the quests that drop it.
     [Fact]
     public void CardDetail_ShowsUnionsAndWhereMaterialsDrop()
     {
@@ -126,7 +126,7 @@ public class CardTests
         Clean(errors);
     }
 
-    // Job 16: a team slot opens the bag in build mode; a card's detail confirms it into the slot, the server keeps the new team,
+    // A team slot opens the bag in build mode; a card's detail confirms it into the slot, the server keeps the new team,
     // the team screen shows it and the union the new team forms (森林之友: cards 1 and 3) is played on the team screen's banner.
     [Fact]
     public void TeamSetup_PutsCardIntoSlot()
@@ -156,7 +156,7 @@ public class CardTests
         Clean(errors);
     }
 
-    // Job 16: a card whose cost would pass the player's leadership is refused with LEADSHIP_NOT_ENOUGH and the team stays.
+    // A card whose cost would pass the player's leadership is refused with LEADSHIP_NOT_ENOUGH and the team stays.
     [Fact]
     public void TeamSetup_RefusesCardBeyondLeadership()
     {
@@ -180,7 +180,7 @@ public class CardTests
         Clean(errors);
     }
 
-    // Job 16: the selected slot's own card can be taken out of the team, but not the last one.
+    // The selected slot's own card can be taken out of the team, but not the last one.
     [Fact]
     public void TeamSetup_DeselectKeepsAtLeastOneMember()
     {
@@ -206,7 +206,7 @@ public class CardTests
         Clean(errors);
     }
 
-    // Job 17: selected cards are sold: gone on the server and in the bag, their price × level added to the coins.
+    // Selected cards are sold: gone on the server and in the bag, their price × level added to the coins.
     [Fact]
     public void Sell_RemovesCardsAndAddsTheirPrice()
     {
@@ -235,7 +235,7 @@ public class CardTests
         Clean(errors);
     }
 
-    // Job 17: a valuable card (here 211) is sold only after the player confirms the warning.
+    // A valuable card (here 211) is sold only after the player confirms the warning.
     [Fact]
     public void Sell_ValuableCardNeedsConfirmation()
     {
@@ -258,7 +258,7 @@ public class CardTests
         Clean(errors);
     }
 
-    // Job 18: feeding the exp card (feed 100) takes card 41 from level 1 to its max level 5 for 100 coins.
+    // Feeding the exp card (feed 100) takes card 41 from level 1 to its max level 5 for 100 coins.
     [Fact]
     public void LevelUp_FeedsMaterialIntoTarget()
     {
@@ -297,7 +297,7 @@ public class CardTests
         Clean(errors);
     }
 
-    // Job 18: with fewer coins than the feed cost the confirm offers the shop and sends nothing.
+    // With fewer coins than the feed cost the confirm offers the shop and sends nothing.
     [Fact]
     public void LevelUp_OffersShopWhenCoinsAreShort()
     {
@@ -328,7 +328,7 @@ public class CardTests
         Clean(errors);
     }
 
-    // Job 19: a max-level 41 with card 216 evolves into 42 for 100 coins; 42 takes 41's team slot.
+    // A max-level 41 with card 216 evolves into 42 for 100 coins; 42 takes 41's team slot.
     [Fact]
     public void Evolution_SwapsCardForItsEvolution()
     {
@@ -357,7 +357,7 @@ public class CardTests
         Clean(errors);
     }
 
-    // Job 19: the evolution screen says what is missing (level, coins) and the confirm refuses without the material.
+    // The evolution screen says what is missing (level, coins) and the confirm refuses without the material.
     [Fact]
     public void Evolution_TellsWhatIsMissing()
     {
@@ -395,7 +395,7 @@ public class CardTests
         Clean(errors);
     }
 
-    // Job 48: "addcard 9 9" typed into the console stores card 9 at its max level 5, shows "GET CARD 9" and opens the bag in sell mode.
+    // "addcard 9 9" typed into the console stores card 9 at its max level 5, shows "GET CARD 9" and opens the bag in sell mode.
     [Fact]
     public void AddCardCommand_SavesCardAndOpensSellBag()
     {

@@ -1,4 +1,4 @@
-// Job 49: the developer test scenes load by name from the start and do what their keys and clicks do.
+// The developer test scenes load by name from the start and do what their keys and clicks do.
 using System;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Guild jobs (37–47): from the start through Splash's Continue into the MainMenu's guild screen (screen 19), against the server stand-in.
+// Guild: from the start through Splash's Continue into the MainMenu's guild screen (screen 19), against the server stand-in.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Main menu jobs (7 entry and navigation, 8 settings, 5 e-mail and password, 6 nickname, 24 stamina, 11 the menu tutorial): from the start through Splash's Continue, against the server stand-in.
+// Main menu (entry and navigation, settings, e-mail and password, nickname, stamina, the menu tutorial): from the start through Splash's Continue, against the server stand-in.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Shop jobs (20 draws, 21 real-money purchase, 22 item shop, 23 meal-time stamina): from the start through Splash's Continue into the shop, against the server stand-in.
+// Shop (draws, real-money purchase, item shop, meal-time stamina): from the start through Splash's Continue into the shop, against the server stand-in.
 using System;
 using System.Linq;
 using UnityEngine;

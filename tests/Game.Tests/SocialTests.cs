@@ -1,4 +1,4 @@
-// Social jobs (25 friends, 26 followers, 27 invites, 28 share): from the start through Continue into MainMenu, against the server stand-in.
+// Social (friends, followers, invites, share): from the start through Continue into MainMenu, against the server stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Start and account jobs (1-4): the boot through the game state machine to Splash, new player, continue, e-mail login, and the quit dialog.
+// Start and account: the boot through the game state machine to Splash, new player, continue, e-mail login, and the quit dialog.
 using System;
 using UnityEngine;
 using Xunit;

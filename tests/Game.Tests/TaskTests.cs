@@ -1,4 +1,4 @@
-// Task jobs (29 tasks and rewards, 30 sign-up calendar, 31 survey, the new-player gift): from the start through Continue into MainMenu, against the server stand-in.
+// Tasks (tasks and rewards, sign-up calendar, survey, the new-player gift): from the start through Continue into MainMenu, against the server stand-in.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using Xunit;
 
-// The wire format and the input rules in src's Utils that every networked job rests on.
+// The wire format and the input rules in src's Utils that every networked feature rests on.
 public class UtilsTests
 {
     [Fact]

@@ -1,4 +1,4 @@
-// Word learning jobs (32 dashboard, 33 daily plan, 34 word order / sentence mode / upload, 35 word list and detail, 36 book shelf):
+// Word learning (dashboard, daily plan, word order / sentence mode / upload, word list and detail, book shelf):
 // from the start through Splash's Continue into the MainMenu word screens, against the server stand-in.
 using System;
 using System.Collections.Generic;
