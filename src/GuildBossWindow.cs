@@ -109,16 +109,16 @@ public class GuildBossWindow : GuildbaseUI
 
 		// Opening cost grows by 2000 activity points per boss level from 20000; level 0 costs
 		// 20000, level 5 costs 30000. A negative level is treated as 0.
-		int temp = 20000 + level*2000;
-		lblAttackPrice.text = temp+"活跃值";
+		int attackPrice = 20000 + level*2000;
+		lblAttackPrice.text = attackPrice+"活跃值";
 
 		int level1 = myguild.CurDefenseBossLevel;
 		if(level1 <0)
 		{
 			level1 = 0;
 		}
-		int temp1 = 20000 + level1*2000;
-		lblDefensePrice.text = temp1+"活跃值";
+		int defensePrice = 20000 + level1*2000;
+		lblDefensePrice.text = defensePrice+"活跃值";
 
 		lblBossLiveness.text = myguild.BossLiveness.ToString();
 	}

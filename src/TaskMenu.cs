@@ -34,16 +34,16 @@ public class TaskMenu : BaseGUI
     }
     int GetTaskPriority(TaskCategory cat)
     {
-        int tct = (int)cat; 
-        if (tct < 0)
+        int categoryId = (int)cat; 
+        if (categoryId < 0)
         {
             return 100000; 
         }
-        if (!priorityTable.ContainsKey(tct))
+        if (!priorityTable.ContainsKey(categoryId))
         {
             return 100000; 
         }
-        return priorityTable[tct]; 
+        return priorityTable[categoryId]; 
     }
 	// Use this for initialization
 	void Start () {
