@@ -1924,28 +1924,26 @@ public class MainMenu : BaseGUI {
             return;
         }
 
-        if (sellHeroes.Exists(c => c.IsInTeam()))
-        {
-            string inTeamTip = LocalizationX.instance.Get("SELECTED_CARD_IN_TEAM_TIP");
-            GameLoadingPopupManager.Instance.ShowTip(inTeamTip, null, null, GameLoadingPopup.ButtonStyle.OK);
-            return;
-        }
-
+        bool valuable = false;
         for (int it = 0; it < sellHeroes.Count; ++it )
         {
             TeamCharacter card = sellHeroes[it];
             if (card.Rank + (card.EvolutionPotential - card.EvolutionStage) >= 6 || (card.CharacterId >= 211 && card.CharacterId <= 215))
             {
-                string confirm = LocalizationX.instance.Get("SELECTED_CARD_VALUABLE_TIP");
-                GameLoadingPopupManager.Instance.ShowTip(confirm, () => { SellSelectedCardImpl(); }, null, GameLoadingPopup.ButtonStyle.OKCANCEL);
-                return;
+                valuable = true;
             }
-            else if(card.IsInTeam())
+            if(card.IsInTeam())
             {
                 string confirm = LocalizationX.instance.Get("SELECTED_CARD_IN_TEAM_TIP");
                 GameLoadingPopupManager.Instance.ShowTip(confirm, null, null, GameLoadingPopup.ButtonStyle.OK);
                 return;
             }
+        }
+        if (valuable)
+        {
+            string confirm = LocalizationX.instance.Get("SELECTED_CARD_VALUABLE_TIP");
+            GameLoadingPopupManager.Instance.ShowTip(confirm, () => { SellSelectedCardImpl(); }, null, GameLoadingPopup.ButtonStyle.OKCANCEL);
+            return;
         }
 
         SellSelectedCardImpl();
