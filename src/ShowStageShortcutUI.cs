@@ -95,12 +95,18 @@ public class ShowStageShortcutUI : MonoBehaviour
 		}
 	}
 
-	public void LoadPlayerAfter1()
+	// Remembers the stamina and meal-time flags before a claim changes them, so a failed save can put them back.
+	private void KeepClaim(Player curPlayer)
 	{
-		Player curPlayer = GameManager.GetInstance().CurrentPlayer;
 		var oldStamina = curPlayer.CurrentStamina;
 		var oldReceivePS = curPlayer.ReceivePS;
 		restoreClaim = () => { curPlayer.CurrentStamina = oldStamina; curPlayer.ReceivePS = oldReceivePS; };
+	}
+
+	public void LoadPlayerAfter1()
+	{
+		Player curPlayer = GameManager.GetInstance().CurrentPlayer;
+		KeepClaim(curPlayer);
 		if(string.IsNullOrEmpty(curPlayer.ReceivePS)){
 			if(curPlayer.CurrentStamina >= curPlayer.Stamina){
 				//体力已满
@@ -148,9 +154,7 @@ public class ShowStageShortcutUI : MonoBehaviour
 	public void LoadPlayerAfter()
 	{
 		Player curPlayer = GameManager.GetInstance().CurrentPlayer;
-		var oldStamina = curPlayer.CurrentStamina;
-		var oldReceivePS = curPlayer.ReceivePS;
-		restoreClaim = () => { curPlayer.CurrentStamina = oldStamina; curPlayer.ReceivePS = oldReceivePS; };
+		KeepClaim(curPlayer);
 		if(string.IsNullOrEmpty(curPlayer.ReceivePS))
 		{
 			if(curPlayer.CurrentStamina >= curPlayer.Stamina){
