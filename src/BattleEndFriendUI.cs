@@ -41,7 +41,7 @@ public class BattleEndFriendUI : MonoBehaviour
     {
         friendNameLabel.text = friend.FriendName;
         friendLevelLabel.text = string.Format("Lv:{0}", friend.FriendLevel);
-        if( friend.FriendGender == Gender.Female)
+        if( friend.FriendGender == Gender.Male)
         {
             genderIcon.spriteName = "icon_male";
         }

@@ -660,15 +660,17 @@ public class BattleTests
     [Fact]
     public void TheHelperBecomesAFriendUnlessTheListIsFull()
     {
-        Player helper = SeedBattler(20, 10), pal = SeedBattler(20, 10);
+        Player helper = SeedBattler(20, 10, x => x.Gender = Gender.Female), pal = SeedBattler(20, 10);
         Player p = SeedBattler(342, 50, x => x.MaxFriendCount = 1);
         TestServer.Store.Friends.Add(new Friend { Id = TestServer.Store.NewId(), PlayerId = p.PlayerId, FriendId = pal.PlayerId, RequestState = StateType.Accepted });
         BattleLogic logic = EnterBattle(p, 0, 0, helper.Name);
         WinToBattleEnd(logic);
         Assert.Throws<ArgumentException>(() => TestGame.Click(End + "friendSceen/GoToMain"));   // the offer is not up before the battle is saved
         string limitTip = null;
+        string genderIcon = null;
         ThroughBattleEnd(friend: be =>
         {
+            genderIcon = be.friendSceen.GetComponent<BattleEndFriendUI>().genderIcon.spriteName;
             TestGame.Click(End + "friendSceen/OnAddFriend");   // the offer's yes button: the one friend fills the list
             limitTip = Tip();
             GameManager.GetInstance().CurrentPlayer.MaxFriendCount = 2;
@@ -676,6 +678,7 @@ public class BattleTests
             TestGame.Click(End + "friendSceen/OnAddFriend");
         });
         Assert.Equal(LocalizationX.instance.Get("FRIEND_NUM_LIMIT"), limitTip);
+        Assert.Equal("icon_female", genderIcon);
         Friend saved = TestServer.Store.Friends.Find(f => f.PlayerId == p.PlayerId && f.FriendId == helper.PlayerId);
         Assert.NotNull(saved);
         Assert.Equal(StateType.Accepted, saved.RequestState);
