@@ -42,7 +42,7 @@ public class DefenseKillRecord : GuildbaseUI {
 	}
 
 	/// <summary>
-	/// Clears children of the row template itself, not of bossKillItemGrid where rows are added.
+	/// Clears the rows, which CreateItemList adds under bossKillItem (AddChild's first argument is the parent).
 	/// Walks backwards so indices stay valid while children are removed.
 	/// </summary>
 	void DestroyWordItems() {

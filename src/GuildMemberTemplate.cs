@@ -99,8 +99,7 @@ public class GuildMemberTemplate : MonoBehaviour
 			NGUITools.SetActive(this.rankIcon.gameObject, true);
 			this.rankIcon.spriteName = "member_3";
 		}
-		// The leader card is set only for ranks above 3.
-		if (rank > 3 && defenseRank.Leader != null)
+		if (defenseRank.Leader != null)
 		{
 			this.cardItemScript.SetCard(defenseRank.Leader);
 		}
