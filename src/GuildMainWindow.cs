@@ -222,7 +222,7 @@ public class GuildMainWindow : GuildbaseUI
 		{
 			GameLoadingPopupManager.Instance.ShowTip(LocalizationX.instance.Get("GUILD_REWARD_NOT_ARE_YOU"), null, null, GameLoadingPopup.ButtonStyle.OK);
 		}
-		else if (member.HaveGuildRankReward == 0 && member.HaveGuildRankMemberReward == 0 && guildBossTaskList == null && guildBossTaskList.Count <= 0)
+		else if (member.HaveGuildRankReward == 0 && member.HaveGuildRankMemberReward == 0 && (guildBossTaskList == null || guildBossTaskList.Count <= 0))
 		{
 			GameLoadingPopupManager.Instance.ShowTip(LocalizationX.instance.Get("GUILD_REWARD_HAVE_RECEIVED"), null, null, GameLoadingPopup.ButtonStyle.OK);
 		}
