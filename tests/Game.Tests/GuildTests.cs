@@ -531,6 +531,7 @@ public class GuildTests
         Settle();
         List<GuildMemberTemplate> dd = Rows<GuildMemberTemplate>(Shown<DefenseDonateRankWindow>(w, EGuildWindow.DefenseDonateRank).itemGrid);
         Assert.Equal(new[] { "1:" + me.Name + ":250", "2:" + master.Name + ":100" }, dd.Select(r => r.rankLabel.text + ":" + r.nameLabel.text + ":" + r.livenessLabel.text).OrderBy(x => x));
+        Assert.All(dd, r => Assert.NotNull(r.cardItemScript.GetCard()));   // the top three rows show their leader hero too
         w.OnAttackTotalDonateListButtonClicked();
         Settle();
         List<GuildMemberTemplate> at = Rows<GuildMemberTemplate>(Shown<AttackTotalDonateRank>(w, EGuildWindow.AttackTotalDonateRank).itemGrid);
@@ -602,7 +603,7 @@ public class GuildTests
     }
 
     [Fact]
-    public void RankRewardsWithoutBossTasksStillOpenTheRewardList()
+    public void RankRewardsWithoutBossTasksOpenTheRewardListAndWithNoneLeftTheReceivedTipShows()
     {
         Player master = SeedPlayer(), me = SeedPlayer();
         GuildModel g = SeedGuild(master, (me, EGuildTitle.Newbie));
@@ -617,6 +618,10 @@ public class GuildTests
         GuildRewardWindow reward = Shown<GuildRewardWindow>(w, EGuildWindow.Reward);
         Assert.Equal(new[] { 401, 411 }, Rows<TaskItemUI>(reward.itemGrid).Select(t => t.GetTask().TaskId).OrderBy(x => x));
         Assert.Equal(errors, PlayerLoop.ExceptionCount);
+        mine.HaveGuildRankReward = 0; mine.HaveGuildRankMemberReward = 0;   // both received
+        Shown<GuildMainWindow>(OpenGuild(me), EGuildWindow.Main).OnRewardButtonClicked();
+        Settle();
+        Assert.Equal(Text("GUILD_REWARD_HAVE_RECEIVED"), TakeTip());
     }
 
     [Fact]
