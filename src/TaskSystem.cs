@@ -347,22 +347,22 @@ public class TaskSystem
         // BookRoad Param1 packs book id and step as bookid*1000+step. Example: book 7 step 3 is
         // 7003.
         List<TaskProgress> bookroadList = TaskHistory.FindAll((TaskProgress p) => p.Category == TaskCategory.BookRoad && (p.Param1 / 1000) == bookid);
-        // Every stored, unclosed step of the active book is marked Complete, whatever the current
-        // ratio.
+        // Fraction of the active book's words that have records. Example: 45 of 200 words is
+        // 0.225, rounds to step 2.
+        float completevalue = (float)BookShelf.Instance.ActiveBookProcess.WordRecord.Count / (float)BookShelf.Instance.ActiveWords.words.Count;
+        int step = Mathf.RoundToInt(completevalue * 10);
+        // Every stored, unclosed step of the active book is Complete once the ratio reaches it,
+        // else InProgress.
         for (int i = 0; i < bookroadList.Count; i++)
         {
             TaskProgress task = bookroadList[i];
             if (task.Status != TaskStatus.Close)
             {
-                task.Status = TaskStatus.Complete;
+                task.Status = (task.Param1 % 1000 <= step) ? TaskStatus.Complete : TaskStatus.InProgress;
                 AddTaskProgress(task);
             }
         }
 
-        // Fraction of the active book's words that have records. Example: 45 of 200 words is
-        // 0.225, rounds to step 2.
-        float completevalue = (float)BookShelf.Instance.ActiveBookProcess.WordRecord.Count / (float)BookShelf.Instance.ActiveWords.words.Count;
-        int step = Mathf.RoundToInt(completevalue * 10);
         // Creates missing steps 1..step as Complete plus one more InProgress. With step 2 that is
         // steps 1 and 2 done and 3 in progress.
         for (int i = 1; i <= step + 1; i += 1)

@@ -60,6 +60,8 @@ public class TaskTests
         {
             Player me = TestGame.SeedPlayer(null, 1);
             TestServer.Store.Quests.Add(new QuestProgress { Id = TestServer.Store.NewId(), PlayerId = me.PlayerId, SceneId = 0, QuestId = 0, Status = GameStatus.Complete });
+            // The book's first 10% step stored as in progress: with no word learned it stays in progress.
+            TestServer.Store.Tasks.Add(new TaskProgress(GameManager.GetInstance().TaskContainer.Find(1001)) { Id = TestServer.Store.NewId(), PlayerId = me.PlayerId, Status = TaskStatus.InProgress, UpdateDate = Noon });
             MainMenu mm = Start(me, Noon);
             GameManager gm = GameManager.GetInstance();
             Player player = gm.CurrentPlayer;
@@ -70,6 +72,7 @@ public class TaskTests
             Assert.Equal(TaskCategory.SignUpDay, rows[0].GetTask().Category);   // priority 1
             foreach (int id in new[] { 1, 3, 251 }) Assert.Equal(TaskStatus.Complete, Row(menu.taskContainer, id).GetTask().Status);
             Assert.Equal(TaskStatus.InProgress, Row(menu.taskContainer, 252).GetTask().Status);
+            Assert.Equal(TaskStatus.InProgress, Row(menu.taskContainer, 1001).GetTask().Status);
             Assert.Equal("每日登录奖励：" + gm.GetRewardString(Row(menu.taskContainer, 1).GetTask()) + " x1000", Row(menu.taskContainer, 1).descLabel.text);
 
             int coin = player.Coin, diamond = player.Diamond, cards = player.MyCharacter.Count;
