@@ -676,7 +676,9 @@ public class Utils
         string decryptstring = Utils.FastDecrypt(cipherbytes);
         string decryptkeystring = decryptstring.Substring(0, 128);
         string decryptdatastring = decryptstring.Substring(128, decryptstring.Length - 128);
-        Type objecttype = typeof(Utils).Assembly.GetType(decryptkeystring.TrimEnd('\0'), false);
+        // The header holds the short type name (FastEncryptJsonObject), so a type in a namespace is found by that name.
+        string typename = decryptkeystring.TrimEnd('\0');
+        Type objecttype = typeof(Utils).Assembly.GetType(typename, false) ?? Array.Find(typeof(Utils).Assembly.GetTypes(), t => t.Name == typename);
         return DeserializeObject(decryptdatastring, objecttype);
     }
 

@@ -15,6 +15,7 @@ public class UtilsTests
         Assert.Equal(150, back.AllDefenseDonateDiamonds);
         Assert.IsType<GuildDonateNetMsg>(Utils.FastDecryptJsonObject(body));
         Assert.Equal("GuildDonateNetMsg", Utils.FastDecrypt(body).Substring(0, 128).TrimEnd('\0'));
+        Assert.IsType<NetSystem.NetRecord>(Utils.FastDecryptJsonObject(Utils.FastEncryptJsonObject(new NetSystem.NetRecord())));   // a type in a namespace
     }
 
     [Theory]
