@@ -31,7 +31,7 @@ public enum MNEErrorCode
     /// <summary>
     /// 钻石不足
     /// </summary>
-    DiamondNotEnough = 900001,
+    DiamondNotEnough = 900002,
 
     /// <summary>
     /// 升级材料为空
