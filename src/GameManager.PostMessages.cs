@@ -473,8 +473,8 @@ public partial class GameManager
     }
 
     /// <summary>
-    /// Requests the guild defense boss ranking for a model and boss level; a non-null reply only
-    /// sets the local message state, and the decoded array is not stored here.
+    /// Requests the guild defense boss ranking for a model and boss level; a non-null reply
+    /// replaces GuildDefenseRankList, as GetDefenseRank does.
     /// </summary>
     public IEnumerator RequestGuildDefenseBossRank(int modelid, int bosslevel, Utils.GeneralDelegate callback)
     {
@@ -497,7 +497,8 @@ public partial class GameManager
                 if (tempmsg != null)
                 {
                     netmsg.State = NetSystem.Message.EState.NetOK;
-                   
+                    this.GuildDefenseRankList.Clear();
+                    this.GuildDefenseRankList.AddRange(tempmsg);
                 }
             }
         }
