@@ -389,9 +389,8 @@ public IEnumerator GetDefenseRank(int modelid, int bosslevel, Utils.GeneralDeleg
 		try {
 			if (!HasNetError(www, ref netmsg.errorCode)) {
                 Debug.Log("WWW OK! for LoadTeamCharacterNew.");
-                // NetOK is set before decoding; a null array makes AddRange throw, leaving
-                // MyCharacter already cleared and hasInitSyncTeamData unchanged.
-                netmsg.State = NetSystem.Message.EState.NetOK;
+                // NetOK is set only once the list is applied; a null array makes AddRange throw,
+                // so the callback sees a failure and hasInitSyncTeamData stays unchanged.
 				byte[] bytes = www.bytes;
 				TeamCharacter[] tcs = Utils.FastDecryptJsonObject<TeamCharacter[]> (bytes);								
 
@@ -403,6 +402,7 @@ public IEnumerator GetDefenseRank(int modelid, int bosslevel, Utils.GeneralDeleg
 					this.FixNewTeamCard (item);
 					CurrentPlayer.SetHeroFoundFlag (item.CharacterId);
 				}				
+                netmsg.State = NetSystem.Message.EState.NetOK;
 				this.hasInitSyncTeamData = true;
 			} else {
 				PrintNetError(func, www, netmsg.errorCode);			
