@@ -403,6 +403,7 @@ public partial class GameManager
 		var MethodTag = "GetNewTeam";
 		DateTime beginTime = serverTime.Now;
 		errorCount = 0;
+		DrawTenCharacter = null;
 
 		var url = string.Format("{0}/DrawCharacter?playerid={1}&drawType={2}&count={3}&guidstr={4}", SERVER_URL, playerId, (int)drawType, count, this.guidstr);
 		Debug.Log("url:" +url);
@@ -416,23 +417,19 @@ public partial class GameManager
 				var bytes = www.bytes;
 				TeamCharacter[] teams = Utils.FastDecryptJsonObject<TeamCharacter[]>(bytes);			
 
-				// The decoded characters, which may be null, go to DrawTenCharacter; the callback is
-				// invoked only here.
+				// The decoded characters, which may be null, go to DrawTenCharacter.
 				DrawTenCharacter = (teams != null) ? new List<TeamCharacter>(teams) : null;
-				if (callback != null) {
-					callback();
-				}
 			}
 			else
 			{
-				// On failure the callback is not invoked by this method, and FinalProcess below
-				// receives no callback.
+				// On failure DrawTenCharacter stays null (cleared above); FinalProcess below
+				// invokes the callback either way.
 				this.errorCount++;
 			}
 		} catch (Exception ex) {
 			HandleException(ex);
 		} finally {
-			FinalProcess(null, www, MethodTag, beginTime);
+			FinalProcess(callback, www, MethodTag, beginTime);
 		}
 	}
 }
