@@ -53,11 +53,11 @@ public class GuildFlagWindow : GuildbaseUI {
             //进攻
             lblAttackFillNumber.text = alldonatenumber + "/" + allneednumberA;
             attackProgressSprite.fillAmount = (float)alldonatenumber / allneednumberA;
+            // Type 1 is attack and 2 is defence, the same codes SendDonateMsg uses. Both requests fill
+            // the shared GuildDonateList, so each callback reads whatever list is there when it runs.
+            this.StartCoroutine(GameManager.GetInstance().RequestGuildMemberList(guild.Id, 1, 1, new Utils.GeneralDelegate(GetAttackDonateRankAfter)));
+            this.StartCoroutine(GameManager.GetInstance().RequestGuildMemberList(guild.Id, 2, 1, new Utils.GeneralDelegate(GetDefenseDonateRankAfter)));
         }
-        // Type 1 is attack and 2 is defence, the same codes SendDonateMsg uses. Both requests fill
-        // the shared GuildDonateList, so each callback reads whatever list is there when it runs.
-        this.StartCoroutine(GameManager.GetInstance().RequestGuildMemberList(guild.Id, 1, 1, new Utils.GeneralDelegate(GetAttackDonateRankAfter)));
-        this.StartCoroutine(GameManager.GetInstance().RequestGuildMemberList(guild.Id, 2, 1, new Utils.GeneralDelegate(GetDefenseDonateRankAfter)));
     }
     private void GetDefenseDonateRankAfter()
     {
